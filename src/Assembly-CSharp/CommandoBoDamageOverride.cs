@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CommandoBoDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+    public MachineGun machineGun;
+
+    public void applyDamageMultiplier(float multiplier)
+    {
+        machineGun.damage = machineGun.damage * multiplier;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SaberToothedSpiderDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+	public VenomInjector venomInjector;
+
+	public void applyDamageMultiplier(float multiplier)
+	{
+		venomInjector.venomTopUpRate *= multiplier;
+	}
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using UnityEngine;
+public class SaberToothedSpiderInfo : IAnimalInfo
+{
+	public GameObject position1;
+	public GameObject position2;
+
+	public override void startExtraProcessing()
+	{
+		damagePositions = new List<GameObject>();
+		damagePositions.Add(position1);
+		damagePositions.Add(position2);
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class SphererRigidBodyControl : IAnimalRigidBodyControl {
+	
+	public Rigidbody body;
+	
+	public Rigidbody sphere;
+
+	private float previousMass;
+	
+	private float totalMass;
+
+	public override float getPreviousTotalMass () {
+		return this.previousMass;
+	}
+	
+	public override float getTotalMass () {
+		return this.totalMass;
+	}
+
+	public override void computeTotalMass () {
+		this.previousMass = this.totalMass;
+		this.totalMass = 0f;
+		this.totalMass += this.body.mass;
+		this.totalMass += this.sphere.mass;
+	}
+
+	public override void initRigidBodiesMap () {
+		this.rigidBodies = new RigidBodyMap();
+		this.rigidBodies.add(this.body);
+		this.rigidBodies.add(this.sphere);
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class SwarmBugJointStrenthControl : MonoBehaviour, IJointStrengthControl
+{
+    private void Awake()
+    {
+    }
+
+    public void breakAllLimbs()
+    {
+    }
+
+    public void breakLimbsTemporarily()
+    {
+    }
+
+    public void restoreLimbsStrength()
+    {
+    }
+
+    public void restoreLimbsStrengthPartial()
+    {
+    }
+}

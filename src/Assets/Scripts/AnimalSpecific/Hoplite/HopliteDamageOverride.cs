@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class HopliteDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+    public SharpDamageInflicter inflicter1;
+    public SharpDamageInflicter inflicter2;
+    public SharpDamageInflicter inflicter3;
+    public SharpDamageInflicter inflicter4;
+    public ClawHook piercer;
+
+    public void applyDamageMultiplier(float multiplier)
+    {
+        inflicter1.damage = inflicter1.damage * multiplier;
+        inflicter2.damage = inflicter2.damage * multiplier;
+        inflicter3.damage = inflicter3.damage * multiplier;
+        inflicter4.damage = inflicter4.damage * multiplier;
+        piercer.damagePerSecond = piercer.damagePerSecond * multiplier;
+    }
+}

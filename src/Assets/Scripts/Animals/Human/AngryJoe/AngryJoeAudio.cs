@@ -1,0 +1,91 @@
+using UnityEngine;
+
+public class AngryJoeAudio : IAnimalAudio
+{
+    private static float minPeriodForIdleSound = 3;
+    private static float maxPeriodForIdleSound = 7;
+    private static float minPeriodForAttackSound = 1.5f;
+    private static float maxPeriodForAttackSound = 2.5f;
+
+    public AudioClip attackSound1;
+    public AudioClip attackSound2;
+    public AudioClip attackSound3;
+    public AudioClip attackSound4;
+    public AudioClip attackSound5;
+    public AudioClip attackSound6;
+    public AudioClip attackSound7;
+    public AudioClip attackSound8;
+    public AudioClip attackSound9;
+    public AudioClip attackSound10;
+    public AudioClip attackSound11;
+
+    public override void startExtraProcessing()
+    {
+        attackSounds.Add(attackSound1);
+        attackSounds.Add(attackSound2);
+        attackSounds.Add(attackSound3);
+        attackSounds.Add(attackSound4);
+        attackSounds.Add(attackSound5);
+        attackSounds.Add(attackSound6);
+        attackSounds.Add(attackSound7);
+        attackSounds.Add(attackSound8);
+        attackSounds.Add(attackSound9);
+        attackSounds.Add(attackSound10);
+        attackSounds.Add(attackSound11);
+    }
+
+    public static void updatePeriodTimes(float aliveCount)
+    {
+        if (aliveCount < 15)
+        {
+            minPeriodForIdleSound = 3;
+        } else if (aliveCount > 15)
+        {
+            minPeriodForIdleSound = 3 * aliveCount/15;
+        }
+        
+        if (aliveCount < 15)
+        {
+            maxPeriodForIdleSound = 7;
+        } else if (aliveCount > 15)
+        {
+            maxPeriodForIdleSound = 7 * aliveCount/15;
+        }
+
+        if (aliveCount < 15)
+        {
+            minPeriodForAttackSound = 2;
+        } else if (aliveCount > 15)
+        {
+            minPeriodForAttackSound = 2 * aliveCount/15;
+        }
+        
+        if (aliveCount < 15)
+        {
+            maxPeriodForAttackSound = 4;
+        } else if (aliveCount > 15)
+        {
+            maxPeriodForAttackSound = 4 * aliveCount/15;
+        }
+    }
+
+    public override float getMinPeriodForIdleSound()
+    {
+        return minPeriodForIdleSound;
+    }
+
+    public override float getMaxPeriodForIdleSound()
+    {
+        return maxPeriodForIdleSound;
+    }
+
+    public override float getMinPeriodForAttackSound()
+    {
+        return minPeriodForAttackSound;
+    }
+
+    public override float getMaxPeriodForAttackSound()
+    {
+        return maxPeriodForAttackSound;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ArchieTheArcheDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+    public Bow bow;
+
+    public void applyDamageMultiplier(float multiplier)
+    {
+        bow.setDamageMultiplier(multiplier);
+    }
+}

@@ -1,0 +1,236 @@
+using UnityEngine;
+
+public class Tenticle : IAttachedWeapon
+{
+	public EnemySearcher enemySearcherScript;
+
+	public Rigidbody arm1Rigidbody;
+
+	public Rigidbody arm2Rigidbody;
+
+	public Rigidbody arm3Rigidbody;
+
+	public ConfigurableJoint arm2Joint;
+
+	public ConfigurableJoint arm3Joint;
+
+	public Transform arm1Ref;
+
+	public Transform arm1RefRef;
+
+	public Transform armPullRef;
+
+	public Transform armPullPos;
+
+	public Transform baseObject;
+
+	public ClawHook piercer;
+
+	public BloodSplash bloodSplash;
+
+	public GameObject delRef1;
+
+	public GameObject delRef2;
+
+	public GameObject delRef3;
+
+	private float scale;
+
+	private float nextTimeToHit;
+
+	private float timeInState;
+
+	private int state = 1;
+
+	private int attackState = 1;
+
+	private ConfigurableJoint arm1Joint;
+
+	private JointDrive driveNormal;
+
+	private JointDrive driveStrike;
+
+	private void Start()
+	{
+		scale = base.transform.lossyScale.x * base.transform.lossyScale.x * base.transform.lossyScale.x;
+		arm1Rigidbody.mass *= scale;
+		arm2Rigidbody.mass *= scale;
+		arm3Rigidbody.mass *= scale;
+		arm1Joint = arm1Rigidbody.gameObject.AddComponent<ConfigurableJoint>();
+		arm1Joint.xMotion = ConfigurableJointMotion.Locked;
+		arm1Joint.yMotion = ConfigurableJointMotion.Locked;
+		arm1Joint.zMotion = ConfigurableJointMotion.Locked;
+		arm1Joint.angularXMotion = ConfigurableJointMotion.Limited;
+		arm1Joint.angularYMotion = ConfigurableJointMotion.Limited;
+		arm1Joint.angularZMotion = ConfigurableJointMotion.Limited;
+		arm1Joint.breakForce = 1E+09f;
+		arm1Joint.connectedBody = parentRigidBody;
+		SoftJointLimit softJointLimit = default(SoftJointLimit);
+		softJointLimit.limit = -177f;
+		softJointLimit.bounciness = 0f;
+		softJointLimit.contactDistance = 0f;
+		arm1Joint.lowAngularXLimit = softJointLimit;
+		softJointLimit.limit = 177f;
+		arm1Joint.highAngularXLimit = softJointLimit;
+		arm1Joint.angularYLimit = softJointLimit;
+		arm1Joint.angularZLimit = softJointLimit;
+		driveNormal = default(JointDrive);
+		driveNormal.maximumForce = 1E+09f;
+		driveNormal.positionSpring = 5000f * scale;
+		driveNormal.positionDamper = 500f * scale;
+		driveStrike = default(JointDrive);
+		driveStrike.maximumForce = 1E+09f;
+		driveStrike.positionSpring = 0f;
+		driveStrike.positionDamper = 0f;
+		setArmsStrengthNormal();
+	}
+
+	protected override void process()
+	{
+		arm1Joint.targetRotation = new Quaternion(0f - arm1Ref.localRotation.x, 0f - arm1Ref.localRotation.y, 0f - arm1Ref.localRotation.z, arm1Ref.localRotation.w);
+		switch (state)
+		{
+		case 1:
+			arm1RefRef.localEulerAngles = new Vector3(0f, 0f, 0f);
+			arm1Ref.rotation = Quaternion.RotateTowards(arm1Ref.rotation, arm1RefRef.rotation, Time.deltaTime * 60f);
+			setArmsStrengthNormal();
+			if (enemySearcherScript.getClosestEnemy() != null)
+			{
+				attackState = 1;
+				state = 2;
+			}
+			break;
+		case 2:
+			if (enemySearcherScript.getClosestEnemy() == null)
+			{
+				state = 1;
+				break;
+			}
+			switch (attackState)
+			{
+			case 1:
+				arm1RefRef.LookAt(enemySearcherScript.getClosestDamagePointPosition());
+				arm1Ref.rotation = Quaternion.RotateTowards(arm1Ref.rotation, arm1RefRef.rotation, Time.deltaTime * 120f);
+				setArmsStrengthNormal();
+				if (Vector3.Distance(enemySearcherScript.getClosestDamagePointPosition(), base.transform.position) < 4f * base.transform.lossyScale.x && Time.timeSinceLevelLoad > nextTimeToHit)
+				{
+					nextTimeToHit = Time.timeSinceLevelLoad + Util.rand(2f, 3f);
+					timeInState = 0f;
+					attackState = 2;
+				}
+				break;
+			case 2:
+				arm3Rigidbody.AddForceAtPosition(Vector3.Normalize(getTargetPoint() - armPullRef.position) * 400f * scale, armPullPos.position);
+				setArmsStrengthStrike();
+				timeInState += Time.deltaTime;
+				if (timeInState > 0.4f)
+				{
+					attackState = 1;
+				}
+				break;
+			}
+			if (attackState != 1000)
+			{
+				if (piercer.isPiercing())
+				{
+					attackState = 1000;
+				}
+			}
+			else if (attackState == 1000)
+			{
+				arm1RefRef.localEulerAngles = new Vector3(0f, 0f, 0f);
+				arm1Ref.rotation = Quaternion.RotateTowards(arm1Ref.rotation, arm1RefRef.rotation, Time.deltaTime * 60f);
+				setArmsStrengthNormal();
+				if (!piercer.isPiercing())
+				{
+					nextTimeToHit = Time.timeSinceLevelLoad + Util.rand(0.7f, 1.4f);
+					attackState = 1;
+				}
+			}
+			break;
+		}
+	}
+
+	protected override void activateExtra()
+	{
+		piercer.animalScriptObject = animalScript.gameObject;
+		piercer.piercerRigidBody = arm3Rigidbody;
+		piercer.damagePerSecond *= damageMultiplier;
+		piercer.gameObject.SetActive(value: true);
+		bloodSplash.animal = animalScript.transform;
+		enemySearcherScript.setDetectionRange(animalScript.enemySearcher.getDetectionRange());
+		enemySearcherScript.animalScriptObject = animalScript.gameObject;
+		enemySearcherScript.gameObject.SetActive(value: true);
+		UnityEngine.Object.Destroy(delRef1);
+		UnityEngine.Object.Destroy(delRef2);
+		UnityEngine.Object.Destroy(delRef3);
+	}
+
+	public override void deactivate(bool detach)
+	{
+		UnityEngine.Object.Destroy(piercer.gameObject);
+		UnityEngine.Object.Destroy(enemySearcherScript);
+		UnityEngine.Object.Destroy(this);
+		if (detach)
+		{
+			UnityEngine.Object.Destroy(arm1Joint);
+			arm1Rigidbody.transform.parent = animalScript.transform;
+			arm2Rigidbody.transform.parent = animalScript.transform;
+			arm3Rigidbody.transform.parent = animalScript.transform;
+			baseObject.parent = arm1Rigidbody.transform;
+			arm1Rigidbody.gameObject.AddComponent<MiscWeapon>();
+			arm1Rigidbody.gameObject.AddComponent<SphereCollider>().radius = 0.01f;
+		}
+	}
+
+	protected override void deactivateExtra()
+	{
+	}
+
+	public override float getPrice()
+	{
+		return 20f;
+	}
+
+	private Vector3 getTargetPoint()
+	{
+		if (enemySearcherScript.getClosestEnemy().getAnimalScript().getAnimalMass() < 100f)
+		{
+			return enemySearcherScript.getClosestEnemyMidPointPosition();
+		}
+		return enemySearcherScript.getClosestDamagePointPosition();
+	}
+
+	private void setArmsStrengthNormal()
+	{
+		arm1Joint.angularXDrive = driveNormal;
+		arm1Joint.angularYZDrive = driveNormal;
+		arm2Joint.angularXDrive = driveNormal;
+		arm2Joint.angularYZDrive = driveNormal;
+		arm3Joint.angularXDrive = driveNormal;
+		arm3Joint.angularYZDrive = driveNormal;
+	}
+
+	private void setArmsStrengthStrike()
+	{
+		arm1Joint.angularXDrive = driveStrike;
+		arm1Joint.angularYZDrive = driveStrike;
+		arm2Joint.angularXDrive = driveStrike;
+		arm2Joint.angularYZDrive = driveStrike;
+		arm3Joint.angularXDrive = driveStrike;
+		arm3Joint.angularYZDrive = driveStrike;
+	}
+
+	public override void earlyInit()
+	{
+		animalScript.rigidBodyControlScript.addRigidBody(arm1Rigidbody);
+		animalScript.rigidBodyControlScript.addRigidBody(arm2Rigidbody);
+		animalScript.rigidBodyControlScript.addRigidBody(arm3Rigidbody);
+	}
+
+	protected override void onDestroyImp()
+	{
+		animalScript.rigidBodyControlScript.replaceWeapon(this, new AttachedWeaponInfo(4195, 1f, 1f, default(Vector3), default(Quaternion), 1));
+		damageMultiplier = 1f;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BuildingBlockRef : MonoBehaviour
+{
+    public GameObject buildingBlock;
+
+    public GameObject getBuildingBlock()
+    {
+        return buildingBlock;
+    }
+}

@@ -1,0 +1,148 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DemonDamageProcessor : IDamageTakerProcessor
+{
+    public DemonJointStrengthControl jointStrengthControl;
+    public DemonRigidBodyControl rigidBodyControl;
+    public DemonJointAngleCopy jointAngleCopy;
+    public HandFingersAngleCopy fingersAngleCopy;
+    public GameObject palmLPunchSound;
+    public GameObject palmRPunchSound;
+    public GameObject footLKickSound;
+    public GameObject footRKickSound;
+    public GameObject powerfulPunchSoundAndInflicter;
+    public GameObject flameKickSoundAndInflicter;
+    public BonePiercer bonePiercer;
+    public GameObject leftGrab;
+    public Animator legsAnimator;
+    public Animator armsAnimator;
+    public Animator headAnimator;
+    public GameObject damageTaker1;
+    public GameObject damageTaker2;
+    public GameObject damageTaker3;
+    public GameObject damageTaker4;
+    public GameObject damageTaker5;
+    public GameObject damageTaker6;
+    public GameObject damageTaker7;
+    public GameObject damageTaker8;
+    public GameObject damageTaker9;
+    public GameObject damageTaker10;
+    public GameObject damageTaker11;
+    public GameObject damageTaker12;
+    public GameObject damageTaker13;
+    public GameObject damageTaker14;
+    public GameObject damageTaker15;
+    public GameObject damageTaker16;
+    public GameObject damageTaker17;
+    public GameObject damageTaker18;
+    public GameObject damageTaker19;
+    public GameObject damageTaker20;
+    public GameObject damageTaker21;
+    public GameObject damageTaker22;
+    public GameObject damageTaker23;
+    public GameObject damageTaker24;
+    public GameObject damageTaker25;
+
+    public override void startExtraProcessing()
+    {
+    }
+
+    public override void processDamageExtraExtra(float damage)
+    {
+    }
+
+    public override float getDefaultInitHealth()
+    {
+        return 3000f;
+    }
+
+    public override void processDeathExtra()
+    {
+        animalScript.decreaseAliveCount();
+        bonePiercer.detach();
+
+        Destroy(leftGrab);
+        Destroy(palmLPunchSound);
+        Destroy(palmRPunchSound);
+        Destroy(footLKickSound);
+        Destroy(footRKickSound);
+        Destroy(powerfulPunchSoundAndInflicter);
+        Destroy(flameKickSoundAndInflicter);
+        Destroy(damageTaker1);
+        Destroy(damageTaker2);
+        Destroy(damageTaker3);
+        Destroy(damageTaker4);
+        Destroy(damageTaker5);
+        Destroy(damageTaker6);
+        Destroy(damageTaker7);
+        Destroy(damageTaker8);
+        Destroy(damageTaker9);
+        Destroy(damageTaker10);
+        Destroy(damageTaker11);
+        Destroy(damageTaker12);
+        Destroy(damageTaker13);
+        Destroy(damageTaker14);
+        Destroy(damageTaker15);
+        Destroy(damageTaker16);
+        Destroy(damageTaker17);
+        Destroy(damageTaker18);
+        Destroy(damageTaker19);
+        Destroy(damageTaker20);
+        Destroy(damageTaker21);
+        Destroy(damageTaker22);
+        Destroy(damageTaker23);
+        Destroy(damageTaker24);
+        Destroy(damageTaker25);
+
+        legsAnimator.CrossFade("LegsIdle", 0.2f);
+        armsAnimator.CrossFade("ArmsDead", 0.2f);
+        headAnimator.CrossFade("HeadIdle", 0.2f);
+
+        jointStrengthControl.breakAllLimbs();
+
+        StartCoroutine(changeMass(1f));
+        StartCoroutine(destroyAnimators(1f));
+        StartCoroutine(showBloodPool(3f));
+    }
+
+    private IEnumerator changeMass(float waitTime)
+    {
+        yield return new WaitForSeconds(waitTime);
+
+        rigidBodyControl.tibiaRRigidBody.mass = 0.2f;
+        rigidBodyControl.fibulaRRigidBody.mass = 0.2f;
+        rigidBodyControl.footRRigidBody.mass = 0.5f;
+        rigidBodyControl.footR2RigidBody.mass = 1f;
+        rigidBodyControl.tibiaLRigidBody.mass = 0.2f;
+        rigidBodyControl.fibulaLRigidBody.mass = 0.2f;
+        rigidBodyControl.footLRigidBody.mass = 0.5f;
+        rigidBodyControl.footL2RigidBody.mass = 1f;
+        rigidBodyControl.lowerSpineRigidBody.mass = 2f;
+        rigidBodyControl.upperSpineRigidBody.mass = 2f;
+        rigidBodyControl.upperArmRRigidBody.mass = 0.2f;
+        rigidBodyControl.lowerArmRRigidBody.mass = 0.2f;
+        rigidBodyControl.handRRigidBody.mass = 0.5f;
+        rigidBodyControl.fingersRRigidBody.mass = 0.5f;
+        rigidBodyControl.upperArmLRigidBody.mass = 0.2f;
+        rigidBodyControl.lowerArmLRigidBody.mass = 0.2f;
+        rigidBodyControl.handLRigidBody.mass = 0.5f;
+        rigidBodyControl.fingersLRigidBody.mass = 0.5f;
+        rigidBodyControl.neckRigidBody.mass = 1f;
+        rigidBodyControl.headRigidBody.mass = 1f;
+
+        rigidBodyControl.computeTotalMass();
+    }
+
+    private IEnumerator destroyAnimators(float waitTime)
+    {
+        yield return new WaitForSeconds(waitTime);
+
+        Destroy(legsAnimator);
+        Destroy(armsAnimator);
+        Destroy(headAnimator);
+        Destroy(fingersAngleCopy);
+        Destroy(jointAngleCopy);
+    }
+}

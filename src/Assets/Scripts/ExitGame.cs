@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ExitGame : MonoBehaviour, IPointerDownHandler {
+
+    public void OnPointerDown(PointerEventData eventData) {
+        Application.Quit();
+    }
+}

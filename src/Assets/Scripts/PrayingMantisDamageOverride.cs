@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PrayingMantisDamageOverride : MonoBehaviour, AnimDamageOverride {
+    public void applyDamageMultiplier(float multiplier) {
+        
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SceneMainScript : MonoBehaviour
+{
+    void Start()
+    {
+        Application.targetFrameRate = 300;
+    }
+}

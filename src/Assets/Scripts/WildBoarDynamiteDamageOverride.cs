@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WildBoarDynamiteDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+    public MineExplosion explosion;
+
+    public void applyDamageMultiplier(float multiplier)
+    {
+        explosion.maxDamage = explosion.maxDamage * multiplier;
+    }
+}

@@ -1,0 +1,123 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WorkshopPrefabsManager : MonoBehaviour
+{
+    public ButtonPingAtCam buttonPingAtCam;
+
+    public BuildingPrefabUnitIcon prefab1;
+    public BuildingPrefabUnitIcon prefab2;
+    public BuildingPrefabUnitIcon prefab3;
+    public BuildingPrefabUnitIcon prefab4;
+    public BuildingPrefabUnitIcon prefab5;
+    public BuildingPrefabUnitIcon prefab6;
+    public BuildingPrefabUnitIcon prefab7;
+    public BuildingPrefabUnitIcon prefab8;
+
+    public Text prefabName1;
+    public Text prefabName2;
+    public Text prefabName3;
+    public Text prefabName4;
+    public Text prefabName5;
+    public Text prefabName6;
+    public Text prefabName7;
+    public Text prefabName8;
+
+    public RawImage prefabImage1;
+    public RawImage prefabImage2;
+    public RawImage prefabImage3;
+    public RawImage prefabImage4;
+    public RawImage prefabImage5;
+    public RawImage prefabImage6;
+    public RawImage prefabImage7;
+    public RawImage prefabImage8;
+
+    public Text pageInfo;
+
+    SortedList<int, string> prefabNames;
+    SortedList<int, string> prefabFileNames;
+    SortedList<int, Texture2D> prefabTextures;
+    private int page;
+    private int maxPage;
+
+    private void Start()
+    {
+        page = 0;
+
+        loadPrefabsInfo();
+        updatePageInfo();
+        loadPage();
+    }
+
+    public void loadPreviousPage()
+    {
+        buttonPingAtCam.playClickSound();
+
+        if (page > 0)
+        {
+            page--;
+            loadPage();
+            updatePageInfo();
+        }
+    }
+
+    public void loadNextPage()
+    {
+        buttonPingAtCam.playClickSound();
+
+        if (page < maxPage)
+        {
+            page++;
+            loadPage();
+            updatePageInfo();
+        }
+    }
+
+
+    private void loadPage()
+    {
+        setPrefabInfo(prefabImage1, prefabName1, prefab1, 0);
+        setPrefabInfo(prefabImage2, prefabName2, prefab2, 1);
+        setPrefabInfo(prefabImage3, prefabName3, prefab3, 2);
+        setPrefabInfo(prefabImage4, prefabName4, prefab4, 3);
+        setPrefabInfo(prefabImage5, prefabName5, prefab5, 4);
+        setPrefabInfo(prefabImage6, prefabName6, prefab6, 5);
+        setPrefabInfo(prefabImage7, prefabName7, prefab7, 6);
+        setPrefabInfo(prefabImage8, prefabName8, prefab8, 7);
+    }
+
+    private void setPrefabInfo(RawImage prefabImage, Text prefabName, BuildingPrefabUnitIcon prefab, int i)
+    {
+        int k = page * 8 + i;
+        if (k < prefabNames.Keys.Count)
+        {
+            prefab.gameObject.SetActive(true);
+            prefab.fileName = prefabFileNames[k];
+            prefabName.text = prefabNames[k];
+            prefabImage.texture = prefabTextures[k];
+        }
+        else
+        {
+            prefab.gameObject.SetActive(false);
+        }
+    }
+
+    private void loadPrefabsInfo()
+    {
+        BuildingPrefabsLoader.loadPrefabs(WorkshopDownloader.workshopPrefabsFolder(), out prefabNames, out prefabFileNames, out prefabTextures);
+
+        maxPage = Mathf.FloorToInt((prefabNames.Keys.Count - 1) / 8);
+
+        if (maxPage < 0)
+        {
+            maxPage = 0;
+        }
+    }
+
+    private void updatePageInfo()
+    {
+        pageInfo.text = (page + 1) + "/" + (maxPage + 1);
+    }
+}

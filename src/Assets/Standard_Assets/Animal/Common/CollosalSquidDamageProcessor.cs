@@ -1,0 +1,292 @@
+using UnityEngine;
+
+public class CollosalSquidDamageProcessor : IDamageTakerProcessor {
+
+	public CollosalSquidJointStrengthControl jointStrengthControl;
+	public CollosalSquidAngleCopy jointAngleCopy;
+	public CollosalSquidRigidBodyControl rigidBodyControl;
+    public GameObject soundTrigger1;
+    public GameObject soundTrigger2;
+    public GameObject soundTrigger3;
+    public GameObject soundTrigger4;
+    public Animator backAnimator;
+    public Animator tenc1Animator;
+    public Animator tenc2Animator;
+    public Animator tenc3Animator;
+    public Animator tenc4Animator;
+    public Animator tenc5Animator;
+    public Animator tenc6Animator;
+    public Animator tenc7Animator;
+    public Animator tenc8Animator;
+    public GameObject jawBite1;
+    public GameObject jawBite2;
+    public GameObject damageTaker1;
+    public GameObject damageTaker2;
+    public GameObject damageTaker3;
+    public GameObject damageTaker4;
+    public GameObject damageTaker5;
+    public GameObject damageTaker6;
+    public GameObject damageTaker7;
+    public GameObject damageTaker8;
+    public GameObject damageTaker9;
+    public GameObject damageTaker10;
+    public GameObject damageTaker11;
+    public GameObject damageTaker12;
+    public GameObject damageTaker13;
+    public GameObject damageTaker14;
+    public GameObject damageTaker15;
+    public GameObject damageTaker16;
+    public GameObject damageTaker17;
+    public GameObject damageTaker18;
+    public GameObject damageTaker19;
+    public GameObject damageTaker20;
+    public GameObject damageTaker21;
+    public GameObject damageTaker22;
+    public GameObject damageTaker23;
+    public GameObject damageTaker24;
+    public GameObject damageTaker25;
+    public GameObject damageTaker26;
+    public GameObject damageTaker27;
+    public GameObject damageTaker28;
+    public GameObject damageTaker29;
+    public GameObject damageTaker30;
+    public GameObject damageTaker31;
+    public GameObject damageTaker32;
+    public GameObject damageTaker33;
+    public GameObject damageTaker34;
+    public GameObject damageTaker35;
+    public GameObject damageTaker36;
+    public GameObject damageTaker37;
+    public GameObject damageTaker38;
+    public GameObject damageTaker39;
+    public GameObject damageTaker40;
+    public GameObject damageTaker41;
+    public GameObject damageTaker42;
+    public GameObject damageTaker43;
+    public GameObject damageTaker44;
+    public GameObject damageTaker45;
+    public GameObject damageTaker46;
+    public GameObject damageTaker47;
+    public GameObject damageTaker48;
+    public GameObject damageTaker49;
+    public GameObject damageTaker50;
+    public GameObject damageTaker51;
+    public GameObject damageTaker52;
+    public GameObject damageTaker53;
+    public GameObject damageTaker54;
+    public GameObject damageTaker55;
+    public GameObject damageTaker56;
+    public GameObject damageTaker57;
+    public GameObject damageTaker58;
+    public GameObject damageTaker59;
+
+
+    public override void startExtraProcessing() {
+
+	}
+	
+	public override void processDamageExtraExtra(float damage) {
+
+	}
+	
+	public override float getDefaultInitHealth() {
+		return 2600;
+	}
+
+	public override void processDeathExtra() {
+		animalScript.decreaseAliveCount();
+		jointStrengthControl.breakAllLimbs();
+
+        rigidBodyControl.back2.useGravity = true;
+        rigidBodyControl.back1.useGravity = true;
+        rigidBodyControl.tec1Piece1.useGravity = true;
+        rigidBodyControl.tec1Piece2.useGravity = true;
+        rigidBodyControl.tec1Piece3.useGravity = true;
+        rigidBodyControl.tec1Piece4.useGravity = true;
+        rigidBodyControl.tec1Piece5.useGravity = true;
+        rigidBodyControl.tec2Piece1.useGravity = true;
+        rigidBodyControl.tec2Piece2.useGravity = true;
+        rigidBodyControl.tec2Piece3.useGravity = true;
+        rigidBodyControl.tec2Piece4.useGravity = true;
+        rigidBodyControl.tec2Piece5.useGravity = true;
+        rigidBodyControl.tec3Piece1.useGravity = true;
+        rigidBodyControl.tec3Piece2.useGravity = true;
+        rigidBodyControl.tec3Piece3.useGravity = true;
+        rigidBodyControl.tec3Piece4.useGravity = true;
+        rigidBodyControl.tec3Piece5.useGravity = true;
+        rigidBodyControl.tec4Piece1.useGravity = true;
+        rigidBodyControl.tec4Piece2.useGravity = true;
+        rigidBodyControl.tec4Piece3.useGravity = true;
+        rigidBodyControl.tec4Piece4.useGravity = true;
+        rigidBodyControl.tec4Piece5.useGravity = true;
+        rigidBodyControl.tec5Piece1.useGravity = true;
+        rigidBodyControl.tec5Piece2.useGravity = true;
+        rigidBodyControl.tec5Piece3.useGravity = true;
+        rigidBodyControl.tec5Piece4.useGravity = true;
+        rigidBodyControl.tec5Piece5.useGravity = true;
+        rigidBodyControl.tec6Piece1.useGravity = true;
+        rigidBodyControl.tec6Piece2.useGravity = true;
+        rigidBodyControl.tec6Piece3.useGravity = true;
+        rigidBodyControl.tec6Piece4.useGravity = true;
+        rigidBodyControl.tec6Piece5.useGravity = true;
+        rigidBodyControl.tec7Piece1.useGravity = true;
+        rigidBodyControl.tec7Piece2.useGravity = true;
+        rigidBodyControl.tec7Piece3.useGravity = true;
+        rigidBodyControl.tec7Piece4.useGravity = true;
+        rigidBodyControl.tec7Piece5.useGravity = true;
+        rigidBodyControl.tec8Piece1.useGravity = true;
+        rigidBodyControl.tec8Piece2.useGravity = true;
+        rigidBodyControl.tec8Piece3.useGravity = true;
+        rigidBodyControl.tec8Piece4.useGravity = true;
+        rigidBodyControl.tec8Piece5.useGravity = true;
+
+        rigidBodyControl.tecLongLeftPiece1.useGravity = true;
+        rigidBodyControl.tecLongLeftPiece2.useGravity = true;
+        rigidBodyControl.tecLongLeftPiece3.useGravity = true;
+        rigidBodyControl.tecLongLeftPiece4.useGravity = true;
+        rigidBodyControl.tecLongLeftPiece5.useGravity = true;
+        rigidBodyControl.tecLongLeftPiece6.useGravity = true;
+
+        rigidBodyControl.tecLongRightPiece1.useGravity = true;
+        rigidBodyControl.tecLongRightPiece2.useGravity = true;
+        rigidBodyControl.tecLongRightPiece3.useGravity = true;
+        rigidBodyControl.tecLongRightPiece4.useGravity = true;
+        rigidBodyControl.tecLongRightPiece5.useGravity = true;
+        rigidBodyControl.tecLongRightPiece6.useGravity = true;
+
+        rigidBodyControl.back2.drag = 3;
+        rigidBodyControl.back1.drag = 3;
+        rigidBodyControl.tec1Piece1.drag = 3;
+        rigidBodyControl.tec1Piece2.drag = 3;
+        rigidBodyControl.tec1Piece3.drag = 3;
+        rigidBodyControl.tec1Piece4.drag = 3;
+        rigidBodyControl.tec1Piece5.drag = 3;
+        rigidBodyControl.tec2Piece1.drag = 3;
+        rigidBodyControl.tec2Piece2.drag = 3;
+        rigidBodyControl.tec2Piece3.drag = 3;
+        rigidBodyControl.tec2Piece4.drag = 3;
+        rigidBodyControl.tec2Piece5.drag = 3;
+        rigidBodyControl.tec3Piece1.drag = 3;
+        rigidBodyControl.tec3Piece2.drag = 3;
+        rigidBodyControl.tec3Piece3.drag = 3;
+        rigidBodyControl.tec3Piece4.drag = 3;
+        rigidBodyControl.tec3Piece5.drag = 3;
+        rigidBodyControl.tec4Piece1.drag = 3;
+        rigidBodyControl.tec4Piece2.drag = 3;
+        rigidBodyControl.tec4Piece3.drag = 3;
+        rigidBodyControl.tec4Piece4.drag = 3;
+        rigidBodyControl.tec4Piece5.drag = 3;
+        rigidBodyControl.tec5Piece1.drag = 3;
+        rigidBodyControl.tec5Piece2.drag = 3;
+        rigidBodyControl.tec5Piece3.drag = 3;
+        rigidBodyControl.tec5Piece4.drag = 3;
+        rigidBodyControl.tec5Piece5.drag = 3;
+        rigidBodyControl.tec6Piece1.drag = 3;
+        rigidBodyControl.tec6Piece2.drag = 3;
+        rigidBodyControl.tec6Piece3.drag = 3;
+        rigidBodyControl.tec6Piece4.drag = 3;
+        rigidBodyControl.tec6Piece5.drag = 3;
+        rigidBodyControl.tec7Piece1.drag = 3;
+        rigidBodyControl.tec7Piece2.drag = 3;
+        rigidBodyControl.tec7Piece3.drag = 3;
+        rigidBodyControl.tec7Piece4.drag = 3;
+        rigidBodyControl.tec7Piece5.drag = 3;
+        rigidBodyControl.tec8Piece1.drag = 3;
+        rigidBodyControl.tec8Piece2.drag = 3;
+        rigidBodyControl.tec8Piece3.drag = 3;
+        rigidBodyControl.tec8Piece4.drag = 3;
+        rigidBodyControl.tec8Piece5.drag = 3;
+
+        rigidBodyControl.tecLongLeftPiece1.drag = 3;
+        rigidBodyControl.tecLongLeftPiece2.drag = 3;
+        rigidBodyControl.tecLongLeftPiece3.drag = 3;
+        rigidBodyControl.tecLongLeftPiece4.drag = 3;
+        rigidBodyControl.tecLongLeftPiece5.drag = 3;
+        rigidBodyControl.tecLongLeftPiece6.drag = 3;
+
+        rigidBodyControl.tecLongRightPiece1.drag = 3;
+        rigidBodyControl.tecLongRightPiece2.drag = 3;
+        rigidBodyControl.tecLongRightPiece3.drag = 3;
+        rigidBodyControl.tecLongRightPiece4.drag = 3;
+        rigidBodyControl.tecLongRightPiece5.drag = 3;
+        rigidBodyControl.tecLongRightPiece6.drag = 3;
+
+        Destroy(soundTrigger1);
+        Destroy(soundTrigger2);
+        Destroy(soundTrigger3);
+        Destroy(soundTrigger4);
+        Destroy(backAnimator);
+        Destroy(tenc1Animator);
+        Destroy(tenc2Animator);
+        Destroy(tenc3Animator);
+        Destroy(tenc4Animator);
+        Destroy(tenc5Animator);
+        Destroy(tenc6Animator);
+        Destroy(tenc7Animator);
+        Destroy(tenc8Animator);
+        Destroy(jointAngleCopy);
+        Destroy(jawBite1);
+        Destroy(jawBite2);
+        Destroy(damageTaker1);
+        Destroy(damageTaker2);
+        Destroy(damageTaker3);
+        Destroy(damageTaker4);
+        Destroy(damageTaker5);
+        Destroy(damageTaker6);
+        Destroy(damageTaker7);
+        Destroy(damageTaker8);
+        Destroy(damageTaker9);
+        Destroy(damageTaker10);
+        Destroy(damageTaker11);
+        Destroy(damageTaker12);
+        Destroy(damageTaker13);
+        Destroy(damageTaker14);
+        Destroy(damageTaker15);
+        Destroy(damageTaker16);
+        Destroy(damageTaker17);
+        Destroy(damageTaker18);
+        Destroy(damageTaker19);
+        Destroy(damageTaker20);
+        Destroy(damageTaker21);
+        Destroy(damageTaker22);
+        Destroy(damageTaker23);
+        Destroy(damageTaker24);
+        Destroy(damageTaker25);
+        Destroy(damageTaker26);
+        Destroy(damageTaker27);
+        Destroy(damageTaker28);
+        Destroy(damageTaker29);
+        Destroy(damageTaker30);
+        Destroy(damageTaker31);
+        Destroy(damageTaker32);
+        Destroy(damageTaker33);
+        Destroy(damageTaker34);
+        Destroy(damageTaker35);
+        Destroy(damageTaker36);
+        Destroy(damageTaker37);
+        Destroy(damageTaker38);
+        Destroy(damageTaker39);
+        Destroy(damageTaker40);
+        Destroy(damageTaker41);
+        Destroy(damageTaker42);
+        Destroy(damageTaker43);
+        Destroy(damageTaker44);
+        Destroy(damageTaker45);
+        Destroy(damageTaker46);
+        Destroy(damageTaker47);
+        Destroy(damageTaker48);
+        Destroy(damageTaker49);
+        Destroy(damageTaker50);
+        Destroy(damageTaker51);
+        Destroy(damageTaker52);
+        Destroy(damageTaker53);
+        Destroy(damageTaker54);
+        Destroy(damageTaker55);
+        Destroy(damageTaker56);
+        Destroy(damageTaker57);
+        Destroy(damageTaker58);
+        Destroy(damageTaker59);
+
+
+    }
+}

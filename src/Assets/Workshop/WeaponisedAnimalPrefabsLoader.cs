@@ -1,0 +1,63 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+
+public class WeaponisedAnimalPrefabsLoader : MonoBehaviour
+{
+    public static void loadPrefabs(string dirPath, out SortedList<int, string> prefabNames,
+            out SortedList<int, string> prefabFileNames, out SortedList<int, Texture2D> prefabTextures) 
+    {
+        prefabNames = new SortedList<int, string>();
+        prefabFileNames = new SortedList<int, string>();
+        prefabTextures = new SortedList<int, Texture2D>();
+        DirectoryInfo dir = new DirectoryInfo(dirPath);
+        FileInfo[] dirFiles = dir.GetFiles();
+        int i = 0;
+        foreach (FileInfo file in dirFiles)
+        {
+            if (file.Name.Contains(WeaponisedAnimalPrefabManager.PREFAB_PREFIX)
+                && !file.Name.Contains(WeaponisedAnimalPrefabManager.IMAGE_SUFFIX))
+            {
+                try
+                {
+                    WeaponisedAnimalPrefab prefabTemp = loadPrefab(file.FullName);
+                    Texture2D prefabTextureTemp = loadPrefabTexture(file.FullName + WeaponisedAnimalPrefabManager.IMAGE_SUFFIX);
+                    prefabNames.Add(i, prefabTemp.getName());
+                    prefabFileNames.Add(i, file.Name);
+                    prefabTextures.Add(i, prefabTextureTemp);
+                    i++;
+                }
+                catch
+                {
+                    Debug.Log("Problem loading file: " + file.FullName); 
+                }
+            }
+        }
+    }
+    private static WeaponisedAnimalPrefab loadPrefab(string filePath)
+    {
+        WeaponisedAnimalPrefab prefab = null;
+        if (File.Exists(filePath))
+        {
+            FileStream file = File.Open(filePath, FileMode.Open);
+            BinaryFormatter bf = new BinaryFormatter();
+            prefab = (WeaponisedAnimalPrefab)bf.Deserialize(file);
+            file.Close();
+        }
+        return prefab;
+    }
+
+    private static Texture2D loadPrefabTexture(string filePath)
+    {
+        Texture2D tex = null;
+        if (File.Exists(filePath))
+        {
+            byte[] fileData = File.ReadAllBytes(filePath);
+            tex = new Texture2D(480, 270);
+            tex.LoadImage(fileData);
+        }
+        return tex;
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FlyingBugInfo : IAnimalInfo {
+
+    public GameObject position1;
+    public GameObject position2;
+    public GameObject position3;
+    public GameObject position4;
+    public GameObject position5;
+    public GameObject position6;
+
+    public override void startExtraProcessing() {
+        damagePositions = new List<GameObject>();
+        this.damagePositions.Add(this.position1);
+        this.damagePositions.Add(this.position2);
+        this.damagePositions.Add(this.position3);
+        this.damagePositions.Add(this.position4);
+        this.damagePositions.Add(this.position5);
+        this.damagePositions.Add(this.position6);
+    }
+}

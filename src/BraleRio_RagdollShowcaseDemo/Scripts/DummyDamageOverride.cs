@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DummyDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+	public void applyDamageMultiplier(float multiplier)
+	{
+
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class WyvernDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+    public DamageInflicter damageInflicter1;
+    public DamageInflicter damageInflicter2;
+    public DamageInflicter damageInflicter3;
+    public DamageInflicter damageInflicter4;
+    public DamageInflicter damageInflicter5;
+    public DamageInflicter damageInflicter6;
+    public DamageInflicter damageInflicter7;
+    public DamageInflicter damageInflicter8;
+    public DamageInflicter damageInflicter9;
+    public DamageInflicter damageInflicter10;
+    public DamageInflicter damageInflicter11;
+    public DamageInflicter damageInflicter12;
+
+    public ClawHook jawBite;
+    public ClawHook leftFootClaw;
+    public ClawHook rightFootClaw;
+    public ClawHook sting;
+
+    public void applyDamageMultiplier(float multiplier)
+    {
+        damageInflicter1.damageMultiplier = damageInflicter1.damageMultiplier * multiplier;
+        damageInflicter2.damageMultiplier = damageInflicter2.damageMultiplier * multiplier;
+        damageInflicter3.damageMultiplier = damageInflicter3.damageMultiplier * multiplier;
+        damageInflicter4.damageMultiplier = damageInflicter4.damageMultiplier * multiplier;
+        damageInflicter5.damageMultiplier = damageInflicter5.damageMultiplier * multiplier;
+        damageInflicter6.damageMultiplier = damageInflicter6.damageMultiplier * multiplier;
+        damageInflicter7.damageMultiplier = damageInflicter7.damageMultiplier * multiplier;
+        damageInflicter8.damageMultiplier = damageInflicter8.damageMultiplier * multiplier;
+        damageInflicter9.damageMultiplier = damageInflicter9.damageMultiplier * multiplier;
+        damageInflicter10.damageMultiplier = damageInflicter10.damageMultiplier * multiplier;
+        damageInflicter11.damageMultiplier = damageInflicter11.damageMultiplier * multiplier;
+        damageInflicter12.damageMultiplier = damageInflicter12.damageMultiplier * multiplier;
+
+        jawBite.damagePerSecond = jawBite.damagePerSecond * multiplier;
+        leftFootClaw.damagePerSecond = leftFootClaw.damagePerSecond * multiplier;
+        rightFootClaw.damagePerSecond = rightFootClaw.damagePerSecond * multiplier;
+        sting.damagePerSecond = sting.damagePerSecond * multiplier;
+    }
+}

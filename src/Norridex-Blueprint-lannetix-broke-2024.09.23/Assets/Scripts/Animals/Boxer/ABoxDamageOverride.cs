@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ABoxDamageOverride : MonoBehaviour, AnimDamageOverride
+{
+    public void applyDamageMultiplier(float multiplier)
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BonePiercer : DetachableWeapon
+{
+    public GameObject piercer;
+
+    public override void detachExtra() {
+        Destroy(piercer);
+    }
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+
+public class PoojectileGorillaDamageProcessor : IDamageTakerProcessor {
+    public PrimatesRigidBodyControl primatesRigidBodyControl;
+
+    public Animator legsAnimator;
+    public Animator armsAnimator;
+    public Animator headAnimator;
+    public JointAngleCopyPrimates jointAngleCopy;
+
+    public GameObject damageTaker1;
+    public GameObject damageTaker2;
+    public GameObject damageTaker3;
+    public GameObject damageTaker4;
+    public GameObject damageTaker5;
+    public GameObject damageTaker6;
+    public GameObject damageTaker7;
+    public GameObject damageTaker8;
+    public GameObject damageTaker9;
+    public GameObject damageTaker10;
+
+    public PoojectileGorillaJointStrengthControl jointStrengthControl;
+
+    public override void startExtraProcessing() {
+    }
+
+    public override void processDamageExtraExtra(float damage) {
+    }
+
+    public override float getDefaultInitHealth() {
+        return 100;
+    }
+
+    public override void processDeathExtra() {
+        animalScript.decreaseAliveCount();
+        Destroy(jointAngleCopy);
+        Destroy(damageTaker1);
+        Destroy(damageTaker2);
+        Destroy(damageTaker3);
+        Destroy(damageTaker4);
+        Destroy(damageTaker5);
+        Destroy(damageTaker6);
+        Destroy(damageTaker7);
+        Destroy(damageTaker8);
+        Destroy(damageTaker9);
+        Destroy(damageTaker10);
+        legsAnimator.CrossFade("LegsIdle", 0.2f, 0, 0);
+        armsAnimator.CrossFade("HandsIdle", 0.2f, 0, 0);
+        headAnimator.CrossFade("HeadIdle", 0.2f, 0, 0);
+        jointStrengthControl.breakAllLimbs();
+        StartCoroutine(changeMass(1f));
+        StartCoroutine(disableAnimators(1f));
+        StartCoroutine(showBloodPool(3f));
+    }
+
+    private System.Collections.IEnumerator changeMass(float waitTime) {
+        yield return new WaitForSeconds(waitTime);
+        primatesRigidBodyControl.lowerSpineRigidBody.angularDrag = 15f;
+        primatesRigidBodyControl.upperSpineRigidBody.angularDrag = 15f;
+        primatesRigidBodyControl.lowerSpineRigidBody.mass = 0.5f;
+        primatesRigidBodyControl.upperSpineRigidBody.mass = 0.5f;
+        primatesRigidBodyControl.headRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.tibiaRRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.fibulaRRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.footRRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.tibiaLRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.fibulaLRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.footLRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.upperArmRRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.lowerArmRRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.upperArmLRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.lowerArmLRigidBody.mass = 0.1f;
+        primatesRigidBodyControl.computeTotalMass();
+    }
+
+    private System.Collections.IEnumerator disableAnimators(float waitTime) {
+        yield return new WaitForSeconds(waitTime);
+        Destroy(legsAnimator);
+        Destroy(armsAnimator);
+        Destroy(headAnimator);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GlobalAngleCopier: MonoBehaviour {
+
+    public Transform target;
+
+    void Update() {
+        target.eulerAngles = transform.eulerAngles;
+    }
+
+}

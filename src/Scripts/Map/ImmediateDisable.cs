@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ImmediateDisable: MonoBehaviour {
+    void OnEnable() {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Lamp: MonoBehaviour {
+    
+    public Light lightSource;
+    public float normalRange;
+
+	void OnEnable() {
+        lightSource.range = normalRange * transform.localScale.x;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LandscapePart: MonoBehaviour {
+
+    public GameObject landscapeUnit;
+
+    public GameObject getLandscapeUnit() {
+        return landscapeUnit;
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+public class BitersDamageOverride : MonoBehaviour, AnimDamageOverride {
+  
+  public DamageInflicter damageInflicter1;
+  public DamageInflicter damageInflicter2;
+  public DamageInflicter damageInflicter3;
+  public DamageInflicter damageInflicter4;
+  public DamageInflicter damageInflicter5;
+  public DamageInflicter damageInflicter6;
+  public DamageInflicter damageInflicter7;
+  public DamageInflicter damageInflicter8;
+  public DamageInflicter damageInflicter9;
+  public DamageInflicter damageInflicter10;
+  public DamageInflicter damageInflicter11;
+  public DamageInflicter damageInflicter12;
+  public DamageInflicter damageInflicter13;
+  public DamageInflicter damageInflicter14;
+  public DamageInflicter damageInflicter15;
+  public DamageInflicter damageInflicter16;
+  public ClawHook jawBite;
+
+  public void applyDamageMultiplier(float multiplier){
+    if (damageInflicter1!=null){damageInflicter1.damageMultiplier = damageInflicter1.damageMultiplier * multiplier;}
+    if (damageInflicter2!=null){damageInflicter2.damageMultiplier = damageInflicter2.damageMultiplier * multiplier;}
+    if (damageInflicter3!=null){damageInflicter3.damageMultiplier = damageInflicter3.damageMultiplier * multiplier;}
+    if (damageInflicter4!=null){damageInflicter4.damageMultiplier = damageInflicter4.damageMultiplier * multiplier;}
+    if (damageInflicter5!=null){damageInflicter5.damageMultiplier = damageInflicter5.damageMultiplier * multiplier;}
+    if (damageInflicter6!=null){damageInflicter6.damageMultiplier = damageInflicter6.damageMultiplier * multiplier;}
+    if (damageInflicter7!=null){damageInflicter7.damageMultiplier = damageInflicter7.damageMultiplier * multiplier;}
+    if (damageInflicter8!=null){damageInflicter8.damageMultiplier = damageInflicter8.damageMultiplier * multiplier;}
+    if (damageInflicter9!=null){damageInflicter9.damageMultiplier = damageInflicter9.damageMultiplier * multiplier;}
+    if (damageInflicter10!=null){damageInflicter10.damageMultiplier = damageInflicter10.damageMultiplier * multiplier;}
+    if (damageInflicter11!=null){damageInflicter11.damageMultiplier = damageInflicter11.damageMultiplier * multiplier;}
+    if (damageInflicter12!=null){damageInflicter12.damageMultiplier = damageInflicter12.damageMultiplier * multiplier;}
+    if (damageInflicter13!=null){damageInflicter13.damageMultiplier = damageInflicter13.damageMultiplier * multiplier;}
+    if (damageInflicter14!=null){damageInflicter14.damageMultiplier = damageInflicter14.damageMultiplier * multiplier;}
+    if (damageInflicter15!=null){damageInflicter15.damageMultiplier = damageInflicter15.damageMultiplier * multiplier;}
+    if (damageInflicter16!=null){damageInflicter16.damageMultiplier = damageInflicter16.damageMultiplier * multiplier;}
+    jawBite.damagePerSecond = jawBite.damagePerSecond * multiplier;
+  }
+
+}

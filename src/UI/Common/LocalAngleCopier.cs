@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LocalAngleCopier: MonoBehaviour {
+
+    public Transform target;
+
+    void Update() {
+        target.localEulerAngles = transform.localEulerAngles;
+    }
+
+}
