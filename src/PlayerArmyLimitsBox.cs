@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
 
 public class PlayerArmyLimitsBox : MonoBehaviour {
     public GameObject limitsBox;

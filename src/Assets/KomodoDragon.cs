@@ -1,5 +1,4 @@
 using System;
-using PathologicalGames;
 using static SharedSwitches;
 using static Util;
 using UnityEngine;

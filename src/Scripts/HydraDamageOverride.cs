@@ -1,4 +1,3 @@
-using UmbraMazeMagician;
 using UnityEngine;
 
 public class HydraDamageOverride : MonoBehaviour, AnimDamageOverride

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using UmbraMazeMagician;
 using UnityEngine;
 
 public class HydraDamageProcessor : IDamageTakerProcessor

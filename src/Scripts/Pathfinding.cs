@@ -35,7 +35,7 @@ public class Pathfinding : MonoBehaviour {
 
     void Update() {
 
-        if (animalScript.getCurrentActivityMode() != ActivityModeEnum.REPLAY) {
+        if (animalScript.getCurrentActivityMode() != ActivityMode.REPLAY) {
             if (disabled || mainScript == null || mainScript.getPathFinding() == 1 || (fpsAnimControl != null && fpsAnimControl.checkIsFPS())) {
                 motionTargetEffective.position = motionTarget.position;
                 return;

@@ -54,14 +54,14 @@ public class TransferGate : MonoBehaviour
 		Rigidbody rigidbody = FPSCapsule != null ? FPSCapsule.GetComponent<Rigidbody>() : null;
 		if (FPSCapsule != null && rigidbody != null)
 		{
-			generic.setIsTransfer(isTransfer: true);
+			generic.setIsTransfer(transfer: true);
 			rigidbody.isKinematic = true;
 			rigidbody.useGravity = false;
 			yield return new WaitForEndOfFrame();
 			FPSCapsule.transform.position = spawnPosition.position;
 			generic.FPSDock.transform.rotation = spawnPosition.rotation;
 			yield return new WaitForSeconds(0.2f);
-			generic.setIsTransfer(isTransfer: false);
+			generic.setIsTransfer(transfer: false);
 			rigidbody.isKinematic = false;
 			rigidbody.useGravity = true;
 		}

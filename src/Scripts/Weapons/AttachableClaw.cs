@@ -4,6 +4,7 @@ using System;
 public class AttachableClaw : IAttachedWeapon
 {
     public EnemySearcher enemySearcherScript;
+    private const int NORMAL = 1, HIT_BACK = 2, HIT_FORWARD = 3, PIERCING = 4;
     private int state = NORMAL;
     private float nextTimeToHit = 0f;
     private float timeInState = 0f;

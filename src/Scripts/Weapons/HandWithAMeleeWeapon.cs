@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class HandWithAMeleeWeapon : IAttachedWeapon
 {
+    private const int NORMAL = 1, ATTACK = 2, ATTACK_READY = 3, ATTACK_STRIKE = 4;
     private int state = NORMAL, attackState = ATTACK_READY;
     public EnemySearcher enemySearcherScript;
     public Transform bone1;

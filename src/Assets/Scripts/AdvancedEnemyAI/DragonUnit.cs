@@ -39,7 +39,7 @@ public abstract class DragonUnit : IAnimal
 
 	protected abstract IJointStrengthControl getJointStrengthControl();
 
-	protected void fly(float minSpeedForGlide, float minDistanceForGlide, float dirForce, float dirSpeed, float minTurn, float distanceToTarget2D, float descentDistance, float minDistance, float cruisingAltitudeAdj, float minAltitude, Vector3 groundPos, Vector3 targetPos, float minLiftForBalance, float heightDiffClamp, float liftSpeed, float liftForce, float driveForce, float sidewaysMotionStabilityForce, float maxSpeed, float breakDistance, float stopDistance)
+	protected void fly(float minSpeedForGlide, float minDistanceForGlide, float dirForce, float dirSpeed, float minTurn, float distanceToTarget2D, float descentDistance, float minDistance, float cruisingAltitudeAdj, float minAltitude, Vector3 groundPos, Vector3 targetPos, float minLiftForBalance, float heightDiffClamp, float liftSpeed, float liftForce, float driveForce, float sidewaysMotionStabilityForce, float maxSpeed, float breakDistance, float stopDistance = 0f)
 	{
 		if (distanceToTarget2D < 10f)
 		{

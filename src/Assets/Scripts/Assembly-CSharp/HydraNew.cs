@@ -62,21 +62,21 @@ public class HydraNew : GenericAnimal
 
 	public override void idle()
 	{
-		this.activityMode = GenericAnimal.ActivityMode.IDLE;
+		this.activityMode = ActivityMode.IDLE;
 		this.backLegsAnimatorPlay("BackIdle", 0.3f, 1f);
 		this.frontLegsAnimatorPlay("FrontIdle", 0.3f, 1f);
 	}
 
 	public override void walk()
 	{
-		this.activityMode = GenericAnimal.ActivityMode.WALK;
+		this.activityMode = ActivityMode.WALK;
 		this.backLegsAnimatorPlay("BackWalk", 0.3f, 2f);
 		this.frontLegsAnimatorPlay("FrontWalk", 0.3f, 2f);
 	}
 
 	public override void run()
 	{
-		this.activityMode = GenericAnimal.ActivityMode.RUN;
+		this.activityMode = ActivityMode.RUN;
 		this.backLegsAnimatorPlay("BackRun", 0.3f, 4f);
 		this.frontLegsAnimatorPlay("FrontRun", 0.3f, 4f);
 	}

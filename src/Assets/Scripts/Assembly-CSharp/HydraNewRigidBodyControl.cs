@@ -1,5 +1,4 @@
 using UnityEngine;
-using Util = Debugging.Util;
 
 public class HydraNewRigidBodyControl : IAnimalRigidBodyControl {
     public Rigidbody tail1;

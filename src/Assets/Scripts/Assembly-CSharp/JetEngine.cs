@@ -89,7 +89,7 @@ public class JetEngine : IAttachedWeapon
 		float cruisingAltitude = getCruisingAltitude(distance2D);
 		if (state == 1)
 		{
-			if ((distanceToGround > restingHeight + 1f || cruisingAltitude > animalScript.getHeightReferencePos().y + 0.2f) && Vector3.Angle(Vector3.up, ((Component)this).transform.up) > 30f && Vector3.Angle(Vector3.up, ((Component)engine).forward) > 140f)
+			if ((distanceToGround > restingHeight + 1f || cruisingAltitude > animalScript.getHeightReferencePos().y + 0.2f) && Vector3.Angle(Vector3.up, ((Component)this).transform.up) > 30f && Vector3.Angle(Vector3.up, ((Component)engine).transform.forward) > 140f)
 			{
 				turnOnJetStream();
 				state = 2;
@@ -113,7 +113,7 @@ public class JetEngine : IAttachedWeapon
 			{
 				parentRigidBody.AddForce(((Component)directioner).transform.right * 400f * scale2D);
 			}
-			if ((distanceToGround < restingHeight + 0.5f && cruisingAltitude < animalScript.getHeightReferencePos().y) || Vector3.Angle(Vector3.up, ((Component)this).transform.up) < 25f || Vector3.Angle(Vector3.up, ((Component)engine).forward) < 135f)
+			if ((distanceToGround < restingHeight + 0.5f && cruisingAltitude < animalScript.getHeightReferencePos().y) || Vector3.Angle(Vector3.up, ((Component)this).transform.up) < 25f || Vector3.Angle(Vector3.up, ((Component)engine).transform.forward) < 135f)
 			{
 				turnOffJetStream();
 				state = 1;

@@ -77,7 +77,7 @@ public class JetEngine2 : IAttachedWeapon
 			orientateEngine();
 			if (attackState == 1)
 			{
-				if (Vector3.Angle(((Component)this).transform.up, ((Component)engine).forward) < 140f)
+				if (Vector3.Angle(((Component)this).transform.up, ((Component)engine).transform.forward) < 140f)
 				{
 					turnOnJetStream();
 					attackState = 2;
@@ -98,7 +98,7 @@ public class JetEngine2 : IAttachedWeapon
 					parentRigidBody.AddForce(((Component)directioner).transform.right * 400f * scale2D);
 				}
 				parentRigidBody.AddForce(-((Component)engine).transform.forward * 5000f * scale2D);
-				if (Vector3.Angle(((Component)this).transform.up, ((Component)engine).forward) > 145f)
+				if (Vector3.Angle(((Component)this).transform.up, ((Component)engine).transform.forward) > 145f)
 				{
 					turnOffJetStream();
 					attackState = 1;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Util = Debugging.Util;
 
 public class MinotaurNew : GenericAnimal {
     private static int aliveCount;

@@ -69,12 +69,12 @@ public class Humanoid1 : BaseAnimal
 		if (isSidewaysDirectionStable(0.4f) && isFrontDirectionStable(0.4f))
 		{
 			balancing(forwardBalancingForce: 5000f * scale3D, sidewaysBalancingForce: 5000f * scale3D
-				, movementDrag : 7f, rotationDrag: 7f);
+				, forwardBalancingSpeed: 7f, sidewaysBalancingSpeed: 7f);
 		}
-		checkBalance(maximumSidewaysAngle: 0.4f, maximumFrontAngle: 0.4f
-			, acceptableSidewaysAngle: 0.2f, acceptableFrontAngle: 0.2f
-			, upForce: 5000f * scale3D, turnSpeed: 5f
-			, runSpeedThreshold: 1f, volumeMultiplyer: 2f);
+		checkBalance(sidewaysAngleMax: 0.4f, forwardAngleMax: 0.4f
+			, sidewaysAngleStable: 0.2f, forwardAngleStable: 0.2f
+			, balancingForce: 5000f * scale3D, balancingSpeed: 5f
+			, timeToGetUpMin: 1f, timeToGetUpMax: 2f);
 	}
 
 	protected override void processWalking()
@@ -82,13 +82,13 @@ public class Humanoid1 : BaseAnimal
 		if (isSidewaysDirectionStable(0.4f) && isFrontDirectionStable(0.4f))
 		{
 			balancing(forwardBalancingForce: 5000f * scale3D, sidewaysBalancingForce: 5000f * scale3D
-				, movementDrag: 7f, rotationDrag: 7f);
-			direction(force: 1500f * scale3D, turningSpeed: 7f);
+				, forwardBalancingSpeed: 7f, sidewaysBalancingSpeed: 7f);
+			direction(force: 1500f * scale3D, speed: 7f);
 		}
-		checkBalance(maximumSidewaysAngle: 0.4f, maximumFrontAngle: 0.4f
-			, acceptableSidewaysAngle: 0.2f, acceptableFrontAngle: 0.2f
-			, upForce: 5000f * scale3D, turnSpeed: 5f
-			, runSpeedThreshold: 1f, volumeMultiplyer: 2f);
+		checkBalance(sidewaysAngleMax: 0.4f, forwardAngleMax: 0.4f
+			, sidewaysAngleStable: 0.2f, forwardAngleStable: 0.2f
+			, balancingForce: 5000f * scale3D, balancingSpeed: 5f
+			, timeToGetUpMin: 1f, timeToGetUpMax: 2f);
 	}
 
 	protected override void processRunning()
@@ -96,14 +96,14 @@ public class Humanoid1 : BaseAnimal
 		if (isSidewaysDirectionStable(0.4f) && isFrontDirectionStable(0.4f))
 		{
 			balancing(forwardBalancingForce: 8000f * scale3D, sidewaysBalancingForce: 8000f * scale3D
-				, movementDrag: 7f, rotationDrag: 7f);
-			direction(force: 2000f * scale3D, turningSpeed: 10f);
-			applyRunForces(runForce: 1000f * scale3D, runBalancingForce: 500f * scale3D, movementSpeed: runSpeed * getPropsOverride().getScale());
+				, forwardBalancingSpeed: 7f, sidewaysBalancingSpeed: 7f);
+			direction(force: 2000f * scale3D, speed: 10f);
+			applyRunForces(driveForce: 1000f * scale3D, sidewaysMotionStabilityForce: 500f * scale3D, maxSpeed: runSpeed * getPropsOverride().getScale());
 		}
-		checkBalance(maximumSidewaysAngle: 0.4f, maximumFrontAngle: 0.4f
-			, acceptableSidewaysAngle: 0.2f, acceptableFrontAngle: 0.2f
-			, upForce: 5000f * scale3D, turnSpeed: 5f
-			, runSpeedThreshold: 1f, volumeMultiplyer: 2f);
+		checkBalance(sidewaysAngleMax: 0.4f, forwardAngleMax: 0.4f
+			, sidewaysAngleStable: 0.2f, forwardAngleStable: 0.2f
+			, balancingForce: 5000f * scale3D, balancingSpeed: 5f
+			, timeToGetUpMin: 1f, timeToGetUpMax: 2f);
 	}
 
 	protected override void processAttacking()

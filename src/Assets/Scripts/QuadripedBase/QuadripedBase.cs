@@ -89,12 +89,12 @@ public class QuadripedBase : BaseAnimal
 		if (isSidewaysDirectionStable(0.3f) && isFrontDirectionStable(0.5f))
 		{
 			balancing(forwardBalancingForce: forwardBalancingForce * scale3D, sidewaysBalancingForce: sidewaysBalancingForce * scale3D
-				, movementDrag: 7f, rotationDrag: 7f);
+				, forwardBalancingSpeed: 7f, sidewaysBalancingSpeed: 7f);
 		}
-		checkBalance(maximumSidewaysAngle: 0.3f, maximumFrontAngle: 0.5f
-			, acceptableSidewaysAngle: 0.2f, acceptableFrontAngle: 0.2f
-			, upForce: getUpForce * scale3D, turnSpeed: 5f
-			, runSpeedThreshold: 1.5f, volumeMultiplyer: 2f);
+		checkBalance(sidewaysAngleMax: 0.3f, forwardAngleMax: 0.5f
+			, sidewaysAngleStable: 0.2f, forwardAngleStable: 0.2f
+			, balancingForce: getUpForce * scale3D, balancingSpeed: 5f
+			, timeToGetUpMin: 1.5f, timeToGetUpMax: 2f);
 	}
 
 	protected override void processWalking()
@@ -102,13 +102,13 @@ public class QuadripedBase : BaseAnimal
 		if (isSidewaysDirectionStable(0.3f) && isFrontDirectionStable(0.5f))
 		{
 			balancing(forwardBalancingForce: forwardBalancingForce * scale3D, sidewaysBalancingForce: sidewaysBalancingForce * scale3D
-				, movementDrag: 7f, rotationDrag: 7f);
-			direction(force: walkTurningForce * scale3D, turningSpeed: walkTurningSpeed);
+				, forwardBalancingSpeed: 7f, sidewaysBalancingSpeed: 7f);
+			direction(force: walkTurningForce * scale3D, speed: walkTurningSpeed);
 		}
-		checkBalance(maximumSidewaysAngle: 0.3f, maximumFrontAngle: 0.5f
-			, acceptableSidewaysAngle: 0.2f, acceptableFrontAngle: 0.2f
-			, upForce: getUpForce * scale3D, turnSpeed: 5f
-			, runSpeedThreshold: 1.5f, volumeMultiplyer: 2f);
+		checkBalance(sidewaysAngleMax: 0.3f, forwardAngleMax: 0.5f
+			, sidewaysAngleStable: 0.2f, forwardAngleStable: 0.2f
+			, balancingForce: getUpForce * scale3D, balancingSpeed: 5f
+			, timeToGetUpMin: 1.5f, timeToGetUpMax: 2f);
 	}
 
 	protected override void processRunning()
@@ -116,14 +116,14 @@ public class QuadripedBase : BaseAnimal
 		if (isSidewaysDirectionStable(0.3f) && isFrontDirectionStable(0.5f))
 		{
 			balancing(forwardBalancingForce: forwardBalancingForce * scale3D, sidewaysBalancingForce: sidewaysBalancingForce * scale3D
-				, movementDrag: 10f, rotationDrag: 10f);
-			direction(force: runTurningForce * scale3D, turningSpeed: runTurningSpeed);
-			applyRunForces(runForce: runForce * scale3D, runBalancingForce: runBalanceForce * scale3D, movementSpeed: runSpeed * getPropsOverride().getScale());
+				, forwardBalancingSpeed: 10f, sidewaysBalancingSpeed: 10f);
+			direction(force: runTurningForce * scale3D, speed: runTurningSpeed);
+			applyRunForces(driveForce: runForce * scale3D, sidewaysMotionStabilityForce: runBalanceForce * scale3D, maxSpeed: runSpeed * getPropsOverride().getScale());
 		}
-		checkBalance(maximumSidewaysAngle: 0.3f, maximumFrontAngle: 0.5f
-			, acceptableSidewaysAngle: 0.2f, acceptableFrontAngle: 0.2f
-			, upForce: getUpForce * scale3D, turnSpeed: 5f
-			, runSpeedThreshold: 1.5f, volumeMultiplyer: 2f);
+		checkBalance(sidewaysAngleMax: 0.3f, forwardAngleMax: 0.5f
+			, sidewaysAngleStable: 0.2f, forwardAngleStable: 0.2f
+			, balancingForce: getUpForce * scale3D, balancingSpeed: 5f
+			, timeToGetUpMin: 1.5f, timeToGetUpMax: 2f);
 	}
 
 	protected override void processAttacking()

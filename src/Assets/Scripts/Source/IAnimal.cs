@@ -443,7 +443,7 @@ public abstract class IAnimal : MonoBehaviour
         return propsOverrideScript;
     }
 
-    public bool sameFloor(Vector3 position, float upTolerance, float downTolerance)
+    public bool sameFloor(Vector3 position, float upTolerance = 0f, float downTolerance = 6f)
     {
         return position.y < (getHeightReferencePos().y + upTolerance) && position.y > (getHeightReferencePos().y - downTolerance);
     }

@@ -1,4 +1,3 @@
-using RootMotion.Dynamics;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using RootMotion.Dynamics;
 using UnityEngine;
 
 public class CrixusTheGaulJointStrengthControl : HumanJointStrengthControl

@@ -20,6 +20,7 @@ public class GameSettings : MonoBehaviour
     private static int LANGUAGE;
 
     private const string ANTI_ALIASING_KEY = "ANTI_ALIASING_KEY";
+    public const int AA_FXAA = 2;
     private static int ANTI_ALIASING;
 
     private const string RESOLUTION_KEY = "RESOLUTION_KEY";

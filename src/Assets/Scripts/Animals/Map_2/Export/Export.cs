@@ -132,7 +132,7 @@ public class Export : Snakes
             subState = 2;
         }
 
-        Enemy target = enemySearcher.getClosestEnemy();
+        IAnimalInfo target = enemySearcher.getClosestEnemy();
 
         if(target != null)
         {
@@ -186,7 +186,7 @@ public class Export : Snakes
             }
         }
 
-        Enemy target = enemySearcher.getClosestEnemy();
+        IAnimalInfo target = enemySearcher.getClosestEnemy();
 
         if(target != null)
         {
@@ -199,7 +199,7 @@ public class Export : Snakes
     protected override void processFightState()
     {
 
-        Enemy target = enemySearcher.getClosestEnemy();
+        IAnimalInfo target = enemySearcher.getClosestEnemy();
 
         if(target != null)
         {

@@ -64,7 +64,7 @@ public class RobotML3 : BaseAnimal {
 		ML3_ElectromagneticArtillery additionalArtillery = null;
 		ML3_AircraftLauncher additionalAircraftLauncher = null;
 		ML3_Paralysis additionalParalysis = null;
-		foreach (var item in rigidBodyControlScript.getAttachedWeapons().Keys) {
+		foreach (IAttachedWeapon item in rigidBodyControlScript.getAttachedWeapons().Keys) {
 			if (item.gameObject.tag == "AdditionalWeapons") {
 				ML3_ElectromagneticArtillery scr1 = item.transform.GetComponentInChildren<ML3_ElectromagneticArtillery> ();
 				ML3_AircraftLauncher scr2 = item.transform.GetComponentInChildren<ML3_AircraftLauncher> ();

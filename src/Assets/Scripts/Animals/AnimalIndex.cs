@@ -1,0 +1,4 @@
+public enum AnimalIndex
+{
+    STAG_BEETLE = 46
+}

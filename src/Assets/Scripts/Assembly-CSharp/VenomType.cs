@@ -1,0 +1,6 @@
+public enum VenomType
+{
+    SABRE_TOOTHED_SPIDER,
+    EMPEROR_SCORPION,
+    KOMODO_DRAGON
+}

@@ -1,0 +1,6 @@
+public enum BloodType
+{
+    NONE,
+    RED_BLOOD,
+    INSECT_BLOOD
+}

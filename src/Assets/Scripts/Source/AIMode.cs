@@ -1,0 +1,10 @@
+public enum AIMode
+{
+    NONE,
+    IDLE,
+    ENEMY_SEARCH,
+    FIGHT,
+    ESCAPE,
+    FORCE_RUN_TO_DESTINATION,
+    FORCE_WALK_TO_DESTINATION
+}

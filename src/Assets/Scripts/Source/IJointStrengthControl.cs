@@ -1,0 +1,7 @@
+public interface IJointStrengthControl
+{
+    void breakLimbsTemporarily();
+    void restoreLimbsStrength();
+    void restoreLimbsStrengthPartial();
+    void breakAllLimbs();
+}

@@ -1,0 +1,5 @@
+public enum AnimalMovementState
+{
+    Alive,
+    Dying
+}

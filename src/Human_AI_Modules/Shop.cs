@@ -1,0 +1,8 @@
+public class Shop
+{
+    // Prefab indices (PrefabsManager: 28 = "Animals/SlowMo").
+    public enum HUMANS
+    {
+        SLOWMO = 28
+    }
+}

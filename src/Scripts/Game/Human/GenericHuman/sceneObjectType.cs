@@ -1,0 +1,5 @@
+public enum sceneObjectType
+{
+    GENERIC_HUMAN = 71,
+    HOPLITE = 70
+}

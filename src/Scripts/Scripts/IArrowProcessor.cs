@@ -1,0 +1,5 @@
+public interface IArrowProcessor
+{
+    void processLeftArrowClick();
+    void processRightArrowClick();
+}

@@ -1,0 +1,4 @@
+public interface AnimDamageOverride
+{
+    void applyDamageMultiplier(float multiplier);
+}
