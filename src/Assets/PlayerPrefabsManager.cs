@@ -87,8 +87,8 @@ public class PlayerPrefabsManager : MonoBehaviour
     public void deletePrefab(int i)
     {
         int index = page * 8 + i;
-        System.IO.File.Delete(Application.persistentDataPath + "\\" + prefabFileNames[index]);
-        System.IO.File.Delete(Application.persistentDataPath + "\\" + prefabFileNames[index] + BuildingPrefabManager.IMAGE_SUFFIX);
+        System.IO.File.Delete(Application.persistentDataPath + "/" + prefabFileNames[index]);
+        System.IO.File.Delete(Application.persistentDataPath + "/" + prefabFileNames[index] + BuildingPrefabManager.IMAGE_SUFFIX);
         init();
     }
 

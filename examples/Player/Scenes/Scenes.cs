@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -25,5 +27,30 @@ public static class Scenes
         LogoScene script = logo.AddComponent<LogoScene>();
         script.logoAnimator = logo.GetComponent<Animator>();
         return script;
+    }
+
+    // The settings object a scene holds: GameSettings with its GameSettingsUtil (its Awake loads, writes the defaults of
+    // and applies the settings, once a run).
+    public static GameSettings CreateGameSettings()
+    {
+        GameObject go = new GameObject("GameSettings");
+        go.SetActive(false);
+        GameSettings settings = go.AddComponent<GameSettings>();
+        settings.gameSettingsUtil = go.AddComponent<GameSettingsUtil>();
+        go.SetActive(true);
+        return settings;
+    }
+
+    // The translation table, its SteamTranslationFile read from the shipped Data/SteamTranslation.tsv beside the program
+    // (its Awake fills the tables once a run, before any TextLanguageSet starts).
+    public static Translation CreateTranslation()
+    {
+        GameObject go = new GameObject("Translation");
+        go.SetActive(false);
+        Translation translation = go.AddComponent<Translation>();
+        string file = Path.Combine(AppContext.BaseDirectory, "Data", "SteamTranslation.tsv");
+        translation.SteamTranslationFile = new TextAsset(File.ReadAllText(file));
+        go.SetActive(true);
+        return translation;
     }
 }

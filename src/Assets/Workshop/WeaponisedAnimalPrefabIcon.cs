@@ -24,11 +24,11 @@ public class WeaponisedAnimalPrefabIcon : MonoBehaviour, IPointerDownHandler
 
         if (this.isWorkshopPrefab)
         {
-            this.prefabUnpacker.initUnpacker(WorkshopDownloader.workshopWeaponisedAnimalPrefabsFolder() + "\\" + this.fileName);
+            this.prefabUnpacker.initUnpacker(WorkshopDownloader.workshopWeaponisedAnimalPrefabsFolder() + "/" + this.fileName);
         }
         else
         {
-            this.prefabUnpacker.initUnpacker(Application.persistentDataPath + "\\" + this.fileName);
+            this.prefabUnpacker.initUnpacker(Application.persistentDataPath + "/" + this.fileName);
         }
 
         this.unitPlacer.setUnitPrefabs(this.wepAnimPrefabHighlight, PrefabsManager.WEAPONISED_ANIMAL_PREFAB_INDEX);

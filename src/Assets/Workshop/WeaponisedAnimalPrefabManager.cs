@@ -50,7 +50,7 @@ public class WeaponisedAnimalPrefabManager : MonoBehaviour
 
     private void saveWepAnimPrefab(WeaponisedAnimalPrefab prefab)
     {
-        string filePath = Application.persistentDataPath + "\\" + WeaponisedAnimalPrefabManager.PREFAB_PREFIX + prefab.getName()
+        string filePath = Application.persistentDataPath + "/" + WeaponisedAnimalPrefabManager.PREFAB_PREFIX + prefab.getName()
             + "_" + System.DateTime.Now.Year + "-" + System.DateTime.Now.DayOfYear + "-" + System.DateTime.Now.Hour
             + "-" + System.DateTime.Now.Second + "-" + System.DateTime.Now.Millisecond;
         FileStream file = File.Open(filePath, FileMode.Create);

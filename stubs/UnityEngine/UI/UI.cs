@@ -28,15 +28,53 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour { }
 
+    // A click raises onClick (the calls a scene wires to a button).
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
     public class Toggle : Selectable
     {
-        public bool isOn;
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool on;
+
+        // Setting the value (as a click does) raises onValueChanged when the value changes.
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                if (value == on) return;
+                on = value;
+                onValueChanged.Invoke(on);
+            }
+        }
     }
 
     public class Dropdown : Selectable
     {
-        public int value;
+        public class DropdownEvent : UnityEvent<int> { }
+
+        public DropdownEvent onValueChanged = new DropdownEvent();
         public Text captionText;
+        int selected;
+
+        // Setting the value (as picking an option does) raises onValueChanged when the value changes.
+        public int value
+        {
+            get { return selected; }
+            set
+            {
+                if (value == selected) return;
+                selected = value;
+                onValueChanged.Invoke(selected);
+            }
+        }
     }
 
     public class InputField : Selectable

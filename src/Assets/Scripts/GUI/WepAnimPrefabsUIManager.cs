@@ -93,8 +93,8 @@ public class WepAnimPrefabsUIManager : MonoBehaviour
     public void deletePrefab(int i)
     {
         int n = currentPage * 8 + i;
-        System.IO.File.Delete(folderPath + "\\" + prefabFileNames[n]);
-        System.IO.File.Delete(folderPath + "\\" + prefabFileNames[n] + WeaponisedAnimalPrefabManager.IMAGE_SUFFIX);
+        System.IO.File.Delete(folderPath + "/" + prefabFileNames[n]);
+        System.IO.File.Delete(folderPath + "/" + prefabFileNames[n] + WeaponisedAnimalPrefabManager.IMAGE_SUFFIX);
 
         init();
     }

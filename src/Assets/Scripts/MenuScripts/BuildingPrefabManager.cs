@@ -97,7 +97,7 @@ public class BuildingPrefabManager : MonoBehaviour
 
     void saveBuildingPrefab(BuildingPrefab prefab)
     {
-        string path = Application.persistentDataPath + "\\" + PREFAB_PREFIX + prefab.getName() + "_" + DateTime.Now.Year
+        string path = Application.persistentDataPath + "/" + PREFAB_PREFIX + prefab.getName() + "_" + DateTime.Now.Year
             + "-" + DateTime.Now.DayOfYear + "-" + DateTime.Now.Hour + "-" + DateTime.Now.Second + "-" + DateTime.Now.Millisecond;
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Open(path, FileMode.CreateNew);

@@ -22,15 +22,15 @@ public class BuildingPrefabUnitIcon : MonoBehaviour, IPointerDownHandler
         UnitIcon.selectedUnitIconAnimator.Play("ButtonSelected");
         if (workshopPrefab)
         {
-            buildingPrefabUnpacker.initUnpacker(WorkshopDownloader.workshopPrefabsFolder() + "\\" + fileName);
+            buildingPrefabUnpacker.initUnpacker(WorkshopDownloader.workshopPrefabsFolder() + "/" + fileName);
         }
         else if(userCreatedPrefab)
         {
-            buildingPrefabUnpacker.initUnpacker(Application.persistentDataPath + "\\" + fileName);
+            buildingPrefabUnpacker.initUnpacker(Application.persistentDataPath + "/" + fileName);
         }
         else
         {
-            buildingPrefabUnpacker.initUnpacker(Application.streamingAssetsPath + "\\BuildingPrefabs\\" + fileName);
+            buildingPrefabUnpacker.initUnpacker(Application.streamingAssetsPath + "/BuildingPrefabs/" + fileName);
         }
         unitPlacer.setUnitPrefabs(buildingPrefabHighlight, PrefabsManager.BUILDING_PREFAB_INDEX);
         buttonPingAtCam.playClickSound();

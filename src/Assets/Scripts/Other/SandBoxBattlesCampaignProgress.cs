@@ -42,31 +42,31 @@ public class SandBoxBattlesCampaignProgress : MonoBehaviour
 
     public static bool isBattle1Won()
     {
-        return SBB_BATTLE1 == 1;
+        return SBB_BATTLE1 == SandBoxCustomBattleInit.CUSTOM_BATTLE_VICTORY_KEY_VALUE;
     }
 
     public static bool isBattle2Won()
     {
-        return SBB_BATTLE2 == 1;
+        return SBB_BATTLE2 == SandBoxCustomBattleInit.CUSTOM_BATTLE_VICTORY_KEY_VALUE;
     }
 
     public static bool isBattle3Won()
     {
-        return SBB_BATTLE3 == 1;
+        return SBB_BATTLE3 == SandBoxCustomBattleInit.CUSTOM_BATTLE_VICTORY_KEY_VALUE;
     }
 
     public static bool isBattle4Won()
     {
-        return SBB_BATTLE4 == 1;
+        return SBB_BATTLE4 == SandBoxCustomBattleInit.CUSTOM_BATTLE_VICTORY_KEY_VALUE;
     }
     public static bool isBattle5Won()
     {
-        return SBB_BATTLE5 == 1;
+        return SBB_BATTLE5 == SandBoxCustomBattleInit.CUSTOM_BATTLE_VICTORY_KEY_VALUE;
     }
 
     public static bool isBattle6Won()
     {
-        return SBB_BATTLE6 == 1;
+        return SBB_BATTLE6 == SandBoxCustomBattleInit.CUSTOM_BATTLE_VICTORY_KEY_VALUE;
     }
 
 }

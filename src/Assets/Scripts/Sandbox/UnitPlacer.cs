@@ -64,7 +64,7 @@ public class UnitPlacer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
         {
             if (Input.GetKey("left ctrl") || Input.GetKey("right ctrl"))
             {
-                unitHighlight.SetActive(false);
+                hideUnitHighlight();
                 leftMouseDownInPlacableArea = false;
                 movingBuildingBlocks();
             }

@@ -23,7 +23,7 @@ public class InitiateSandBoxCampaignBattle : MonoBehaviour, IPointerDownHandler
     {
         AudioSource.PlayClipAtPoint(click, new Vector3(0, 0, 0), 0.5f);
         OnReturnToMainMenuScript.menuToShowOnReturn = menuToShowOnReturn;
-        SandBoxCustomBattleInit.INIT_CUSTOM_BATTLE(Application.streamingAssetsPath + "\\" + mapName, victoryKey, tutorialText);
+        SandBoxCustomBattleInit.INIT_CUSTOM_BATTLE(Application.streamingAssetsPath + "/" + mapName, victoryKey, tutorialText);
         blockerForAllButton.SetActive(true);
         phaderAnimator.Play("PhadeOut0_25");
         StartCoroutine(moveToScene(0.25f));

@@ -17,7 +17,7 @@ public class InitiateSandBoxCustomBattle : MonoBehaviour, IPointerDownHandler
     {
         AudioSource.PlayClipAtPoint(click, new Vector3(0, 0, 0), 0.5f);
         OnReturnToMainMenuScript.menuToShowOnReturn = OnReturnToMainMenuScript.MENU_TO_SHOW.USER_BATTLES;
-        SandBoxCustomBattleInit.INIT_CUSTOM_BATTLE(Application.persistentDataPath + "\\" + SandBoxMapPersister.MAP_PREFIX + text.text, "", "");
+        SandBoxCustomBattleInit.INIT_CUSTOM_BATTLE(Application.persistentDataPath + "/" + SandBoxMapPersister.MAP_PREFIX + text.text, "", "");
         blockerForAllButton.SetActive(true);
         phaderAnimator.Play("PhadeOut0_25");
         StartCoroutine(moveToScene(0.25f));

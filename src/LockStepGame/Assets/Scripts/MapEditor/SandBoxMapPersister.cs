@@ -12,7 +12,7 @@ public class SandBoxMapPersister : MonoBehaviour
 
     public static void saveMap(SandBoxMap sandboxMap) 
     {
-        saveMap(sandboxMap, Application.persistentDataPath + "\\" + MAP_PREFIX + sandboxMap.mapName);
+        saveMap(sandboxMap, Application.persistentDataPath + "/" + MAP_PREFIX + sandboxMap.mapName);
     }
     
     public static void saveMap(SandBoxMap sandboxMap, string filePath) 
@@ -32,7 +32,7 @@ public class SandBoxMapPersister : MonoBehaviour
     
     public static void deleteMap(SandBoxMap sandboxMap)
     {
-        File.Delete(Application.persistentDataPath + "\\" + MAP_PREFIX + sandboxMap.mapName);
+        File.Delete(Application.persistentDataPath + "/" + MAP_PREFIX + sandboxMap.mapName);
     }
     
     public static void loadWorkshopMaps(out SortedList<int,string> mapFileLocations,out SortedList<int,SandBoxMap> maps, out SortedList<int,Texture2D> mapTextures)

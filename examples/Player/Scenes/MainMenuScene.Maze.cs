@@ -1,0 +1,72 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The main menu's FPS maze challenge, in its plainest form:
+// - a "Challenge" button in the main part opens challengePart (MainMenu.Start also opens it on the way back from the
+//   maze; its back button returns to the main part), which holds the MazePopUp: the maze coins banked in the save
+//   file, one MazeAnimalDisplay per animal that maze coins buy (copied from a template by MazePopUp.Awake; its Exchange
+//   is the entry's button), the "not enough coins"
+//   pop-up, and the Battle button;
+// - the main menu's FPSMazeBattleManage (isSandbox false): Battle → StartMazeBattle → the "Sandbox" scene plays the map
+//   StreamingAssets/Maps/SandBoxMap_Maze.
+// Maze coins buy the sabre-toothed spider's second skin, the one the sandbox's skins menu locks (AnimalLock).
+public partial class MainMenuScene
+{
+    public const int MAZE_SKIN_PRICE = 100;
+
+    public TransitionButton challengeButton, challengeBackButton;
+    public MazePopUp mazePopUp;
+    public MazeAnimalDisplay mazeAnimalDisplayTemplate;
+    public Transform mazeAnimalDisplayParent;
+    public Text mazeCoinsText;
+    public GameObject notEnoughCoinPopUp;
+    public Button mazeBattleButton;
+    public FPSMazeBattleManage fpsMazeBattleManage;
+
+    partial void buildMaze()
+    {
+        challengeButton = transition(mainPart.transform, "ChallengeButton", null, challengePart);
+        challengeBackButton = transition(challengePart.transform, "BackButton", null, mainPart);
+        challengeBackButton.toDeactivate = challengePart;
+
+        GameObject popUp = node("MazePopUp", challengePart.transform, false);
+        mazeCoinsText = text(popUp.transform, "TotalMazeCoins");
+        notEnoughCoinPopUp = node("NotEnoughCoinPopUp", popUp.transform, false);
+        mazeAnimalDisplayParent = node("Animals", popUp.transform).transform;
+
+        GameObject template = node("MazeAnimalDisplay", popUp.transform, false);
+        template.AddComponent<RectTransform>();
+        mazeAnimalDisplayTemplate = template.AddComponent<MazeAnimalDisplay>();
+        mazeAnimalDisplayTemplate.ExchangeBtn = node("ExchangeBtn", template.transform);
+        mazeAnimalDisplayTemplate.OwnBtn = node("OwnBtn", template.transform, false);
+        mazeAnimalDisplayTemplate.AnimalIcon = node("AnimalIcon", template.transform).AddComponent<Image>();
+        mazeAnimalDisplayTemplate.NeedCoinTxt = text(template.transform, "NeedCoin");
+
+        mazePopUp = popUp.AddComponent<MazePopUp>();
+        mazePopUp.TotalScoreTxt = mazeCoinsText;
+        mazePopUp.MazeAnimalDisplay = mazeAnimalDisplayTemplate;
+        mazePopUp.MazeAnimalDisplayParent = mazeAnimalDisplayParent;
+        mazePopUp.NotEnoughCoin = notEnoughCoinPopUp;
+        AnimalIDAndSprite spiderSkin = new AnimalIDAndSprite();
+        spiderSkin.AnimalID = UnitPrefabs.SABRE_TOOTHED_SPIDER;
+        spiderSkin.AnimalSprite = new Sprite();
+        spiderSkin.NeedCoin = MAZE_SKIN_PRICE;
+        mazePopUp.ExchangeAnimalInfo = new AnimalIDAndSprite[] { spiderSkin };
+
+        GameObject manager = node("FPSMazeBattleManage", canvas.transform);
+        fpsMazeBattleManage = manager.AddComponent<FPSMazeBattleManage>();
+        setSerialized(fpsMazeBattleManage, "isSandbox", false);
+        setSerialized(fpsMazeBattleManage, "loadingScreen", loadingScreen);
+
+        mazeBattleButton = node("BattleButton", popUp.transform).AddComponent<Button>();
+        mazeBattleButton.onClick.AddListener(mazePopUp.Battle);
+        popUp.SetActive(true);
+    }
+
+    // A [SerializeField] private field of a script, set as the scene file sets it.
+    static void setSerialized(Object script, string field, object value)
+    {
+        script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
+    }
+}

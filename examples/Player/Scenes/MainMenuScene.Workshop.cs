@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// The main menu's community battles, in their plainest form: the community battles menu holds CommunityMapsManager,
+// which lists the maps of the subscribed Steam Workshop items (WorkshopDownloader) on 9 plates, 9 a page, with the
+// "no subscriptions" message when there are none; a plate's button plays its map as a custom battle in the "Sandbox".
+// Buttons the scene wires to a method (the plates, the page arrows, the workshop link) are Buttons with onClick.
+public partial class MainMenuScene
+{
+    public CommunityMapsManager communityMaps;
+    public GameObject[] communityMapPlates;
+    public Text[] communityMapNames;
+    public RawImage[] communityMapImages;
+    public Button[] communityMapPlayButtons;
+    public Text communityMapsPageInfo;
+    public GameObject noSubscriptionsMessage;
+    public Button communityMapsNextPage, communityMapsPreviousPage, openSteamWorkshopButton;
+
+    partial void buildWorkshop()
+    {
+        GameObject list = node("CommunityMaps", communityBattlesMenu.transform, false);
+        communityMaps = list.AddComponent<CommunityMapsManager>();
+        communityMaps.buttonPingAtCam = buttonPing;
+        communityMaps.parentPopUp = communityBattlesMenu;
+        communityMaps.communityMapsPopUp = list;
+        communityMaps.blockerForAllButton = blocker;
+        communityMaps.loadingScreen = loadingScreen;
+        communityMaps.phaderAnimator = phader;
+
+        communityMapPlates = new GameObject[9];
+        communityMapNames = new Text[9];
+        communityMapImages = new RawImage[9];
+        communityMapPlayButtons = new Button[9];
+        for (int i = 0; i < 9; i++)
+        {
+            int plate = i;
+            communityMapPlates[i] = node("Map" + (i + 1), list.transform);
+            communityMapNames[i] = text(communityMapPlates[i].transform, "Name");
+            communityMapImages[i] = node("Image", communityMapPlates[i].transform).AddComponent<RawImage>();
+            communityMapPlayButtons[i] = communityMapPlates[i].AddComponent<Button>();
+            communityMapPlayButtons[i].onClick.AddListener(() => communityMaps.loadMapAsCustomMap(plate));
+            typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(communityMaps, communityMapPlates[i]);
+            typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(communityMaps, communityMapNames[i]);
+            typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(communityMaps, communityMapImages[i]);
+        }
+        communityMapsPageInfo = text(list.transform, "PageInfo");
+        communityMaps.pageInfo = communityMapsPageInfo;
+        noSubscriptionsMessage = node("NoSubscriptionsMessage", list.transform, false);
+        communityMaps.noSubsMessage = noSubscriptionsMessage;
+        communityMapsNextPage = node("NextPage", list.transform).AddComponent<Button>();
+        communityMapsNextPage.onClick.AddListener(communityMaps.loadNextPage);
+        communityMapsPreviousPage = node("PreviousPage", list.transform).AddComponent<Button>();
+        communityMapsPreviousPage.onClick.AddListener(communityMaps.loadPreviousPage);
+        openSteamWorkshopButton = node("OpenSteamWorkshop", list.transform).AddComponent<Button>();
+        openSteamWorkshopButton.onClick.AddListener(communityMaps.openSteamWorkshop);
+        list.SetActive(true);
+    }
+}

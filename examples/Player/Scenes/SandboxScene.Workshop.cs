@@ -1,0 +1,350 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// The "Sandbox" scene's Steam Workshop parts, in their plainest form:
+// - Steam: SteamMaster switches the Steam stand-in (SteamManager) on, as in the main menu;
+// - community maps (a pop-up opened from the sandbox's main menu part): CommunityMapsManager lists the maps of the
+//   subscribed workshop items on 9 plates; a plate's button opens its map as an editable sandbox;
+// - workshop prefabs: WorkshopPrefabsManager (building prefabs, under the buildings group) and a WepAnimPrefabsUIManager
+//   with isWorkshopUIManager (weaponised animals, under the workshop prefabs part a custom battle hides), 8 icons each
+//   (BuildingPrefabUnitIcon with workshopPrefab / WeaponisedAnimalPrefabIcon with isWorkshopPrefab) handing the prefab to
+//   the scene's unpackers;
+// - the upload pop-up (opened from the sandbox's main menu part): SteamWorkshopPopUp with its three tabs and pages (the player's maps, building prefabs and
+//   weaponised animals, each plate a Button selecting it), the details pop-ups (name and the required description), the
+//   map's picture pop-up, and the progress pop-up (SteamUploadProgressPopUp) that WorkshopUploader gives the outcome to.
+// The pages stay outside the pop-up's content, which the map page hides while the picture is taken.
+public partial class SandboxScene
+{
+    public SteamMaster steamMaster;
+    public SteamManager steamManager;
+
+    // Community maps.
+    public ActivateButton communityMapsButton;
+    public GameObject communityMapsPopUp;
+    public CommunityMapsManager communityMaps;
+    public GameObject[] communityMapPlates;
+    public Text[] communityMapNames;
+    public RawImage[] communityMapImages;
+    public Button[] communityMapOpenButtons;
+    public Text communityMapsPageInfo;
+    public GameObject noSubscriptionsMessage;
+    public Button communityMapsNextPage, communityMapsPreviousPage;
+
+    // Workshop prefabs.
+    public WorkshopPrefabsManager workshopPrefabsManager;
+    public BuildingPrefabUnitIcon[] workshopPrefabIcons;
+    public Text[] workshopPrefabNames;
+    public RawImage[] workshopPrefabImages;
+    public Text workshopPrefabsPageInfo;
+    public Button workshopPrefabsNextPage, workshopPrefabsPreviousPage;
+    public WepAnimPrefabsUIManager workshopWepAnimPrefabsUIManager;
+    public WeaponisedAnimalPrefabIcon[] workshopWepAnimPrefabIcons;
+    public Text[] workshopWepAnimPrefabNames;
+    public RawImage[] workshopWepAnimPrefabImages;
+    public Text workshopWepAnimPrefabsPageInfo;
+    public Button workshopWepAnimPrefabsNextPage, workshopWepAnimPrefabsPreviousPage;
+
+    // Upload.
+    public GameObject steamWorkshopPopUpObject;
+    public SteamWorkshopPopUp steamWorkshopPopUp;
+    public GameObject steamWorkshopPopUpContent;
+    public Button uploadMapsTab, uploadPrefabsTab, uploadWepAnimPrefabsTab, workshopLegalButton;
+    public ActivateButton steamWorkshopButton;
+    public SteamWorkshopPopUpMaps uploadMaps;
+    public Button[] uploadMapButtons;
+    public GameObject newMapDetailsPopUp;
+    public InputField uploadMapName, uploadMapDescription;
+    public Button newMapDetailsProceedButton;
+    public GameObject mapIconSavePopUp;
+    public Button submitMapButton;
+    public SteamWorkshopPopUpPrefabs uploadPrefabs;
+    public Button[] uploadPrefabButtons;
+    public GameObject newPrefabDetailsPopUp;
+    public InputField uploadPrefabName, uploadPrefabDescription;
+    public Button submitPrefabButton;
+    public SteamWorkshopPopUpWepAnimPrefabs uploadWepAnimPrefabs;
+    public Button[] uploadWepAnimPrefabButtons;
+    public GameObject newWepAnimPrefabDetailsPopUp;
+    public InputField uploadWepAnimPrefabName, uploadWepAnimPrefabDescription;
+    public Button submitWepAnimPrefabButton;
+    public GameObject submittingToWorkshopPopUp;
+    public SteamUploadProgressPopUp uploadProgressPopUp;
+    public Text uploadResultText;
+    public Button uploadOkButton, termsOfServiceButton;
+    public WorkshopUploader workshopUploader;
+
+    partial void buildWorkshopParts()
+    {
+        GameObject steam = root("SteamMaster");
+        steamManager = steam.AddComponent<SteamManager>();
+        steamManager.enabled = false;
+        steamMaster = steam.AddComponent<SteamMaster>();
+        steamMaster.steamManagerScript = steamManager;
+
+        buildCommunityMaps();
+        buildWorkshopPrefabs(customBattleParts["buildingsGroups"].transform, customBattleParts["workshopWepAnimPrefabs"].transform);
+        buildUploadPopUp();
+    }
+
+    void buildCommunityMaps()
+    {
+        communityMapsPopUp = inactive("CommunityMapsPopUp", canvas.transform);
+        communityMaps = communityMapsPopUp.AddComponent<CommunityMapsManager>();
+        communityMaps.buttonPingAtCam = buttonPingAtCam;
+        communityMaps.parentPopUp = mainMenuPart;
+        communityMaps.communityMapsPopUp = communityMapsPopUp;
+        communityMaps.mainScript = mainScript;
+        communityMaps.blockerForAllButton = blockerForAllButton;
+        communityMaps.loadingScreen = loadingScreen;
+        communityMaps.phaderAnimator = phaderAnimator;
+        communityMapsButton = child("CommunityMapsButton", mainMenuPart.transform).AddComponent<ActivateButton>();
+        communityMapsButton.buttonPingAtCam = buttonPingAtCam;
+        communityMapsButton.toActivate = communityMapsPopUp;
+
+        communityMapPlates = new GameObject[9];
+        communityMapNames = new Text[9];
+        communityMapImages = new RawImage[9];
+        communityMapOpenButtons = new Button[9];
+        for (int i = 0; i < 9; i++)
+        {
+            int plate = i;
+            communityMapPlates[i] = child("Map" + (i + 1), communityMapsPopUp.transform);
+            communityMapNames[i] = text("Name", communityMapPlates[i].transform, "");
+            communityMapImages[i] = ui<RawImage>("Image", communityMapPlates[i].transform);
+            communityMapOpenButtons[i] = communityMapPlates[i].AddComponent<Button>();
+            communityMapOpenButtons[i].onClick.AddListener(() => communityMaps.loadMapAsEditableSandbox(plate));
+            typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(communityMaps, communityMapPlates[i]);
+            typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(communityMaps, communityMapNames[i]);
+            typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(communityMaps, communityMapImages[i]);
+        }
+        communityMapsPageInfo = text("PageInfo", communityMapsPopUp.transform, "");
+        communityMaps.pageInfo = communityMapsPageInfo;
+        noSubscriptionsMessage = inactive("NoSubscriptionsMessage", communityMapsPopUp.transform);
+        communityMaps.noSubsMessage = noSubscriptionsMessage;
+        communityMapsNextPage = ui<Button>("NextPage", communityMapsPopUp.transform);
+        communityMapsNextPage.onClick.AddListener(communityMaps.loadNextPage);
+        communityMapsPreviousPage = ui<Button>("PreviousPage", communityMapsPopUp.transform);
+        communityMapsPreviousPage.onClick.AddListener(communityMaps.loadPreviousPage);
+    }
+
+    void buildWorkshopPrefabs(Transform buildingsGroup, Transform wepAnimPrefabsPart)
+    {
+        GameObject list = child("WorkshopPrefabs", buildingsGroup);
+        workshopPrefabsManager = list.AddComponent<WorkshopPrefabsManager>();
+        workshopPrefabsManager.buttonPingAtCam = buttonPingAtCam;
+        workshopPrefabIcons = new BuildingPrefabUnitIcon[8];
+        workshopPrefabNames = new Text[8];
+        workshopPrefabImages = new RawImage[8];
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject iconObject = child("Prefab" + (i + 1), list.transform);
+            iconObject.AddComponent<Animator>();
+            BuildingPrefabUnitIcon icon = iconObject.AddComponent<BuildingPrefabUnitIcon>();
+            icon.buttonPingAtCam = buttonPingAtCam;
+            icon.unitPlacer = unitPlacer;
+            icon.buildingPrefabUnpacker = buildingPrefabUnpacker;
+            icon.buildingPrefabHighlight = buildingPrefabHighlightPrefab;
+            icon.workshopPrefab = true;
+            workshopPrefabIcons[i] = icon;
+            workshopPrefabNames[i] = text("Name", iconObject.transform, "");
+            workshopPrefabImages[i] = ui<RawImage>("Image", iconObject.transform);
+            typeof(WorkshopPrefabsManager).GetField("prefab" + (i + 1)).SetValue(workshopPrefabsManager, icon);
+            typeof(WorkshopPrefabsManager).GetField("prefabName" + (i + 1)).SetValue(workshopPrefabsManager, workshopPrefabNames[i]);
+            typeof(WorkshopPrefabsManager).GetField("prefabImage" + (i + 1)).SetValue(workshopPrefabsManager, workshopPrefabImages[i]);
+        }
+        workshopPrefabsPageInfo = text("PageInfo", list.transform, "");
+        workshopPrefabsManager.pageInfo = workshopPrefabsPageInfo;
+        workshopPrefabsNextPage = ui<Button>("NextPage", list.transform);
+        workshopPrefabsNextPage.onClick.AddListener(workshopPrefabsManager.loadNextPage);
+        workshopPrefabsPreviousPage = ui<Button>("PreviousPage", list.transform);
+        workshopPrefabsPreviousPage.onClick.AddListener(workshopPrefabsManager.loadPreviousPage);
+
+        GameObject animals = child("WorkshopWepAnimPrefabs", wepAnimPrefabsPart);
+        workshopWepAnimPrefabsUIManager = animals.AddComponent<WepAnimPrefabsUIManager>();
+        workshopWepAnimPrefabsUIManager.buttonPingAtCam = buttonPingAtCam;
+        workshopWepAnimPrefabsUIManager.isWorkshopUIManager = true;
+        workshopWepAnimPrefabIcons = new WeaponisedAnimalPrefabIcon[8];
+        workshopWepAnimPrefabNames = new Text[8];
+        workshopWepAnimPrefabImages = new RawImage[8];
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject iconObject = child("Prefab" + (i + 1), animals.transform);
+            iconObject.AddComponent<Animator>();
+            WeaponisedAnimalPrefabIcon icon = iconObject.AddComponent<WeaponisedAnimalPrefabIcon>();
+            icon.buttonPingAtCam = buttonPingAtCam;
+            icon.unitPlacer = unitPlacer;
+            icon.prefabUnpacker = weaponisedAnimalPrefabUnpacker;
+            icon.wepAnimPrefabHighlight = wepAnimPrefabHighlightPrefab;
+            icon.isWorkshopPrefab = true;
+            workshopWepAnimPrefabIcons[i] = icon;
+            workshopWepAnimPrefabNames[i] = text("Name", iconObject.transform, "");
+            workshopWepAnimPrefabImages[i] = ui<RawImage>("Image", iconObject.transform);
+            typeof(WepAnimPrefabsUIManager).GetField("prefabIcon" + (i + 1)).SetValue(workshopWepAnimPrefabsUIManager, icon);
+            typeof(WepAnimPrefabsUIManager).GetField("prefabName" + (i + 1)).SetValue(workshopWepAnimPrefabsUIManager, workshopWepAnimPrefabNames[i]);
+            typeof(WepAnimPrefabsUIManager).GetField("prefabImage" + (i + 1)).SetValue(workshopWepAnimPrefabsUIManager, workshopWepAnimPrefabImages[i]);
+        }
+        workshopWepAnimPrefabsPageInfo = text("PageInfo", animals.transform, "");
+        workshopWepAnimPrefabsUIManager.pageInfo = workshopWepAnimPrefabsPageInfo;
+        workshopWepAnimPrefabsNextPage = ui<Button>("NextPage", animals.transform);
+        workshopWepAnimPrefabsNextPage.onClick.AddListener(workshopWepAnimPrefabsUIManager.loadNextPage);
+        workshopWepAnimPrefabsPreviousPage = ui<Button>("PreviousPage", animals.transform);
+        workshopWepAnimPrefabsPreviousPage.onClick.AddListener(workshopWepAnimPrefabsUIManager.loadPreviousPage);
+    }
+
+    void buildUploadPopUp()
+    {
+        steamWorkshopPopUpObject = inactive("SteamWorkshopPopUp", canvas.transform);
+        Transform popUp = steamWorkshopPopUpObject.transform;
+        steamWorkshopPopUp = steamWorkshopPopUpObject.AddComponent<SteamWorkshopPopUp>();
+        steamWorkshopPopUp.buttonPingAtCam = buttonPingAtCam;
+        steamWorkshopButton = child("SteamWorkshopButton", mainMenuPart.transform).AddComponent<ActivateButton>();
+        steamWorkshopButton.buttonPingAtCam = buttonPingAtCam;
+        steamWorkshopButton.toActivate = steamWorkshopPopUpObject;
+
+        steamWorkshopPopUpContent = child("Content", popUp);
+        uploadMapsTab = tab("MapsTab", out steamWorkshopPopUp.mapsButtonAnimator);
+        uploadMapsTab.onClick.AddListener(steamWorkshopPopUp.switchToMaps);
+        uploadPrefabsTab = tab("BuildingPrefabsTab", out steamWorkshopPopUp.buildingPrefabsButtonAnimator);
+        uploadPrefabsTab.onClick.AddListener(steamWorkshopPopUp.switchToPrefabs);
+        uploadWepAnimPrefabsTab = tab("WepAnimPrefabsTab", out steamWorkshopPopUp.wepAnimPrefabsButtonAnimator);
+        uploadWepAnimPrefabsTab.onClick.AddListener(steamWorkshopPopUp.switchToWepAnimPrefabs);
+        workshopLegalButton = ui<Button>("LegalAgreement", steamWorkshopPopUpContent.transform);
+        workshopLegalButton.onClick.AddListener(steamWorkshopPopUp.redirectToLegal);
+
+        // The progress pop-up, which the uploader tells the outcome.
+        submittingToWorkshopPopUp = inactive("SubmittingToWorkshopPopUp", popUp);
+        uploadProgressPopUp = submittingToWorkshopPopUp.AddComponent<SteamUploadProgressPopUp>();
+        uploadProgressPopUp.buttonPingAtCam = buttonPingAtCam;
+        uploadProgressPopUp.steamWorkshopPopUpContent = steamWorkshopPopUpContent;
+        uploadProgressPopUp.popUp = submittingToWorkshopPopUp;
+        uploadProgressPopUp.animationIcon = child("AnimationIcon", submittingToWorkshopPopUp.transform);
+        uploadProgressPopUp.uploadingText = child("UploadingText", submittingToWorkshopPopUp.transform);
+        uploadOkButton = ui<Button>("OkButton", submittingToWorkshopPopUp.transform);
+        uploadOkButton.onClick.AddListener(uploadProgressPopUp.okButtonClick);
+        uploadProgressPopUp.okButton = uploadOkButton.gameObject;
+        termsOfServiceButton = ui<Button>("TermsOfServiceButton", submittingToWorkshopPopUp.transform);
+        termsOfServiceButton.onClick.AddListener(steamWorkshopPopUp.redirectToLegal);
+        uploadProgressPopUp.termsOfServiceButton = termsOfServiceButton.gameObject;
+        uploadResultText = text("ResultText", submittingToWorkshopPopUp.transform, "");
+        uploadProgressPopUp.resultText = uploadResultText;
+
+        workshopUploader = child("WorkshopUploader", popUp).AddComponent<WorkshopUploader>();
+        workshopUploader.uploadProgressPopUp = uploadProgressPopUp;
+
+        buildUploadMaps(popUp);
+        buildUploadPrefabs(popUp);
+        buildUploadWepAnimPrefabs(popUp);
+    }
+
+    Button tab(string name, out Animator animator)
+    {
+        Button button = ui<Button>(name, steamWorkshopPopUpContent.transform);
+        animator = button.gameObject.AddComponent<Animator>();
+        return button;
+    }
+
+    void buildUploadMaps(Transform popUp)
+    {
+        GameObject page = inactive("Maps", popUp);
+        steamWorkshopPopUp.maps = page;
+        uploadMaps = page.AddComponent<SteamWorkshopPopUpMaps>();
+        uploadMaps.buttonPingAtCam = buttonPingAtCam;
+        uploadMaps.mainScript = mainScript;
+        uploadMaps.workshopUploader = workshopUploader;
+        uploadMaps.steamWorkshopPopUpContent = steamWorkshopPopUpContent;
+        uploadMaps.submittingToWorkshopPopUp = submittingToWorkshopPopUp;
+        uploadMapButtons = new Button[9];
+        for (int i = 0; i < 9; i++)
+        {
+            int plate = i;
+            GameObject mapPlate = child("Map" + (i + 1), page.transform);
+            uploadMapButtons[i] = mapPlate.AddComponent<Button>();
+            uploadMapButtons[i].onClick.AddListener(() => uploadMaps.selectMapToBeUploaded(plate));
+            typeof(SteamWorkshopPopUpMaps).GetField("map" + (i + 1)).SetValue(uploadMaps, mapPlate);
+            typeof(SteamWorkshopPopUpMaps).GetField("map" + (i + 1) + "Name").SetValue(uploadMaps, text("Name", mapPlate.transform, ""));
+        }
+        uploadMaps.pageInfo = text("PageInfo", page.transform, "");
+        ui<Button>("NextPage", page.transform).onClick.AddListener(uploadMaps.loadNextPage);
+        ui<Button>("PreviousPage", page.transform).onClick.AddListener(uploadMaps.loadPreviousPage);
+
+        newMapDetailsPopUp = inactive("NewMapDetailsPopUp", page.transform);
+        uploadMapName = ui<InputField>("Name", newMapDetailsPopUp.transform);
+        uploadMapDescription = ui<InputField>("Description", newMapDetailsPopUp.transform);
+        uploadMaps.mapName = uploadMapName;
+        uploadMaps.mapDescription = uploadMapDescription;
+        uploadMaps.newMapDetailsPopUp = newMapDetailsPopUp;
+        newMapDetailsProceedButton = ui<Button>("ProceedButton", newMapDetailsPopUp.transform);
+        newMapDetailsProceedButton.onClick.AddListener(uploadMaps.newMapDetailsProceed);
+
+        mapIconSavePopUp = inactive("MapIconSavePopUp", page.transform);
+        uploadMaps.mapIconSavePopUp = mapIconSavePopUp;
+        submitMapButton = ui<Button>("SubmitButton", mapIconSavePopUp.transform);
+        submitMapButton.onClick.AddListener(uploadMaps.submitMapToWorkshop);
+    }
+
+    void buildUploadPrefabs(Transform popUp)
+    {
+        GameObject page = inactive("BuildingPrefabs", popUp);
+        steamWorkshopPopUp.buildingPrefabs = page;
+        uploadPrefabs = page.AddComponent<SteamWorkshopPopUpPrefabs>();
+        uploadPrefabs.buttonPingAtCam = buttonPingAtCam;
+        uploadPrefabs.workshopUploader = workshopUploader;
+        uploadPrefabs.submittingToWorkshopPopUp = submittingToWorkshopPopUp;
+        uploadPrefabButtons = new Button[12];
+        for (int i = 0; i < 12; i++)
+        {
+            int plate = i;
+            GameObject prefabPlate = child("Prefab" + (i + 1), page.transform);
+            uploadPrefabButtons[i] = prefabPlate.AddComponent<Button>();
+            uploadPrefabButtons[i].onClick.AddListener(() => uploadPrefabs.selectPrefabToBeUploaded(plate));
+            typeof(SteamWorkshopPopUpPrefabs).GetField("prefab" + (i + 1)).SetValue(uploadPrefabs, prefabPlate);
+            typeof(SteamWorkshopPopUpPrefabs).GetField("prefabName" + (i + 1)).SetValue(uploadPrefabs, text("Name", prefabPlate.transform, ""));
+            typeof(SteamWorkshopPopUpPrefabs).GetField("prefabImage" + (i + 1)).SetValue(uploadPrefabs, ui<RawImage>("Image", prefabPlate.transform));
+        }
+        uploadPrefabs.pageInfo = text("PageInfo", page.transform, "");
+        ui<Button>("NextPage", page.transform).onClick.AddListener(uploadPrefabs.loadNextPage);
+        ui<Button>("PreviousPage", page.transform).onClick.AddListener(uploadPrefabs.loadPreviousPage);
+
+        newPrefabDetailsPopUp = inactive("NewPrefabDetailsPopUp", page.transform);
+        uploadPrefabName = ui<InputField>("Name", newPrefabDetailsPopUp.transform);
+        uploadPrefabDescription = ui<InputField>("Description", newPrefabDetailsPopUp.transform);
+        uploadPrefabs.prefabName = uploadPrefabName;
+        uploadPrefabs.prefabDescription = uploadPrefabDescription;
+        uploadPrefabs.newPrefabDetailsPopUp = newPrefabDetailsPopUp;
+        submitPrefabButton = ui<Button>("SubmitButton", newPrefabDetailsPopUp.transform);
+        submitPrefabButton.onClick.AddListener(uploadPrefabs.submitPrefabToWorkshop);
+    }
+
+    void buildUploadWepAnimPrefabs(Transform popUp)
+    {
+        GameObject page = inactive("WepAnimPrefabs", popUp);
+        steamWorkshopPopUp.wepAnimPrefabs = page;
+        uploadWepAnimPrefabs = page.AddComponent<SteamWorkshopPopUpWepAnimPrefabs>();
+        uploadWepAnimPrefabs.buttonPingAtCam = buttonPingAtCam;
+        uploadWepAnimPrefabs.workshopUploader = workshopUploader;
+        uploadWepAnimPrefabs.submittingToWorkshopPopUp = submittingToWorkshopPopUp;
+        uploadWepAnimPrefabButtons = new Button[12];
+        for (int i = 0; i < 12; i++)
+        {
+            int plate = i;
+            GameObject prefabPlate = child("Prefab" + (i + 1), page.transform);
+            uploadWepAnimPrefabButtons[i] = prefabPlate.AddComponent<Button>();
+            uploadWepAnimPrefabButtons[i].onClick.AddListener(() => uploadWepAnimPrefabs.selectPrefabToBeUploaded(plate));
+            typeof(SteamWorkshopPopUpWepAnimPrefabs).GetField("prefabIcon" + (i + 1)).SetValue(uploadWepAnimPrefabs, prefabPlate);
+            typeof(SteamWorkshopPopUpWepAnimPrefabs).GetField("prefabName" + (i + 1)).SetValue(uploadWepAnimPrefabs, text("Name", prefabPlate.transform, ""));
+            typeof(SteamWorkshopPopUpWepAnimPrefabs).GetField("prefabImage" + (i + 1)).SetValue(uploadWepAnimPrefabs, ui<RawImage>("Image", prefabPlate.transform));
+        }
+        uploadWepAnimPrefabs.pageInfo = text("PageInfo", page.transform, "");
+        ui<Button>("NextPage", page.transform).onClick.AddListener(uploadWepAnimPrefabs.loadNextPage);
+        ui<Button>("PreviousPage", page.transform).onClick.AddListener(uploadWepAnimPrefabs.loadPreviousPage);
+
+        newWepAnimPrefabDetailsPopUp = inactive("NewWepAnimPrefabDetailsPopUp", page.transform);
+        uploadWepAnimPrefabName = ui<InputField>("Name", newWepAnimPrefabDetailsPopUp.transform);
+        uploadWepAnimPrefabDescription = ui<InputField>("Description", newWepAnimPrefabDetailsPopUp.transform);
+        uploadWepAnimPrefabs.prefabName = uploadWepAnimPrefabName;
+        uploadWepAnimPrefabs.prefabDescription = uploadWepAnimPrefabDescription;
+        uploadWepAnimPrefabs.newPrefabDetailsPopUp = newWepAnimPrefabDetailsPopUp;
+        submitWepAnimPrefabButton = ui<Button>("SubmitButton", newWepAnimPrefabDetailsPopUp.transform);
+        submitWepAnimPrefabButton.onClick.AddListener(uploadWepAnimPrefabs.submitPrefabToWorkshop);
+    }
+}

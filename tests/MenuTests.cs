@@ -1,0 +1,192 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// What the main-menu tests share: exceptions watched, a click, the settings screen opened at a page.
+public abstract class MenuTest : GameTest
+{
+    protected readonly List<string> exceptions = new List<string>();
+
+    protected void watchExceptions()
+    {
+        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
+    }
+
+    protected static void Click(IPointerDownHandler button)
+    {
+        button.OnPointerDown(new PointerEventData());
+    }
+
+    // The main menu's settings button, then the page arrow to pages 2 (graphics) and 3 (camera); one frame for the
+    // arrows to start.
+    protected static MainMenuScene OpenSettings(MainMenuScene menu, int page)
+    {
+        Click(menu.settingsButton);
+        for (int i = 1; i < page; i++) Click(menu.settingsPageRight);
+        Engine.Step();
+        return menu;
+    }
+
+    // A settings row's left or right arrow.
+    protected static void Arrow(MonoBehaviour processor, bool right, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            if (right) Click(processor.GetComponentInChildren<RightArrow>());
+            else Click(processor.GetComponentInChildren<LeftArrow>());
+        }
+    }
+}
+
+// The start and the main menu: launch, the "what's new" popup, quitting, the menus and the info book.
+public class MenuTests : MenuTest
+{
+    [Fact]
+    public void LaunchGoesFromTheLogoToTheMainMenuWritingDefaultsAndTheSaveFile()
+    {
+        ResetMenuStatics();
+        OnReturnToMainMenuScript.menuToShowOnReturn = OnReturnToMainMenuScript.MENU_TO_SHOW.USER_BATTLES;
+        Scenes.Install();
+        watchExceptions();
+
+        Scenes.Logo();
+        Engine.RunSeconds(3.9f);
+        Assert.Equal(Scenes.LOGO, SceneManager.GetActiveScene().name);
+        Engine.RunSeconds(0.2f);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Engine.RunSeconds(0.5f);
+
+        MainMenuScene menu = MainMenuScene.current;
+        Assert.True(menu.mainPart.activeSelf);
+        Assert.True(menu.exitButton.gameObject.activeSelf);
+        Assert.True(menu.customBattlesMenu.activeSelf);
+        Assert.Equal(OnReturnToMainMenuScript.MENU_TO_SHOW.NONE, OnReturnToMainMenuScript.menuToShowOnReturn);
+        Assert.Equal("PhadeIn0_5", menu.phader.currentState);
+        Assert.True(menu.music.isPlaying);
+        Assert.Equal(1, PlayerPrefs.GetInt("LANGUAGE_KEY"));
+        Assert.Equal("f", PlayerPrefs.GetString("FPS_KEY_KEY"));
+        Assert.Equal(1920, Screen.width);
+        Assert.Equal(4, QualitySettings.antiAliasing);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "arbs_steam")));
+        Assert.Equal(0, SaveManager.UserSaveFile.UserTotalMazeCoin);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void AnyKeySkipsTheLogo()
+    {
+        ResetMenuStatics();
+        Scenes.Install();
+        LogoScene logo = Scenes.Logo();
+        Engine.Step();
+
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Step();
+
+        Assert.Equal("Dark", logo.logoAnimator.currentState);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheNextRunReadsBackTheSavedSettingsAndSaveFile()
+    {
+        OpenMainMenu();
+        PlayerPrefs.SetInt("RESOLUTION_KEY", 4);
+        PlayerPrefs.SetInt("ANTI_ALIASING_KEY", 8);
+        PlayerPrefs.SetInt("SHADOWS_KEY", 0);
+        PlayerPrefs.SetFloat("GLOBAL_VOLUME_KEY", 0.3f);
+        PlayerPrefs.SetFloat("MAINMENU_MUSIC_VOLUME_KEY", 0.6f);
+        SaveManager.Instance.IncreaseMazeCoin(42);
+
+        Engine.Reset();
+        watchExceptions();
+        MainMenuScene menu = OpenMainMenu();
+
+        Assert.Equal(1366, Screen.width);
+        Assert.Equal(768, Screen.height);
+        Assert.Equal(8, QualitySettings.antiAliasing);
+        Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+        Assert.Equal(0.3f, AudioListener.volume);
+        Assert.Equal(0.6f, menu.music.volume);
+        Assert.Equal(4, PlayerPrefs.GetInt("RESOLUTION_KEY"));
+        Assert.Equal(42, SaveManager.UserSaveFile.UserTotalMazeCoin);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void TheWhatsNewPopupShowsOnceInTheChosenLanguage()
+    {
+        PlayerPrefs.SetInt("LANGUAGE_KEY", Language.GERMAN);
+        MainMenuScene menu = OpenMainMenu();
+
+        Assert.True(menu.updateSummary.updatePopUp.activeSelf);
+        Assert.Equal("NEUIGKEITEN\nNeue Tiere, Karten und das FPS-Labyrinth.", menu.updateSummary.text.text);
+        Assert.Equal(0, PlayerPrefs.GetInt("UPDATE_SUMMARY_KEY", -1));
+
+        Engine.Reset();
+        menu = OpenMainMenu();
+
+        Assert.False(menu.updateSummary.updatePopUp.activeSelf);
+    }
+
+    [Fact]
+    public void TheExitButtonQuitsTheGame()
+    {
+        MainMenuScene menu = OpenMainMenu();
+
+        Click(menu.exitButton);
+
+        Assert.True(Application.quitCalled);
+    }
+
+    [Fact]
+    public void MenusOpenAndCloseAndTheInfoBookTurnsItsPages()
+    {
+        MainMenuScene menu = OpenMainMenu();
+        watchExceptions();
+
+        OpenSettings(menu, 3);
+        Assert.True(menu.settingsPart.gameObject.activeSelf);
+        Assert.Equal(new Vector3(0, 450, 0), menu.logo.transform.localPosition);
+        Assert.True(menu.settingsPart.cameraPart.activeSelf);
+        Click(menu.settingsPageRight);
+        Assert.True(menu.settingsPart.cameraPart.activeSelf);
+        Click(menu.settingsPageLeft);
+        Assert.True(menu.settingsPart.graphics.activeSelf);
+        Assert.False(menu.settingsPart.cameraPart.activeSelf);
+        Click(menu.settingsOK);
+        Assert.True(menu.mainPart.activeSelf);
+        Assert.False(menu.settingsPart.gameObject.activeSelf);
+        Assert.Equal(new Vector3(0, 300, 0), menu.logo.transform.localPosition);
+
+        Click(menu.infoButton);
+        Assert.Equal("ButtonSelected", menu.bookTabs[0].buttonAnimator.currentState);
+        Assert.True(menu.bookTabs[0].page.activeSelf);
+        Click(menu.bookTabs[2]);
+        Engine.Step();
+        Assert.Equal("ButtonInit", menu.bookTabs[0].buttonAnimator.currentState);
+        Assert.Equal("ButtonSelected", menu.bookTabs[2].buttonAnimator.currentState);
+        Assert.False(menu.bookTabs[0].page.activeSelf);
+        Assert.Equal("1/4", menu.controlsBooklet.pageInfo.text);
+        for (int i = 0; i < 4; i++) menu.controlsBooklet.pageRight();
+        Assert.Equal("4/4", menu.controlsBooklet.pageInfo.text);
+        menu.controlsBooklet.pageLeft();
+        Assert.Equal("3/4", menu.controlsBooklet.pageInfo.text);
+        Assert.True(menu.controlsBooklet.pagesObject.GetChild(2).gameObject.activeSelf);
+        Click(menu.closeBookButton);
+        Assert.False(menu.infoBook.gameObject.activeSelf);
+
+        Click(menu.creditsButton);
+        Assert.True(menu.creditsPanel.activeSelf);
+        menu.creditsCloseArea.OnPointerEnter(new PointerEventData());
+        Assert.False(menu.creditsPanel.activeSelf);
+
+        Click(menu.campaignsButton);
+        Assert.True(menu.campaignsMenu.activeSelf);
+        Assert.False(menu.mainPart.activeSelf);
+        Assert.Empty(exceptions);
+    }
+}

@@ -1,0 +1,283 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// Controlling a sandbox battle: commanding the army, slow motion and pause, taking control of a unit, and the HP bars,
+// unit properties and team colours shown by their keys.
+public class SandboxControlTests : GameTest
+{
+    readonly List<string> exceptions = new List<string>();
+    SandboxScene scene;
+
+    void open()
+    {
+        ResetBattleStatics();
+        scene = OpenSandbox();
+        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
+    }
+
+    static void click(IPointerDownHandler button)
+    {
+        button.OnPointerDown(new PointerEventData());
+        Engine.Step();
+    }
+
+    static void press(string key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
+    }
+
+    // A mouse click (button 0 left, 1 right) on a point of the world, as the player's camera sees it.
+    void clickAt(Vector3 where, int button = 0)
+    {
+        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
+        Input.SetMouseButton(button, true);
+        Engine.Step();
+        Input.SetMouseButton(button, false);
+        Engine.Step();
+    }
+
+    // Places a unit as the player does: the team, the unit's icon, a click on the ground through the placing area.
+    IAnimal place(int prefabIndex, int team, Vector3 where)
+    {
+        scene.teamPart.SetActive(true);
+        click(scene.teamSelectButtons[team - 1]);
+        click(scene.unitIcons[prefabIndex - 1]);
+        if (scene.unitIcons[prefabIndex - 1].skinMenuToOpen != null) click(scene.unitIconSkins[0]);
+        scene.unitPlacer.OnPointerEnter(new PointerEventData());
+        clickAt(where);
+        Engine.RunSeconds(0.3f);
+        scene.unitPlacer.OnPointerExit(new PointerEventData());
+        return IAnimal.getAnimalRegister().Last();
+    }
+
+    void startBattle()
+    {
+        click(scene.startBattleButton);
+        Engine.RunSeconds(0.3f);
+    }
+
+    static Vector3 pickPoint(IAnimal animal) { return animal.animalInfo.transform.position; }
+
+    [Fact]
+    public void ThePlayerSelectsHisUnitsAndOrdersThemToAttackWalkOrRun()
+    {
+        open();
+        IAnimal first = place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, -4f));
+        IAnimal second = place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 4f));
+        // Out of each other's sight (detection range 100), so only the orders move them.
+        IAnimal enemy = place(UnitPrefabs.PIRANHA, 2, new Vector3(150f, 0f, 0f));
+        startBattle();
+
+        // A click selects one unit, Ctrl+click adds another; an enemy can't be selected.
+        clickAt(pickPoint(first));
+        Input.SetKey("left ctrl", true);
+        clickAt(pickPoint(second));
+        clickAt(pickPoint(enemy));
+        Input.SetKey("left ctrl", false);
+        Assert.Equal(new[] { first, second }, scene.unitSelector.getSelectedAnimals());
+        Assert.True(first.selectCircle.activeSelf && second.selectCircle.activeSelf);
+        Assert.False(enemy.selectCircle.activeSelf);
+
+        // A right click on an enemy: attack it.
+        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(pickPoint(enemy));
+        Input.SetMouseButton(1, true);
+        Engine.Step();
+        Input.SetMouseButton(1, false);
+        Assert.True(scene.attackCross.activeSelf);
+        Assert.All(new[] { first, second }, a =>
+        {
+            Assert.Equal(AIMode.FIGHT, a.getCurrentAIMode());
+            Assert.Same(enemy.animalInfo, a.enemySearcher.getClosestEnemy());
+        });
+        Engine.RunSeconds(0.5f);
+
+        // A right click on the ground: walk there, side by side; a double right click: run.
+        Vector3 destination = new Vector3(10f, 0f, 0f);
+        clickAt(destination, 1);
+        Assert.True(scene.moveCross.activeSelf);
+        Assert.Equal(AIMode.FORCE_WALK_TO_DESTINATION, first.getCurrentAIMode());
+        float spacing = first.forcedMoveFinalDestinationSeparation();
+        Assert.Equal(destination.x - spacing / 2, first.motionTarget.position.x, 3);
+        Assert.Equal(destination.x + spacing / 2, second.motionTarget.position.x, 3);
+        clickAt(destination, 1);
+        Assert.Equal(AIMode.FORCE_RUN_TO_DESTINATION, first.getCurrentAIMode());
+        Assert.Equal(AIMode.FORCE_RUN_TO_DESTINATION, second.getCurrentAIMode());
+
+        // A click on the ground alone clears the selection.
+        clickAt(new Vector3(0f, 0f, 20f));
+        Assert.Empty(scene.unitSelector.getSelectedAnimals());
+        Assert.False(first.selectCircle.activeSelf);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void TheMiddleButtonSlowsTimeDownAndThePauseKeyStopsIt()
+    {
+        open();
+        place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, 30f));
+
+        // Not in the editor: the pause key works during a battle only.
+        press("p");
+        Assert.Equal(1f, Time.timeScale);
+        startBattle();
+
+        Input.SetMouseButton(2, true);
+        Engine.Step();
+        Assert.Equal(0.5f, Time.timeScale);
+        Assert.Equal(0.01f, Time.fixedDeltaTime, 5);
+        Assert.Equal(0.5f, scene.timeSpeedControl.audioSource17.pitch);
+        Assert.Equal(0.5f, scene.timeSpeedControl.backgroundAudioSource.pitch);
+        Input.SetMouseButton(2, false);
+        Engine.Step();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
+        Assert.Equal(1f, scene.timeSpeedControl.generalAudioSource.pitch);
+
+        press("p");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(AudioListener.pause);
+        float before = Time.timeSinceLevelLoad;
+        Engine.RunSeconds(1f);
+        Assert.Equal(before, Time.timeSinceLevelLoad);
+        // Paused, the middle button changes nothing.
+        Input.SetMouseButton(2, true);
+        Engine.Step();
+        Input.SetMouseButton(2, false);
+        Assert.Equal(0f, Time.timeScale);
+        press("p");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(AudioListener.pause);
+
+        // The end-battle pop-up's resume button unpauses too.
+        press("p");
+        click(scene.backButton);
+        click(scene.closeEndBattlePopUp);
+        Assert.False(scene.endBattlePopUp.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void ThePlayerTakesControlOfAUnitInThirdAndFirstPersonAndGoesBackToTheBirdsView()
+    {
+        open();
+        IAnimal commando = place(SandboxScene.COMMANDO_BO, 1, new Vector3(0f, 0f, 0f));
+        place(UnitPrefabs.PIRANHA, 2, new Vector3(150f, 0f, 0f));
+        startBattle();
+        clickAt(pickPoint(commando));
+        Assert.Equal(new[] { commando }, scene.unitSelector.getSelectedAnimals());
+        AnimalPropsOverride props = commando.getPropsOverride();
+        float detection = props.getMaxDetectionRange();
+
+        // F: third person, the camera docked behind the unit, the unit's AI idle and blind, the HUD shown.
+        press("f");
+        Assert.Equal(1, scene.fpsControl.getState());
+        Assert.Same(scene.fpsDock, scene.player.transform.parent);
+        Assert.Equal(new Vector3(2f, 2f, -5f), scene.player.transform.localPosition);
+        Assert.Equal(((CommandoBo)commando).lowerSpineRigidBody.position, scene.fpsDock.position);
+        Assert.True(scene.aimer.activeSelf && scene.fpsDashboard.activeSelf && scene.bulletPanel.activeSelf);
+        Assert.False(scene.unitSelector.enabled || scene.cameraPanning.enabled || scene.cameraRotate.enabled);
+        Assert.Equal(1, props.getAIOverride());
+        Assert.Equal(0f, props.getMaxDetectionRange());
+        Assert.Equal("150/150", scene.fpsHealthBar.text);
+        Assert.False(Cursor.visible);
+        Assert.False(scene.scoreBG.activeSelf); // no maze coins on this map
+
+        // W runs ahead, letting go stops.
+        Input.SetKey("w", true);
+        Engine.Step();
+        Assert.Equal(AIMode.FORCE_RUN_TO_DESTINATION, commando.getCurrentAIMode());
+        Input.SetKey("w", false);
+        Engine.Step();
+        Assert.Equal(commando.defaultIdleState, commando.getCurrentAIMode());
+
+        // F again: first person, from the upper spine, the helmet no longer in sight.
+        press("f");
+        CommandoBoFPS fps = commando.GetComponent<CommandoBoFPS>();
+        Assert.Equal(2, scene.fpsControl.getState());
+        Assert.Equal(new Vector3(0f, 0.6f, 0.4f), scene.player.transform.localPosition);
+        Assert.Equal(fps.upperSpine.position, scene.fpsDock.position);
+        Assert.False(fps.helmetRenderer.enabled);
+
+        // F once more: back to the bird's view, the unit's AI as it was.
+        press("f");
+        Assert.Null(scene.player.transform.parent);
+        Assert.False(scene.aimer.activeSelf || scene.fpsDashboard.activeSelf);
+        Assert.True(scene.unitSelector.enabled && scene.cameraPanning.enabled && scene.cameraRotate.enabled);
+        Assert.Equal(0, props.getAIOverride());
+        Assert.Equal(detection, props.getMaxDetectionRange());
+        Assert.True(fps.helmetRenderer.enabled);
+        Engine.RunSeconds(2f); // the camera glides up and back
+        Assert.Equal(0, scene.fpsControl.getState());
+        Assert.Equal(24, scene.player.layer);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void AUnitWithoutControlsCantBeTakenOverButOneWithAFollowCameraCanBeRidden()
+    {
+        open();
+        IAnimal piranha = place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        place(UnitPrefabs.PIRANHA, 2, new Vector3(150f, 0f, 0f));
+        startBattle();
+        clickAt(pickPoint(piranha));
+
+        press("f");
+        Assert.True(scene.cannotControlAnimPopUp.activeSelf);
+        Assert.Equal(0, scene.fpsControl.getState());
+        Assert.Null(scene.player.transform.parent);
+
+        // A unit whose model carries a follow camera: the riding system puts the player's camera on it.
+        GameObject followCamera = new GameObject("FollowCamera");
+        followCamera.transform.SetParent(piranha.transform, false);
+        piranha.followCamera = followCamera;
+        press("f");
+        Assert.Same(followCamera.transform, scene.player.transform.parent);
+        Assert.Equal(Vector3.zero, scene.player.transform.localPosition);
+        Assert.Equal(27, scene.player.layer);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void HPBarsUnitPropertiesAndTeamColoursAreShownAndHiddenByTheirKeys()
+    {
+        open();
+        IAnimal mine = place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        IAnimal enemy = place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, 30f));
+        AnimalStats stats = enemy.animalStats;
+        TeamColourSetter colours = enemy.teamColourSetter;
+        Engine.Step();
+        Assert.False(stats.healthBar.gameObject.activeSelf || stats.propsBar.gameObject.activeSelf);
+        Assert.True(colours.red.activeSelf); // team 2 is red; team 1 has no marker
+        Assert.False(mine.teamColourSetter.red.activeSelf);
+
+        press("h");
+        Assert.True(stats.healthBar.gameObject.activeSelf);
+        enemy.getDamageProcessor().processDamageExtra(60f);
+        Engine.RunSeconds(0.3f);
+        Assert.Equal(0.75f, stats.green.localScale.x, 3);
+        Assert.Equal(0.25f, stats.red.localScale.x, 3);
+        press("h");
+        Assert.False(stats.healthBar.gameObject.activeSelf);
+
+        press("j");
+        Assert.True(stats.propsBar.gameObject.activeSelf);
+        Assert.Equal("Starting HP: 240", stats.initialHP.text);
+        Assert.Equal("HP Multiplier: 1", stats.hpMultiplier.text);
+        press("j");
+        Assert.False(stats.propsBar.gameObject.activeSelf);
+
+        press("c");
+        Assert.False(colours.red.activeSelf);
+        press("c");
+        Assert.True(colours.red.activeSelf);
+        Assert.Empty(exceptions);
+    }
+}

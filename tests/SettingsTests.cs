@@ -1,0 +1,271 @@
+using System;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The main menu's settings screen: language, graphics, volumes, gore, camera feel, key bindings.
+public class SettingsTests : MenuTest
+{
+    static string shown(TextLanguageSet label) { return label.GetComponent<Text>().text; }
+
+    static GameObject child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+
+    [Fact]
+    public void ChangingTheLanguageRelabelsTheScreenAndEveryLocalisedComponent()
+    {
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
+        watchExceptions();
+        // A panel not yet shown, with the other localised components.
+        GameObject panel = new GameObject("Panel");
+        panel.SetActive(false);
+        TextLanguageSet2 worldText = child(panel, "WorldText").AddComponent<TextLanguageSet2>();
+        worldText.gameObject.AddComponent<TextMesh>();
+        worldText.english = "BATTLE"; worldText.german = "SCHLACHT";
+        TextLanguageSetSteam steamText = child(panel, "SteamText").AddComponent<TextLanguageSetSteam>();
+        steamText.gameObject.AddComponent<Text>();
+        steamText.Index = 0;
+        LabelLanguageSet labels = child(panel, "Labels").AddComponent<LabelLanguageSet>();
+        GameObject[] perLanguage = new GameObject[10];
+        for (int i = 0; i < 10; i++) perLanguage[i] = child(labels.gameObject, "Label" + i);
+        labels.english = perLanguage[0]; labels.german = perLanguage[1]; labels.spanish = perLanguage[2];
+        labels.portuguese = perLanguage[3]; labels.french = perLanguage[4]; labels.russian = perLanguage[5];
+        labels.korean = perLanguage[6]; labels.japanese = perLanguage[7]; labels.chinese = perLanguage[8];
+        labels.italian = perLanguage[9];
+        TextureLanguage picture = child(panel, "Picture").AddComponent<TextureLanguage>();
+        picture.gameObject.AddComponent<RawImage>();
+        picture.english = new Texture2D(1, 1); picture.german = new Texture2D(1, 1);
+
+        Assert.Equal("ENGLISH", menu.language.languageText.text);
+        Arrow(menu.language, true);
+
+        Assert.Equal("DEUTSCHE", menu.language.languageText.text);
+        Assert.Equal("EINSTELLUNGEN", shown(menu.language.text1));
+        Assert.Equal("SPRACHE", shown(menu.language.text2));
+        Assert.Equal("ANGESCHALTET", menu.gore.text.text);
+        Assert.Equal(Language.GERMAN, PlayerPrefs.GetInt("LANGUAGE_KEY"));
+
+        Click(menu.settingsOK);
+        Engine.RunSeconds(0.2f);
+        Assert.Equal("SANDKASTEN", menu.sandboxButton.GetComponentInChildren<Text>().text);
+
+        panel.SetActive(true);
+        Engine.Step();
+        Assert.Equal("SCHLACHT", worldText.GetComponent<TextMesh>().text);
+        Assert.Equal("ANGESCHALTET", steamText.GetComponent<Text>().text);
+        Assert.True(perLanguage[1].activeSelf);
+        Assert.False(perLanguage[0].activeSelf);
+        Assert.Same(picture.german, picture.GetComponent<RawImage>().texture);
+        Assert.Empty(exceptions);
+    }
+
+    [Theory]
+    [InlineData(Language.ENGLISH_UK, false)]
+    [InlineData(Language.ITALIAN, true)]
+    public void TheLanguageStaysWithin1To10(int saved, bool right)
+    {
+        PlayerPrefs.SetInt("LANGUAGE_KEY", saved);
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
+
+        Arrow(menu.language, right);
+
+        Assert.Equal(saved, GameSettings.getLanguage());
+        Assert.Equal(saved == Language.ITALIAN ? "ITALIANO" : "ENGLISH", menu.language.languageText.text);
+    }
+
+    [Fact]
+    public void GraphicsSettingsApplyOnOKAndPostProcessingOnTheNextScene()
+    {
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 2);
+        watchExceptions();
+
+        Arrow(menu.resolution, true, 2);
+        Arrow(menu.antiAliasing, false);
+        Arrow(menu.shadows, true);
+        Arrow(menu.bloom, false);
+        Assert.Equal("1600x900", menu.resolution.text.text);
+        Assert.Equal("x2", menu.antiAliasing.text.text);
+        Assert.Equal("OFF", menu.shadows.text.text);
+        Assert.Equal("OFF", menu.bloom.text.text);
+        Assert.Equal(1920, Screen.width);
+
+        Click(menu.settingsOK);
+        Assert.Equal(1600, Screen.width);
+        Assert.Equal(900, Screen.height);
+        Assert.Equal(2, QualitySettings.antiAliasing);
+        Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+        Assert.Equal(0, PlayerPrefs.GetInt("BLOOM_KEY"));
+
+        SceneManager.LoadScene("MainMenu");
+        Engine.Step();
+        PostProcessingSettings post = MainMenuScene.current.postProcessingSettings;
+        Bloom bloom;
+        post.GetComponent<PostProcessVolume>().profile.TryGetSettings(out bloom);
+        Assert.False(bloom.enabled.value);
+        Assert.Equal(PostProcessLayer.Antialiasing.FastApproximateAntialiasing, post.ppLayer.antialiasingMode);
+        Assert.Empty(exceptions);
+    }
+
+    [Theory]
+    [InlineData(0, false, 0, "OFF", PostProcessLayer.Antialiasing.SubpixelMorphologicalAntialiasing)]
+    [InlineData(8, true, 8, "x8", PostProcessLayer.Antialiasing.SubpixelMorphologicalAntialiasing)]
+    [InlineData(0, true, 2, "x2", PostProcessLayer.Antialiasing.FastApproximateAntialiasing)]
+    public void AntiAliasingStepsThrough0_2_4_8AndOnlyX2IsFXAA(int saved, bool right, int expected, string text, PostProcessLayer.Antialiasing mode)
+    {
+        PlayerPrefs.SetInt("ANTI_ALIASING_KEY", saved);
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 2);
+
+        Arrow(menu.antiAliasing, right);
+        SceneManager.LoadScene("MainMenu");
+        Engine.Step();
+
+        Assert.Equal(expected, PlayerPrefs.GetInt("ANTI_ALIASING_KEY"));
+        Assert.Equal(text, menu.antiAliasing.text.text);
+        Assert.Equal(mode, MainMenuScene.current.postProcessingSettings.ppLayer.antialiasingMode);
+    }
+
+    [Fact]
+    public void VolumesStepByTenPercentAndReachTheMusic()
+    {
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
+        watchExceptions();
+
+        Arrow(menu.globalVolume, false, 3);
+        Arrow(menu.mainMenuVolume, false);
+        Arrow(menu.battleVolume, false, 5);
+        Arrow(menu.ambienceVolume, true);
+
+        Assert.Equal("70%", menu.globalVolume.text.text);
+        Assert.Equal(0.7f, AudioListener.volume, 3);
+        Assert.Equal("90%", menu.mainMenuVolume.text.text);
+        Assert.Equal(0.9f, menu.music.volume, 3);
+        Assert.Equal("50%", menu.battleVolume.text.text);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("BATTLE_MUSIC_VOLUME_KEY"), 3);
+        Assert.Equal("100%", menu.ambienceVolume.text.text);
+
+        // Battle music fades in to the chosen volume and no further.
+        GameObject battleMusic = new GameObject("BattleMusic");
+        AudioSource source = battleMusic.AddComponent<AudioSource>();
+        source.volume = 0f;
+        AudioSourceControl control = battleMusic.AddComponent<AudioSourceControl>();
+        control.musicType = BACKGROUND_MUSIC_TYPE.BATTLE_MUSIC;
+        control.phadeLength = 1f;
+        control.turnAudioOn();
+        Engine.RunSeconds(2f);
+        Assert.InRange(source.volume, 0.5f, 0.51f);
+        Assert.True(source.isPlaying);
+        Assert.Empty(exceptions);
+    }
+
+    [Theory]
+    [InlineData(0f, false, "0%")]
+    [InlineData(1f, true, "100%")]
+    public void VolumeStaysWithin0To1(float saved, bool right, string text)
+    {
+        PlayerPrefs.SetFloat("GLOBAL_VOLUME_KEY", saved);
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
+
+        Arrow(menu.globalVolume, right);
+
+        Assert.Equal(saved, GameSettings.getGlobalVolume());
+        Assert.Equal(text, menu.globalVolume.text.text);
+    }
+
+    [Fact]
+    public void GoreTurnsOffAndOn()
+    {
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
+
+        Arrow(menu.gore, true);
+        Assert.False(GameSettings.isGoreOn());
+        Assert.Equal("OFF", menu.gore.text.text);
+        Assert.Equal(0, PlayerPrefs.GetInt("GORE_KEY"));
+
+        Arrow(menu.gore, false);
+        Assert.True(GameSettings.isGoreOn());
+        Assert.Equal("ON", menu.gore.text.text);
+    }
+
+    [Fact]
+    public void CameraFeelReachesCameraPanningAndCameraRotate()
+    {
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 3);
+        watchExceptions();
+
+        Arrow(menu.cameraInertia, true);
+        Arrow(menu.cameraXInvert, true);
+        Arrow(menu.panningSpeed, true, 5);
+        Arrow(menu.rotationSpeed, false, 3);
+        Assert.Equal("OFF", menu.cameraInertia.text.text);
+        Assert.Equal("ON", menu.cameraXInvert.text.text);
+        Assert.Equal("x2", menu.panningSpeed.text.text);
+        Assert.Equal("x0.5", menu.rotationSpeed.text.text);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("CAM_ROTATE_SPEED_KEY"));
+
+        // The bird's-eye camera: without inertia it moves at full speed (20 × x2) from the first frame.
+        GameObject player = new GameObject("Player");
+        player.AddComponent<CharacterController>();
+        CameraPanning panning = player.AddComponent<CameraPanning>();
+        panning.charCont = player.GetComponent<CharacterController>();
+        player.AddComponent<CameraRotate>();
+        Engine.Step();
+        Input.SetKey("w", true);
+        Engine.Step();
+        Input.SetKey("w", false);
+        Assert.Equal(40f / 60f, player.transform.position.z, 3);
+
+        // X inverted, at x0.5: the mouse moving right turns the camera left by 1.5 degrees.
+        Input.SetAxis("Mouse X", 1f);
+        Engine.Step();
+        Assert.Equal(358.5f, player.transform.eulerAngles.y, 2);
+        Assert.Equal(40f / 60f, player.transform.position.z, 3);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void KeyBindingsStoreLowerCaseShowUpperCaseAndResetToDefaults()
+    {
+        MainMenuScene menu = OpenSettings(OpenMainMenu(), 3);
+        watchExceptions();
+        var keys = new (InputField field, Func<string> get, string prefsKey, string original)[]
+        {
+            (menu.forwardKey.input, GameSettings.getForwardPanningKey, "FORWARD_PANNING_KEY_KEY", "w"),
+            (menu.backKey.input, GameSettings.getBackPanningKey, "BACK_PANNING_KEY_KEY", "s"),
+            (menu.leftKey.input, GameSettings.getLeftPanningKey, "LEFT_PANNING_KEY_KEY", "a"),
+            (menu.rightKey.input, GameSettings.getRightPanningKey, "RIGHT_PANNING_KEY_KEY", "d"),
+            (menu.upKey.input, GameSettings.getUpPanningKey, "UP_PANNING_KEY_KEY", "e"),
+            (menu.downKey.input, GameSettings.getDownPanningKey, "DOWN_PANNING_KEY_KEY", "q"),
+            (menu.teamColoursKey.input, GameSettings.getTeamColourToggleKey, "TEAM_COLOUR_TOGGLE_KEY_KEY", "c"),
+            (menu.fpsKey.input, GameSettings.getFPSKey, "FPS_KEY_KEY", "f"),
+            (menu.pauseKey.input, GameSettings.getPauseBattleKey, "PAUSE_KEY_KEY", "p"),
+            (menu.showHPKey.input, GameSettings.getShowHPKey, "SHOW_HP_KEY_KEY", "h"),
+            (menu.showAnimPropsKey.input, GameSettings.getShowAnimPropsKey, "SHOW_ANIM_PROPS_KEY_KEY", "j"),
+        };
+
+        foreach (var key in keys)
+        {
+            Assert.Equal(key.original.ToUpper(), key.field.text);
+            key.field.text = "k";
+            Assert.Equal("K", key.field.text);
+            Assert.Equal("k", key.get());
+            Assert.Equal("k", PlayerPrefs.GetString(key.prefsKey));
+        }
+        menu.pauseKey.input.text = "";
+        Assert.Equal("K", menu.pauseKey.input.text);
+        Assert.Equal("k", GameSettings.getPauseBattleKey());
+
+        Click(menu.controlsReset);
+        foreach (var key in keys)
+        {
+            Assert.Equal(key.original.ToUpper(), key.field.text);
+            Assert.Equal(key.original, PlayerPrefs.GetString(key.prefsKey));
+        }
+        Assert.Empty(exceptions);
+    }
+}
