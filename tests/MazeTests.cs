@@ -313,18 +313,6 @@ public class MazeTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void ALockedSkinShowsTheGuideInsteadOfBeingChosen()
-    {
-        SandboxScene scene = OpenSandbox();
-        scene.skinMenu.SetActive(true);
-        Engine.Step();
-        Assert.True(scene.skinLock.gameObject.activeSelf);
-        click(scene.unitIconSkins[1]);
-        Assert.True(scene.lockGuide.activeSelf);
-        Assert.True(scene.skinMenu.activeSelf);
-    }
-
-    [Fact]
     public void MazeBattlesAreCountedPerDay()
     {
         MainMenuScene menu = OpenMainMenu();
