@@ -74,7 +74,7 @@ public sealed class Battlefield
         HotKeysScript.showTeamColours = true;
 
         Battlefield field = new Battlefield();
-        Debug.logged += (kind, message) => { if (kind == "Exception") field.exceptions.Add(message); };
+        GameTest.watchExceptions(field.exceptions);
         if (withGround)
         {
             field.ground = new GameObject("Ground");

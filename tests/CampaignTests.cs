@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -12,13 +10,6 @@ using Xunit;
 // the shipped map file, its victory key, the next map unlocked) and the achievements of finished campaigns.
 public class CampaignTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-
-    void watchExceptions()
-    {
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-    }
-
     // The main menu as the game opens it, with the shipped StreamingAssets and Steam's state as a fresh run has it.
     MainMenuScene openMainMenu(bool steamRunning = true)
     {
@@ -29,22 +20,6 @@ public class CampaignTests : GameTest
         MainMenuScene menu = OpenMainMenu();
         watchExceptions();
         return menu;
-    }
-
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
-    static void clickAt(SandboxScene scene, Vector3 where, int button = 0)
-    {
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(button, true);
-        Engine.Step();
-        Input.SetMouseButton(button, false);
-        Engine.RunSeconds(0.3f);
     }
 
     // The sandbox's menu, its exit button and the confirm pop-up's exit: back to the main menu.
@@ -76,8 +51,7 @@ public class CampaignTests : GameTest
     public void AMapSavedInTheSandboxIsPlayedAsACustomBattleWhereOnlyTeam1CanBeEdited()
     {
         OnReturnToMainMenuScript.menuToShowOnReturn = OnReturnToMainMenuScript.MENU_TO_SHOW.NONE;
-        SandboxScene sandbox = OpenSandbox();
-        watchExceptions();
+        SandboxScene sandbox = open();
         UnitPrefabs.Create(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f), sandbox.mainScript);
         UnitPrefabs.Create(UnitPrefabs.SABRE_TOOTHED_SPIDER, 2, new Vector3(0f, 0f, 12f), sandbox.mainScript);
         Engine.Step();
@@ -96,7 +70,7 @@ public class CampaignTests : GameTest
         Assert.Equal(OnReturnToMainMenuScript.MENU_TO_SHOW.USER_BATTLES, OnReturnToMainMenuScript.menuToShowOnReturn);
         Engine.RunSeconds(0.3f);
         Assert.Equal("Sandbox", SceneManager.GetActiveScene().name);
-        SandboxScene scene = SandboxScene.current;
+        scene = SandboxScene.current;
         Engine.RunSeconds(0.6f);
 
         Assert.True(SandBoxCustomBattleInit.IS_CUSTOM_BATTLE());
@@ -110,8 +84,8 @@ public class CampaignTests : GameTest
         // The delete ray passes over the enemy's unit and takes the player's own.
         IAnimal enemy = IAnimal.getAnimalRegister().Single(a => a.getTeam() == 2);
         IAnimal own = IAnimal.getAnimalRegister().Single(a => a.getTeam() == 1);
-        clickAt(scene, enemy.animalInfo.transform.position, 1);
-        clickAt(scene, own.animalInfo.transform.position, 1);
+        clickAt(pickPoint(enemy), 1);
+        clickAt(pickPoint(own), 1);
         Assert.Equal(new[] { enemy }, IAnimal.getAnimalRegister());
         Assert.Empty(exceptions);
     }
@@ -128,7 +102,7 @@ public class CampaignTests : GameTest
         Assert.Equal("PhadeOut0_25", menu.phader.currentState);
         Engine.RunSeconds(0.3f);
         Assert.Equal("Sandbox", SceneManager.GetActiveScene().name);
-        SandboxScene scene = SandboxScene.current;
+        scene = SandboxScene.current;
         Engine.RunSeconds(0.6f);
 
         // The map from StreamingAssets: one enemy, a budget of 50 for the player; the tutorial text shows.
@@ -143,10 +117,7 @@ public class CampaignTests : GameTest
 
         // The player places a piranha and starts the battle; the enemy dies (the physics engine's part: the bites that
         // reach it, as one blow) and the victory is written under the map's key.
-        scene.teamPart.SetActive(true);
-        click(scene.teamSelectButtons[0]);
-        click(scene.unitIcons[UnitPrefabs.PIRANHA - 1]);
-        clickAt(scene, new Vector3(0f, 0f, 6f));
+        place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 6f));
         IAnimal own = IAnimal.getAnimalRegister().Single(a => a.getTeam() == 1);
         click(scene.startBattleButton);
         Assert.True(SandboxMainScript.BATTLE_IN_PROGRESS);

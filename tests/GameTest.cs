@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,6 +12,12 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected readonly string dataDir;
+
+    // The exceptions the game's scripts log once watchExceptions() is called; a test asserts there are none.
+    protected readonly List<string> exceptions = new List<string>();
+
+    // The sandbox the helpers below act on: the one open() opened, or the one a test took from SandboxScene.current.
+    protected SandboxScene scene;
 
     protected GameTest()
     {
@@ -87,5 +96,112 @@ public abstract class GameTest : IDisposable
         AudioListener.pause = false;
         typeof(EnemySearcher).GetField("detectionSeparation", flags).SetValue(null, 0f);
         typeof(IAnimal).GetField("nextTimeToCheckForGroundTimeSeparator", flags).SetValue(null, 0f);
+    }
+
+    protected void watchExceptions()
+    {
+        watchExceptions(exceptions);
+    }
+
+    // Adds to the list every exception the game's scripts log from now on.
+    public static void watchExceptions(List<string> into)
+    {
+        Debug.logged += (kind, message) => { if (kind == "Exception") into.Add(message); };
+    }
+
+    // Opens the sandbox as this test's scene, its exceptions watched from then on.
+    protected SandboxScene open()
+    {
+        scene = OpenSandbox();
+        watchExceptions();
+        return scene;
+    }
+
+    // ---- the player's hands
+
+    // A click on a menu button (buttons are IPointerDownHandlers), then a frame for what it starts (unless step is false).
+    protected static void click(IPointerDownHandler button, bool step = true)
+    {
+        button.OnPointerDown(new PointerEventData());
+        if (step) Engine.Step();
+    }
+
+    // A click on a UI Button (its onClick), then a frame.
+    protected static void click(UnityEngine.UI.Button button)
+    {
+        button.onClick.Invoke();
+        Engine.Step();
+    }
+
+    // A key pressed for a frame, then a frame with it let go.
+    protected static void press(string key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
+    }
+
+    // A mouse button (0 left, 1 right) pressed for a frame over a point of the world, as the player's camera sees it.
+    protected void mouseClick(Vector3 where, int button = 0)
+    {
+        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
+        Input.SetMouseButton(button, true);
+        Engine.Step();
+        Input.SetMouseButton(button, false);
+    }
+
+    // The player clicks (or right-clicks) a point of the world through the sandbox's placing area.
+    protected void clickAt(Vector3 where, int button = 0)
+    {
+        scene.unitPlacer.OnPointerEnter(new PointerEventData());
+        mouseClick(where, button);
+        Engine.RunSeconds(0.3f);
+    }
+
+    protected void selectTeam(int team)
+    {
+        scene.teamPart.SetActive(true);
+        click(scene.teamSelectButtons[team - 1]);
+    }
+
+    // A unit's icon, and its first skin where the icon opens a skins menu.
+    protected void chooseUnit(int prefabIndex)
+    {
+        click(scene.unitIcons[prefabIndex - 1]);
+        if (scene.unitIcons[prefabIndex - 1].skinMenuToOpen != null) click(scene.unitIconSkins[0]);
+    }
+
+    // Places what an icon makes as the player does: the team, the icon, a click on the ground through the placing area.
+    protected void place(IPointerDownHandler icon, int team, Vector3 where)
+    {
+        selectTeam(team);
+        click(icon);
+        clickAt(where);
+    }
+
+    // Places a unit the same way; the unit placed.
+    protected IAnimal place(int prefabIndex, int team, Vector3 where)
+    {
+        selectTeam(team);
+        chooseUnit(prefabIndex);
+        clickAt(where);
+        return IAnimal.getAnimalRegister().Last();
+    }
+
+    protected void startBattle()
+    {
+        click(scene.startBattleButton);
+        Engine.RunSeconds(0.3f); // the landscape after 0.1 s, the units' AI after another 0.1 s
+    }
+
+    // Where the mouse picks a unit.
+    protected static Vector3 pickPoint(IAnimal animal) { return animal.animalInfo.transform.position; }
+
+    // The unit creator: a part's icon, then a click on the animal's flesh (its first collider on the flesh layer).
+    protected void attach(IPointerDownHandler partIcon, IAnimal animal)
+    {
+        click(partIcon);
+        clickAt(animal.GetComponentsInChildren<Collider>().First(c => c.gameObject.layer == SandboxScene.FLESH_LAYER).bounds.center);
     }
 }

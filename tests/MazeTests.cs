@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -15,8 +14,6 @@ using Xunit;
 // physics engine's part: the trigger's OnTriggerEnter with the capsule's WeaponCollector.
 public class MazeTests : GameTest, IDisposable
 {
-    readonly List<string> exceptions = new List<string>();
-
     public MazeTests()
     {
         resetMaze();
@@ -41,23 +38,6 @@ public class MazeTests : GameTest, IDisposable
         CoinBox.coins.Clear();
         TransferGate.gates.Clear();
         Engine.frameDeltaTime = 1f / 60f;
-    }
-
-    void watchExceptions()
-    {
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-    }
-
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
-    static void click(UnityEngine.UI.Button button)
-    {
-        button.onClick.Invoke();
-        Engine.Step();
     }
 
     // The physics engine's part: the player's capsule (its WeaponCollector) touches a trigger.
@@ -117,7 +97,7 @@ public class MazeTests : GameTest, IDisposable
         Engine.RunSeconds(1.7f);
 
         // The maze map is loaded, the maze generated, the human found and put under the player's control, armed.
-        SandboxScene scene = SandboxScene.current;
+        scene = SandboxScene.current;
         Assert.Equal("Maze", scene.mainScript.getSandBoxMap().mapName);
         Assert.NotEmpty(scene.mazeGenerator.transform.Find("Maze").GetComponentsInChildren<BoxCollider>());
         GenericFPS player = scene.fpsMazeBattleManage.genericFPS;
@@ -157,7 +137,7 @@ public class MazeTests : GameTest, IDisposable
     [Fact]
     public void TheMazeAndItsMapHoldThePointsAVictoryNeedsAndCollectingThemWins()
     {
-        SandboxScene scene = enterMaze();
+        scene = enterMaze();
         Transform maze = scene.mazeGenerator.transform.Find("Maze");
         int[] counts = new[] { "Coin1Box", "Coin2Box", "Coin3Box", "Diamond1Box" }.Select(n => maze.Cast<Transform>().Count(t => t.name == "Detail(" + n + ")")).ToArray();
         Assert.Equal(new[] { 40, 31, 21, 11 }, counts);
@@ -189,7 +169,7 @@ public class MazeTests : GameTest, IDisposable
     [Fact]
     public void TheCountdownEndsTheMazeWithTheScoreReached()
     {
-        SandboxScene scene = enterMaze();
+        scene = enterMaze();
         touch(coins(scene, false).First(c => c.score == 10), scene.fpsMazeBattleManage.genericFPS);
         Engine.RunSeconds(10f);
         Assert.Equal("00:03:50", scene.countdownText.text);
@@ -206,7 +186,7 @@ public class MazeTests : GameTest, IDisposable
     [Fact]
     public void TheMazeIsLostWhenThePlayersHumanDies()
     {
-        SandboxScene scene = enterMaze();
+        scene = enterMaze();
         touch(coins(scene, true).First(), scene.fpsMazeBattleManage.genericFPS);
         scene.fpsMazeBattleManage.human.kill();
         Engine.RunSeconds(3f);
@@ -226,7 +206,7 @@ public class MazeTests : GameTest, IDisposable
     [Fact]
     public void PickupsArmThePlayerAndTheGatesMoveHim()
     {
-        SandboxScene scene = enterMaze();
+        scene = enterMaze();
         GenericFPS player = scene.fpsMazeBattleManage.genericFPS;
         FPSWeaponEnum fixedWeapon = FPSMazeBattleManage.FIXED_WEAPON;
 
@@ -295,19 +275,14 @@ public class MazeTests : GameTest, IDisposable
         Engine.RunSeconds(0.2f);
         click(menu.sandboxButton);
         Engine.RunSeconds(1f);
-        SandboxScene scene = SandboxScene.current;
+        scene = SandboxScene.current;
         scene.skinMenu.SetActive(true);
         Engine.Step();
         Assert.False(scene.skinLock.gameObject.activeSelf);
         click(scene.unitIconSkins[1]);
         Assert.False(scene.skinMenu.activeSelf);
         Assert.False(scene.lockGuide.activeSelf);
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(new Vector3(5f, 0f, 5f));
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(0.3f);
+        clickAt(new Vector3(5f, 0f, 5f));
         Assert.Equal(UnitPrefabs.SABRE_TOOTHED_SPIDER, scene.animals.GetComponentInChildren<IAnimal>().getPrefabIndex());
         Assert.Empty(exceptions);
     }
@@ -327,7 +302,7 @@ public class MazeTests : GameTest, IDisposable
     [Fact]
     public void TheDebugPanelsShowAPlacedAnimal()
     {
-        SandboxScene scene = OpenSandbox();
+        scene = OpenSandbox();
         List<string> logged = new List<string>();
         Debug.logged += (kind, message) => logged.Add(kind + ": " + message);
         IAnimal spider = UnitPrefabs.Create(UnitPrefabs.SABRE_TOOTHED_SPIDER, 2, new Vector3(4f, 0f, 4f), scene.mainScript);

@@ -1,31 +1,19 @@
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// What the main-menu tests share: exceptions watched, a click, the settings screen opened at a page.
+// What the main-menu tests share: the settings screen opened at a page, a settings row's arrow. Their clicks take no
+// frame of their own.
 public abstract class MenuTest : GameTest
 {
-    protected readonly List<string> exceptions = new List<string>();
-
-    protected void watchExceptions()
-    {
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-    }
-
-    protected static void Click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-    }
-
     // The main menu's settings button, then the page arrow to pages 2 (graphics) and 3 (camera); one frame for the
     // arrows to start.
     protected static MainMenuScene OpenSettings(MainMenuScene menu, int page)
     {
-        Click(menu.settingsButton);
-        for (int i = 1; i < page; i++) Click(menu.settingsPageRight);
+        click(menu.settingsButton, step: false);
+        for (int i = 1; i < page; i++) click(menu.settingsPageRight, step: false);
         Engine.Step();
         return menu;
     }
@@ -35,8 +23,8 @@ public abstract class MenuTest : GameTest
     {
         for (int i = 0; i < times; i++)
         {
-            if (right) Click(processor.GetComponentInChildren<RightArrow>());
-            else Click(processor.GetComponentInChildren<LeftArrow>());
+            if (right) click(processor.GetComponentInChildren<RightArrow>(), step: false);
+            else click(processor.GetComponentInChildren<LeftArrow>(), step: false);
         }
     }
 }
@@ -137,7 +125,7 @@ public class MenuTests : MenuTest
     {
         MainMenuScene menu = OpenMainMenu();
 
-        Click(menu.exitButton);
+        click(menu.exitButton, step: false);
 
         Assert.True(Application.quitCalled);
     }
@@ -152,21 +140,20 @@ public class MenuTests : MenuTest
         Assert.True(menu.settingsPart.gameObject.activeSelf);
         Assert.Equal(new Vector3(0, 450, 0), menu.logo.transform.localPosition);
         Assert.True(menu.settingsPart.cameraPart.activeSelf);
-        Click(menu.settingsPageRight);
+        click(menu.settingsPageRight, step: false);
         Assert.True(menu.settingsPart.cameraPart.activeSelf);
-        Click(menu.settingsPageLeft);
+        click(menu.settingsPageLeft, step: false);
         Assert.True(menu.settingsPart.graphics.activeSelf);
         Assert.False(menu.settingsPart.cameraPart.activeSelf);
-        Click(menu.settingsOK);
+        click(menu.settingsOK, step: false);
         Assert.True(menu.mainPart.activeSelf);
         Assert.False(menu.settingsPart.gameObject.activeSelf);
         Assert.Equal(new Vector3(0, 300, 0), menu.logo.transform.localPosition);
 
-        Click(menu.infoButton);
+        click(menu.infoButton, step: false);
         Assert.Equal("ButtonSelected", menu.bookTabs[0].buttonAnimator.currentState);
         Assert.True(menu.bookTabs[0].page.activeSelf);
-        Click(menu.bookTabs[2]);
-        Engine.Step();
+        click(menu.bookTabs[2]);
         Assert.Equal("ButtonInit", menu.bookTabs[0].buttonAnimator.currentState);
         Assert.Equal("ButtonSelected", menu.bookTabs[2].buttonAnimator.currentState);
         Assert.False(menu.bookTabs[0].page.activeSelf);
@@ -176,15 +163,15 @@ public class MenuTests : MenuTest
         menu.controlsBooklet.pageLeft();
         Assert.Equal("3/4", menu.controlsBooklet.pageInfo.text);
         Assert.True(menu.controlsBooklet.pagesObject.GetChild(2).gameObject.activeSelf);
-        Click(menu.closeBookButton);
+        click(menu.closeBookButton, step: false);
         Assert.False(menu.infoBook.gameObject.activeSelf);
 
-        Click(menu.creditsButton);
+        click(menu.creditsButton, step: false);
         Assert.True(menu.creditsPanel.activeSelf);
         menu.creditsCloseArea.OnPointerEnter(new PointerEventData());
         Assert.False(menu.creditsPanel.activeSelf);
 
-        Click(menu.campaignsButton);
+        click(menu.campaignsButton, step: false);
         Assert.True(menu.campaignsMenu.activeSelf);
         Assert.False(menu.mainPart.activeSelf);
         Assert.Empty(exceptions);

@@ -2,52 +2,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // The player's own prefabs: a group of building blocks, and one armed animal, saved to files with their pictures,
 // listed 8 a page, placed again and deleted.
 public class PrefabTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-    SandboxScene scene;
-
-    SandboxScene open()
-    {
-        scene = OpenSandbox();
-        UnitIcon.selectedUnitIconAnimator = null;
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-        return scene;
-    }
-
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
-    // The player clicks a point of the world through the sandbox's placing area.
-    void clickAt(Vector3 where)
-    {
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(0.3f);
-    }
-
-    void selectTeam(int team)
-    {
-        scene.teamPart.SetActive(true);
-        click(scene.teamSelectButtons[team - 1]);
-    }
-
-    static Vector3 fleshOf(IAnimal animal)
-    {
-        return animal.GetComponentsInChildren<Collider>().First(c => c.gameObject.layer == SandboxScene.FLESH_LAYER).bounds.center;
-    }
-
     static string[] filesOf(string prefix)
     {
         return Directory.GetFiles(Application.persistentDataPath).Select(Path.GetFileName).Where(f => f.StartsWith(prefix)).OrderBy(f => f).ToArray();
@@ -123,13 +83,10 @@ public class PrefabTests : GameTest
     public void AnArmedAnimalIsSavedAsAPrefabAndPlacedForTheSelectedTeamWithItsWeapon()
     {
         open();
-        selectTeam(1);
-        click(scene.unitIcons[UnitPrefabs.PIRANHA - 1]);
-        clickAt(Vector3.zero);
+        place(UnitPrefabs.PIRANHA, 1, Vector3.zero);
         IAnimal piranha = IAnimal.getAnimalRegister().Single();
         scene.unitCreatorProperties.damageMultiplier.text = "2";
-        click(scene.piercerIcon);
-        clickAt(fleshOf(piranha));
+        attach(scene.piercerIcon, piranha);
         Assert.Single(piranha.rigidBodyControlScript.getAttachedWeapons());
 
         click(scene.createWepAnimPrefabButton);
@@ -150,9 +107,7 @@ public class PrefabTests : GameTest
         // On a new map, team 2 places the prefab: a piranha of team 2 with the piercer and its damage multiplier.
         click(scene.newMapButton);
         Engine.Step();
-        selectTeam(2);
-        click(scene.wepAnimPrefabIcons[0]);
-        clickAt(new Vector3(10f, 0f, 10f));
+        place(scene.wepAnimPrefabIcons[0], 2, new Vector3(10f, 0f, 10f));
         IAnimal copy = IAnimal.getAnimalRegister().Single();
         Assert.NotSame(piranha, copy);
         Assert.Equal(UnitPrefabs.PIRANHA, copy.getPrefabIndex());

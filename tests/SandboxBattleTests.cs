@@ -8,49 +8,24 @@ using Xunit;
 // Starting, watching and ending a sandbox battle, and the rules that decide it.
 public class SandboxBattleTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-    SandboxScene scene;
-
-    void open()
+    public SandboxBattleTests()
     {
         ResetBattleStatics();
-        scene = OpenSandbox();
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
     }
 
-    static void click(IPointerDownHandler button)
+    // Places a unit as GameTest.place does, then the pointer leaves the placing area.
+    new IAnimal place(int prefabIndex, int team, Vector3 where)
     {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
+        IAnimal unit = base.place(prefabIndex, team, where);
+        scene.unitPlacer.OnPointerExit(new PointerEventData());
+        return unit;
     }
 
-    // Places a unit as the player does: the team, the unit's icon, a click on the ground through the placing area.
-    IAnimal place(int prefabIndex, int team, Vector3 where)
-    {
-        UnitIcon icon = scene.unitIcons[prefabIndex - 1];
-        placeWith(icon.skinMenuToOpen != null ? (IPointerDownHandler)scene.unitIconSkins[0] : icon, team, where);
-        return IAnimal.getAnimalRegister().Last();
-    }
-
+    // The same for what another icon makes (a flag, a spawner).
     void placeWith(IPointerDownHandler icon, int team, Vector3 where)
     {
-        scene.teamPart.SetActive(true);
-        click(scene.teamSelectButtons[team - 1]);
-        if (icon is UnitIconSkin) click(scene.unitIcons[UnitPrefabs.SABRE_TOOTHED_SPIDER - 1]);
-        click(icon);
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(0.3f);
+        place(icon, team, where);
         scene.unitPlacer.OnPointerExit(new PointerEventData());
-    }
-
-    void startBattle()
-    {
-        click(scene.startBattleButton);
-        Engine.RunSeconds(0.3f); // the landscape after 0.1 s, the units' AI after another 0.1 s
     }
 
     static bool aiOn(IAnimal animal)

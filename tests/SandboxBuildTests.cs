@@ -2,65 +2,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // Building in the sandbox: blocks (stacked, static, moved with the gizmo), weapons, spawners and capture flags; and the
 // unit creator, which attaches parts to an animal.
 public class SandboxBuildTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-    SandboxScene scene;
-
-    SandboxScene open()
+    // The spawners and the flag as a fresh process has them.
+    public SandboxBuildTests()
     {
         Spawner.spawners.Clear();
         SandboxVictoryChecker.capturedTheFlag = false;
-        scene = OpenSandbox();
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-        return scene;
-    }
-
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
-    void selectTeam(int team)
-    {
-        scene.teamPart.SetActive(true);
-        click(scene.teamSelectButtons[team - 1]);
-    }
-
-    // The player clicks a point of the world through the sandbox's placing area.
-    void clickAt(Vector3 where)
-    {
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(0.3f);
-    }
-
-    void place(UnitIcon icon, int team, Vector3 where)
-    {
-        selectTeam(team);
-        click(icon);
-        clickAt(where);
-    }
-
-    // The physics engine's part where a unit walks into a trigger: the trigger's OnTriggerEnter message.
-    static void enters(MonoBehaviour trigger, IAnimal animal)
-    {
-        trigger.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-            .Invoke(trigger, new object[] { animal.animalInfo.GetComponent<Collider>() });
-    }
-
-    static Vector3 fleshOf(IAnimal animal)
-    {
-        return animal.GetComponentsInChildren<Collider>().First(c => c.gameObject.layer == SandboxScene.FLESH_LAYER).bounds.center;
     }
 
     [Fact]
@@ -194,7 +146,7 @@ public class SandboxBuildTests : GameTest
         IAnimal visitor = UnitPrefabs.Create(UnitPrefabs.PIRANHA, visitorTeam, new Vector3(4f, 0f, 1f), scene.mainScript);
         Engine.Step();
 
-        enters(spawner.GetComponentInChildren<SpawnerDeactivator>(), visitor);
+        Battlefield.touch(spawner.GetComponentInChildren<SpawnerDeactivator>(), visitor.animalInfo.GetComponent<Collider>()); // it walks in
 
         Assert.Equal(stillProducing, spawner.isSpawnerStillProducing());
         Assert.Empty(exceptions);
@@ -212,7 +164,7 @@ public class SandboxBuildTests : GameTest
         IAnimal animal = UnitPrefabs.Create(UnitPrefabs.PIRANHA, team, new Vector3(6f, 0f, 0f), scene.mainScript);
         Engine.Step();
 
-        enters(flag.GetComponentInChildren<CaptureTheFlag>(), animal);
+        Battlefield.touch(flag.GetComponentInChildren<CaptureTheFlag>(), animal.animalInfo.GetComponent<Collider>()); // it walks in
 
         Assert.Equal(captured, SandboxVictoryChecker.capturedTheFlag);
         Assert.Empty(exceptions);
@@ -222,12 +174,11 @@ public class SandboxBuildTests : GameTest
     public void TheUnitCreatorAttachesAPartToAnAnimalAndTheMapKeepsIt()
     {
         open();
-        place(scene.unitIcons[UnitPrefabs.PIRANHA - 1], 1, Vector3.zero);
+        place(UnitPrefabs.PIRANHA, 1, Vector3.zero);
         IAnimal piranha = IAnimal.getAnimalRegister().Single();
         scene.unitCreatorProperties.damageMultiplier.text = "2";
 
-        click(scene.piercerIcon);
-        clickAt(fleshOf(piranha));
+        attach(scene.piercerIcon, piranha);
 
         IAttachedWeapon part = piranha.rigidBodyControlScript.getAttachedWeapons().Keys.Cast<IAttachedWeapon>().Single();
         Assert.IsType<Piercer>(part);
@@ -256,13 +207,12 @@ public class SandboxBuildTests : GameTest
     public void InACustomBattleOnlyTheTeam1AnimalsTakeParts(bool customBattle, int team, bool attached)
     {
         open();
-        place(scene.unitIcons[UnitPrefabs.PIRANHA - 1], team, Vector3.zero);
+        place(UnitPrefabs.PIRANHA, team, Vector3.zero);
         IAnimal piranha = IAnimal.getAnimalRegister().Single();
         typeof(SandBoxCustomBattleInit).GetField("IS_CUSTOM_SANDBOX_BATTLE", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
             .SetValue(null, customBattle);
 
-        click(scene.piercerIcon);
-        clickAt(fleshOf(piranha));
+        attach(scene.piercerIcon, piranha);
 
         Assert.Equal(attached ? 1 : 0, piranha.rigidBodyControlScript.getAttachedWeapons().Count);
         Assert.Empty(exceptions);

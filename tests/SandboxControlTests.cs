@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,61 +7,30 @@ using Xunit;
 // unit properties and team colours shown by their keys.
 public class SandboxControlTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-    SandboxScene scene;
-
-    void open()
+    public SandboxControlTests()
     {
         ResetBattleStatics();
-        scene = OpenSandbox();
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
     }
 
-    static void click(IPointerDownHandler button)
+    // A mouse click (button 0 left, 1 right) on a point of the world outside the placing area, and a frame after it.
+    void clickInBattle(Vector3 where, int button = 0)
     {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
-    static void press(string key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
+        mouseClick(where, button);
         Engine.Step();
     }
 
-    // A mouse click (button 0 left, 1 right) on a point of the world, as the player's camera sees it.
-    void clickAt(Vector3 where, int button = 0)
+    // Places a unit as GameTest.place does, with a frame more after the click; then the pointer leaves the placing area.
+    new IAnimal place(int prefabIndex, int team, Vector3 where)
     {
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(button, true);
-        Engine.Step();
-        Input.SetMouseButton(button, false);
-        Engine.Step();
-    }
-
-    // Places a unit as the player does: the team, the unit's icon, a click on the ground through the placing area.
-    IAnimal place(int prefabIndex, int team, Vector3 where)
-    {
-        scene.teamPart.SetActive(true);
-        click(scene.teamSelectButtons[team - 1]);
-        click(scene.unitIcons[prefabIndex - 1]);
-        if (scene.unitIcons[prefabIndex - 1].skinMenuToOpen != null) click(scene.unitIconSkins[0]);
+        selectTeam(team);
+        chooseUnit(prefabIndex);
         scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        clickAt(where);
+        mouseClick(where);
+        Engine.Step();
         Engine.RunSeconds(0.3f);
         scene.unitPlacer.OnPointerExit(new PointerEventData());
         return IAnimal.getAnimalRegister().Last();
     }
-
-    void startBattle()
-    {
-        click(scene.startBattleButton);
-        Engine.RunSeconds(0.3f);
-    }
-
-    static Vector3 pickPoint(IAnimal animal) { return animal.animalInfo.transform.position; }
 
     [Fact]
     public void ThePlayerSelectsHisUnitsAndOrdersThemToAttackWalkOrRun()
@@ -75,20 +43,17 @@ public class SandboxControlTests : GameTest
         startBattle();
 
         // A click selects one unit, Ctrl+click adds another; an enemy can't be selected.
-        clickAt(pickPoint(first));
+        clickInBattle(pickPoint(first));
         Input.SetKey("left ctrl", true);
-        clickAt(pickPoint(second));
-        clickAt(pickPoint(enemy));
+        clickInBattle(pickPoint(second));
+        clickInBattle(pickPoint(enemy));
         Input.SetKey("left ctrl", false);
         Assert.Equal(new[] { first, second }, scene.unitSelector.getSelectedAnimals());
         Assert.True(first.selectCircle.activeSelf && second.selectCircle.activeSelf);
         Assert.False(enemy.selectCircle.activeSelf);
 
         // A right click on an enemy: attack it.
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(pickPoint(enemy));
-        Input.SetMouseButton(1, true);
-        Engine.Step();
-        Input.SetMouseButton(1, false);
+        mouseClick(pickPoint(enemy), 1);
         Assert.True(scene.attackCross.activeSelf);
         Assert.All(new[] { first, second }, a =>
         {
@@ -99,18 +64,18 @@ public class SandboxControlTests : GameTest
 
         // A right click on the ground: walk there, side by side; a double right click: run.
         Vector3 destination = new Vector3(10f, 0f, 0f);
-        clickAt(destination, 1);
+        clickInBattle(destination, 1);
         Assert.True(scene.moveCross.activeSelf);
         Assert.Equal(AIMode.FORCE_WALK_TO_DESTINATION, first.getCurrentAIMode());
         float spacing = first.forcedMoveFinalDestinationSeparation();
         Assert.Equal(destination.x - spacing / 2, first.motionTarget.position.x, 3);
         Assert.Equal(destination.x + spacing / 2, second.motionTarget.position.x, 3);
-        clickAt(destination, 1);
+        clickInBattle(destination, 1);
         Assert.Equal(AIMode.FORCE_RUN_TO_DESTINATION, first.getCurrentAIMode());
         Assert.Equal(AIMode.FORCE_RUN_TO_DESTINATION, second.getCurrentAIMode());
 
         // A click on the ground alone clears the selection.
-        clickAt(new Vector3(0f, 0f, 20f));
+        clickInBattle(new Vector3(0f, 0f, 20f));
         Assert.Empty(scene.unitSelector.getSelectedAnimals());
         Assert.False(first.selectCircle.activeSelf);
         Assert.Empty(exceptions);
@@ -171,7 +136,7 @@ public class SandboxControlTests : GameTest
         IAnimal commando = place(SandboxScene.COMMANDO_BO, 1, new Vector3(0f, 0f, 0f));
         place(UnitPrefabs.PIRANHA, 2, new Vector3(150f, 0f, 0f));
         startBattle();
-        clickAt(pickPoint(commando));
+        clickInBattle(pickPoint(commando));
         Assert.Equal(new[] { commando }, scene.unitSelector.getSelectedAnimals());
         AnimalPropsOverride props = commando.getPropsOverride();
         float detection = props.getMaxDetectionRange();
@@ -227,7 +192,7 @@ public class SandboxControlTests : GameTest
         IAnimal piranha = place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
         place(UnitPrefabs.PIRANHA, 2, new Vector3(150f, 0f, 0f));
         startBattle();
-        clickAt(pickPoint(piranha));
+        clickInBattle(pickPoint(piranha));
 
         press("f");
         Assert.True(scene.cannotControlAnimPopUp.activeSelf);

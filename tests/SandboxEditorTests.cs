@@ -1,62 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // The sandbox editor's jobs: opening it, the camera, placing units of several teams, deleting, clearing, undo/redo, leaving.
 public class SandboxEditorTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-    SandboxScene scene;
-
-    void watchExceptions()
-    {
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-    }
-
-    SandboxScene open()
-    {
-        scene = OpenSandbox();
-        watchExceptions();
-        return scene;
-    }
-
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
-    // The player clicks (or right-clicks) a point of the world through the sandbox's placing area.
-    void clickAt(Vector3 where, int button = 0)
-    {
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(button, true);
-        Engine.Step();
-        Input.SetMouseButton(button, false);
-        Engine.RunSeconds(0.3f);
-    }
-
-    void selectTeam(int team)
-    {
-        scene.teamPart.SetActive(true);
-        click(scene.teamSelectButtons[team - 1]);
-    }
-
-    void place(int prefabIndex, int team, Vector3 where)
-    {
-        selectTeam(team);
-        click(scene.unitIcons[prefabIndex - 1]);
-        if (scene.unitIcons[prefabIndex - 1].skinMenuToOpen != null) click(scene.unitIconSkins[0]);
-        clickAt(where);
-    }
-
     static List<int> teams() { return IAnimal.getAnimalRegister().Select(a => a.getTeam()).OrderBy(t => t).ToList(); }
-
-    static Vector3 pickPoint(IAnimal animal) { return animal.animalInfo.transform.position; }
 
     [Fact]
     public void OpeningTheSandboxFromTheMainMenuStartsAnEmptyMapWithTeam1Selected()

@@ -2,38 +2,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // Saving the sandbox map to a file, listing and loading it back, deleting it, and starting a new one.
 public class SandboxMapFilesTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-    SandboxScene scene;
-
-    SandboxScene open()
-    {
-        scene = OpenSandbox();
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-        return scene;
-    }
-
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
     // A tree placed where the player clicks on the ground.
     void placeTree(Vector3 where)
     {
         scene.unitPlacer.setUnitPrefabs(scene.unitHighlightPrefab, 2000);
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(0.3f);
+        clickAt(where);
     }
 
     string mapFile(string name) { return Path.Combine(Application.persistentDataPath, "SandBoxMap_" + name); }

@@ -1,32 +1,20 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
 // The map's environment and rules, set from the map menu's pop-ups and kept in the map's props.
 public class SandboxRulesTests : GameTest
 {
-    readonly List<string> exceptions = new List<string>();
-    SandboxScene scene;
-
-    Dictionary<int, int> props { get { return scene.mainScript.getSandBoxMap().props; } }
-
-    SandboxScene open()
+    // The lighting the map's rules set, as a fresh process has it.
+    public SandboxRulesTests()
     {
         RenderSettings.fog = false;
         RenderSettings.skybox = null;
-        scene = OpenSandbox();
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-        return scene;
     }
 
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
+    Dictionary<int, int> props { get { return scene.mainScript.getSandBoxMap().props; } }
 
     // The map menu, then one of its pop-ups.
     void openPopUp(ActivateButton opener)
@@ -81,8 +69,7 @@ public class SandboxRulesTests : GameTest
         Assert.True(popUp.filledPage2.activeSelf);
         click(scene.landscapeTypeChoose[0]);
 
-        scene.landscapeTiles[2].onClick.Invoke();
-        Engine.Step();
+        click(scene.landscapeTiles[2]);
 
         Assert.Equal(3, props[2]);
         Assert.Equal(new[] { false, false, true }, scene.landscapes.Select(l => l.activeSelf));
@@ -93,8 +80,7 @@ public class SandboxRulesTests : GameTest
         Assert.True(grading.enabled.value);
 
         click(scene.landscapeButton);
-        scene.landscapeTiles[0].onClick.Invoke();
-        Engine.Step();
+        click(scene.landscapeTiles[0]);
 
         Assert.Equal(1, props[2]);
         Assert.True(scene.landscape.activeSelf);
@@ -218,9 +204,8 @@ public class SandboxRulesTests : GameTest
         open();
         scene.mainScript.setMapAreaLock(2);
         scene.landscapeManager.showPlacementBlocker();
-        scene.teamPart.SetActive(true);
 
-        click(scene.teamSelectButtons[team - 1]);
+        selectTeam(team);
         Engine.RunSeconds(0.2f);
 
         Assert.True(scene.placementBlockers[1].gameObject.activeSelf);

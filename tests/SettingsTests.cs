@@ -51,7 +51,7 @@ public class SettingsTests : MenuTest
         Assert.Equal("ANGESCHALTET", menu.gore.text.text);
         Assert.Equal(Language.GERMAN, PlayerPrefs.GetInt("LANGUAGE_KEY"));
 
-        Click(menu.settingsOK);
+        click(menu.settingsOK, step: false);
         Engine.RunSeconds(0.2f);
         Assert.Equal("SANDKASTEN", menu.sandboxButton.GetComponentInChildren<Text>().text);
 
@@ -95,7 +95,7 @@ public class SettingsTests : MenuTest
         Assert.Equal("OFF", menu.bloom.text.text);
         Assert.Equal(1920, Screen.width);
 
-        Click(menu.settingsOK);
+        click(menu.settingsOK, step: false);
         Assert.Equal(1600, Screen.width);
         Assert.Equal(900, Screen.height);
         Assert.Equal(2, QualitySettings.antiAliasing);
@@ -260,7 +260,7 @@ public class SettingsTests : MenuTest
         Assert.Equal("K", menu.pauseKey.input.text);
         Assert.Equal("k", GameSettings.getPauseBattleKey());
 
-        Click(menu.controlsReset);
+        click(menu.controlsReset, step: false);
         foreach (var key in keys)
         {
             Assert.Equal(key.original.ToUpper(), key.field.text);

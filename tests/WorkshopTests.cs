@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -14,8 +13,6 @@ using Xunit;
 // workshop stand-in (SteamUGC), which keeps its items under the test's own data folder.
 public class WorkshopTests : GameTest, IDisposable
 {
-    readonly List<string> exceptions = new List<string>();
-
     public WorkshopTests()
     {
         resetSteam();
@@ -36,34 +33,6 @@ public class WorkshopTests : GameTest, IDisposable
         SteamMaster.steamEnabled = true;
         // Engine.Reset ends the objects without their OnDestroy: Steam is off until a scene's SteamManager is enabled.
         typeof(SteamManager).GetProperty("Initialized").SetValue(null, false);
-    }
-
-    void watchExceptions()
-    {
-        Debug.logged += (kind, message) => { if (kind == "Exception") exceptions.Add(message); };
-    }
-
-    static void click(IPointerDownHandler button)
-    {
-        button.OnPointerDown(new PointerEventData());
-        Engine.Step();
-    }
-
-    static void click(UnityEngine.UI.Button button)
-    {
-        button.onClick.Invoke();
-        Engine.Step();
-    }
-
-    // The player clicks a point of the ground through the sandbox's placing area.
-    static void clickAt(SandboxScene scene, Vector3 where)
-    {
-        scene.unitPlacer.OnPointerEnter(new PointerEventData());
-        Input.mousePosition = scene.playerCamera.WorldToScreenPoint(where);
-        Input.SetMouseButton(0, true);
-        Engine.Step();
-        Input.SetMouseButton(0, false);
-        Engine.RunSeconds(0.3f);
     }
 
     // ---- Steam's part and the files others made
@@ -156,7 +125,7 @@ public class WorkshopTests : GameTest, IDisposable
         Assert.Equal("Sandbox", SceneManager.GetActiveScene().name);
         Assert.Equal(OnReturnToMainMenuScript.MENU_TO_SHOW.COMMUNITY_BATTLES, OnReturnToMainMenuScript.menuToShowOnReturn);
         Engine.RunSeconds(1f);
-        SandboxScene scene = SandboxScene.current;
+        scene = SandboxScene.current;
         Assert.True(SandBoxCustomBattleInit.IS_CUSTOM_BATTLE());
         Assert.Equal("Arena", scene.mainScript.getSandBoxMap().mapName);
         Assert.Equal(1, scene.landscapeItems.childCount);
@@ -167,8 +136,7 @@ public class WorkshopTests : GameTest, IDisposable
     public void ACommunityMapOpensInTheSandboxAsAnEditableMap()
     {
         subscribeMap("Arena");
-        SandboxScene scene = OpenSandbox();
-        watchExceptions();
+        open();
 
         scene.mainMenuPart.SetActive(true);
         click(scene.communityMapsButton);
@@ -188,8 +156,7 @@ public class WorkshopTests : GameTest, IDisposable
     [Fact]
     public void CommunityMapsShowNineAPageAndAMessageWhenNoneIsSubscribed()
     {
-        SandboxScene scene = OpenSandbox();
-        watchExceptions();
+        open();
 
         scene.communityMapsPopUp.SetActive(true);
         Assert.True(scene.noSubscriptionsMessage.activeSelf);
@@ -218,7 +185,7 @@ public class WorkshopTests : GameTest, IDisposable
     {
         subscribeMap("Arena");
         SteamMaster.steamEnabled = false;
-        SandboxScene scene = OpenSandbox();
+        scene = OpenSandbox();
 
         scene.communityMapsPopUp.SetActive(true);
         Assert.True(scene.noSubscriptionsMessage.activeSelf);
@@ -236,8 +203,7 @@ public class WorkshopTests : GameTest, IDisposable
         string animal = folder("Biter");
         wepAnimPrefabFile(animal, "Biter");
         subscribe(ItemTag.WEAPONISED_ANIMAL_PREFAB, "Biter", animal);
-        SandboxScene scene = OpenSandbox();
-        watchExceptions();
+        open();
 
         Assert.Equal("Hut", scene.workshopPrefabNames[0].text);
         Assert.StartsWith("BUILD_PREF_Hut_", scene.workshopPrefabIcons[0].fileName);
@@ -249,16 +215,13 @@ public class WorkshopTests : GameTest, IDisposable
         Assert.Equal("1/1", scene.workshopWepAnimPrefabsPageInfo.text);
 
         click(scene.workshopPrefabIcons[0]);
-        clickAt(scene, new Vector3(10f, 0f, 10f));
+        clickAt(new Vector3(10f, 0f, 10f));
         Assert.Equal(1, scene.buildingBlockItems.childCount);
         Vector3 block = scene.buildingBlockItems.GetChild(0).position;
         Assert.InRange(block.x, 9.5f, 10.5f);
         Assert.InRange(block.z, 9.5f, 10.5f);
 
-        scene.teamPart.SetActive(true);
-        click(scene.teamSelectButtons[1]);
-        click(scene.workshopWepAnimPrefabIcons[0]);
-        clickAt(scene, new Vector3(-10f, 0f, -10f));
+        place(scene.workshopWepAnimPrefabIcons[0], 2, new Vector3(-10f, 0f, -10f));
         IAnimal fish = scene.animals.GetComponentInChildren<IAnimal>();
         Assert.Equal(UnitPrefabs.PIRANHA, fish.getPrefabIndex());
         Assert.Equal(2, fish.getTeam());
@@ -269,14 +232,12 @@ public class WorkshopTests : GameTest, IDisposable
     // ---- upload
 
     // The sandbox open, with the player's own map "Arena" saved before, and the upload pop-up opened on its maps page.
-    SandboxScene openUploadPopUp()
+    void openUploadPopUp()
     {
         mapFile(Application.persistentDataPath, "Arena");
-        SandboxScene scene = OpenSandbox();
-        watchExceptions();
+        open();
         scene.mainMenuPart.SetActive(true);
         click(scene.steamWorkshopButton);
-        return scene;
     }
 
     // The map chosen, a description typed, the picture taken and the map submitted.
@@ -292,7 +253,7 @@ public class WorkshopTests : GameTest, IDisposable
     [Fact]
     public void AMapIsUploadedWithItsDescriptionAndPictureAndComesBackAsACommunityMap()
     {
-        SandboxScene scene = openUploadPopUp();
+        openUploadPopUp();
         Assert.True(scene.uploadMaps.isActiveAndEnabled);
         Assert.True(scene.steamWorkshopPopUpContent.activeSelf);
         Assert.Equal("ButtonSelected", scene.steamWorkshopPopUp.mapsButtonAnimator.currentState);
@@ -342,8 +303,7 @@ public class WorkshopTests : GameTest, IDisposable
     {
         if (weaponisedAnimal) wepAnimPrefabFile(Application.persistentDataPath, "Biter");
         else buildingPrefabFile(Application.persistentDataPath, "Hut");
-        SandboxScene scene = OpenSandbox();
-        watchExceptions();
+        open();
         scene.steamWorkshopPopUpObject.SetActive(true);
         click(weaponisedAnimal ? scene.uploadWepAnimPrefabsTab : scene.uploadPrefabsTab);
         GameObject details = weaponisedAnimal ? scene.newWepAnimPrefabDetailsPopUp : scene.newPrefabDetailsPopUp;
@@ -372,7 +332,7 @@ public class WorkshopTests : GameTest, IDisposable
     [Fact]
     public void AnUploadSteamNeverAnswersFailsAfterTwoMinutes()
     {
-        SandboxScene scene = openUploadPopUp();
+        openUploadPopUp();
         scene.submittingToWorkshopPopUp.SetActive(true);
         Assert.True(scene.uploadProgressPopUp.uploadingText.activeSelf);
         Assert.False(scene.uploadOkButton.gameObject.activeSelf);
@@ -392,7 +352,7 @@ public class WorkshopTests : GameTest, IDisposable
     [InlineData("legal", "You need to accept the workshop terms of service first before uploading!")]
     public void AnUploadSteamRefusesShowsWhy(string state, string message)
     {
-        SandboxScene scene = openUploadPopUp();
+        openUploadPopUp();
         if (state == "steamOff") scene.steamManager.enabled = false;
         if (state == "notLoggedOn") SteamUGC.loggedOn = false;
         if (state == "unavailable") SteamUGC.serviceAvailable = false;
