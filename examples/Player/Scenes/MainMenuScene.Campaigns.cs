@@ -109,14 +109,8 @@ public partial class MainMenuScene
 
     TransitionButton campaignOpener(GameObject menu)
     {
-        TransitionButton open = node(menu.name + "Button", campaignsMenu.transform).AddComponent<TransitionButton>();
-        open.click = click;
-        open.toActivate = menu;
-        open.toDeactivate = campaignsMenu;
-        TransitionButton back = node("BackButton", menu.transform).AddComponent<TransitionButton>();
-        back.click = click;
-        back.toActivate = campaignsMenu;
-        back.toDeactivate = menu;
+        TransitionButton open = transition(campaignsMenu.transform, menu.name + "Button", null, menu, campaignsMenu);
+        transition(menu.transform, "BackButton", null, campaignsMenu, menu);
         return open;
     }
 
@@ -168,10 +162,7 @@ public partial class MainMenuScene
         userBattlesPreviousPage.buttonPingAtCam = buttonPing;
         userBattlesPreviousPage.loadSandBoxMapManager = userBattles;
         userBattlesPreviousPage.nextPage = false;
-        TransitionButton back = node("BackButton", customBattlesMenu.transform).AddComponent<TransitionButton>();
-        back.click = click;
-        back.toActivate = mainPart;
-        back.toDeactivate = customBattlesMenu;
+        transition(customBattlesMenu.transform, "BackButton", null, mainPart, customBattlesMenu);
     }
 
     public static class CampaignWords

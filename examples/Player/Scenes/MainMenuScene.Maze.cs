@@ -27,8 +27,7 @@ public partial class MainMenuScene
     partial void buildMaze()
     {
         challengeButton = transition(mainPart.transform, "ChallengeButton", null, challengePart);
-        challengeBackButton = transition(challengePart.transform, "BackButton", null, mainPart);
-        challengeBackButton.toDeactivate = challengePart;
+        challengeBackButton = transition(challengePart.transform, "BackButton", null, mainPart, challengePart);
 
         GameObject popUp = node("MazePopUp", challengePart.transform, false);
         mazeCoinsText = text(popUp.transform, "TotalMazeCoins");

@@ -359,12 +359,13 @@ public partial class MainMenuScene
         return go;
     }
 
-    TransitionButton transition(Transform parent, string name, string[] words, GameObject toActivate)
+    // A button that shows 'toActivate' and hides 'toDeactivate' (the main part unless another is given).
+    TransitionButton transition(Transform parent, string name, string[] words, GameObject toActivate, GameObject toDeactivate = null)
     {
         TransitionButton b = button(parent, name, words).AddComponent<TransitionButton>();
         b.click = click;
         b.toActivate = toActivate;
-        b.toDeactivate = mainPart;
+        b.toDeactivate = toDeactivate != null ? toDeactivate : mainPart;
         return b;
     }
 

@@ -1,6 +1,5 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 
 // The "Sandbox" scene's battle parts, in their plainest form:
@@ -202,17 +201,14 @@ public partial class SandboxScene
         setBattleSerialized(endSandboxBattle, "loadingScreen", loadingScreen);
 
         // The end pop-ups' buttons.
-        endBattleButton = battleButton<EndBattleButton>("EndBattleButton", endBattlePopUp);
-        endBattleButton.endSandboxBattle = endSandboxBattle;
+        endBattleButton = endButton("EndBattleButton", endBattlePopUp);
         closeEndBattlePopUp = battleButton<CloseEndBattlePopUp>("ResumeButton", endBattlePopUp);
         closeEndBattlePopUp.endBattlePopUp = endBattlePopUp;
         closeEndBattlePopUp.timeSpeedControl = timeSpeedControl;
         closeEndBattlePopUp.cursorScript = cursorScript;
 
-        victoryEndBattleButton = battleButton<EndBattleButton>("EndBattleButton", victoryPopUpSandBox);
-        victoryEndBattleButton.endSandboxBattle = endSandboxBattle;
-        defeatEndBattleButton = battleButton<EndBattleButton>("EndBattleButton", defeatPopUpSandBox);
-        defeatEndBattleButton.endSandboxBattle = endSandboxBattle;
+        victoryEndBattleButton = endButton("EndBattleButton", victoryPopUpSandBox);
+        defeatEndBattleButton = endButton("EndBattleButton", defeatPopUpSandBox);
         victoryContinueButton = continueButton(victoryPopUpSandBox);
         defeatContinueButton = continueButton(defeatPopUpSandBox);
         customVictoryContinueButton = continueButton(victoryPopUpCustomBattle);
@@ -291,6 +287,14 @@ public partial class SandboxScene
         return button;
     }
 
+    // Ends the battle (EndSandboxBattle).
+    EndBattleButton endButton(string name, GameObject popUp)
+    {
+        EndBattleButton button = battleButton<EndBattleButton>(name, popUp);
+        button.endSandboxBattle = endSandboxBattle;
+        return button;
+    }
+
     // "Keep watching": closes its pop-up.
     EndBattlePopUpContinueButton continueButton(GameObject popUp)
     {
@@ -311,7 +315,8 @@ public partial class SandboxScene
         return button;
     }
 
-    // ---- the CommandoBo prefab (registered first, so nothing of a prefab runs)
+    // ---- the CommandoBo prefab (registered first, so nothing of a prefab runs); its parts and wiring are a unit's
+    // (UnitPrefabs), laid out for a man's height
 
     public static void registerCommandoBo()
     {
@@ -323,27 +328,24 @@ public partial class SandboxScene
         Rigidbody upperSpine = commandoBody("UpperSpine", lowerSpine.transform, new Vector3(0f, 0.4f, 0f), 25f, new Vector3(0.45f, 0.45f, 0.3f));
         Rigidbody head = commandoBody("Head", upperSpine.transform, new Vector3(0f, 0.4f, 0f), 5f, new Vector3(0.25f, 0.3f, 0.25f));
         Rigidbody rightArm = commandoBody("ArmR", upperSpine.transform, new Vector3(0.3f, 0.1f, 0.2f), 3f, new Vector3(0.1f, 0.1f, 0.5f));
-        ConfigurableJoint upperSpineJoint = upperSpine.gameObject.AddComponent<ConfigurableJoint>();
-        upperSpineJoint.connectedBody = lowerSpine;
-        ConfigurableJoint headJoint = head.gameObject.AddComponent<ConfigurableJoint>();
-        headJoint.connectedBody = upperSpine;
-        ConfigurableJoint armJoint = rightArm.gameObject.AddComponent<ConfigurableJoint>();
-        armJoint.connectedBody = upperSpine;
+        ConfigurableJoint upperSpineJoint = UnitPrefabs.joint(upperSpine, lowerSpine);
+        ConfigurableJoint headJoint = UnitPrefabs.joint(head, upperSpine);
+        UnitPrefabs.joint(rightArm, upperSpine);
 
         // The animated model the joints copy, and the aiming references.
-        GameObject model = commandoPart("Model", r, Vector3.zero);
-        Animator legsAnimator = commandoPart("Legs", model.transform, Vector3.zero).AddComponent<Animator>();
-        Animator armsAnimator = commandoPart("Arms", model.transform, Vector3.zero).AddComponent<Animator>();
-        Animator headAnimator = commandoPart("HeadModel", model.transform, Vector3.zero).AddComponent<Animator>();
-        Transform spineRef = commandoPart("SpineRef", model.transform, new Vector3(0f, 1.4f, 0f)).transform;
-        Transform headRef = commandoPart("HeadRef", spineRef, new Vector3(0f, 0.4f, 0f)).transform;
-        Transform palmR = commandoPart("PalmR", spineRef, new Vector3(0.3f, 0.1f, 0.4f)).transform;
-        Transform spineRefAngleTarget = commandoPart("SpineRefAngleTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
-        Transform palmRAngleTarget = commandoPart("PalmRAngleTarget", r, new Vector3(0.3f, 1.5f, 0.4f)).transform;
-        Transform dirToTarget = commandoPart("DirToTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
-        MeshRenderer helmet = commandoPart("Helmet", head.transform, Vector3.zero).AddComponent<MeshRenderer>();
-        MeshRenderer mask = commandoPart("Mask", head.transform, Vector3.zero).AddComponent<MeshRenderer>();
-        MeshRenderer vest = commandoPart("Vest", upperSpine.transform, Vector3.zero).AddComponent<MeshRenderer>();
+        GameObject model = UnitPrefabs.part("Model", r, Vector3.zero);
+        Animator legsAnimator = UnitPrefabs.part("Legs", model.transform, Vector3.zero).AddComponent<Animator>();
+        Animator armsAnimator = UnitPrefabs.part("Arms", model.transform, Vector3.zero).AddComponent<Animator>();
+        Animator headAnimator = UnitPrefabs.part("HeadModel", model.transform, Vector3.zero).AddComponent<Animator>();
+        Transform spineRef = UnitPrefabs.part("SpineRef", model.transform, new Vector3(0f, 1.4f, 0f)).transform;
+        Transform headRef = UnitPrefabs.part("HeadRef", spineRef, new Vector3(0f, 0.4f, 0f)).transform;
+        Transform palmR = UnitPrefabs.part("PalmR", spineRef, new Vector3(0.3f, 0.1f, 0.4f)).transform;
+        Transform spineRefAngleTarget = UnitPrefabs.part("SpineRefAngleTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
+        Transform palmRAngleTarget = UnitPrefabs.part("PalmRAngleTarget", r, new Vector3(0.3f, 1.5f, 0.4f)).transform;
+        Transform dirToTarget = UnitPrefabs.part("DirToTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
+        MeshRenderer helmet = UnitPrefabs.part("Helmet", head.transform, Vector3.zero).AddComponent<MeshRenderer>();
+        MeshRenderer mask = UnitPrefabs.part("Mask", head.transform, Vector3.zero).AddComponent<MeshRenderer>();
+        MeshRenderer vest = UnitPrefabs.part("Vest", upperSpine.transform, Vector3.zero).AddComponent<MeshRenderer>();
 
         JointAngleCopyHumans angleCopy = root.AddComponent<JointAngleCopyHumans>();
         angleCopy.upperSpineRef = spineRef;
@@ -353,71 +355,32 @@ public partial class SandboxScene
         CommandoBoJointStrengthControl jointStrength = root.AddComponent<CommandoBoJointStrengthControl>();
         jointStrength.joints = angleCopy;
 
-        // What every unit has: the target handle the mouse picks, the enemy searcher, the pathfinding, the HP bar and
-        // properties label, the team markers, the selection circle, the blood pool, the sandbox's per-unit settings.
-        GameObject infoObject = commandoPart("Info", lowerSpine.transform, Vector3.zero);
-        infoObject.layer = ANIMAL_LAYER;
-        BoxCollider infoCollider = infoObject.AddComponent<BoxCollider>();
-        infoCollider.size = new Vector3(0.6f, 1.8f, 0.6f);
-        infoCollider.center = new Vector3(0f, -0.1f, 0f);
-        GameObject taker1 = commandoDamageTaker(upperSpine.transform, new Vector3(0.45f, 0.45f, 0.3f), root);
-        GameObject taker2 = commandoDamageTaker(lowerSpine.transform, new Vector3(0.35f, 0.3f, 0.25f), root);
-        GameObject taker3 = commandoDamageTaker(head.transform, new Vector3(0.25f, 0.3f, 0.25f), root);
-        GameObject searcherObject = commandoPart("EnemySearcher", lowerSpine.transform, Vector3.zero);
-        EnemySearcher searcher = searcherObject.AddComponent<EnemySearcher>();
-        searcher.animalScriptObject = root;
-        searcher.detectionPeriod = 0.5f;
-        searcher.maxAttackHeightAdj = 5f;
-        Transform motionTarget = commandoPart("MotionTarget", r, Vector3.zero).transform;
-        GameObject effective = commandoPart("MotionTargetEffective", r, Vector3.zero);
-        effective.AddComponent<NavMeshAgent>();
-        GameObject pathFinder = commandoPart("Pathfinding", r, Vector3.zero);
-        Pathfinding pathfinding = pathFinder.AddComponent<Pathfinding>();
-        pathfinding.animalObject = root;
-        pathfinding.positionRef = lowerSpine.transform;
-        pathfinding.motionTarget = motionTarget;
-        pathfinding.motionTargetEffective = effective.transform;
-        pathfinding.agentSpeed = 5f;
-        pathfinding.agentOffset = 1f;
-        pathfinding.minDistance = 2f;
-        GameObject statsObject = commandoPart("Stats", r, new Vector3(0f, 2.2f, 0f));
-        AnimalStats stats = statsObject.AddComponent<AnimalStats>();
-        stats.healthBar = commandoPart("HealthBar", statsObject.transform, Vector3.zero).transform;
-        stats.green = commandoPart("Green", stats.healthBar, Vector3.zero).transform;
-        stats.red = commandoPart("Red", stats.healthBar, Vector3.zero).transform;
-        stats.propsBar = commandoPart("PropsBar", statsObject.transform, new Vector3(0f, 0.5f, 0f)).transform;
-        stats.aiMode = commandoPart("AIMode", stats.propsBar, Vector3.zero).AddComponent<TextMesh>();
-        stats.detectionDistance = commandoPart("DetectionDistance", stats.propsBar, Vector3.zero).AddComponent<TextMesh>();
-        stats.hpMultiplier = commandoPart("HPMultiplier", stats.propsBar, Vector3.zero).AddComponent<TextMesh>();
-        stats.attackMultiplier = commandoPart("AttackMultiplier", stats.propsBar, Vector3.zero).AddComponent<TextMesh>();
-        stats.initialHP = commandoPart("InitialHP", stats.propsBar, Vector3.zero).AddComponent<TextMesh>();
-        stats.modifiedAttachedWeaponWarning = commandoPart("Warning", stats.propsBar, Vector3.zero).AddComponent<TextMesh>();
-        GameObject markers = commandoPart("TeamColours", r, new Vector3(0f, 2f, 0f));
-        TeamColourSetter teamColours = markers.AddComponent<TeamColourSetter>();
-        teamColours.red = commandoMarker("Red", markers.transform);
-        teamColours.green = commandoMarker("Green", markers.transform);
-        teamColours.violet = commandoMarker("Violet", markers.transform);
-        teamColours.yellow = commandoMarker("Yellow", markers.transform);
-        teamColours.orange = commandoMarker("Orange", markers.transform);
-        teamColours.darkBlue = commandoMarker("DarkBlue", markers.transform);
-        GameObject selectCircle = commandoMarker("SelectCircle", r);
-        GameObject bloodPool = commandoMarker("BloodPool", r);
-        AnimalPropsOverride props = root.AddComponent<AnimalPropsOverride>();
+        // What every unit has (the commando has no skin of its own, and its blood pool lies at its lower spine).
+        GameObject taker1 = UnitPrefabs.damageTaker("DamageTaker", upperSpine.transform, new Vector3(0.45f, 0.45f, 0.3f), root);
+        GameObject taker2 = UnitPrefabs.damageTaker("DamageTaker", lowerSpine.transform, new Vector3(0.35f, 0.3f, 0.25f), root);
+        GameObject taker3 = UnitPrefabs.damageTaker("DamageTaker", head.transform, new Vector3(0.25f, 0.3f, 0.25f), root);
+        UnitPrefabs.UnitParts parts = UnitPrefabs.commonParts(root, lowerSpine.transform, new UnitPrefabs.PartsLayout
+        {
+            infoSize = new Vector3(0.6f, 1.8f, 0.6f), infoCenter = new Vector3(0f, -0.1f, 0f),
+            agentSpeed = 5f, minDistance = 2f,
+            statsHeight = 2.2f, warningLabel = "Warning", teamColoursHeight = 2f,
+            skin = false, bloodPoolPosition = false,
+        });
 
-        HumanInfo info = infoObject.AddComponent<HumanInfo>();
+        HumanInfo info = parts.infoObject.AddComponent<HumanInfo>();
         info.animalScriptObject = root;
         info.position1 = taker1;
         info.position2 = taker2;
         info.position3 = taker3;
 
         // The gun in the right hand.
-        GameObject gunObject = commandoPart("MachineGun", rightArm.transform, new Vector3(0f, 0f, 0.3f));
+        GameObject gunObject = UnitPrefabs.part("MachineGun", rightArm.transform, new Vector3(0f, 0f, 0.3f));
         MachineGun gun = gunObject.AddComponent<MachineGun>();
         gun.animal = r;
         gun.humanInfo = info;
         gun.rightArm = rightArm;
         gun.palmRAngleTarget = palmRAngleTarget;
-        gun.shotPointRef = commandoPart("ShotPoint", gunObject.transform, new Vector3(0f, 0f, 0.4f)).transform;
+        gun.shotPointRef = UnitPrefabs.part("ShotPoint", gunObject.transform, new Vector3(0f, 0f, 0.4f)).transform;
         gun.gunFlash = gunObject.AddComponent<ParticleSystem>();
         gun.damage = 20f;
         gun.maxForce = 100f;
@@ -436,16 +399,8 @@ public partial class SandboxScene
         bodies.rigidBodyForExplosionForce = upperSpine;
 
         CommandoBo commando = root.AddComponent<CommandoBo>();
-        bodies.animalScript = commando;
         CommandoBoDamageProcessor processor = root.AddComponent<CommandoBoDamageProcessor>();
-        processor.animalScriptObject = root;
-        processor.enemySearcher = searcherObject;
-        processor.pathFinder = pathFinder;
-        processor.teamMarking = markers;
-        processor.bloodType = BloodType.RED_BLOOD;
-        processor.bloodPool = bloodPool;
-        processor.bloodPoolPosition = lowerSpine.transform;
-        processor.groundLayers = (1 << GROUND_LAYER) | (1 << BLOCK_LAYER);
+        UnitPrefabs.wireProcessor(processor, root, parts, BloodType.RED_BLOOD);
         processor.rigidBodyControl = bodies;
         processor.machineGun = gun;
         processor.legsAnimator = legsAnimator;
@@ -457,19 +412,7 @@ public partial class SandboxScene
         processor.jointAngleCopy = angleCopy;
         processor.jointStrengthControl = jointStrength;
 
-        commando.team = 1;
-        commando.defaultIdleState = AIMode.ENEMY_SEARCH;
-        commando.teamColourSetter = teamColours;
-        commando.animalInfo = info;
-        commando.rigidBodyControlScript = bodies;
-        commando.damageProcessorScript = processor;
-        commando.motionTarget = motionTarget;
-        commando.motionTargetEffective = effective.transform;
-        commando.selectCircle = selectCircle;
-        commando.enemySearcher = searcher;
-        commando.pathFindingScript = pathfinding;
-        commando.animalStats = stats;
-        commando.groundLayer = (1 << GROUND_LAYER) | (1 << BLOCK_LAYER);
+        UnitPrefabs.wireAnimal(commando, parts, info, bodies, processor);
         commando.headAnimator = headAnimator;
         commando.legsAnimator = legsAnimator;
         commando.armsAnimator = armsAnimator;
@@ -485,7 +428,7 @@ public partial class SandboxScene
         commando.palmR = palmR;
 
         CommandoBoFPS fps = root.AddComponent<CommandoBoFPS>();
-        fps.animPropsOverride = props;
+        fps.animPropsOverride = parts.props;
         fps.lowerSpine = lowerSpine;
         fps.upperSpine = upperSpine.transform;
         fps.commandoBoScript = commando;
@@ -496,41 +439,12 @@ public partial class SandboxScene
         fps.hitLayer = gun.hitLayer;
     }
 
-    static GameObject commandoPart(string name, Transform parent, Vector3 localPosition)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
+    // A body of the commando's ragdoll, with the collider it hits the ground with.
     static Rigidbody commandoBody(string name, Transform parent, Vector3 localPosition, float mass, Vector3 size)
     {
-        GameObject go = commandoPart(name, parent, localPosition);
-        Rigidbody body = go.AddComponent<Rigidbody>();
-        body.mass = mass;
-        go.AddComponent<BoxCollider>().size = size;
+        Rigidbody body = UnitPrefabs.body(name, parent, localPosition, mass);
+        body.gameObject.AddComponent<BoxCollider>().size = size;
         return body;
-    }
-
-    static GameObject commandoDamageTaker(Transform bone, Vector3 size, GameObject processorObject)
-    {
-        GameObject go = commandoPart("DamageTaker", bone, Vector3.zero);
-        go.layer = FLESH_LAYER;
-        BoxCollider trigger = go.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.size = size;
-        DamageTaker taker = go.AddComponent<DamageTaker>();
-        taker.damageProcessorObject = processorObject;
-        taker.damageResistance = 1f;
-        return go;
-    }
-
-    static GameObject commandoMarker(string name, Transform parent)
-    {
-        GameObject go = commandoPart(name, parent, Vector3.zero);
-        go.SetActive(false);
-        return go;
     }
 
     static void setBattleSerialized(Object script, string field, object value)

@@ -1,7 +1,6 @@
 using System.Reflection;
 using UmbraEvolution.UmbraMazeMagician;
 using UnityEngine;
-using UnityEngine.AI;
 
 // The "Sandbox" scene's FPS maze, in its plainest form (the maze map, StreamingAssets/Maps/SandBoxMap_Maze, holds the
 // pickups the maze itself doesn't place, and two transfer gates):
@@ -59,11 +58,9 @@ public partial class SandboxScene
         };
 
         victoryNextButton = child("NextButton", victoryPopUpMaze.transform);
-        victoryFinishButton = battleButton<EndBattleButton>("FinishButton", victoryPopUpMaze);
-        victoryFinishButton.endSandboxBattle = endSandboxBattle;
+        victoryFinishButton = endButton("FinishButton", victoryPopUpMaze);
         victoryFinishButton.gameObject.SetActive(false);
-        mazeDefeatEndButton = battleButton<EndBattleButton>("FinishButton", defeatPopUpMaze);
-        mazeDefeatEndButton.endSandboxBattle = endSandboxBattle;
+        mazeDefeatEndButton = endButton("FinishButton", defeatPopUpMaze);
         mazeHiddenObjs = new GameObject[] { mainMenuAnimator.gameObject };
 
         setMazeSerialized("mazeGenerator", mazeGenerator);
@@ -183,7 +180,8 @@ public partial class SandboxScene
         }
     }
 
-    // ---- the GenericHuman: a Humans unit reduced to its bodies, with the FPS capsule the player moves
+    // ---- the GenericHuman: a Humans unit reduced to its bodies, with the FPS capsule the player moves; its parts and
+    // wiring are a unit's (UnitPrefabs), laid out for a man's height
 
     void registerGenericHuman()
     {
@@ -197,85 +195,36 @@ public partial class SandboxScene
         Rigidbody[] bones = new Rigidbody[boneNames.Length];
         for (int i = 0; i < bones.Length; i++)
         {
-            GameObject bone = child(boneNames[i], r);
-            bone.transform.localPosition = new Vector3(boneNames[i].EndsWith("R") ? 0.2f : boneNames[i].EndsWith("L") ? -0.2f : 0f, heights[i], 0f);
-            bones[i] = bone.AddComponent<Rigidbody>();
-            bones[i].mass = i < 3 ? 10f : 2f;
+            Vector3 position = new Vector3(boneNames[i].EndsWith("R") ? 0.2f : boneNames[i].EndsWith("L") ? -0.2f : 0f, heights[i], 0f);
+            bones[i] = UnitPrefabs.body(boneNames[i], r, position, i < 3 ? 10f : 2f);
         }
         Rigidbody lowerSpine = bones[0], upperSpine = bones[1], head = bones[2];
 
         GameObject[] takers = new GameObject[3];
         for (int i = 0; i < takers.Length; i++)
         {
-            takers[i] = child("DamageTaker", bones[i].transform);
-            takers[i].layer = FLESH_LAYER;
-            BoxCollider takerCollider = takers[i].AddComponent<BoxCollider>();
-            takerCollider.isTrigger = true;
-            takerCollider.size = new Vector3(0.5f, 0.4f, 0.3f);
-            DamageTaker taker = takers[i].AddComponent<DamageTaker>();
-            taker.damageProcessorObject = root;
-            taker.damageResistance = 1f;
+            takers[i] = UnitPrefabs.damageTaker("DamageTaker", bones[i].transform, new Vector3(0.5f, 0.4f, 0.3f), root);
         }
 
-        GameObject infoObject = child("Info", lowerSpine.transform);
-        infoObject.layer = ANIMAL_LAYER;
-        infoObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 2f, 0.4f);
-        AnimalInfo info = infoObject.AddComponent<AnimalInfo>();
+        GenericHuman human = root.AddComponent<GenericHuman>();
+        UnitPrefabs.UnitParts parts = UnitPrefabs.commonParts(root, lowerSpine.transform, new UnitPrefabs.PartsLayout
+        {
+            infoSize = new Vector3(0.6f, 2f, 0.4f),
+            agentSpeed = 5f, minDistance = 2f,
+            statsHeight = 2.3f, propsBarHeight = 0f, teamColoursHeight = 0f,
+        });
+
+        AnimalInfo info = parts.infoObject.AddComponent<AnimalInfo>();
         info.animalScriptObject = root;
         info.position1 = takers[0];
         info.position2 = takers[1];
         info.position3 = takers[2];
-
-        GameObject searcherObject = child("EnemySearcher", lowerSpine.transform);
-        EnemySearcher searcher = searcherObject.AddComponent<EnemySearcher>();
-        searcher.animalScriptObject = root;
-        searcher.detectionPeriod = 0.5f;
-        searcher.maxAttackHeightAdj = 5f;
-
-        Transform motionTarget = child("MotionTarget", r).transform;
-        GameObject effective = child("MotionTargetEffective", r);
-        effective.AddComponent<NavMeshAgent>();
-        GameObject pathFinderObject = child("Pathfinding", r);
-        Pathfinding pathfinding = pathFinderObject.AddComponent<Pathfinding>();
-        pathfinding.animalObject = root;
-        pathfinding.positionRef = lowerSpine.transform;
-        pathfinding.motionTarget = motionTarget;
-        pathfinding.motionTargetEffective = effective.transform;
-        pathfinding.agentSpeed = 5f;
-        pathfinding.agentOffset = 1f;
-        pathfinding.minDistance = 2f;
-
-        AnimalStats stats = child("Stats", r).AddComponent<AnimalStats>();
-        stats.transform.localPosition = new Vector3(0f, 2.3f, 0f);
-        stats.healthBar = child("HealthBar", stats.transform).transform;
-        stats.green = child("Green", stats.healthBar).transform;
-        stats.red = child("Red", stats.healthBar).transform;
-        stats.propsBar = child("PropsBar", stats.transform).transform;
-        stats.aiMode = child("AIMode", stats.propsBar).AddComponent<TextMesh>();
-        stats.detectionDistance = child("DetectionDistance", stats.propsBar).AddComponent<TextMesh>();
-        stats.hpMultiplier = child("HPMultiplier", stats.propsBar).AddComponent<TextMesh>();
-        stats.attackMultiplier = child("AttackMultiplier", stats.propsBar).AddComponent<TextMesh>();
-        stats.initialHP = child("InitialHP", stats.propsBar).AddComponent<TextMesh>();
-        stats.modifiedAttachedWeaponWarning = child("ModifiedAttachedWeaponWarning", stats.propsBar).AddComponent<TextMesh>();
-
-        TeamColourSetter teamColours = child("TeamColours", r).AddComponent<TeamColourSetter>();
-        teamColours.red = inactive("Red", teamColours.transform);
-        teamColours.green = inactive("Green", teamColours.transform);
-        teamColours.violet = inactive("Violet", teamColours.transform);
-        teamColours.yellow = inactive("Yellow", teamColours.transform);
-        teamColours.orange = inactive("Orange", teamColours.transform);
-        teamColours.darkBlue = inactive("DarkBlue", teamColours.transform);
-        GameObject selectCircle = inactive("SelectCircle", r);
-        GameObject bloodPool = inactive("BloodPool", r);
-        Transform bloodPoolPosition = child("BloodPoolPosition", lowerSpine.transform).transform;
 
         GameObject model = child("Model", r);
         Animator legsAnimator = child("Legs", model.transform).AddComponent<Animator>();
         Animator armsAnimator = child("Arms", model.transform).AddComponent<Animator>();
         Animator headAnimator = child("Head", model.transform).AddComponent<Animator>();
         Animator bodyAnimator = model.AddComponent<Animator>();
-        SkinnedMeshRenderer skin = child("Skin", r).AddComponent<SkinnedMeshRenderer>();
-        skin.material = new Material();
 
         // The FPS capsule the player drives (its collider on while controlled), carrying the pickups' collector.
         GameObject capsule = child("FPSCapsule", r);
@@ -299,16 +248,12 @@ public partial class SandboxScene
         Transform dock = child("DockPos", capsule.transform).transform;
         dock.localPosition = new Vector3(0f, 0.7f, 0f);
 
-        GenericHuman human = root.AddComponent<GenericHuman>();
-        AnimalPropsOverride props = root.AddComponent<AnimalPropsOverride>();
-
         PrimatesRigidBodyControl bodies = root.AddComponent<PrimatesRigidBodyControl>();
         bodies.lowerSpineRigidBody = lowerSpine; bodies.upperSpineRigidBody = upperSpine; bodies.headRigidBody = head;
         bodies.tibiaRRigidBody = bones[3]; bodies.fibulaRRigidBody = bones[4]; bodies.footRRigidBody = bones[5];
         bodies.tibiaLRigidBody = bones[6]; bodies.fibulaLRigidBody = bones[7]; bodies.footLRigidBody = bones[8];
         bodies.upperArmRRigidBody = bones[9]; bodies.lowerArmRRigidBody = bones[10];
         bodies.upperArmLRigidBody = bones[11]; bodies.lowerArmLRigidBody = bones[12];
-        bodies.animalScript = human;
         bodies.rigidBodyForExplosionForce = lowerSpine;
 
         JointAngleCopyHumans joints = root.AddComponent<JointAngleCopyHumans>();
@@ -317,14 +262,7 @@ public partial class SandboxScene
         GenericHumanDamageOverride damageOverride = root.AddComponent<GenericHumanDamageOverride>();
 
         GenericHumanDamageProcessor processor = root.AddComponent<GenericHumanDamageProcessor>();
-        processor.animalScriptObject = root;
-        processor.enemySearcher = searcherObject;
-        processor.pathFinder = pathFinderObject;
-        processor.teamMarking = teamColours.gameObject;
-        processor.bloodType = BloodType.RED_BLOOD;
-        processor.bloodPool = bloodPool;
-        processor.bloodPoolPosition = bloodPoolPosition;
-        processor.groundLayers = (1 << GROUND_LAYER) | (1 << BLOCK_LAYER);
+        UnitPrefabs.wireProcessor(processor, root, parts, BloodType.RED_BLOOD);
         processor.FPSCapsule = capsule;
         processor.rigidBodyControl = bodies;
         processor.jointAngleCopy = joints;
@@ -336,20 +274,7 @@ public partial class SandboxScene
         processor.damageTaker2 = takers[1];
         processor.damageTaker3 = takers[2];
 
-        human.team = 1;
-        human.defaultIdleState = AIMode.IDLE;
-        human.teamColourSetter = teamColours;
-        human.animalInfo = info;
-        human.rigidBodyControlScript = bodies;
-        human.damageProcessorScript = processor;
-        human.motionTarget = motionTarget;
-        human.motionTargetEffective = effective.transform;
-        human.selectCircle = selectCircle;
-        human.enemySearcher = searcher;
-        human.pathFindingScript = pathfinding;
-        human.animalStats = stats;
-        human.skinRenderer = skin;
-        human.groundLayer = (1 << GROUND_LAYER) | (1 << BLOCK_LAYER);
+        UnitPrefabs.wireAnimal(human, parts, info, bodies, processor, AIMode.IDLE);
         human.headAnimator = headAnimator;
         human.legsAnimator = legsAnimator;
         human.armsAnimator = armsAnimator;
@@ -359,13 +284,13 @@ public partial class SandboxScene
         human.jointStrengthControl = jointStrength;
 
         GenericFPS fps = root.AddComponent<GenericFPS>();
-        fps.animPropsOverride = props;
+        fps.animPropsOverride = parts.props;
         fps.humanScript = human;
         fps.damageOverrideScript = damageOverride;
         fps.dockPos = dock;
         fps.FPSCapsule = capsuleBody;
         fps.lowerSpine = lowerSpine;
-        fps.skin = skin;
+        fps.skin = parts.skin;
         fps.weaponCollector = collector;
         fps.bodyAnimator = bodyAnimator;
         fps.FPSCapsuleAnimator = capsuleAnimator;

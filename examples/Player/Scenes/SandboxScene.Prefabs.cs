@@ -101,11 +101,7 @@ public partial class SandboxScene
         createBuildingPrefabButton.noBuildingBlocksPopUp = noBuildingBlocksPopUp;
         createBuildingPrefabButton.prefabNamePopUp = buildingPrefabNamePopUp;
 
-        buildingPrefabNamingProceed = child("ProceedButton", buildingPrefabNamePopUp.transform).AddComponent<BuildingPrefabNamingProceed>();
-        buildingPrefabNamingProceed.buttonPingAtCam = buttonPingAtCam;
-        buildingPrefabNamingProceed.nameField = buildingPrefabNameField;
-        buildingPrefabNamingProceed.toActivate = buildingPrefabIconSavePopUp;
-        buildingPrefabNamingProceed.toDeactivate = buildingPrefabNamePopUp;
+        buildingPrefabNamingProceed = namingProceed(buildingPrefabNamePopUp, buildingPrefabNameField, buildingPrefabIconSavePopUp);
 
         GameObject list = child("PlayerPrefabs", group);
         playerPrefabsManager = list.AddComponent<PlayerPrefabsManager>();
@@ -127,38 +123,20 @@ public partial class SandboxScene
         buildingPrefabDeleteConfirm.playerPrefabsManager = playerPrefabsManager;
         buildingPrefabDeleteConfirm.deleteConfirmPopUp = buildingPrefabDeleteConfirmPopUp;
 
-        buildingPrefabIcons = new BuildingPrefabUnitIcon[8];
-        buildingPrefabNames = new Text[8];
-        buildingPrefabImages = new RawImage[8];
+        buildingPrefabIcons = buildingPrefabIconList(list.transform, playerPrefabsManager, false,
+            out buildingPrefabNames, out buildingPrefabImages);
         buildingPrefabDeleteButtons = new PlayerPrefabDeleteButton[8];
         for (int i = 0; i < 8; i++)
         {
-            GameObject iconObject = child("Prefab" + (i + 1), list.transform);
-            iconObject.AddComponent<Animator>();
-            BuildingPrefabUnitIcon icon = iconObject.AddComponent<BuildingPrefabUnitIcon>();
-            icon.buttonPingAtCam = buttonPingAtCam;
-            icon.unitPlacer = unitPlacer;
-            icon.buildingPrefabUnpacker = buildingPrefabUnpacker;
-            icon.buildingPrefabHighlight = buildingPrefabHighlightPrefab;
-            icon.userCreatedPrefab = true;
-            buildingPrefabIcons[i] = icon;
-            buildingPrefabNames[i] = text("Name", iconObject.transform, "");
-            buildingPrefabImages[i] = ui<RawImage>("Image", iconObject.transform);
-            PlayerPrefabDeleteButton delete = child("Delete", iconObject.transform).AddComponent<PlayerPrefabDeleteButton>();
+            PlayerPrefabDeleteButton delete = child("Delete", buildingPrefabIcons[i].transform).AddComponent<PlayerPrefabDeleteButton>();
             delete.buttonPingAtCam = buttonPingAtCam;
             delete.index = i;
             delete.deleteConfirmPopUp = buildingPrefabDeleteConfirmPopUp;
             buildingPrefabDeleteButtons[i] = delete;
-            typeof(PlayerPrefabsManager).GetField("prefab" + (i + 1)).SetValue(playerPrefabsManager, icon);
-            typeof(PlayerPrefabsManager).GetField("prefabName" + (i + 1)).SetValue(playerPrefabsManager, buildingPrefabNames[i]);
-            typeof(PlayerPrefabsManager).GetField("prefabImage" + (i + 1)).SetValue(playerPrefabsManager, buildingPrefabImages[i]);
         }
-        buildingPrefabsPageInfo = text("PageInfo", list.transform, "");
+        buildingPrefabsPageInfo = pageControls(list.transform, playerPrefabsManager.loadNextPage, playerPrefabsManager.loadPreviousPage,
+            out buildingPrefabsNextPage, out buildingPrefabsPreviousPage);
         playerPrefabsManager.pageInfo = buildingPrefabsPageInfo;
-        buildingPrefabsNextPage = ui<Button>("NextPage", list.transform);
-        buildingPrefabsNextPage.onClick.AddListener(playerPrefabsManager.loadNextPage);
-        buildingPrefabsPreviousPage = ui<Button>("PreviousPage", list.transform);
-        buildingPrefabsPreviousPage.onClick.AddListener(playerPrefabsManager.loadPreviousPage);
     }
 
     void buildWepAnimPrefabs(Transform creatorMenu, Transform prefabsPart)
@@ -174,11 +152,7 @@ public partial class SandboxScene
         createWepAnimPrefabButton.prefabNamingPopUp = wepAnimPrefabNamePopUp;
         createWepAnimPrefabButton.makeSureOneAnimalPopUp = makeSureOneAnimalPopUp;
 
-        wepAnimPrefabNamingProceed = child("ProceedButton", wepAnimPrefabNamePopUp.transform).AddComponent<BuildingPrefabNamingProceed>();
-        wepAnimPrefabNamingProceed.buttonPingAtCam = buttonPingAtCam;
-        wepAnimPrefabNamingProceed.nameField = wepAnimPrefabNameField;
-        wepAnimPrefabNamingProceed.toActivate = wepAnimPrefabImageSnapPopUp;
-        wepAnimPrefabNamingProceed.toDeactivate = wepAnimPrefabNamePopUp;
+        wepAnimPrefabNamingProceed = namingProceed(wepAnimPrefabNamePopUp, wepAnimPrefabNameField, wepAnimPrefabImageSnapPopUp);
 
         GameObject list = child("PlayerWepAnimPrefabs", prefabsPart);
         wepAnimPrefabsUIManager = list.AddComponent<WepAnimPrefabsUIManager>();
@@ -200,37 +174,89 @@ public partial class SandboxScene
         wepAnimPrefabDeleteConfirm.wepAnimPrefabsUIManager = wepAnimPrefabsUIManager;
         wepAnimPrefabDeleteConfirm.deleteConfirmPopUp = wepAnimPrefabDeleteConfirmPopUp;
 
-        wepAnimPrefabIcons = new WeaponisedAnimalPrefabIcon[8];
-        wepAnimPrefabNames = new Text[8];
-        wepAnimPrefabImages = new RawImage[8];
+        wepAnimPrefabIcons = wepAnimPrefabIconList(list.transform, wepAnimPrefabsUIManager, false,
+            out wepAnimPrefabNames, out wepAnimPrefabImages);
         wepAnimPrefabDeleteButtons = new WepAnimPrefabDeleteButton[8];
         for (int i = 0; i < 8; i++)
         {
-            GameObject iconObject = child("Prefab" + (i + 1), list.transform);
-            iconObject.AddComponent<Animator>();
-            WeaponisedAnimalPrefabIcon icon = iconObject.AddComponent<WeaponisedAnimalPrefabIcon>();
-            icon.buttonPingAtCam = buttonPingAtCam;
-            icon.unitPlacer = unitPlacer;
-            icon.prefabUnpacker = weaponisedAnimalPrefabUnpacker;
-            icon.wepAnimPrefabHighlight = wepAnimPrefabHighlightPrefab;
-            icon.isWorkshopPrefab = false;
-            wepAnimPrefabIcons[i] = icon;
-            wepAnimPrefabNames[i] = text("Name", iconObject.transform, "");
-            wepAnimPrefabImages[i] = ui<RawImage>("Image", iconObject.transform);
-            WepAnimPrefabDeleteButton delete = child("Delete", iconObject.transform).AddComponent<WepAnimPrefabDeleteButton>();
+            WepAnimPrefabDeleteButton delete = child("Delete", wepAnimPrefabIcons[i].transform).AddComponent<WepAnimPrefabDeleteButton>();
             delete.buttonPingAtCam = buttonPingAtCam;
             delete.index = i;
             delete.deleteConfirmPopUp = wepAnimPrefabDeleteConfirmPopUp;
             wepAnimPrefabDeleteButtons[i] = delete;
-            typeof(WepAnimPrefabsUIManager).GetField("prefabIcon" + (i + 1)).SetValue(wepAnimPrefabsUIManager, icon);
-            typeof(WepAnimPrefabsUIManager).GetField("prefabName" + (i + 1)).SetValue(wepAnimPrefabsUIManager, wepAnimPrefabNames[i]);
-            typeof(WepAnimPrefabsUIManager).GetField("prefabImage" + (i + 1)).SetValue(wepAnimPrefabsUIManager, wepAnimPrefabImages[i]);
         }
-        wepAnimPrefabsPageInfo = text("PageInfo", list.transform, "");
+        wepAnimPrefabsPageInfo = pageControls(list.transform, wepAnimPrefabsUIManager.loadNextPage, wepAnimPrefabsUIManager.loadPreviousPage,
+            out wepAnimPrefabsNextPage, out wepAnimPrefabsPreviousPage);
         wepAnimPrefabsUIManager.pageInfo = wepAnimPrefabsPageInfo;
-        wepAnimPrefabsNextPage = ui<Button>("NextPage", list.transform);
-        wepAnimPrefabsNextPage.onClick.AddListener(wepAnimPrefabsUIManager.loadNextPage);
-        wepAnimPrefabsPreviousPage = ui<Button>("PreviousPage", list.transform);
-        wepAnimPrefabsPreviousPage.onClick.AddListener(wepAnimPrefabsUIManager.loadPreviousPage);
+    }
+
+    // The name pop-up's button: on to the picture pop-up once a name is typed.
+    BuildingPrefabNamingProceed namingProceed(GameObject namePopUp, InputField nameField, GameObject picturePopUp)
+    {
+        BuildingPrefabNamingProceed proceed = child("ProceedButton", namePopUp.transform).AddComponent<BuildingPrefabNamingProceed>();
+        proceed.buttonPingAtCam = buttonPingAtCam;
+        proceed.nameField = nameField;
+        proceed.toActivate = picturePopUp;
+        proceed.toDeactivate = namePopUp;
+        return proceed;
+    }
+
+    // ---- the prefab lists (the player's here, the workshop's in SandboxScene.Workshop.cs): 8 icons each
+
+    // A list's building prefab icons: each hands its prefab to the scene's BuildingPrefabUnpacker and its highlight to
+    // UnitPlacer; a workshop prefab's or a player's own.
+    BuildingPrefabUnitIcon[] buildingPrefabIconList(Transform list, MonoBehaviour manager, bool workshop,
+        out Text[] names, out RawImage[] images)
+    {
+        BuildingPrefabUnitIcon[] icons = prefabIcons<BuildingPrefabUnitIcon>(list, manager, "prefab", out names, out images);
+        foreach (BuildingPrefabUnitIcon icon in icons)
+        {
+            icon.buttonPingAtCam = buttonPingAtCam;
+            icon.unitPlacer = unitPlacer;
+            icon.buildingPrefabUnpacker = buildingPrefabUnpacker;
+            icon.buildingPrefabHighlight = buildingPrefabHighlightPrefab;
+            icon.workshopPrefab = workshop;
+            icon.userCreatedPrefab = !workshop;
+        }
+        return icons;
+    }
+
+    // A list's weaponised animal prefab icons: each hands its prefab to the scene's WeaponisedAnimalPrefabUnpacker and its
+    // highlight to UnitPlacer.
+    WeaponisedAnimalPrefabIcon[] wepAnimPrefabIconList(Transform list, WepAnimPrefabsUIManager manager, bool workshop,
+        out Text[] names, out RawImage[] images)
+    {
+        WeaponisedAnimalPrefabIcon[] icons = prefabIcons<WeaponisedAnimalPrefabIcon>(list, manager, "prefabIcon", out names, out images);
+        foreach (WeaponisedAnimalPrefabIcon icon in icons)
+        {
+            icon.buttonPingAtCam = buttonPingAtCam;
+            icon.unitPlacer = unitPlacer;
+            icon.prefabUnpacker = weaponisedAnimalPrefabUnpacker;
+            icon.wepAnimPrefabHighlight = wepAnimPrefabHighlightPrefab;
+            icon.isWorkshopPrefab = workshop;
+        }
+        return icons;
+    }
+
+    // The icons themselves: each with its animator, its name and its picture, handed to the list's manager (its fields
+    // <iconField>1..8, prefabName1..8 and prefabImage1..8).
+    T[] prefabIcons<T>(Transform list, MonoBehaviour manager, string iconField, out Text[] names, out RawImage[] images)
+        where T : Component
+    {
+        T[] icons = new T[8];
+        names = new Text[8];
+        images = new RawImage[8];
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject iconObject = child("Prefab" + (i + 1), list);
+            iconObject.AddComponent<Animator>();
+            icons[i] = iconObject.AddComponent<T>();
+            names[i] = text("Name", iconObject.transform, "");
+            images[i] = ui<RawImage>("Image", iconObject.transform);
+            manager.GetType().GetField(iconField + (i + 1)).SetValue(manager, icons[i]);
+            manager.GetType().GetField("prefabName" + (i + 1)).SetValue(manager, names[i]);
+            manager.GetType().GetField("prefabImage" + (i + 1)).SetValue(manager, images[i]);
+        }
+        return icons;
     }
 }

@@ -117,14 +117,11 @@ public partial class SandboxScene
             typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(communityMaps, communityMapNames[i]);
             typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(communityMaps, communityMapImages[i]);
         }
-        communityMapsPageInfo = text("PageInfo", communityMapsPopUp.transform, "");
+        communityMapsPageInfo = pageControls(communityMapsPopUp.transform, communityMaps.loadNextPage, communityMaps.loadPreviousPage,
+            out communityMapsNextPage, out communityMapsPreviousPage);
         communityMaps.pageInfo = communityMapsPageInfo;
         noSubscriptionsMessage = inactive("NoSubscriptionsMessage", communityMapsPopUp.transform);
         communityMaps.noSubsMessage = noSubscriptionsMessage;
-        communityMapsNextPage = ui<Button>("NextPage", communityMapsPopUp.transform);
-        communityMapsNextPage.onClick.AddListener(communityMaps.loadNextPage);
-        communityMapsPreviousPage = ui<Button>("PreviousPage", communityMapsPopUp.transform);
-        communityMapsPreviousPage.onClick.AddListener(communityMaps.loadPreviousPage);
     }
 
     void buildWorkshopPrefabs(Transform buildingsGroup, Transform wepAnimPrefabsPart)
@@ -132,63 +129,21 @@ public partial class SandboxScene
         GameObject list = child("WorkshopPrefabs", buildingsGroup);
         workshopPrefabsManager = list.AddComponent<WorkshopPrefabsManager>();
         workshopPrefabsManager.buttonPingAtCam = buttonPingAtCam;
-        workshopPrefabIcons = new BuildingPrefabUnitIcon[8];
-        workshopPrefabNames = new Text[8];
-        workshopPrefabImages = new RawImage[8];
-        for (int i = 0; i < 8; i++)
-        {
-            GameObject iconObject = child("Prefab" + (i + 1), list.transform);
-            iconObject.AddComponent<Animator>();
-            BuildingPrefabUnitIcon icon = iconObject.AddComponent<BuildingPrefabUnitIcon>();
-            icon.buttonPingAtCam = buttonPingAtCam;
-            icon.unitPlacer = unitPlacer;
-            icon.buildingPrefabUnpacker = buildingPrefabUnpacker;
-            icon.buildingPrefabHighlight = buildingPrefabHighlightPrefab;
-            icon.workshopPrefab = true;
-            workshopPrefabIcons[i] = icon;
-            workshopPrefabNames[i] = text("Name", iconObject.transform, "");
-            workshopPrefabImages[i] = ui<RawImage>("Image", iconObject.transform);
-            typeof(WorkshopPrefabsManager).GetField("prefab" + (i + 1)).SetValue(workshopPrefabsManager, icon);
-            typeof(WorkshopPrefabsManager).GetField("prefabName" + (i + 1)).SetValue(workshopPrefabsManager, workshopPrefabNames[i]);
-            typeof(WorkshopPrefabsManager).GetField("prefabImage" + (i + 1)).SetValue(workshopPrefabsManager, workshopPrefabImages[i]);
-        }
-        workshopPrefabsPageInfo = text("PageInfo", list.transform, "");
+        workshopPrefabIcons = buildingPrefabIconList(list.transform, workshopPrefabsManager, true,
+            out workshopPrefabNames, out workshopPrefabImages);
+        workshopPrefabsPageInfo = pageControls(list.transform, workshopPrefabsManager.loadNextPage, workshopPrefabsManager.loadPreviousPage,
+            out workshopPrefabsNextPage, out workshopPrefabsPreviousPage);
         workshopPrefabsManager.pageInfo = workshopPrefabsPageInfo;
-        workshopPrefabsNextPage = ui<Button>("NextPage", list.transform);
-        workshopPrefabsNextPage.onClick.AddListener(workshopPrefabsManager.loadNextPage);
-        workshopPrefabsPreviousPage = ui<Button>("PreviousPage", list.transform);
-        workshopPrefabsPreviousPage.onClick.AddListener(workshopPrefabsManager.loadPreviousPage);
 
         GameObject animals = child("WorkshopWepAnimPrefabs", wepAnimPrefabsPart);
         workshopWepAnimPrefabsUIManager = animals.AddComponent<WepAnimPrefabsUIManager>();
         workshopWepAnimPrefabsUIManager.buttonPingAtCam = buttonPingAtCam;
         workshopWepAnimPrefabsUIManager.isWorkshopUIManager = true;
-        workshopWepAnimPrefabIcons = new WeaponisedAnimalPrefabIcon[8];
-        workshopWepAnimPrefabNames = new Text[8];
-        workshopWepAnimPrefabImages = new RawImage[8];
-        for (int i = 0; i < 8; i++)
-        {
-            GameObject iconObject = child("Prefab" + (i + 1), animals.transform);
-            iconObject.AddComponent<Animator>();
-            WeaponisedAnimalPrefabIcon icon = iconObject.AddComponent<WeaponisedAnimalPrefabIcon>();
-            icon.buttonPingAtCam = buttonPingAtCam;
-            icon.unitPlacer = unitPlacer;
-            icon.prefabUnpacker = weaponisedAnimalPrefabUnpacker;
-            icon.wepAnimPrefabHighlight = wepAnimPrefabHighlightPrefab;
-            icon.isWorkshopPrefab = true;
-            workshopWepAnimPrefabIcons[i] = icon;
-            workshopWepAnimPrefabNames[i] = text("Name", iconObject.transform, "");
-            workshopWepAnimPrefabImages[i] = ui<RawImage>("Image", iconObject.transform);
-            typeof(WepAnimPrefabsUIManager).GetField("prefabIcon" + (i + 1)).SetValue(workshopWepAnimPrefabsUIManager, icon);
-            typeof(WepAnimPrefabsUIManager).GetField("prefabName" + (i + 1)).SetValue(workshopWepAnimPrefabsUIManager, workshopWepAnimPrefabNames[i]);
-            typeof(WepAnimPrefabsUIManager).GetField("prefabImage" + (i + 1)).SetValue(workshopWepAnimPrefabsUIManager, workshopWepAnimPrefabImages[i]);
-        }
-        workshopWepAnimPrefabsPageInfo = text("PageInfo", animals.transform, "");
+        workshopWepAnimPrefabIcons = wepAnimPrefabIconList(animals.transform, workshopWepAnimPrefabsUIManager, true,
+            out workshopWepAnimPrefabNames, out workshopWepAnimPrefabImages);
+        workshopWepAnimPrefabsPageInfo = pageControls(animals.transform, workshopWepAnimPrefabsUIManager.loadNextPage,
+            workshopWepAnimPrefabsUIManager.loadPreviousPage, out workshopWepAnimPrefabsNextPage, out workshopWepAnimPrefabsPreviousPage);
         workshopWepAnimPrefabsUIManager.pageInfo = workshopWepAnimPrefabsPageInfo;
-        workshopWepAnimPrefabsNextPage = ui<Button>("NextPage", animals.transform);
-        workshopWepAnimPrefabsNextPage.onClick.AddListener(workshopWepAnimPrefabsUIManager.loadNextPage);
-        workshopWepAnimPrefabsPreviousPage = ui<Button>("PreviousPage", animals.transform);
-        workshopWepAnimPrefabsPreviousPage.onClick.AddListener(workshopWepAnimPrefabsUIManager.loadPreviousPage);
     }
 
     void buildUploadPopUp()
@@ -263,13 +218,9 @@ public partial class SandboxScene
             typeof(SteamWorkshopPopUpMaps).GetField("map" + (i + 1)).SetValue(uploadMaps, mapPlate);
             typeof(SteamWorkshopPopUpMaps).GetField("map" + (i + 1) + "Name").SetValue(uploadMaps, text("Name", mapPlate.transform, ""));
         }
-        uploadMaps.pageInfo = text("PageInfo", page.transform, "");
-        ui<Button>("NextPage", page.transform).onClick.AddListener(uploadMaps.loadNextPage);
-        ui<Button>("PreviousPage", page.transform).onClick.AddListener(uploadMaps.loadPreviousPage);
+        uploadMaps.pageInfo = pageControls(page.transform, uploadMaps.loadNextPage, uploadMaps.loadPreviousPage, out _, out _);
 
-        newMapDetailsPopUp = inactive("NewMapDetailsPopUp", page.transform);
-        uploadMapName = ui<InputField>("Name", newMapDetailsPopUp.transform);
-        uploadMapDescription = ui<InputField>("Description", newMapDetailsPopUp.transform);
+        newMapDetailsPopUp = detailsPopUp("NewMapDetailsPopUp", page.transform, out uploadMapName, out uploadMapDescription);
         uploadMaps.mapName = uploadMapName;
         uploadMaps.mapDescription = uploadMapDescription;
         uploadMaps.newMapDetailsPopUp = newMapDetailsPopUp;
@@ -290,24 +241,10 @@ public partial class SandboxScene
         uploadPrefabs.buttonPingAtCam = buttonPingAtCam;
         uploadPrefabs.workshopUploader = workshopUploader;
         uploadPrefabs.submittingToWorkshopPopUp = submittingToWorkshopPopUp;
-        uploadPrefabButtons = new Button[12];
-        for (int i = 0; i < 12; i++)
-        {
-            int plate = i;
-            GameObject prefabPlate = child("Prefab" + (i + 1), page.transform);
-            uploadPrefabButtons[i] = prefabPlate.AddComponent<Button>();
-            uploadPrefabButtons[i].onClick.AddListener(() => uploadPrefabs.selectPrefabToBeUploaded(plate));
-            typeof(SteamWorkshopPopUpPrefabs).GetField("prefab" + (i + 1)).SetValue(uploadPrefabs, prefabPlate);
-            typeof(SteamWorkshopPopUpPrefabs).GetField("prefabName" + (i + 1)).SetValue(uploadPrefabs, text("Name", prefabPlate.transform, ""));
-            typeof(SteamWorkshopPopUpPrefabs).GetField("prefabImage" + (i + 1)).SetValue(uploadPrefabs, ui<RawImage>("Image", prefabPlate.transform));
-        }
-        uploadPrefabs.pageInfo = text("PageInfo", page.transform, "");
-        ui<Button>("NextPage", page.transform).onClick.AddListener(uploadPrefabs.loadNextPage);
-        ui<Button>("PreviousPage", page.transform).onClick.AddListener(uploadPrefabs.loadPreviousPage);
+        uploadPrefabButtons = uploadPrefabPlates(page.transform, uploadPrefabs, "prefab", uploadPrefabs.selectPrefabToBeUploaded);
+        uploadPrefabs.pageInfo = pageControls(page.transform, uploadPrefabs.loadNextPage, uploadPrefabs.loadPreviousPage, out _, out _);
 
-        newPrefabDetailsPopUp = inactive("NewPrefabDetailsPopUp", page.transform);
-        uploadPrefabName = ui<InputField>("Name", newPrefabDetailsPopUp.transform);
-        uploadPrefabDescription = ui<InputField>("Description", newPrefabDetailsPopUp.transform);
+        newPrefabDetailsPopUp = detailsPopUp("NewPrefabDetailsPopUp", page.transform, out uploadPrefabName, out uploadPrefabDescription);
         uploadPrefabs.prefabName = uploadPrefabName;
         uploadPrefabs.prefabDescription = uploadPrefabDescription;
         uploadPrefabs.newPrefabDetailsPopUp = newPrefabDetailsPopUp;
@@ -323,28 +260,44 @@ public partial class SandboxScene
         uploadWepAnimPrefabs.buttonPingAtCam = buttonPingAtCam;
         uploadWepAnimPrefabs.workshopUploader = workshopUploader;
         uploadWepAnimPrefabs.submittingToWorkshopPopUp = submittingToWorkshopPopUp;
-        uploadWepAnimPrefabButtons = new Button[12];
-        for (int i = 0; i < 12; i++)
-        {
-            int plate = i;
-            GameObject prefabPlate = child("Prefab" + (i + 1), page.transform);
-            uploadWepAnimPrefabButtons[i] = prefabPlate.AddComponent<Button>();
-            uploadWepAnimPrefabButtons[i].onClick.AddListener(() => uploadWepAnimPrefabs.selectPrefabToBeUploaded(plate));
-            typeof(SteamWorkshopPopUpWepAnimPrefabs).GetField("prefabIcon" + (i + 1)).SetValue(uploadWepAnimPrefabs, prefabPlate);
-            typeof(SteamWorkshopPopUpWepAnimPrefabs).GetField("prefabName" + (i + 1)).SetValue(uploadWepAnimPrefabs, text("Name", prefabPlate.transform, ""));
-            typeof(SteamWorkshopPopUpWepAnimPrefabs).GetField("prefabImage" + (i + 1)).SetValue(uploadWepAnimPrefabs, ui<RawImage>("Image", prefabPlate.transform));
-        }
-        uploadWepAnimPrefabs.pageInfo = text("PageInfo", page.transform, "");
-        ui<Button>("NextPage", page.transform).onClick.AddListener(uploadWepAnimPrefabs.loadNextPage);
-        ui<Button>("PreviousPage", page.transform).onClick.AddListener(uploadWepAnimPrefabs.loadPreviousPage);
+        uploadWepAnimPrefabButtons = uploadPrefabPlates(page.transform, uploadWepAnimPrefabs, "prefabIcon",
+            uploadWepAnimPrefabs.selectPrefabToBeUploaded);
+        uploadWepAnimPrefabs.pageInfo = pageControls(page.transform, uploadWepAnimPrefabs.loadNextPage,
+            uploadWepAnimPrefabs.loadPreviousPage, out _, out _);
 
-        newWepAnimPrefabDetailsPopUp = inactive("NewWepAnimPrefabDetailsPopUp", page.transform);
-        uploadWepAnimPrefabName = ui<InputField>("Name", newWepAnimPrefabDetailsPopUp.transform);
-        uploadWepAnimPrefabDescription = ui<InputField>("Description", newWepAnimPrefabDetailsPopUp.transform);
+        newWepAnimPrefabDetailsPopUp = detailsPopUp("NewWepAnimPrefabDetailsPopUp", page.transform,
+            out uploadWepAnimPrefabName, out uploadWepAnimPrefabDescription);
         uploadWepAnimPrefabs.prefabName = uploadWepAnimPrefabName;
         uploadWepAnimPrefabs.prefabDescription = uploadWepAnimPrefabDescription;
         uploadWepAnimPrefabs.newPrefabDetailsPopUp = newWepAnimPrefabDetailsPopUp;
         submitWepAnimPrefabButton = ui<Button>("SubmitButton", newWepAnimPrefabDetailsPopUp.transform);
         submitWepAnimPrefabButton.onClick.AddListener(uploadWepAnimPrefabs.submitPrefabToWorkshop);
+    }
+
+    // A prefab page's 12 plates, each a Button selecting it, with its name and picture, handed to the page's script (its
+    // fields <plateField>1..12, prefabName1..12 and prefabImage1..12).
+    Button[] uploadPrefabPlates(Transform page, MonoBehaviour script, string plateField, System.Action<int> select)
+    {
+        Button[] buttons = new Button[12];
+        for (int i = 0; i < 12; i++)
+        {
+            int plate = i;
+            GameObject prefabPlate = child("Prefab" + (i + 1), page);
+            buttons[i] = prefabPlate.AddComponent<Button>();
+            buttons[i].onClick.AddListener(() => select(plate));
+            script.GetType().GetField(plateField + (i + 1)).SetValue(script, prefabPlate);
+            script.GetType().GetField("prefabName" + (i + 1)).SetValue(script, text("Name", prefabPlate.transform, ""));
+            script.GetType().GetField("prefabImage" + (i + 1)).SetValue(script, ui<RawImage>("Image", prefabPlate.transform));
+        }
+        return buttons;
+    }
+
+    // The details an upload asks for: a name and the required description.
+    static GameObject detailsPopUp(string name, Transform page, out InputField nameField, out InputField description)
+    {
+        GameObject popUp = inactive(name, page);
+        nameField = ui<InputField>("Name", popUp.transform);
+        description = ui<InputField>("Description", popUp.transform);
+        return popUp;
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 // The "Sandbox" scene's objects: the map editor around SandboxMainScript, each part in its plainest form.
@@ -705,5 +706,17 @@ public partial class SandboxScene
         InputField field = ui<InputField>(name, parent);
         field.text = value;
         return field;
+    }
+
+    // A list's page info and its arrows to the next and the previous page.
+    public static Text pageControls(Transform list, UnityAction loadNextPage, UnityAction loadPreviousPage, out Button nextPage,
+        out Button previousPage)
+    {
+        Text pageInfo = text("PageInfo", list, "");
+        nextPage = ui<Button>("NextPage", list);
+        nextPage.onClick.AddListener(loadNextPage);
+        previousPage = ui<Button>("PreviousPage", list);
+        previousPage.onClick.AddListener(loadPreviousPage);
+        return pageInfo;
     }
 }

@@ -10,6 +10,7 @@ using UnityEngine.AI;
 // damage are on FLESH_LAYER, and the collider of its IAnimalInfo, which the mouse picks, is on ANIMAL_LAYER.
 // What a scene gives the units: ground beneath them (a ground unit without it counts as falling and its AI waits), an
 // AudioManager for their sounds (the spider's attack), and a SandboxMainScript handed to their Pathfinding (read at death).
+// The scene's other unit prefabs (SandboxScene's CommandoBo and GenericHuman) are built with the same parts and wiring.
 public static class UnitPrefabs
 {
     public const int PIRANHA = 147;
@@ -95,7 +96,7 @@ public static class UnitPrefabs
         Animator jawAnimator = jawModel.AddComponent<Animator>();
 
         Piranha fish = root.AddComponent<Piranha>();
-        UnitParts parts = commonParts(root, fish, trunk.transform);
+        UnitParts parts = commonParts(root, trunk.transform, new PartsLayout());
 
         AnimalInfo info = parts.infoObject.AddComponent<AnimalInfo>();
         info.animalScriptObject = root;
@@ -106,7 +107,6 @@ public static class UnitPrefabs
         bodies.bone1 = head;
         bodies.bone2 = trunk;
         bodies.bone3 = tail;
-        bodies.animalScript = fish;
         bodies.rigidBodyForExplosionForce = trunk;
 
         PiranhaAngleCopy angleCopy = root.AddComponent<PiranhaAngleCopy>();
@@ -189,7 +189,7 @@ public static class UnitPrefabs
         Transform assRef = part("AssRef", assModel.transform, Vector3.zero).transform;
 
         SaberToothedSpider animal = root.AddComponent<SaberToothedSpider>();
-        UnitParts parts = commonParts(root, animal, torso.transform);
+        UnitParts parts = commonParts(root, torso.transform, new PartsLayout());
 
         SaberToothedSpiderInfo info = parts.infoObject.AddComponent<SaberToothedSpiderInfo>();
         info.animalScriptObject = root;
@@ -202,7 +202,6 @@ public static class UnitPrefabs
         bodies.ass = ass;
         bodies.legL1 = legs[0]; bodies.legL2 = legs[1]; bodies.legL3 = legs[2]; bodies.legL4 = legs[3];
         bodies.legR1 = legs[4]; bodies.legR2 = legs[5]; bodies.legR3 = legs[6]; bodies.legR4 = legs[7];
-        bodies.animalScript = animal;
         bodies.rigidBodyForExplosionForce = torso;
 
         SaberToothedSpiderAngleCopy angleCopy = root.AddComponent<SaberToothedSpiderAngleCopy>();
@@ -244,7 +243,7 @@ public static class UnitPrefabs
 
     // ---- what every unit has
 
-    sealed class UnitParts
+    internal sealed class UnitParts
     {
         public GameObject infoObject;
         public GameObject enemySearcherObject;
@@ -255,22 +254,40 @@ public static class UnitPrefabs
         public AnimalStats stats;
         public TeamColourSetter teamColours;
         public GameObject selectCircle;
-        public Renderer skin;
+        public SkinnedMeshRenderer skin;
         public GameObject bloodPool;
         public Transform bloodPoolPosition;
+        public AnimalPropsOverride props;
+    }
+
+    // How a unit's common parts are sized and placed: the defaults are the species' above; a humanoid sets its own.
+    internal sealed class PartsLayout
+    {
+        public Vector3 infoSize = new Vector3(1f, 1f, 1.5f);
+        public Vector3 infoCenter = Vector3.zero;
+        public float agentSpeed = 10f;
+        public float minDistance = 3f;
+        public float statsHeight = 2f;
+        public float propsBarHeight = 0.5f;
+        public string warningLabel = "ModifiedAttachedWeaponWarning";
+        public float teamColoursHeight = 1.5f;
+        public bool skin = true;
+        public bool bloodPoolPosition = true; // else the blood pool is placed at the main body itself
     }
 
     // The parts a unit's scripts find through fields whatever its species: the target handle (its Info object, centred on
     // the main body), the enemy searcher, the pathfinding with its motion targets, the HP bar and properties label, the
     // team markers, the selection circle, the skin, the blood pool, and the sandbox's per-unit settings.
-    static UnitParts commonParts(GameObject root, IAnimal animal, Transform mainBody)
+    internal static UnitParts commonParts(GameObject root, Transform mainBody, PartsLayout layout)
     {
         UnitParts p = new UnitParts();
         Transform r = root.transform;
 
         p.infoObject = part("Info", mainBody, Vector3.zero);
         p.infoObject.layer = ANIMAL_LAYER;
-        p.infoObject.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 1.5f);
+        BoxCollider infoCollider = p.infoObject.AddComponent<BoxCollider>();
+        infoCollider.size = layout.infoSize;
+        infoCollider.center = layout.infoCenter;
 
         p.enemySearcherObject = part("EnemySearcher", mainBody, Vector3.zero);
         p.enemySearcher = p.enemySearcherObject.AddComponent<EnemySearcher>();
@@ -288,24 +305,24 @@ public static class UnitPrefabs
         p.pathfinding.positionRef = mainBody;
         p.pathfinding.motionTarget = p.motionTarget;
         p.pathfinding.motionTargetEffective = p.motionTargetEffective;
-        p.pathfinding.agentSpeed = 10f;
+        p.pathfinding.agentSpeed = layout.agentSpeed;
         p.pathfinding.agentOffset = 1f;
-        p.pathfinding.minDistance = 3f;
+        p.pathfinding.minDistance = layout.minDistance;
 
-        GameObject statsObject = part("Stats", r, new Vector3(0f, 2f, 0f));
+        GameObject statsObject = part("Stats", r, new Vector3(0f, layout.statsHeight, 0f));
         p.stats = statsObject.AddComponent<AnimalStats>();
         p.stats.healthBar = part("HealthBar", statsObject.transform, Vector3.zero).transform;
         p.stats.green = part("Green", p.stats.healthBar, Vector3.zero).transform;
         p.stats.red = part("Red", p.stats.healthBar, Vector3.zero).transform;
-        p.stats.propsBar = part("PropsBar", statsObject.transform, new Vector3(0f, 0.5f, 0f)).transform;
+        p.stats.propsBar = part("PropsBar", statsObject.transform, new Vector3(0f, layout.propsBarHeight, 0f)).transform;
         p.stats.aiMode = label("AIMode", p.stats.propsBar);
         p.stats.detectionDistance = label("DetectionDistance", p.stats.propsBar);
         p.stats.hpMultiplier = label("HPMultiplier", p.stats.propsBar);
         p.stats.attackMultiplier = label("AttackMultiplier", p.stats.propsBar);
         p.stats.initialHP = label("InitialHP", p.stats.propsBar);
-        p.stats.modifiedAttachedWeaponWarning = label("ModifiedAttachedWeaponWarning", p.stats.propsBar);
+        p.stats.modifiedAttachedWeaponWarning = label(layout.warningLabel, p.stats.propsBar);
 
-        GameObject markers = part("TeamColours", r, new Vector3(0f, 1.5f, 0f));
+        GameObject markers = part("TeamColours", r, new Vector3(0f, layout.teamColoursHeight, 0f));
         p.teamColours = markers.AddComponent<TeamColourSetter>();
         p.teamColours.red = marker("Red", markers.transform);
         p.teamColours.green = marker("Green", markers.transform);
@@ -315,20 +332,25 @@ public static class UnitPrefabs
         p.teamColours.darkBlue = marker("DarkBlue", markers.transform);
 
         p.selectCircle = marker("SelectCircle", r);
-        GameObject skin = part("Skin", r, Vector3.zero);
-        p.skin = skin.AddComponent<SkinnedMeshRenderer>();
-        p.skin.material = new Material();
+        if (layout.skin)
+        {
+            GameObject skin = part("Skin", r, Vector3.zero);
+            p.skin = skin.AddComponent<SkinnedMeshRenderer>();
+            p.skin.material = new Material();
+        }
         p.bloodPool = marker("BloodPool", r);
-        p.bloodPoolPosition = part("BloodPoolPosition", mainBody, Vector3.zero).transform;
+        p.bloodPoolPosition = layout.bloodPoolPosition ? part("BloodPoolPosition", mainBody, Vector3.zero).transform : mainBody;
 
-        root.AddComponent<AnimalPropsOverride>();
+        p.props = root.AddComponent<AnimalPropsOverride>();
         return p;
     }
 
-    static void wireAnimal(IAnimal animal, UnitParts p, IAnimalInfo info, IAnimalRigidBodyControl bodies, IDamageTakerProcessor processor)
+    internal static void wireAnimal(IAnimal animal, UnitParts p, IAnimalInfo info, IAnimalRigidBodyControl bodies,
+        IDamageTakerProcessor processor, AIMode defaultIdleState = AIMode.ENEMY_SEARCH)
     {
+        bodies.animalScript = animal;
         animal.team = 1;
-        animal.defaultIdleState = AIMode.ENEMY_SEARCH;
+        animal.defaultIdleState = defaultIdleState;
         animal.teamColourSetter = p.teamColours;
         animal.animalInfo = info;
         animal.rigidBodyControlScript = bodies;
@@ -343,7 +365,7 @@ public static class UnitPrefabs
         animal.groundLayer = (1 << GROUND_LAYER) | (1 << BLOCK_LAYER);
     }
 
-    static void wireProcessor(IDamageTakerProcessor processor, GameObject root, UnitParts p, BloodType blood)
+    internal static void wireProcessor(IDamageTakerProcessor processor, GameObject root, UnitParts p, BloodType blood)
     {
         processor.animalScriptObject = root;
         processor.enemySearcher = p.enemySearcherObject;
@@ -357,7 +379,7 @@ public static class UnitPrefabs
 
     // ---- building blocks (a child is put in place before it gets components, so nothing of a prefab ever runs)
 
-    static GameObject part(string name, Transform parent, Vector3 localPosition)
+    internal static GameObject part(string name, Transform parent, Vector3 localPosition)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -365,7 +387,7 @@ public static class UnitPrefabs
         return go;
     }
 
-    static Rigidbody body(string name, Transform parent, Vector3 localPosition, float mass)
+    internal static Rigidbody body(string name, Transform parent, Vector3 localPosition, float mass)
     {
         GameObject go = part(name, parent, localPosition);
         Rigidbody rb = go.AddComponent<Rigidbody>();
@@ -373,21 +395,21 @@ public static class UnitPrefabs
         return rb;
     }
 
-    static ConfigurableJoint joint(Rigidbody limb, Rigidbody to)
+    internal static ConfigurableJoint joint(Rigidbody limb, Rigidbody to)
     {
         ConfigurableJoint j = limb.gameObject.AddComponent<ConfigurableJoint>();
         j.connectedBody = to;
         return j;
     }
 
-    static void trigger(GameObject go, Vector3 size)
+    internal static void trigger(GameObject go, Vector3 size)
     {
         BoxCollider c = go.AddComponent<BoxCollider>();
         c.isTrigger = true;
         c.size = size;
     }
 
-    static GameObject damageTaker(string name, Transform bone, Vector3 size, GameObject processorObject)
+    internal static GameObject damageTaker(string name, Transform bone, Vector3 size, GameObject processorObject)
     {
         GameObject go = part(name, bone, Vector3.zero);
         go.layer = FLESH_LAYER;
@@ -398,7 +420,7 @@ public static class UnitPrefabs
         return go;
     }
 
-    static TextMesh label(string name, Transform parent)
+    internal static TextMesh label(string name, Transform parent)
     {
         return part(name, parent, Vector3.zero).AddComponent<TextMesh>();
     }
@@ -411,7 +433,7 @@ public static class UnitPrefabs
         return c;
     }
 
-    static GameObject marker(string name, Transform parent)
+    internal static GameObject marker(string name, Transform parent)
     {
         GameObject go = part(name, parent, Vector3.zero);
         go.SetActive(false);
