@@ -7,7 +7,8 @@
 //                             current Application.persistentDataPath. Tests call it first.
 //   Engine.Step()             runs one frame: pending Start calls, the fixed steps due (FixedUpdate, then coroutines
 //                             waiting for WaitForFixedUpdate), Update, Invoke calls due, coroutines (null,
-//                             WaitForSeconds, WaitUntil, a nested coroutine, an AsyncOperation), LateUpdate,
+//                             WaitForSeconds, WaitUntil, a nested coroutine, an AsyncOperation), the Start calls of
+//                             behaviours created meanwhile, LateUpdate,
 //                             coroutines waiting for WaitForEndOfFrame, the Destroy calls due, then a scene load
 //                             asked for during the frame.
 //   Engine.frameDeltaTime     real seconds per frame (default 1/60); game time advances by it times Time.timeScale.
@@ -102,6 +103,7 @@ namespace UnityEngine
                 RunUpdates(updaters, 1);
                 RunInvocations();
                 ResumeCoroutines(Phase.AfterUpdate);
+                RunStarts();
                 RunUpdates(lateUpdaters, 2);
                 ResumeCoroutines(Phase.EndOfFrame);
                 RunDestroys();

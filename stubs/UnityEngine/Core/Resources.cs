@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (Resources): not the engine. There are no asset files: the scene's part
-// registers its prefabs under their paths; any other path gets a blank prefab named after its last part.
+// registers its prefabs under their paths; any other path loads nothing (null).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,13 +20,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            if (!assets.TryGetValue(path, out Object asset))
-            {
-                if (!typeof(T).IsAssignableFrom(typeof(GameObject))) return null;
-                GameObject blank = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-                Engine.MakePrefab(blank);
-                assets[path] = asset = blank;
-            }
+            if (!assets.TryGetValue(path, out Object asset)) return null;
             if (asset is T found) return found;
             if (asset is GameObject go && go.GetComponent(typeof(T)) is T onPrefab) return onPrefab;
             return null;
