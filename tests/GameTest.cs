@@ -168,8 +168,8 @@ public abstract class GameTest : IDisposable
     // A unit's icon, and its first skin where the icon opens a skins menu.
     protected void chooseUnit(int prefabIndex)
     {
-        click(scene.unitIcons[prefabIndex - 1]);
-        if (scene.unitIcons[prefabIndex - 1].skinMenuToOpen != null) click(scene.unitIconSkins[0]);
+        click(scene.unitIcon(prefabIndex));
+        if (scene.unitIcon(prefabIndex).skinMenuToOpen != null) click(scene.unitIconSkins[0]);
     }
 
     // Places what an icon makes as the player does: the team, the icon, a click on the ground through the placing area.

@@ -99,7 +99,7 @@ public class SandboxEditorTests : GameTest
         // Team 2 picks the spider's plain skin from its skins menu.
         selectTeam(2);
         Assert.Equal("TEAM 2", scene.teamButtonText.text);
-        click(scene.unitIcons[UnitPrefabs.SABRE_TOOTHED_SPIDER - 1]);
+        click(scene.unitIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER));
         Assert.True(scene.skinMenu.activeSelf);
         click(scene.unitIconSkins[0]);
         Assert.False(scene.skinMenu.activeSelf);
@@ -123,8 +123,8 @@ public class SandboxEditorTests : GameTest
     public void ALockedSkinShowsItsGuideInsteadOfBeingPlaced()
     {
         open();
-        click(scene.unitIcons[UnitPrefabs.PIRANHA - 1]);
-        click(scene.unitIcons[UnitPrefabs.SABRE_TOOTHED_SPIDER - 1]);
+        click(scene.unitIcon(UnitPrefabs.PIRANHA));
+        click(scene.unitIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER));
         Engine.Step();
 
         click(scene.unitIconSkins[1]);

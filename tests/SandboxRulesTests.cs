@@ -228,7 +228,7 @@ public class SandboxRulesTests : GameTest
     {
         open();
         openPopUp(scene.unitLockButton);
-        int piranha = UnitPrefabs.PIRANHA - 1;
+        int piranha = scene.unitIcons.IndexOf(scene.unitIcon(UnitPrefabs.PIRANHA));
         Assert.True(scene.unitLockToggles[piranha].toggle.isOn);
 
         scene.unitLockToggles[piranha].toggle.isOn = false;
@@ -242,7 +242,7 @@ public class SandboxRulesTests : GameTest
         // The toggle of them all sets every toggle, and through them every icon.
         scene.unitLockToggleAll.toggle.isOn = false;
         Assert.All(scene.unitIcons, icon => Assert.False(icon.gameObject.activeSelf));
-        Assert.True(Enumerable.Range(100, 155).All(i => props[i] == 2));
+        Assert.True(Enumerable.Range(100, scene.unitIcons.Count).All(i => props[i] == 2));
         scene.unitLockToggleAll.toggle.isOn = true;
         Assert.All(scene.unitIcons, icon => Assert.True(icon.gameObject.activeSelf));
         Assert.Empty(exceptions);

@@ -473,7 +473,7 @@ public partial class SandboxScene
     {
         unitLockPopUpObject = inactive("UnitLockPopUp", mapPart.transform);
         GameObject list = child("Toggles", unitLockPopUpObject.transform);
-        unitLockToggles = new UnitLockToggle[unitIcons.Length];
+        unitLockToggles = new UnitLockToggle[unitIcons.Count];
         for (int i = 0; i < unitLockToggles.Length; i++)
         {
             GameObject go = child("UnitLock" + (i + 1), list.transform);

@@ -79,10 +79,10 @@ public partial class SandboxScene
     public Animator teamStatsAnimator;
     public Text unitGroupText;
 
-    // Units palette: the lockable icons (UnitsLockManager's unit0..unit154, icon i places animal i + 1), and the
-    // highlight each icon hands to UnitPlacer.
+    // Units palette: the lockable icons (UnitsLockManager's unit0.., icon i is lock 100 + i), and the highlight each
+    // icon hands to UnitPlacer.
     public UnitsLockManager unitsLockManager;
-    public UnitIcon[] unitIcons;
+    public List<UnitIcon> unitIcons;
     public GameObject unitHighlightPrefab;
     // The spider's icon opens a skins menu: the plain skin, and one locked until bought with maze coins (AnimalLock).
     public GameObject skinMenu;
@@ -432,21 +432,25 @@ public partial class SandboxScene
         unitPlacer.gizmoArrows = gizmoArrows;
         unitPlacer.teamStats = teamStats;
 
-        // The units palette.
+        // The units palette: an icon for each unit the scene has a prefab of; the lock manager's slot i is the icon i
+        // (lock 100 + i), and its slots past the icons are empty.
         GameObject palette = child("UnitIcons", canvas.transform);
         unitsLockManager = palette.AddComponent<UnitsLockManager>();
-        unitIcons = new UnitIcon[155];
-        for (int i = 0; i < unitIcons.Length; i++)
+        unitIcons = new List<UnitIcon>();
+        for (int i = 0; i < 155; i++)
         {
-            GameObject iconObject = child("UnitIcon" + (i + 1), palette.transform);
-            iconObject.AddComponent<Animator>();
-            UnitIcon icon = iconObject.AddComponent<UnitIcon>();
-            icon.buttonPingAtCam = buttonPingAtCam;
-            icon.unitPlacer = unitPlacer;
-            icon.unitHighlightPrefab = unitHighlightPrefab;
-            icon.unitPrefabIndex = i + 1;
-            unitIcons[i] = icon;
-            typeof(UnitsLockManager).GetField("unit" + i).SetValue(unitsLockManager, iconObject);
+            GameObject slot = child("UnitSlot" + i, palette.transform);
+            if (i < UnitPrefabs.PALETTE.Length)
+            {
+                slot.AddComponent<Animator>();
+                UnitIcon icon = slot.AddComponent<UnitIcon>();
+                icon.buttonPingAtCam = buttonPingAtCam;
+                icon.unitPlacer = unitPlacer;
+                icon.unitHighlightPrefab = unitHighlightPrefab;
+                icon.unitPrefabIndex = UnitPrefabs.PALETTE[i];
+                unitIcons.Add(icon);
+            }
+            typeof(UnitsLockManager).GetField("unit" + i).SetValue(unitsLockManager, slot);
         }
 
         skinMenu = inactive("SabreToothedSpiderSkins", palette.transform);
@@ -465,7 +469,7 @@ public partial class SandboxScene
         skinLock = child("Lock", unitIconSkins[1].transform).AddComponent<AnimalLock>();
         skinLock.UnitIconSkin = unitIconSkins[1];
         skinLock.LockGuide = lockGuide;
-        unitIcons[UnitPrefabs.SABRE_TOOTHED_SPIDER - 1].skinMenuToOpen = skinMenu;
+        unitIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER).skinMenuToOpen = skinMenu;
     }
 
     void buildRules()
@@ -662,6 +666,11 @@ public partial class SandboxScene
         saveMapAsButton.mainScript = mainScript;
         saveMapConfirm.mainScript = mainScript;
         loadSandBoxMapManager.mainScript = mainScript;
+    }
+
+    public UnitIcon unitIcon(int prefabIndex)
+    {
+        return unitIcons.Find(icon => icon.unitPrefabIndex == prefabIndex);
     }
 
     // ---- plain builders

@@ -16,6 +16,9 @@ public static class UnitPrefabs
     public const int PIRANHA = 147;
     public const int SABRE_TOOTHED_SPIDER = 44;
 
+    // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman), in the palette's order.
+    public static readonly int[] PALETTE = { SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA };
+
     public const int GROUND_LAYER = 11;
     public const int BLOCK_LAYER = 12;
     public const int ANIMAL_LAYER = 24;
