@@ -13,7 +13,7 @@ public abstract class MenuTest : GameTest
     protected static MainMenuScene OpenSettings(MainMenuScene menu, int page)
     {
         click(menu.settingsButton, step: false);
-        for (int i = 1; i < page; i++) click(menu.settingsPageRight, step: false);
+        for (int i = 1; i < page; i++) click(menu.settings.settingsPageRight, step: false);
         Engine.Step();
         return menu;
     }
@@ -137,17 +137,17 @@ public class MenuTests : MenuTest
         watchExceptions();
 
         OpenSettings(menu, 3);
-        Assert.True(menu.settingsPart.gameObject.activeSelf);
+        Assert.True(menu.settings.settingsPart.gameObject.activeSelf);
         Assert.Equal(new Vector3(0, 450, 0), menu.logo.transform.localPosition);
-        Assert.True(menu.settingsPart.cameraPart.activeSelf);
-        click(menu.settingsPageRight, step: false);
-        Assert.True(menu.settingsPart.cameraPart.activeSelf);
-        click(menu.settingsPageLeft, step: false);
-        Assert.True(menu.settingsPart.graphics.activeSelf);
-        Assert.False(menu.settingsPart.cameraPart.activeSelf);
-        click(menu.settingsOK, step: false);
+        Assert.True(menu.settings.settingsPart.cameraPart.activeSelf);
+        click(menu.settings.settingsPageRight, step: false);
+        Assert.True(menu.settings.settingsPart.cameraPart.activeSelf);
+        click(menu.settings.settingsPageLeft, step: false);
+        Assert.True(menu.settings.settingsPart.graphics.activeSelf);
+        Assert.False(menu.settings.settingsPart.cameraPart.activeSelf);
+        click(menu.settings.settingsOK, step: false);
         Assert.True(menu.mainPart.activeSelf);
-        Assert.False(menu.settingsPart.gameObject.activeSelf);
+        Assert.False(menu.settings.settingsPart.gameObject.activeSelf);
         Assert.Equal(new Vector3(0, 300, 0), menu.logo.transform.localPosition);
 
         click(menu.infoButton, step: false);

@@ -42,16 +42,16 @@ public class SettingsTests : MenuTest
         picture.gameObject.AddComponent<RawImage>();
         picture.english = new Texture2D(1, 1); picture.german = new Texture2D(1, 1);
 
-        Assert.Equal("ENGLISH", menu.language.languageText.text);
-        Arrow(menu.language, true);
+        Assert.Equal("ENGLISH", menu.settings.language.languageText.text);
+        Arrow(menu.settings.language, true);
 
-        Assert.Equal("DEUTSCHE", menu.language.languageText.text);
-        Assert.Equal("EINSTELLUNGEN", shown(menu.language.text1));
-        Assert.Equal("SPRACHE", shown(menu.language.text2));
-        Assert.Equal("ANGESCHALTET", menu.gore.text.text);
+        Assert.Equal("DEUTSCHE", menu.settings.language.languageText.text);
+        Assert.Equal("EINSTELLUNGEN", shown(menu.settings.language.text1));
+        Assert.Equal("SPRACHE", shown(menu.settings.language.text2));
+        Assert.Equal("ANGESCHALTET", menu.settings.gore.text.text);
         Assert.Equal(Language.GERMAN, PlayerPrefs.GetInt("LANGUAGE_KEY"));
 
-        click(menu.settingsOK, step: false);
+        click(menu.settings.settingsOK, step: false);
         Engine.RunSeconds(0.2f);
         Assert.Equal("SANDKASTEN", menu.sandboxButton.GetComponentInChildren<Text>().text);
 
@@ -73,10 +73,10 @@ public class SettingsTests : MenuTest
         PlayerPrefs.SetInt("LANGUAGE_KEY", saved);
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
 
-        Arrow(menu.language, right);
+        Arrow(menu.settings.language, right);
 
         Assert.Equal(saved, GameSettings.getLanguage());
-        Assert.Equal(saved == Language.ITALIAN ? "ITALIANO" : "ENGLISH", menu.language.languageText.text);
+        Assert.Equal(saved == Language.ITALIAN ? "ITALIANO" : "ENGLISH", menu.settings.language.languageText.text);
     }
 
     [Fact]
@@ -85,17 +85,17 @@ public class SettingsTests : MenuTest
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 2);
         watchExceptions();
 
-        Arrow(menu.resolution, true, 2);
-        Arrow(menu.antiAliasing, false);
-        Arrow(menu.shadows, true);
-        Arrow(menu.bloom, false);
-        Assert.Equal("1600x900", menu.resolution.text.text);
-        Assert.Equal("x2", menu.antiAliasing.text.text);
-        Assert.Equal("OFF", menu.shadows.text.text);
-        Assert.Equal("OFF", menu.bloom.text.text);
+        Arrow(menu.settings.resolution, true, 2);
+        Arrow(menu.settings.antiAliasing, false);
+        Arrow(menu.settings.shadows, true);
+        Arrow(menu.settings.bloom, false);
+        Assert.Equal("1600x900", menu.settings.resolution.text.text);
+        Assert.Equal("x2", menu.settings.antiAliasing.text.text);
+        Assert.Equal("OFF", menu.settings.shadows.text.text);
+        Assert.Equal("OFF", menu.settings.bloom.text.text);
         Assert.Equal(1920, Screen.width);
 
-        click(menu.settingsOK, step: false);
+        click(menu.settings.settingsOK, step: false);
         Assert.Equal(1600, Screen.width);
         Assert.Equal(900, Screen.height);
         Assert.Equal(2, QualitySettings.antiAliasing);
@@ -121,12 +121,12 @@ public class SettingsTests : MenuTest
         PlayerPrefs.SetInt("ANTI_ALIASING_KEY", saved);
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 2);
 
-        Arrow(menu.antiAliasing, right);
+        Arrow(menu.settings.antiAliasing, right);
         SceneManager.LoadScene("MainMenu");
         Engine.Step();
 
         Assert.Equal(expected, PlayerPrefs.GetInt("ANTI_ALIASING_KEY"));
-        Assert.Equal(text, menu.antiAliasing.text.text);
+        Assert.Equal(text, menu.settings.antiAliasing.text.text);
         Assert.Equal(mode, MainMenuScene.current.postProcessingSettings.ppLayer.antialiasingMode);
     }
 
@@ -136,18 +136,18 @@ public class SettingsTests : MenuTest
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
         watchExceptions();
 
-        Arrow(menu.globalVolume, false, 3);
-        Arrow(menu.mainMenuVolume, false);
-        Arrow(menu.battleVolume, false, 5);
-        Arrow(menu.ambienceVolume, true);
+        Arrow(menu.settings.globalVolume, false, 3);
+        Arrow(menu.settings.mainMenuVolume, false);
+        Arrow(menu.settings.battleVolume, false, 5);
+        Arrow(menu.settings.ambienceVolume, true);
 
-        Assert.Equal("70%", menu.globalVolume.text.text);
+        Assert.Equal("70%", menu.settings.globalVolume.text.text);
         Assert.Equal(0.7f, AudioListener.volume, 3);
-        Assert.Equal("90%", menu.mainMenuVolume.text.text);
+        Assert.Equal("90%", menu.settings.mainMenuVolume.text.text);
         Assert.Equal(0.9f, menu.music.volume, 3);
-        Assert.Equal("50%", menu.battleVolume.text.text);
+        Assert.Equal("50%", menu.settings.battleVolume.text.text);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("BATTLE_MUSIC_VOLUME_KEY"), 3);
-        Assert.Equal("100%", menu.ambienceVolume.text.text);
+        Assert.Equal("100%", menu.settings.ambienceVolume.text.text);
 
         // Battle music fades in to the chosen volume and no further.
         GameObject battleMusic = new GameObject("BattleMusic");
@@ -171,10 +171,10 @@ public class SettingsTests : MenuTest
         PlayerPrefs.SetFloat("GLOBAL_VOLUME_KEY", saved);
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
 
-        Arrow(menu.globalVolume, right);
+        Arrow(menu.settings.globalVolume, right);
 
         Assert.Equal(saved, GameSettings.getGlobalVolume());
-        Assert.Equal(text, menu.globalVolume.text.text);
+        Assert.Equal(text, menu.settings.globalVolume.text.text);
     }
 
     [Fact]
@@ -182,14 +182,14 @@ public class SettingsTests : MenuTest
     {
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
 
-        Arrow(menu.gore, true);
+        Arrow(menu.settings.gore, true);
         Assert.False(GameSettings.isGoreOn());
-        Assert.Equal("OFF", menu.gore.text.text);
+        Assert.Equal("OFF", menu.settings.gore.text.text);
         Assert.Equal(0, PlayerPrefs.GetInt("GORE_KEY"));
 
-        Arrow(menu.gore, false);
+        Arrow(menu.settings.gore, false);
         Assert.True(GameSettings.isGoreOn());
-        Assert.Equal("ON", menu.gore.text.text);
+        Assert.Equal("ON", menu.settings.gore.text.text);
     }
 
     [Fact]
@@ -198,14 +198,14 @@ public class SettingsTests : MenuTest
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 3);
         watchExceptions();
 
-        Arrow(menu.cameraInertia, true);
-        Arrow(menu.cameraXInvert, true);
-        Arrow(menu.panningSpeed, true, 5);
-        Arrow(menu.rotationSpeed, false, 3);
-        Assert.Equal("OFF", menu.cameraInertia.text.text);
-        Assert.Equal("ON", menu.cameraXInvert.text.text);
-        Assert.Equal("x2", menu.panningSpeed.text.text);
-        Assert.Equal("x0.5", menu.rotationSpeed.text.text);
+        Arrow(menu.settings.cameraInertia, true);
+        Arrow(menu.settings.cameraXInvert, true);
+        Arrow(menu.settings.panningSpeed, true, 5);
+        Arrow(menu.settings.rotationSpeed, false, 3);
+        Assert.Equal("OFF", menu.settings.cameraInertia.text.text);
+        Assert.Equal("ON", menu.settings.cameraXInvert.text.text);
+        Assert.Equal("x2", menu.settings.panningSpeed.text.text);
+        Assert.Equal("x0.5", menu.settings.rotationSpeed.text.text);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("CAM_ROTATE_SPEED_KEY"));
 
         // The bird's-eye camera: without inertia it moves at full speed (20 × x2) from the first frame.
@@ -235,17 +235,17 @@ public class SettingsTests : MenuTest
         watchExceptions();
         var keys = new (InputField field, Func<string> get, string prefsKey, string original)[]
         {
-            (menu.forwardKey.input, GameSettings.getForwardPanningKey, "FORWARD_PANNING_KEY_KEY", "w"),
-            (menu.backKey.input, GameSettings.getBackPanningKey, "BACK_PANNING_KEY_KEY", "s"),
-            (menu.leftKey.input, GameSettings.getLeftPanningKey, "LEFT_PANNING_KEY_KEY", "a"),
-            (menu.rightKey.input, GameSettings.getRightPanningKey, "RIGHT_PANNING_KEY_KEY", "d"),
-            (menu.upKey.input, GameSettings.getUpPanningKey, "UP_PANNING_KEY_KEY", "e"),
-            (menu.downKey.input, GameSettings.getDownPanningKey, "DOWN_PANNING_KEY_KEY", "q"),
-            (menu.teamColoursKey.input, GameSettings.getTeamColourToggleKey, "TEAM_COLOUR_TOGGLE_KEY_KEY", "c"),
-            (menu.fpsKey.input, GameSettings.getFPSKey, "FPS_KEY_KEY", "f"),
-            (menu.pauseKey.input, GameSettings.getPauseBattleKey, "PAUSE_KEY_KEY", "p"),
-            (menu.showHPKey.input, GameSettings.getShowHPKey, "SHOW_HP_KEY_KEY", "h"),
-            (menu.showAnimPropsKey.input, GameSettings.getShowAnimPropsKey, "SHOW_ANIM_PROPS_KEY_KEY", "j"),
+            (menu.settings.forwardKey.input, GameSettings.getForwardPanningKey, "FORWARD_PANNING_KEY_KEY", "w"),
+            (menu.settings.backKey.input, GameSettings.getBackPanningKey, "BACK_PANNING_KEY_KEY", "s"),
+            (menu.settings.leftKey.input, GameSettings.getLeftPanningKey, "LEFT_PANNING_KEY_KEY", "a"),
+            (menu.settings.rightKey.input, GameSettings.getRightPanningKey, "RIGHT_PANNING_KEY_KEY", "d"),
+            (menu.settings.upKey.input, GameSettings.getUpPanningKey, "UP_PANNING_KEY_KEY", "e"),
+            (menu.settings.downKey.input, GameSettings.getDownPanningKey, "DOWN_PANNING_KEY_KEY", "q"),
+            (menu.settings.teamColoursKey.input, GameSettings.getTeamColourToggleKey, "TEAM_COLOUR_TOGGLE_KEY_KEY", "c"),
+            (menu.settings.fpsKey.input, GameSettings.getFPSKey, "FPS_KEY_KEY", "f"),
+            (menu.settings.pauseKey.input, GameSettings.getPauseBattleKey, "PAUSE_KEY_KEY", "p"),
+            (menu.settings.showHPKey.input, GameSettings.getShowHPKey, "SHOW_HP_KEY_KEY", "h"),
+            (menu.settings.showAnimPropsKey.input, GameSettings.getShowAnimPropsKey, "SHOW_ANIM_PROPS_KEY_KEY", "j"),
         };
 
         foreach (var key in keys)
@@ -256,11 +256,11 @@ public class SettingsTests : MenuTest
             Assert.Equal("k", key.get());
             Assert.Equal("k", PlayerPrefs.GetString(key.prefsKey));
         }
-        menu.pauseKey.input.text = "";
-        Assert.Equal("K", menu.pauseKey.input.text);
+        menu.settings.pauseKey.input.text = "";
+        Assert.Equal("K", menu.settings.pauseKey.input.text);
         Assert.Equal("k", GameSettings.getPauseBattleKey());
 
-        click(menu.controlsReset, step: false);
+        click(menu.settings.controlsReset, step: false);
         foreach (var key in keys)
         {
             Assert.Equal(key.original.ToUpper(), key.field.text);

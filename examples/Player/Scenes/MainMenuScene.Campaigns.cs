@@ -27,6 +27,7 @@ public partial class MainMenuScene
     public SandBoxBattlesCampaignProgress sandboxBattlesProgress;
     // The campaigns menu's buttons, by the campaign menu they open.
     public Dictionary<GameObject, TransitionButton> campaignOpeners = new Dictionary<GameObject, TransitionButton>();
+    public TransitionButton campaignsBackButton;
     // Every campaign map button, by the victory key it writes.
     public Dictionary<string, InitiateSandBoxCampaignBattle> campaignMaps = new Dictionary<string, InitiateSandBoxCampaignBattle>();
 
@@ -50,9 +51,7 @@ public partial class MainMenuScene
         for (int n = 1; n <= 10; n++)
         {
             TutorialCampaignTextSetter setter = campaignMaps["TutorialMap" + n].gameObject.AddComponent<TutorialCampaignTextSetter>();
-            string[] t = CampaignWords.TUTORIAL;
-            setter.english = t[0]; setter.german = t[1]; setter.spanish = t[2]; setter.portuguese = t[3]; setter.french = t[4];
-            setter.russian = t[5]; setter.korean = t[6]; setter.japanese = t[7]; setter.chinese = t[8]; setter.italian = t[9];
+            inLanguages(setter, CampaignWords.TUTORIAL);
         }
         humanSalvation = campaign<HumanSalvationCampaign>(humanSalvationCampaign, "HumanSalvation", 1, 13,
             OnReturnToMainMenuScript.MENU_TO_SHOW.HUMAN_SALVATION_CAMPAIGN);
@@ -82,6 +81,7 @@ public partial class MainMenuScene
             }
         }
 
+        campaignsBackButton = transition(campaignsMenu.transform, "BackButton", null, mainPart, campaignsMenu);
         buildUserBattles();
 
         GameObject steam = node("SteamMaster", root);

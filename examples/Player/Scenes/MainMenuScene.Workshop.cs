@@ -15,6 +15,7 @@ public partial class MainMenuScene
     public Text communityMapsPageInfo;
     public GameObject noSubscriptionsMessage;
     public Button communityMapsNextPage, communityMapsPreviousPage, openSteamWorkshopButton;
+    public TransitionButton communityBattlesBackButton;
 
     partial void buildWorkshop()
     {
@@ -54,5 +55,6 @@ public partial class MainMenuScene
         openSteamWorkshopButton = node("OpenSteamWorkshop", list.transform).AddComponent<Button>();
         openSteamWorkshopButton.onClick.AddListener(communityMaps.openSteamWorkshop);
         list.SetActive(true);
+        communityBattlesBackButton = transition(communityBattlesMenu.transform, "BackButton", null, mainPart, communityBattlesMenu);
     }
 }

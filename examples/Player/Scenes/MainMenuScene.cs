@@ -39,44 +39,17 @@ public partial class MainMenuScene
     public Book infoBook;
     public BookPageSelect[] bookTabs;
     public BookLet controlsBooklet;
+    public Button bookletPageRight, bookletPageLeft;
+    public TextLanguageSet2 unitsPageTitle;
+    public LabelLanguageSet sandboxGuide;
     public TransitionButton2 closeBookButton;
     public FirstClickOnSecondOff creditsButton;
     public GameObject creditsPanel;
     public CloseOnHighlight creditsCloseArea;
 
-    // The settings screen: three pages (gameplay, graphics, camera) and OK.
-    public SettingsPart settingsPart;
-    public SettingsArrow settingsPageLeft, settingsPageRight;
-    public SettingsOKButton settingsOK;
-    public LanguageProcessor language;
-    public GoreProcessor gore;
-    public GlobalVolumeMainMenuProcessor globalVolume;
-    public MainMenuVolumeMainMenuProcessor mainMenuVolume;
-    public BattleVolumeMainMenuProcessor battleVolume;
-    public AmbienceVolumeMainMenuProcessor ambienceVolume;
-    public ResolutionProcessor resolution;
-    public AAProcessor antiAliasing;
-    public ShadowsProcessor shadows;
-    public BloomProcessor bloom;
-    public CameraInertiaProcessor cameraInertia;
-    public CameraXInvertProcessor cameraXInvert;
-    public CameraYInvertProcessor cameraYInvert;
-    public CameraMovementSpeedProcessor panningSpeed;
-    public CameraRotationSpeedProcessor rotationSpeed;
-    public CamMoveForwardSetting forwardKey;
-    public CamMoveBackSetting backKey;
-    public CamMoveLeftSetting leftKey;
-    public CamMoveRightSetting rightKey;
-    public CamMoveUpSetting upKey;
-    public CamMoveDownSetting downKey;
-    public ShowHideTeamColoursSetting teamColoursKey;
-    public FPSSetting fpsKey;
-    public PauseBattleKeySetting pauseKey;
-    public ShowHPKeySetting showHPKey;
-    public ShowAnimPropsKeySetting showAnimPropsKey;
-    public ControlsResetButton controlsReset;
+    // The settings screen.
+    public SettingsScreen settings;
 
-    readonly List<TextLanguageSet> settingsLabels = new List<TextLanguageSet>();
 
     public static MainMenuScene Create()
     {
@@ -114,15 +87,13 @@ public partial class MainMenuScene
         TextureLanguage logoLanguage = logo.gameObject.AddComponent<TextureLanguage>();
         Texture2D[] logos = new Texture2D[10];
         for (int i = 0; i < 10; i++) { logos[i] = new Texture2D(1, 1); logos[i].name = "Logo_" + Words.CODES[i]; }
-        logoLanguage.english = logos[0]; logoLanguage.german = logos[1]; logoLanguage.spanish = logos[2];
-        logoLanguage.portuguese = logos[3]; logoLanguage.french = logos[4]; logoLanguage.russian = logos[5];
-        logoLanguage.korean = logos[6]; logoLanguage.japanese = logos[7]; logoLanguage.chinese = logos[8];
-        logoLanguage.italian = logos[9];
+        inLanguages(logoLanguage, logos);
 
         buildMainMenu(root);
         buildUpdatePopUp(root);
         buildInfoBook(root);
-        buildSettings(root);
+        settings = SettingsScreen.Create(root, click, gameSettings.gameSettingsUtil, music, logo.transform, mainPart);
+        settingsButton.toActivate = settings.settingsPart.gameObject;
     }
 
     void buildMainMenu(Transform root)
@@ -193,11 +164,7 @@ public partial class MainMenuScene
         updateSummary.updateKey = "UPDATE_SUMMARY_KEY";
         updateSummary.updatePopUp = node("UpdatePopUp", summary.transform, false);
         updateSummary.text = text(updateSummary.updatePopUp.transform, "Text");
-        string[] w = Words.WHATS_NEW;
-        updateSummary.english = w[0]; updateSummary.german = w[1]; updateSummary.spanish = w[2];
-        updateSummary.portuguese = w[3]; updateSummary.french = w[4]; updateSummary.russian = w[5];
-        updateSummary.korean = w[6]; updateSummary.japanese = w[7]; updateSummary.chinese = w[8];
-        updateSummary.italian = w[9];
+        inLanguages(updateSummary, Words.WHATS_NEW);
         TransitionButton2 close = node("CloseButton", updateSummary.updatePopUp.transform).AddComponent<TransitionButton2>();
         close.buttonPingAtCam = buttonPing;
         close.toDeactivate = updateSummary.updatePopUp;
@@ -233,6 +200,19 @@ public partial class MainMenuScene
         controlsBooklet.pagesObject = node("Sheets", bookTabs[2].page.transform).transform;
         for (int i = 1; i <= 4; i++) node("Sheet" + i, controlsBooklet.pagesObject);
         controlsBooklet.pageInfo = text(bookTabs[2].page.transform, "PageInfo");
+        bookletPageRight = node("PageRight", bookTabs[2].page.transform).AddComponent<Button>();
+        bookletPageRight.onClick.AddListener(controlsBooklet.pageRight);
+        bookletPageLeft = node("PageLeft", bookTabs[2].page.transform).AddComponent<Button>();
+        bookletPageLeft.onClick.AddListener(controlsBooklet.pageLeft);
+
+        // The units page's title, a world text; the sandbox page's guide, a picture for each language.
+        unitsPageTitle = node("Title", bookTabs[0].page.transform).AddComponent<TextLanguageSet2>();
+        unitsPageTitle.gameObject.AddComponent<TextMesh>();
+        inLanguages(unitsPageTitle, Words.UNITS);
+        sandboxGuide = node("Guide", bookTabs[1].page.transform).AddComponent<LabelLanguageSet>();
+        GameObject[] guides = new GameObject[10];
+        for (int i = 0; i < 10; i++) guides[i] = node("Guide_" + Words.CODES[i], sandboxGuide.transform);
+        inLanguages(sandboxGuide, guides);
 
         creditsPanel = node("CreditsPanel", root, false);
         creditsButton = node("CreditsButton", root).AddComponent<FirstClickOnSecondOff>();
@@ -242,92 +222,9 @@ public partial class MainMenuScene
         creditsCloseArea.toDeactivate = creditsPanel;
     }
 
-    void buildSettings(Transform root)
-    {
-        settingsPart = node("SettingsPart", root, false).AddComponent<SettingsPart>();
-        settingsButton.toActivate = settingsPart.gameObject;
-        Transform settings = settingsPart.transform;
-        MoveUIOnEnable logoPlace = settingsPart.gameObject.AddComponent<MoveUIOnEnable>();
-        logoPlace.uiItem = logo.transform;
-        logoPlace.position = new Vector3(0, 450, 0);
-        settingsLabels.Add(label(settings, Words.SETTINGS));
-        Transform gameplay = node("Gameplay", settings, false).transform;
-        Transform graphics = node("Graphics", settings, false).transform;
-        Transform cameraPage = node("Camera", settings, false).transform;
-        settingsPart.gameplay = gameplay.gameObject;
-        settingsPart.graphics = graphics.gameObject;
-        settingsPart.cameraPart = cameraPage.gameObject;
-        settingsPageLeft = pageArrow(settings, "PageLeft", true);
-        settingsPageRight = pageArrow(settings, "PageRight", false);
-
-        Text t;
-        language = row(gameplay, "Language", Words.LANGUAGE, out t).AddComponent<LanguageProcessor>(); language.languageText = t;
-        gore = row(gameplay, "Gore", Words.GORE, out t).AddComponent<GoreProcessor>(); gore.text = t;
-        globalVolume = row(gameplay, "GlobalVolume", Words.GLOBAL_VOLUME, out t).AddComponent<GlobalVolumeMainMenuProcessor>(); globalVolume.text = t;
-        mainMenuVolume = row(gameplay, "MainMenuVolume", Words.MENU_MUSIC, out t).AddComponent<MainMenuVolumeMainMenuProcessor>(); mainMenuVolume.text = t;
-        mainMenuVolume.mainMenuMusic = music;
-        battleVolume = row(gameplay, "BattleVolume", Words.BATTLE_MUSIC, out t).AddComponent<BattleVolumeMainMenuProcessor>(); battleVolume.text = t;
-        ambienceVolume = row(gameplay, "AmbienceVolume", Words.AMBIENCE, out t).AddComponent<AmbienceVolumeMainMenuProcessor>(); ambienceVolume.text = t;
-
-        resolution = row(graphics, "Resolution", Words.RESOLUTION, out t).AddComponent<ResolutionProcessor>(); resolution.text = t;
-        antiAliasing = row(graphics, "AntiAliasing", Words.ANTI_ALIASING, out t).AddComponent<AAProcessor>(); antiAliasing.text = t;
-        shadows = row(graphics, "Shadows", Words.SHADOWS, out t).AddComponent<ShadowsProcessor>(); shadows.text = t;
-        bloom = row(graphics, "Bloom", Words.BLOOM, out t).AddComponent<BloomProcessor>(); bloom.text = t;
-
-        cameraInertia = row(cameraPage, "CameraInertia", Words.INERTIA, out t).AddComponent<CameraInertiaProcessor>(); cameraInertia.text = t;
-        cameraXInvert = row(cameraPage, "CameraXInvert", Words.INVERT_X, out t).AddComponent<CameraXInvertProcessor>(); cameraXInvert.text = t;
-        cameraYInvert = row(cameraPage, "CameraYInvert", Words.INVERT_Y, out t).AddComponent<CameraYInvertProcessor>(); cameraYInvert.text = t;
-        panningSpeed = row(cameraPage, "PanningSpeed", Words.PANNING_SPEED, out t).AddComponent<CameraMovementSpeedProcessor>(); panningSpeed.text = t;
-        rotationSpeed = row(cameraPage, "RotationSpeed", Words.ROTATION_SPEED, out t).AddComponent<CameraRotationSpeedProcessor>(); rotationSpeed.text = t;
-
-        // Key bindings.
-        Transform keys = node("Controls", cameraPage).transform;
-        settingsLabels.Add(label(keys, Words.CONTROLS));
-        InputField f;
-        forwardKey = keyField(keys, "ForwardKey", out f).AddComponent<CamMoveForwardSetting>(); forwardKey.input = f;
-        backKey = keyField(keys, "BackKey", out f).AddComponent<CamMoveBackSetting>(); backKey.input = f;
-        leftKey = keyField(keys, "LeftKey", out f).AddComponent<CamMoveLeftSetting>(); leftKey.input = f;
-        rightKey = keyField(keys, "RightKey", out f).AddComponent<CamMoveRightSetting>(); rightKey.input = f;
-        upKey = keyField(keys, "UpKey", out f).AddComponent<CamMoveUpSetting>(); upKey.input = f;
-        downKey = keyField(keys, "DownKey", out f).AddComponent<CamMoveDownSetting>(); downKey.input = f;
-        teamColoursKey = keyField(keys, "TeamColoursKey", out f).AddComponent<ShowHideTeamColoursSetting>(); teamColoursKey.input = f;
-        fpsKey = keyField(keys, "FPSKey", out f).AddComponent<FPSSetting>(); fpsKey.input = f;
-        pauseKey = keyField(keys, "PauseKey", out f).AddComponent<PauseBattleKeySetting>(); pauseKey.input = f;
-        showHPKey = keyField(keys, "ShowHPKey", out f).AddComponent<ShowHPKeySetting>(); showHPKey.input = f;
-        showAnimPropsKey = keyField(keys, "ShowAnimPropsKey", out f).AddComponent<ShowAnimPropsKeySetting>(); showAnimPropsKey.input = f;
-        controlsReset = button(keys, "ResetControlsButton", null).AddComponent<ControlsResetButton>();
-        settingsLabels.Add(label(controlsReset.transform, Words.RESET_CONTROLS));
-        controlsReset.click = click;
-        controlsReset.inputBack = backKey.input; controlsReset.inputForward = forwardKey.input;
-        controlsReset.inputLeft = leftKey.input; controlsReset.inputRight = rightKey.input;
-        controlsReset.inputUp = upKey.input; controlsReset.inputDown = downKey.input;
-        controlsReset.inputTeamMarking = teamColoursKey.input; controlsReset.inputFPSKey = fpsKey.input;
-        controlsReset.inputPauseBattleKey = pauseKey.input; controlsReset.inputShowAnimHPKey = showHPKey.input;
-        controlsReset.inputShowAnimPropsKey = showAnimPropsKey.input;
-
-        settingsOK = button(settings, "OKButton", null).AddComponent<SettingsOKButton>();
-        settingsLabels.Add(label(settingsOK.transform, Words.OK));
-        settingsOK.click = click;
-        settingsOK.gameSettingsUtil = gameSettings.gameSettingsUtil;
-        settingsOK.toActivate = mainPart;
-        settingsOK.toDeactivate = settingsPart.gameObject;
-
-        // The language processor re-labels the screen's 19 labels and the on/off texts shown in words.
-        TextLanguageSet[] l = settingsLabels.ToArray();
-        language.text1 = l[0]; language.text2 = l[1]; language.text3 = l[2]; language.text4 = l[3]; language.text5 = l[4];
-        language.text6 = l[5]; language.text7 = l[6]; language.text8 = l[7]; language.text9 = l[8]; language.text10 = l[9];
-        language.text11 = l[10]; language.text12 = l[11]; language.text13 = l[12]; language.text14 = l[13];
-        language.text15 = l[14]; language.text16 = l[15]; language.text17 = l[16]; language.text18 = l[17];
-        language.text19 = l[18];
-        language.goreProcessor = gore;
-        language.inertiaProcessor = cameraInertia;
-        language.cameraYInvertProcessor = cameraYInvert;
-        language.cameraXInvertProcessor = cameraXInvert;
-    }
-
     // ---- plain builders
 
-    static GameObject node(string name, Transform parent, bool active = true)
+    internal static GameObject node(string name, Transform parent, bool active = true)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);
@@ -335,24 +232,29 @@ public partial class MainMenuScene
         return go;
     }
 
-    static Text text(Transform parent, string name)
+    internal static Text text(Transform parent, string name)
     {
         return node(name, parent).AddComponent<Text>();
     }
 
     // A Text with its ten inspector strings (Words order: English first).
-    static TextLanguageSet label(Transform parent, string[] words)
+    internal static TextLanguageSet label(Transform parent, string[] words)
     {
         GameObject go = node("Label", parent);
         go.AddComponent<Text>();
         TextLanguageSet set = go.AddComponent<TextLanguageSet>();
-        set.english = words[0]; set.german = words[1]; set.spanish = words[2]; set.portuguese = words[3];
-        set.french = words[4]; set.russian = words[5]; set.korean = words[6]; set.japanese = words[7];
-        set.chinese = words[8]; set.italian = words[9];
+        inLanguages(set, words);
         return set;
     }
 
-    static GameObject button(Transform parent, string name, string[] words)
+    // Sets a localised component's ten per-language fields (english ... italian), in Words' order.
+    internal static void inLanguages(Component set, object[] values)
+    {
+        string[] fields = { "english", "german", "spanish", "portuguese", "french", "russian", "korean", "japanese", "chinese", "italian" };
+        for (int i = 0; i < fields.Length; i++) set.GetType().GetField(fields[i]).SetValue(set, values[i]);
+    }
+
+    internal static GameObject button(Transform parent, string name, string[] words)
     {
         GameObject go = node(name, parent);
         if (words != null) label(go.transform, words);
@@ -367,39 +269,6 @@ public partial class MainMenuScene
         b.toActivate = toActivate;
         b.toDeactivate = toDeactivate != null ? toDeactivate : mainPart;
         return b;
-    }
-
-    SettingsArrow pageArrow(Transform settings, string name, bool isLeft)
-    {
-        SettingsArrow arrow = node(name, settings).AddComponent<SettingsArrow>();
-        arrow.click = click;
-        arrow.isLeftArrow = isLeft;
-        arrow.gameplay = settingsPart.gameplay;
-        arrow.graphics = settingsPart.graphics;
-        arrow.cameraSettings = settingsPart.cameraPart;
-        return arrow;
-    }
-
-    // A settings row: its label, the value text, and the two arrows that drive the row's IArrowProcessor.
-    GameObject row(Transform page, string name, string[] words, out Text value)
-    {
-        GameObject go = node(name, page);
-        settingsLabels.Add(label(go.transform, words));
-        value = text(go.transform, "Value");
-        LeftArrow left = node("LeftArrow", go.transform).AddComponent<LeftArrow>();
-        left.click = click;
-        left.arrowProcessorObject = go;
-        RightArrow right = node("RightArrow", go.transform).AddComponent<RightArrow>();
-        right.click = click;
-        right.arrowProcessorObject = go;
-        return go;
-    }
-
-    static GameObject keyField(Transform parent, string name, out InputField field)
-    {
-        GameObject go = node(name, parent);
-        field = go.AddComponent<InputField>();
-        return go;
     }
 
     // The scene's other parts (their own files) run after build(), while the canvas is still inactive: they put their
@@ -417,6 +286,7 @@ public partial class MainMenuScene
         public static readonly string[] SANDBOX = { "SANDBOX", "SANDKASTEN", "SANDBOX", "SANDBOX", "BAC À SABLE", "ПЕСОЧНИЦА", "샌드박스", "サンドボックス", "沙盒", "SANDBOX" };
         public static readonly string[] USER_BATTLES = { "YOUR BATTLES", "DEINE SCHLACHTEN", "TUS BATALLAS", "SUAS BATALHAS", "VOS BATAILLES", "ВАШИ БИТВЫ", "나의 전투", "あなたの戦い", "你的战斗", "LE TUE BATTAGLIE" };
         public static readonly string[] COMMUNITY_BATTLES = { "COMMUNITY BATTLES", "COMMUNITY-SCHLACHTEN", "BATALLAS DE LA COMUNIDAD", "BATALHAS DA COMUNIDADE", "BATAILLES DE LA COMMUNAUTÉ", "БИТВЫ СООБЩЕСТВА", "커뮤니티 전투", "コミュニティの戦い", "社区战斗", "BATTAGLIE DELLA COMUNITÀ" };
+        public static readonly string[] UNITS = { "UNITS", "EINHEITEN", "UNIDADES", "UNIDADES", "UNITÉS", "ЮНИТЫ", "유닛", "ユニット", "单位", "UNITÀ" };
         public static readonly string[] EXIT = { "EXIT", "BEENDEN", "SALIR", "SAIR", "QUITTER", "ВЫХОД", "종료", "終了", "退出", "ESCI" };
         public static readonly string[] SETTINGS = { "SETTINGS", "EINSTELLUNGEN", "AJUSTES", "CONFIGURAÇÕES", "PARAMÈTRES", "НАСТРОЙКИ", "설정", "設定", "设置", "IMPOSTAZIONI" };
         public static readonly string[] LANGUAGE = { "LANGUAGE", "SPRACHE", "IDIOMA", "IDIOMA", "LANGUE", "ЯЗЫК", "언어", "言語", "语言", "LINGUA" };

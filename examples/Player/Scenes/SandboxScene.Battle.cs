@@ -115,6 +115,7 @@ public partial class SandboxScene
         playerNeedsAnArmyPopUp = inactive("PlayerNeedsAnArmyPopUp", canvas.transform);
         needAtLeastTwoArmiesPopUp = inactive("NeedAtLeastTwoArmiesPopUp", canvas.transform);
         needACaptureFlagPopUp = inactive("NeedACaptureFlagPopUp", canvas.transform);
+        foreach (GameObject refusal in new[] { playerNeedsAnArmyPopUp, needAtLeastTwoArmiesPopUp, needACaptureFlagPopUp }) closer(refusal);
         victoryTimer = inactive("VictoryTimer", hud.transform);
         victoryTime = text("Time", victoryTimer.transform, "");
         defeatTimer = inactive("DefeatTimer", hud.transform);
@@ -372,6 +373,9 @@ public partial class SandboxScene
         info.position1 = taker1;
         info.position2 = taker2;
         info.position3 = taker3;
+        info.position4 = taker1;
+        info.position5 = taker2;
+        info.position6 = taker3;
 
         // The gun in the right hand.
         GameObject gunObject = UnitPrefabs.part("MachineGun", rightArm.transform, new Vector3(0f, 0f, 0.3f));

@@ -15,8 +15,8 @@ using UnityEngine;
 //   Humans unit with GenericFPS, its FPS capsule carrying the WeaponCollector trigger);
 // - the FPS hands on FPSControl's dock (Weapons/HandsContainer: FPSWeapon with its guns, FPSGun), which GenericFPS
 //   finds there when it is taken under control.
-// Also the developers' debug panels (not shown to players): AnimalDebugging (UnitPlacer's field; SetAnimal picks the
-// animal it shows) and QuickTest, which logs every unit's state when enabled.
+// Also the developers' debug panels, each opened by its button: AnimalDebugging (UnitPlacer's field, handed each unit
+// placed: it shows the last one) and QuickTest, which logs every unit's state when enabled.
 public partial class SandboxScene
 {
     public const int MAZE_COLUMNS = 15;
@@ -41,6 +41,7 @@ public partial class SandboxScene
     public FPSWeapon fpsWeapon;
     public AnimalDebugging animalDebugging;
     public GameObject quickTest;
+    public ActivateButton animalDebuggingButton, quickTestButton;
 
     partial void buildMazeParts()
     {
@@ -80,8 +81,10 @@ public partial class SandboxScene
         animalDebugging.AImodeTxt = text("AIMode", panel.transform, "");
         animalDebugging.ActivityModeTxt = text("ActivityMode", panel.transform, "");
         unitPlacer.AnimalDebugging = animalDebugging;
+        animalDebuggingButton = opener("AnimalDebuggingButton", canvas.transform, panel);
         quickTest = inactive("QuickTest", canvas.transform);
         quickTest.AddComponent<QuickTest>();
+        quickTestButton = opener("QuickTestButton", canvas.transform, quickTest);
     }
 
     static MazeGenerator.MazeDetail detail(GameObject prefab, int count)

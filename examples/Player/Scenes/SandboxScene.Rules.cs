@@ -25,6 +25,7 @@ public partial class SandboxScene
     public const int MINE = 3000;
     public const int HANDGUN_AMMO_BOX = 3005;
     public const int PIERCER = 4000;
+    public const int TREE = 2000;
 
     // The sounds of the world (a spawner turned off, the units' sounds): 30 sources taken in turn.
     public AudioManager audioManager;
@@ -36,6 +37,7 @@ public partial class SandboxScene
     public UnitIcon mineIcon;
     public UnitIcon ammoBoxIcon;
     public UnitIcon piercerIcon;
+    public UnitIcon treeIcon;
     public GizmoArrows gizmo;
 
     // The map menu's pop-ups and their openers.
@@ -154,7 +156,8 @@ public partial class SandboxScene
     }
 
     // A building block half a unit wide and high (UnitPlacer snaps blocks half a unit wide): a body the delete and move
-    // rays pick (BuildingBlockRef), and a snapper just over its top that the next block snaps to (shown while building).
+    // rays pick (BuildingBlockRef), and snappers on its top and bottom that the next block snaps to (shown while
+    // building).
     static GameObject block(string path, string name, int prefabIndex)
     {
         GameObject go = new GameObject(name);
@@ -166,13 +169,16 @@ public partial class SandboxScene
         bodyCollider.center = new Vector3(0f, 0.25f, 0f);
         body.AddComponent<BuildingBlockRef>().buildingBlock = go;
         GameObject snappers = inactive("Snappers", go.transform);
-        GameObject top = child("Top", snappers.transform);
-        top.layer = SNAPPER_LAYER;
-        top.transform.localPosition = new Vector3(-0.25f, 0.5f, -0.25f);
-        BoxCollider topCollider = top.AddComponent<BoxCollider>();
-        topCollider.size = new Vector3(0.5f, 0.02f, 0.5f);
-        topCollider.center = new Vector3(0.25f, 0.01f, 0.25f);
-        top.AddComponent<Snapper>();
+        foreach (float y in new[] { 0.5f, 0f })
+        {
+            GameObject snapper = child(y > 0f ? "Top" : "Bottom", snappers.transform);
+            snapper.layer = SNAPPER_LAYER;
+            snapper.transform.localPosition = new Vector3(-0.25f, y, -0.25f);
+            BoxCollider snapperCollider = snapper.AddComponent<BoxCollider>();
+            snapperCollider.size = new Vector3(0.5f, 0.02f, 0.5f);
+            snapperCollider.center = new Vector3(0.25f, y > 0f ? 0.01f : -0.01f, 0.25f);
+            snapper.AddComponent<Snapper>();
+        }
 
         go.AddComponent<Rigidbody>();
         BuildingBlock buildingBlock = go.AddComponent<BuildingBlock>();
@@ -222,6 +228,8 @@ public partial class SandboxScene
         ammoBoxIcon = paletteIcon("HandgunAmmoBox", weapons.transform, HANDGUN_AMMO_BOX);
         GameObject creator = child("UnitCreatorIcons", canvas.transform);
         piercerIcon = paletteIcon("Piercer", creator.transform, PIERCER);
+        GameObject landscapeItemIcons = child("LandscapeIcons", canvas.transform);
+        treeIcon = paletteIcon("American_Elm_DesktopGreen", landscapeItemIcons.transform, TREE);
     }
 
     UnitIcon paletteIcon(string name, Transform parent, int prefabIndex)
@@ -306,14 +314,6 @@ public partial class SandboxScene
     }
 
     // ---- the map menu's pop-ups
-
-    ActivateButton opener(string name, Transform parent, GameObject toActivate)
-    {
-        ActivateButton button = child(name, parent).AddComponent<ActivateButton>();
-        button.buttonPingAtCam = buttonPingAtCam;
-        button.toActivate = toActivate;
-        return button;
-    }
 
     void buildTimeOfDayPopUp()
     {
@@ -439,10 +439,10 @@ public partial class SandboxScene
         victoryPopUp.captureTheFlagAnimator = captureTheFlagSelect.GetComponent<Animator>();
         victoryPopUp.timeToVictoryToggle = ui<Toggle>("TimeToVictoryToggle", victoryPopUpObject.transform);
         victoryPopUp.timeToVictoryToggle.onValueChanged.AddListener(on => victoryPopUp.toggleTimeToVictory());
-        victoryPopUp.timeToVictoryField = ui<InputField>("TimeToVictory", victoryPopUpObject.transform);
+        victoryPopUp.timeToVictoryField = field("TimeToVictory", victoryPopUpObject.transform, victoryPopUp.changeTimeToVictory);
         victoryPopUp.timeToDefeatToggle = ui<Toggle>("TimeToDefeatToggle", victoryPopUpObject.transform);
         victoryPopUp.timeToDefeatToggle.onValueChanged.AddListener(on => victoryPopUp.toggleTimeToDefeat());
-        victoryPopUp.timeToDefeatField = ui<InputField>("TimeToDefeat", victoryPopUpObject.transform);
+        victoryPopUp.timeToDefeatField = field("TimeToDefeat", victoryPopUpObject.transform, victoryPopUp.changeTimeToDefeat);
         victoryButton = opener("VictoryConditionButton", mapPart.transform, victoryPopUpObject);
 
         armyLimitsPopUpObject = inactive("PlayerArmyLimitsPopUp", mapPart.transform);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 
 // The "Sandbox" scene's objects: the map editor around SandboxMainScript, each part in its plainest form.
@@ -26,9 +27,11 @@ public partial class SandboxScene
     public GameObject world;
     public GameObject canvas;
 
-    // Settings (the sandbox has its own, as the settings screen is reachable here).
+    // Settings (the sandbox has its own, as the settings screen is reachable here from its button).
     public GameSettings gameSettings;
     public GameSettingsUtil gameSettingsUtil;
+    public ActivateButton settingsButton;
+    public SettingsScreen settings;
 
     // Managers and the map's environment.
     public PrefabsManager prefabsManager;
@@ -71,13 +74,16 @@ public partial class SandboxScene
     public GameObject teamPart;
 
     // Teams: a selector part with one button per team (1..7), the stats text, and a clear button per team.
+    public ActivateButton teamButton;
     public Text teamButtonText;
     public TeamSelectButton team1SelectButton;
     public TeamSelectButton[] teamSelectButtons;
     public TeamClear[] teamClearButtons;
     public Text teamStats;
     public Animator teamStatsAnimator;
+    public ActivateButton unitGroupButton;
     public Text unitGroupText;
+    public TextLanguageSetSteam unitGroupTitle;
 
     // Units palette: the lockable icons (UnitsLockManager's unit0.., icon i is lock 100 + i), and the highlight each
     // icon hands to UnitPlacer.
@@ -91,6 +97,7 @@ public partial class SandboxScene
     public GameObject lockGuide;
 
     // Placing units.
+    public static readonly string[] SPAWNER_ANIMALS = { "Commando Bo", "Saber Toothed Spider", "Piranha" };
     public UnitPlacer unitPlacer;
     public UnitPropertiesPopUp unitPropertiesPopUp;
     public SpawnerPropertiesBox spawnerProperties;
@@ -116,8 +123,14 @@ public partial class SandboxScene
     public GameObject cameraSettingsPopUpObject;
     public GameObject cameraPosRotSetPopUp;
     public Toggle lockCameraField;
+    public Button setStartViewButton;
+    public ActivateButton cameraSettingsButton;
 
-    // History and map files.
+    // History and map files: the main menu part (its button, new, save, save as, load, exit) and their pop-ups.
+    public ActivateButton mainMenuButton;
+    public TransitionButton2 saveAsButton;
+    public TransitionButton2 loadMapButton;
+    public ActivateButton exitMapButton;
     public UndoButton undoButton;
     public RedoButton redoButton;
     public NewMapButton newMapButton;
@@ -169,6 +182,7 @@ public partial class SandboxScene
 
         gameSettings = Scenes.CreateGameSettings();
         gameSettingsUtil = gameSettings.gameSettingsUtil;
+        Scenes.CreateTranslation();
 
         prefabsManager = root("PrefabsManagerScript").AddComponent<PrefabsManager>();
 
@@ -184,6 +198,10 @@ public partial class SandboxScene
 
         canvas = root("Canvas");
         buildCommonUI();
+        settingsButton = opener("SettingsButton", canvas.transform, null);
+        AudioSource menuMusic = child("MenuMusic", player.transform).AddComponent<AudioSource>();
+        settings = SettingsScreen.Create(canvas.transform, buttonPingAtCam.click, gameSettingsUtil, menuMusic, null, settingsButton.gameObject);
+        settingsButton.toActivate = settings.settingsPart.gameObject;
         buildTeams();
         buildPlacing();
         buildRules();
@@ -208,12 +226,12 @@ public partial class SandboxScene
         }
     }
 
-    // A landscape item (index 2000): the unit and a part the placer's delete ray picks.
+    // A landscape item (TREE): the unit and a part the placer's delete ray picks.
     public static void registerLandscapePrefab()
     {
         GameObject tree = new GameObject("American_Elm_DesktopGreen");
         Resources.Register("Landscape/American_Elm_DesktopGreen", tree);
-        tree.AddComponent<LandscapeUnit>().prefabIndex = 2000;
+        tree.AddComponent<LandscapeUnit>().prefabIndex = TREE;
         GameObject trunk = child("Trunk", tree.transform);
         trunk.layer = ITEM_LAYER;
         BoxCollider trunkCollider = trunk.AddComponent<BoxCollider>();
@@ -278,6 +296,14 @@ public partial class SandboxScene
         natureMusicScript.musicType = BACKGROUND_MUSIC_TYPE.AMBIENCE_MUSIC;
         natureMusicScript.phadeLength = 2f;
 
+        // Battle music while units of a battle have an enemy near; the camera's bloom and anti-aliasing.
+        SandBoxBattleMusic battleMusicSwitch = player.AddComponent<SandBoxBattleMusic>();
+        battleMusicSwitch.battleMusicScript = battleMusicScript;
+        battleMusicSwitch.natureMusicScript = natureMusicScript;
+        battleMusicSwitch.interval = 1f;
+        player.AddComponent<PostProcessVolume>();
+        player.AddComponent<PostProcessingSettings>().ppLayer = player.AddComponent<PostProcessLayer>();
+
         unitSelector = child("UnitSelector", player.transform).AddComponent<UnitSelector>();
         unitSelector.cam = playerCamera;
         unitSelector.animalInfoLayer = 1 << ANIMAL_LAYER;
@@ -301,12 +327,17 @@ public partial class SandboxScene
         mapPart = inactive("MapPart", canvas.transform);
         unitGroupSelectPart = inactive("UnitGroupSelectPart", canvas.transform);
         teamPart = inactive("TeamPart", canvas.transform);
-        unitGroupText = text("UnitGroupText", canvas.transform, "");
+        unitGroupButton = opener("UnitGroupButton", canvas.transform, unitGroupSelectPart);
+        unitGroupText = text("Text", unitGroupButton.transform, "");
+        // The unit groups' title in the player's language: row 2 of the translation table ("SELECT UNITS HERE").
+        unitGroupTitle = text("Title", unitGroupSelectPart.transform, "").gameObject.AddComponent<TextLanguageSetSteam>();
+        unitGroupTitle.Index = 2;
     }
 
     void buildTeams()
     {
-        teamButtonText = text("TeamButtonText", canvas.transform, "TEAM 1");
+        teamButton = opener("TeamButton", canvas.transform, teamPart);
+        teamButtonText = text("Text", teamButton.transform, "TEAM 1");
         teamStats = text("TeamStats", canvas.transform, "");
         teamStatsAnimator = teamStats.gameObject.AddComponent<Animator>();
 
@@ -349,33 +380,36 @@ public partial class SandboxScene
         GameObject unitProps = child("UnitPropertiesBox", canvas.transform);
         unitPropertiesPopUp = unitProps.AddComponent<UnitPropertiesPopUp>();
         unitPropertiesPopUp.aiModeInput = ui<Dropdown>("AIMode", unitProps.transform);
-        unitPropertiesPopUp.detectionDistanceInput = ui<InputField>("DetectionDistance", unitProps.transform);
-        unitPropertiesPopUp.hpMultiplierInput = ui<InputField>("HPMultiplier", unitProps.transform);
-        unitPropertiesPopUp.attackMultiplierInput = ui<InputField>("AttackMultiplier", unitProps.transform);
+        unitPropertiesPopUp.detectionDistanceInput = field("DetectionDistance", unitProps.transform, unitPropertiesPopUp.validateDetectionDistance);
+        unitPropertiesPopUp.hpMultiplierInput = field("HPMultiplier", unitProps.transform, unitPropertiesPopUp.validateHPMultiplier);
+        unitPropertiesPopUp.attackMultiplierInput = field("AttackMultiplier", unitProps.transform, unitPropertiesPopUp.validateDamageMultiplier);
 
         GameObject spawnerProps = child("SpawnerPropertiesBox", canvas.transform);
         spawnerProperties = spawnerProps.AddComponent<SpawnerPropertiesBox>();
-        spawnerProperties.animalInput = ui<Dropdown>("Animal", spawnerProps.transform);
-        spawnerProperties.animalInput.captionText = text("Caption", spawnerProperties.animalInput.transform, "Elephant");
-        spawnerProperties.totalCount = input("TotalCount", spawnerProps.transform, "10");
-        spawnerProperties.maxSimultaneously = input("MaxSimultaneously", spawnerProps.transform, "5");
-        spawnerProperties.maxTeamCount = input("MaxTeamCount", spawnerProps.transform, "20");
-        spawnerProperties.initialDelay = input("InitialDelay", spawnerProps.transform, "0");
-        spawnerProperties.delay = input("Delay", spawnerProps.transform, "5");
-        spawnerProperties.removeCorpses = ui<Toggle>("RemoveCorpses", spawnerProps.transform);
-        spawnerProperties.canBeDeactivated = ui<Toggle>("CanBeDeactivated", spawnerProps.transform);
-        spawnerProperties.aiModeInput = ui<Dropdown>("AIMode", spawnerProps.transform);
-        spawnerProperties.detectionDistanceInput = ui<InputField>("DetectionDistance", spawnerProps.transform);
-        spawnerProperties.hpMultiplierInput = ui<InputField>("HPMultiplier", spawnerProps.transform);
-        spawnerProperties.attackMultiplierInput = ui<InputField>("AttackMultiplier", spawnerProps.transform);
+        // The spawner's animals: those of the scene's units that its list names.
+        SpawnerPropertiesBox box = spawnerProperties;
+        box.animalInput = ui<Dropdown>("Animal", spawnerProps.transform);
+        foreach (string animal in SPAWNER_ANIMALS) box.animalInput.options.Add(new Dropdown.OptionData(animal));
+        box.animalInput.captionText = text("Caption", box.animalInput.transform, SPAWNER_ANIMALS[0]);
+        box.totalCount = field("TotalCount", spawnerProps.transform, box.validateTotalCount, "10");
+        box.maxSimultaneously = field("MaxSimultaneously", spawnerProps.transform, box.validateMaxSimultaneously, "5");
+        box.maxTeamCount = field("MaxTeamCount", spawnerProps.transform, box.validateMaxTeamCount, "20");
+        box.initialDelay = field("InitialDelay", spawnerProps.transform, box.validateInitialDelay, "0");
+        box.delay = field("Delay", spawnerProps.transform, box.validateDelay, "5");
+        box.removeCorpses = ui<Toggle>("RemoveCorpses", spawnerProps.transform);
+        box.canBeDeactivated = ui<Toggle>("CanBeDeactivated", spawnerProps.transform);
+        box.aiModeInput = ui<Dropdown>("AIMode", spawnerProps.transform);
+        box.detectionDistanceInput = field("DetectionDistance", spawnerProps.transform, box.validateDetectionDistance);
+        box.hpMultiplierInput = field("HPMultiplier", spawnerProps.transform, box.validateHPMultiplier);
+        box.attackMultiplierInput = field("AttackMultiplier", spawnerProps.transform, box.validateDamageMultiplier);
 
         GameObject weaponProps = child("WeaponsPropsBox", canvas.transform);
         weaponProperties = weaponProps.AddComponent<WeaponsPropsBox>();
-        weaponProperties.bulletCountInput = ui<InputField>("BulletCount", weaponProps.transform);
+        weaponProperties.bulletCountInput = field("BulletCount", weaponProps.transform, weaponProperties.validateBulletCount);
 
         GameObject creatorProps = child("UnitCreatorPropsBox", canvas.transform);
         unitCreatorProperties = creatorProps.AddComponent<UnitCreatorPropsBox>();
-        unitCreatorProperties.damageMultiplier = ui<InputField>("DamageMultiplier", creatorProps.transform);
+        unitCreatorProperties.damageMultiplier = field("DamageMultiplier", creatorProps.transform, unitCreatorProperties.validateDamageMultiplier);
 
         staticSettingDown = ui<Dropdown>("BuildingBlocksStaticSetting", canvas.transform);
 
@@ -496,7 +530,12 @@ public partial class SandboxScene
         cameraPosRotSetPopUp = inactive("CameraPosRotSetPopUp", canvas.transform);
         cameraSettingsPopUp.cameraPosRotSetPopUp = cameraPosRotSetPopUp;
         lockCameraField = ui<Toggle>("LockCamera", cameraSettingsPopUpObject.transform);
+        lockCameraField.onValueChanged.AddListener(on => cameraSettingsPopUp.setCameraPanningEnabledFlag());
         cameraSettingsPopUp.lockCameraField = lockCameraField;
+        setStartViewButton = ui<Button>("SetStartViewButton", cameraSettingsPopUpObject.transform);
+        setStartViewButton.onClick.AddListener(cameraSettingsPopUp.setDefaultCamPosRot);
+        closer(cameraPosRotSetPopUp);
+        cameraSettingsButton = opener("CameraSettingsButton", mapPart.transform, cameraSettingsPopUpObject);
     }
 
     void buildMapFiles()
@@ -506,6 +545,7 @@ public partial class SandboxScene
         redoButton = child("RedoButton", canvas.transform).AddComponent<RedoButton>();
         redoButton.buttonPingAtCam = buttonPingAtCam;
 
+        mainMenuButton = opener("MainMenuButton", canvas.transform, mainMenuPart);
         newMapButton = child("NewMapButton", mainMenuPart.transform).AddComponent<NewMapButton>();
         newMapButton.buttonPingAtCam = buttonPingAtCam;
         newMapButton.menuToDisable = mainMenuPart;
@@ -514,6 +554,8 @@ public partial class SandboxScene
         mapSavedPopUp = inactive("MapSavedPopUp", canvas.transform);
         mapNameAlreadyExistsPopUp = inactive("MapNameAlreadyExistsPopUp", canvas.transform);
         mapNameInput = ui<InputField>("MapName", saveMapAsPopUp.transform);
+        saveAsButton = transition("SaveAsButton", mainMenuPart.transform, saveMapAsPopUp, mainMenuPart);
+        closer(mapSavedPopUp);
 
         saveMapButton = child("SaveMapButton", mainMenuPart.transform).AddComponent<SaveMapButton>();
         saveMapButton.buttonPingAtCam = buttonPingAtCam;
@@ -538,6 +580,7 @@ public partial class SandboxScene
         loadMapPopUp = inactive("LoadMapPopUp", canvas.transform);
         loadSandBoxMapManager = loadMapPopUp.AddComponent<LoadSandBoxMapManager>();
         loadSandBoxMapManager.loadMapPopUp = loadMapPopUp;
+        loadMapButton = transition("LoadMapButton", mainMenuPart.transform, loadMapPopUp, mainMenuPart);
         deleteConfirmPopUp = inactive("DeleteMapConfirmPopUp", loadMapPopUp.transform);
         mapDeleteConfirm = child("ConfirmButton", deleteConfirmPopUp.transform).AddComponent<SandBoxMapDeleteConfirm>();
         mapDeleteConfirm.buttonPingAtCam = buttonPingAtCam;
@@ -575,6 +618,7 @@ public partial class SandboxScene
         previousPageButton.nextPage = false;
 
         exitConfirmPopUp = inactive("ExitConfirmPopUp", mainMenuPart.transform);
+        exitMapButton = opener("ExitButton", mainMenuPart.transform, exitConfirmPopUp);
         sandBoxExitButton = child("ExitButton", exitConfirmPopUp.transform).AddComponent<SandBoxExitButton>();
         sandBoxExitButton.buttonPingAtCam = buttonPingAtCam;
         sandBoxExitButton.confirmPopUp = exitConfirmPopUp;
@@ -591,7 +635,7 @@ public partial class SandboxScene
         sandBoxBattleInit.phaderAnimator = phaderAnimator;
         sandBoxBattleInit.battleStartMusic = new AudioClip();
         string[] shown = { "roboticPartsExtraMenu", "playerWepAnimPrefabs", "workshopWepAnimPrefabs", "animalsExtraMenu",
-            "attachableWeaponsExtraMenu", "unitCreatorExtraMenu", "mainMenuButton", "settingsButton", "teamButton",
+            "attachableWeaponsExtraMenu", "unitCreatorExtraMenu",
             "weaponsGroups", "buildingsGroups", "landscapeGroups", "groupsBackground", "groupsCloserOnLostFocus",
             "bigAnimalsGroups", "ancientAnimals", "alienAnimals", "undoButton", "redoButton", "infoButton", "infoPart" };
         string[] hidden = { "clearPlayerUnitsButton", "groupsBackgroundCustomBattle", "groupsCloserOnLostFocusCustomBattle",
@@ -604,9 +648,11 @@ public partial class SandboxScene
         {
             customBattleParts[name] = inactive(name, canvas.transform);
         }
+        customBattleParts["mainMenuButton"] = mainMenuButton.gameObject;
+        customBattleParts["settingsButton"] = settingsButton.gameObject;
         customBattleParts["undoButton"] = undoButton.gameObject;
         customBattleParts["redoButton"] = redoButton.gameObject;
-        customBattleParts["teamButton"] = teamButtonText.gameObject;
+        customBattleParts["teamButton"] = teamButton.gameObject;
         Transform tutorialText = child("Content", customBattleParts["tutorialTextPopUp"].transform).transform;
         tutorialText = child("MaxBackImage", tutorialText).transform;
         text("Text", tutorialText, "");
@@ -710,11 +756,38 @@ public partial class SandboxScene
         return t;
     }
 
-    public static InputField input(string name, Transform parent, string value)
+    // A button that shows a part, or hides it when shown.
+    public ActivateButton opener(string name, Transform parent, GameObject toActivate)
     {
-        InputField field = ui<InputField>(name, parent);
-        field.text = value;
-        return field;
+        ActivateButton button = child(name, parent).AddComponent<ActivateButton>();
+        button.buttonPingAtCam = buttonPingAtCam;
+        button.toActivate = toActivate;
+        return button;
+    }
+
+    // A button that shows one part and hides another (either may be null).
+    public TransitionButton2 transition(string name, Transform parent, GameObject toActivate, GameObject toDeactivate)
+    {
+        TransitionButton2 button = child(name, parent).AddComponent<TransitionButton2>();
+        button.buttonPingAtCam = buttonPingAtCam;
+        button.toActivate = toActivate;
+        button.toDeactivate = toDeactivate;
+        return button;
+    }
+
+    // A pop-up's OK button, which closes it.
+    public TransitionButton2 closer(GameObject popUp)
+    {
+        return transition("OKButton", popUp.transform, null, popUp);
+    }
+
+    // A field whose end of edit runs its validator (as the scene wires it).
+    public static InputField field(string name, Transform parent, UnityAction validate, string value = "")
+    {
+        InputField f = ui<InputField>(name, parent);
+        f.text = value;
+        f.onEndEdit.AddListener(text => validate());
+        return f;
     }
 
     // A list's page info and its arrows to the next and the previous page.

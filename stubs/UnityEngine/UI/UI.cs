@@ -60,16 +60,26 @@ namespace UnityEngine.UI
     {
         public class DropdownEvent : UnityEvent<int> { }
 
+        public class OptionData
+        {
+            public string text;
+
+            public OptionData(string text) { this.text = text; }
+        }
+
         public DropdownEvent onValueChanged = new DropdownEvent();
         public Text captionText;
+        public System.Collections.Generic.List<OptionData> options = new System.Collections.Generic.List<OptionData>();
         int selected;
 
-        // Setting the value (as picking an option does) raises onValueChanged when the value changes.
+        // Setting the value (as picking an option does) shows that option in the caption and raises onValueChanged
+        // when the value changes.
         public int value
         {
             get { return selected; }
             set
             {
+                if (captionText != null && value < options.Count) captionText.text = options[value].text;
                 if (value == selected) return;
                 selected = value;
                 onValueChanged.Invoke(selected);
@@ -81,7 +91,11 @@ namespace UnityEngine.UI
     {
         public class OnChangeEvent : UnityEvent<string> { }
 
+        public class SubmitEvent : UnityEvent<string> { }
+
         public OnChangeEvent onValueChanged = new OnChangeEvent();
+        // Raised with the text when the player ends the edit (leaves the field or presses Enter).
+        public SubmitEvent onEndEdit = new SubmitEvent();
         string shown = "";
 
         // Setting the text (as typing does) raises onValueChanged when the text changes.

@@ -291,6 +291,7 @@ public class UnitPlacer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
                                 stats.setHPMultiplier(unitProperties.getHPMultiplier());
                                 stats.setDamageMultiplier(unitProperties.getDamageMultiplier());
                                 stats.setScale(unitScale);
+                                AnimalDebugging.SetAnimal(animalScript);
                                 mainScript.updateTeamStats(0.02f);
                                 timeTillCanPlaceAgain = Time.timeSinceLevelLoad + 0.1f;
                             }
