@@ -25,8 +25,8 @@ public class CampaignTests : GameTest
     // The sandbox's menu, its exit button and the confirm pop-up's exit: back to the main menu.
     static void leave(SandboxScene scene)
     {
-        scene.mainMenuPart.SetActive(true);
-        scene.exitConfirmPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.exitMapButton);
         click(scene.sandBoxExitButton);
         Engine.RunSeconds(1f);
     }
@@ -128,7 +128,8 @@ public class CampaignTests : GameTest
         Assert.Equal(SandBoxCustomBattleInit.CUSTOM_BATTLE_VICTORY_KEY_VALUE, PlayerPrefs.GetInt("TutorialMap1"));
 
         // Back in the main menu, the tutorial campaign reopens with map 2 unlocked and map 3 still locked.
-        leave(scene);
+        click(scene.customVictoryExitButton);
+        Engine.RunSeconds(1f);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         menu = MainMenuScene.current;
         Assert.True(menu.tutorialCampaign.activeSelf);

@@ -133,6 +133,25 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
+    // Text typed into a field, then the edit ended (the player leaves the field).
+    protected static void type(UnityEngine.UI.InputField field, string text)
+    {
+        field.text = text;
+        field.onEndEdit.Invoke(field.text);
+    }
+
+    // A dropdown's option picked by its text.
+    protected static void pick(UnityEngine.UI.Dropdown dropdown, string option)
+    {
+        dropdown.value = dropdown.options.FindIndex(o => o.text == option);
+    }
+
+    // A pop-up's OK button, which closes it.
+    protected static void closePopUp(GameObject popUp)
+    {
+        click(popUp.GetComponentInChildren<TransitionButton2>());
+    }
+
     // A key pressed for a frame, then a frame with it let go.
     protected static void press(string key)
     {
@@ -161,7 +180,7 @@ public abstract class GameTest : IDisposable
 
     protected void selectTeam(int team)
     {
-        scene.teamPart.SetActive(true);
+        click(scene.teamButton);
         click(scene.teamSelectButtons[team - 1]);
     }
 

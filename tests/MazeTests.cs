@@ -302,25 +302,20 @@ public class MazeTests : GameTest, IDisposable
     [Fact]
     public void TheDebugPanelsShowAPlacedAnimal()
     {
-        scene = OpenSandbox();
+        open();
         List<string> logged = new List<string>();
         Debug.logged += (kind, message) => logged.Add(kind + ": " + message);
-        IAnimal spider = UnitPrefabs.Create(UnitPrefabs.SABRE_TOOTHED_SPIDER, 2, new Vector3(4f, 0f, 4f), scene.mainScript);
-        spider.transform.parent = scene.animals;
-        Engine.Step();
+        IAnimal spider = place(UnitPrefabs.SABRE_TOOTHED_SPIDER, 2, new Vector3(4f, 0f, 4f));
 
-        scene.animalDebugging.SetAnimal(spider);
-        scene.animalDebugging.gameObject.SetActive(true);
-        Engine.Step();
+        click(scene.animalDebuggingButton);
         Assert.Equal("Index: " + UnitPrefabs.SABRE_TOOTHED_SPIDER, scene.animalDebugging.PrefabIndexTxt.text);
         Assert.Equal("AIMode: " + spider.getCurrentAIMode(), scene.animalDebugging.AImodeTxt.text);
         Assert.Equal("ActivityMode: " + spider.getCurrentActivityMode(), scene.animalDebugging.ActivityModeTxt.text);
-        scene.animalDebugging.Btn_Action1();
 
-        scene.quickTest.SetActive(true);
+        click(scene.quickTestButton);
         Assert.Contains("Log: Team: 2", logged);
         Assert.Contains("Log: Health: " + spider.getDamageProcessor().getHealth(), logged);
         Assert.Contains("Log: Detection Range: " + spider.enemySearcher.getDetectionRange(), logged);
-        Assert.DoesNotContain(logged, l => l.StartsWith("Exception"));
+        Assert.Empty(exceptions);
     }
 }

@@ -158,9 +158,9 @@ public class MenuTests : MenuTest
         Assert.Equal("ButtonSelected", menu.bookTabs[2].buttonAnimator.currentState);
         Assert.False(menu.bookTabs[0].page.activeSelf);
         Assert.Equal("1/4", menu.controlsBooklet.pageInfo.text);
-        for (int i = 0; i < 4; i++) menu.controlsBooklet.pageRight();
+        for (int i = 0; i < 4; i++) click(menu.bookletPageRight);
         Assert.Equal("4/4", menu.controlsBooklet.pageInfo.text);
-        menu.controlsBooklet.pageLeft();
+        click(menu.bookletPageLeft);
         Assert.Equal("3/4", menu.controlsBooklet.pageInfo.text);
         Assert.True(menu.controlsBooklet.pagesObject.GetChild(2).gameObject.activeSelf);
         click(menu.closeBookButton, step: false);

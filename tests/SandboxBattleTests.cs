@@ -191,7 +191,7 @@ public class SandboxBattleTests : GameTest
     {
         open();
         place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
-        scene.spawnerProperties.animalInput.captionText.text = "Piranha";
+        pick(scene.spawnerProperties.animalInput, "Piranha");
         scene.spawnerProperties.totalCount.text = "2";
         scene.spawnerProperties.maxSimultaneously.text = "1";
         scene.spawnerProperties.delay.text = "1";

@@ -78,10 +78,9 @@ public class SandboxBuildTests : GameTest
     public void WeaponsArePlacedForTheTeamWithTheBulletCountOfTheWeaponsBox()
     {
         open();
-        scene.weaponProperties.bulletCountInput.text = "-5";
-        scene.weaponProperties.validateBulletCount();
+        type(scene.weaponProperties.bulletCountInput, "-5");
         Assert.Equal("0", scene.weaponProperties.bulletCountInput.text);
-        scene.weaponProperties.bulletCountInput.text = "120";
+        type(scene.weaponProperties.bulletCountInput, "120");
 
         place(scene.mineIcon, 1, new Vector3(2f, 0f, 0f));
         place(scene.ammoBoxIcon, 1, new Vector3(-2f, 0f, 0f));
@@ -102,10 +101,9 @@ public class SandboxBuildTests : GameTest
     {
         open();
         SpawnerPropertiesBox box = scene.spawnerProperties;
-        box.animalInput.captionText.text = "Piranha";
-        box.totalCount.text = "2";
-        box.delay.text = "0.1";
-        box.validateDelay();
+        pick(box.animalInput, "Piranha");
+        type(box.totalCount, "2");
+        type(box.delay, "0.1");
         box.canBeDeactivated.isOn = true;
 
         place(scene.spawnerIcon, 2, new Vector3(4f, 0f, 0f));
@@ -138,7 +136,7 @@ public class SandboxBuildTests : GameTest
     public void ASpawnerIsTurnedOffByAnEnemyWalkingInOnlyIfItCanBeDeactivated(bool canBeDeactivated, int visitorTeam, bool stillProducing)
     {
         open();
-        scene.spawnerProperties.animalInput.captionText.text = "Piranha";
+        pick(scene.spawnerProperties.animalInput, "Piranha");
         scene.spawnerProperties.canBeDeactivated.isOn = canBeDeactivated;
         place(scene.spawnerIcon, 2, new Vector3(4f, 0f, 0f));
         Spawner spawner = scene.buildingBlockItems.GetComponentInChildren<Spawner>();

@@ -33,6 +33,9 @@ public class SandboxEditorTests : GameTest
     public void TheCameraPansAndTurnsAndTheMapKeepsItsStartViewAndPanningLock()
     {
         open();
+        click(scene.mapMenuButton);
+        click(scene.cameraSettingsButton);
+        Assert.False(scene.lockCameraField.isOn);
         Transform player = scene.player.transform;
         Vector3 start = player.position;
 
@@ -64,14 +67,11 @@ public class SandboxEditorTests : GameTest
 
         // The camera settings store the start view and the panning lock in the map.
         Vector3 view = player.position;
-        scene.cameraSettingsPopUpObject.SetActive(true);
-        Assert.False(scene.lockCameraField.isOn);
-        scene.cameraSettingsPopUp.setDefaultCamPosRot();
+        scene.setStartViewButton.onClick.Invoke();
         Assert.True(scene.cameraPosRotSetPopUp.activeSelf);
         Assert.Equal(Mathf.RoundToInt(view.x * 1000), scene.mainScript.getSandBoxMap().props[11]);
         Assert.InRange(scene.mainScript.getSandBoxMap().props[15], 95990, 96010);
         scene.lockCameraField.isOn = true;
-        scene.cameraSettingsPopUp.setCameraPanningEnabledFlag();
         Assert.Equal(0, scene.mainScript.getSandBoxMap().props[17]);
         Input.SetKey("w", true);
         Engine.RunSeconds(0.5f);
@@ -150,7 +150,7 @@ public class SandboxEditorTests : GameTest
         Assert.Equal(new List<int> { 1, 2 }, teams());
         Assert.Equal(2, scene.animals.childCount);
 
-        scene.teamPart.SetActive(true);
+        click(scene.teamButton);
         click(scene.teamClearButtons[1]);
         Engine.RunSeconds(0.1f);
         Assert.Equal(new List<int> { 1 }, teams());
@@ -175,8 +175,8 @@ public class SandboxEditorTests : GameTest
         open();
         OnReturnToMainMenuScript.menuToShowOnReturn = OnReturnToMainMenuScript.MENU_TO_SHOW.USER_BATTLES;
 
-        scene.mainMenuPart.SetActive(true);
-        scene.exitConfirmPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.exitMapButton);
         click(scene.sandBoxExitButton);
         Assert.True(scene.blockerForAllButton.activeSelf);
         Engine.RunSeconds(1f);

@@ -10,7 +10,7 @@ public class SandboxMapFilesTests : GameTest
     // A tree placed where the player clicks on the ground.
     void placeTree(Vector3 where)
     {
-        scene.unitPlacer.setUnitPrefabs(scene.unitHighlightPrefab, 2000);
+        click(scene.treeIcon);
         clickAt(where);
     }
 
@@ -32,7 +32,7 @@ public class SandboxMapFilesTests : GameTest
         placeTree(new Vector3(-5f, 0f, 6f));
         scene.mainScript.setPlayerBudgetLimit(500);
 
-        scene.mainMenuPart.SetActive(true);
+        click(scene.mainMenuButton);
         click(scene.saveMapButton);
         Assert.True(scene.saveMapAsPopUp.activeSelf);
         scene.mapNameInput.text = "m1";
@@ -41,12 +41,14 @@ public class SandboxMapFilesTests : GameTest
         Assert.True(scene.mapSavedPopUp.activeSelf);
         string saved = describe(scene.mainScript.getSandBoxMap());
 
-        scene.mainMenuPart.SetActive(true);
+        closePopUp(scene.mapSavedPopUp);
+        click(scene.mainMenuButton);
         click(scene.newMapButton);
         Assert.Equal(0, scene.landscapeItems.childCount);
         Assert.Equal("EmptyMap177799", scene.mainScript.getSandBoxMap().mapName);
 
-        scene.loadMapPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.loadMapButton);
         Assert.Equal("m1", scene.mapNames[0].text);
         Assert.False(scene.mapPlates[1].activeSelf);
         Assert.Equal("1/1", scene.pageInfo.text);
@@ -56,7 +58,8 @@ public class SandboxMapFilesTests : GameTest
         Assert.Equal(saved, describe(scene.mainScript.getSandBoxMap()));
         Assert.Equal("500", scene.limitsBox.costLimitText.text);
 
-        scene.loadMapPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.loadMapButton);
         click(scene.mapDeleteSelects[0]);
         Assert.True(scene.deleteConfirmPopUp.activeSelf);
         click(scene.mapDeleteConfirm);
@@ -76,7 +79,8 @@ public class SandboxMapFilesTests : GameTest
 
         scene.mainScript.createNewMap();
         placeTree(new Vector3(3f, 0f, -2f));
-        scene.saveMapAsPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.saveAsButton);
         scene.mapNameInput.text = "m1";
         click(scene.saveMapAsButton);
         Assert.True(scene.mapNameAlreadyExistsPopUp.activeSelf);
@@ -90,8 +94,8 @@ public class SandboxMapFilesTests : GameTest
 
         // The map now has a name: Save writes it at once.
         placeTree(new Vector3(-8f, 0f, 0f));
-        scene.mapSavedPopUp.SetActive(false);
-        scene.mainMenuPart.SetActive(true);
+        closePopUp(scene.mapSavedPopUp);
+        click(scene.mainMenuButton);
         click(scene.saveMapButton);
         Assert.True(scene.mapSavedPopUp.activeSelf);
         Assert.False(scene.saveMapAsPopUp.activeSelf);
@@ -117,7 +121,8 @@ public class SandboxMapFilesTests : GameTest
             SandBoxMapPersister.saveMap(new SandBoxMap("map" + i.ToString("00")));
         }
         open();
-        scene.loadMapPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.loadMapButton);
         Assert.Equal("1/2", scene.pageInfo.text);
         Assert.Equal("map01", scene.mapNames[0].text);
         Assert.Equal("map09", scene.mapNames[8].text);
@@ -132,7 +137,8 @@ public class SandboxMapFilesTests : GameTest
         click(scene.mapLoadSelects[0]);
         Assert.Equal("map10", scene.mainScript.getSandBoxMap().mapName);
 
-        scene.loadMapPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.loadMapButton);
         Assert.Equal("1/2", scene.pageInfo.text);
         click(scene.previousPageButton);
         Assert.Equal("1/2", scene.pageInfo.text);

@@ -154,8 +154,7 @@ public class SandboxRulesTests : GameTest
         popUp.timeToVictoryToggle.isOn = true;
         Assert.Equal(1000, props[18]);
         Assert.True(popUp.timeToVictoryField.gameObject.activeSelf);
-        popUp.timeToVictoryField.text = "300";
-        popUp.changeTimeToVictory();
+        type(popUp.timeToVictoryField, "300");
         Assert.Equal(300, scene.mainScript.getWinAfterTime());
 
         // The defeat timer turns the victory timer off: a map has one of them.
@@ -163,8 +162,7 @@ public class SandboxRulesTests : GameTest
         Assert.False(popUp.timeToVictoryToggle.isOn);
         Assert.Equal(1000000, props[18]);
         Assert.Equal(1000, props[19]);
-        popUp.timeToDefeatField.text = "0";
-        popUp.changeTimeToDefeat();
+        type(popUp.timeToDefeatField, "0");
         Assert.Equal("1", popUp.timeToDefeatField.text);
         Assert.Equal(1, scene.mainScript.getLoseAfterTime());
         Assert.Empty(exceptions);
@@ -275,27 +273,20 @@ public class SandboxRulesTests : GameTest
     }
 
     [Theory]
-    [InlineData("validateTotalCount", "", "0")]
-    [InlineData("validateMaxTeamCount", "-4", "0")]
-    [InlineData("validateInitialDelay", "-1", "0")]
-    [InlineData("validateDelay", "0.05", "0.2")]
-    [InlineData("validateHPMultiplier", "0", "0.01")]
-    [InlineData("validateDetectionDistance", "250", "250")]
-    public void TheSpawnerBoxCorrectsWhatIsTyped(string validator, string typed, string kept)
+    [InlineData("totalCount", "", "0")]
+    [InlineData("maxTeamCount", "-4", "0")]
+    [InlineData("initialDelay", "-1", "0")]
+    [InlineData("delay", "0.05", "0.2")]
+    [InlineData("hpMultiplierInput", "0", "0.01")]
+    [InlineData("detectionDistanceInput", "250", "250")]
+    public void TheSpawnerBoxCorrectsWhatIsTyped(string field, string typed, string kept)
     {
         open();
-        SpawnerPropertiesBox box = scene.spawnerProperties;
-        Dictionary<string, UnityEngine.UI.InputField> fields = new Dictionary<string, UnityEngine.UI.InputField>
-        {
-            { "validateTotalCount", box.totalCount }, { "validateMaxTeamCount", box.maxTeamCount },
-            { "validateInitialDelay", box.initialDelay }, { "validateDelay", box.delay },
-            { "validateHPMultiplier", box.hpMultiplierInput }, { "validateDetectionDistance", box.detectionDistanceInput },
-        };
-        fields[validator].text = typed;
+        UnityEngine.UI.InputField input = (UnityEngine.UI.InputField)typeof(SpawnerPropertiesBox).GetField(field).GetValue(scene.spawnerProperties);
 
-        typeof(SpawnerPropertiesBox).GetMethod(validator).Invoke(box, null);
+        type(input, typed);
 
-        Assert.Equal(kept, fields[validator].text);
+        Assert.Equal(kept, input.text);
     }
 
     [Theory]
@@ -305,8 +296,7 @@ public class SandboxRulesTests : GameTest
     public void TheUnitCreatorBoxKeepsTheDamageMultiplierAtZeroOrMore(string typed, string kept)
     {
         open();
-        scene.unitCreatorProperties.damageMultiplier.text = typed;
-        scene.unitCreatorProperties.validateDamageMultiplier();
+        type(scene.unitCreatorProperties.damageMultiplier, typed);
         Assert.Equal(kept, scene.unitCreatorProperties.damageMultiplier.text);
     }
 }

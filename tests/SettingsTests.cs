@@ -10,37 +10,11 @@ public class SettingsTests : MenuTest
 {
     static string shown(TextLanguageSet label) { return label.GetComponent<Text>().text; }
 
-    static GameObject child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     [Fact]
     public void ChangingTheLanguageRelabelsTheScreenAndEveryLocalisedComponent()
     {
         MainMenuScene menu = OpenSettings(OpenMainMenu(), 1);
         watchExceptions();
-        // A panel not yet shown, with the other localised components.
-        GameObject panel = new GameObject("Panel");
-        panel.SetActive(false);
-        TextLanguageSet2 worldText = child(panel, "WorldText").AddComponent<TextLanguageSet2>();
-        worldText.gameObject.AddComponent<TextMesh>();
-        worldText.english = "BATTLE"; worldText.german = "SCHLACHT";
-        TextLanguageSetSteam steamText = child(panel, "SteamText").AddComponent<TextLanguageSetSteam>();
-        steamText.gameObject.AddComponent<Text>();
-        steamText.Index = 0;
-        LabelLanguageSet labels = child(panel, "Labels").AddComponent<LabelLanguageSet>();
-        GameObject[] perLanguage = new GameObject[10];
-        for (int i = 0; i < 10; i++) perLanguage[i] = child(labels.gameObject, "Label" + i);
-        labels.english = perLanguage[0]; labels.german = perLanguage[1]; labels.spanish = perLanguage[2];
-        labels.portuguese = perLanguage[3]; labels.french = perLanguage[4]; labels.russian = perLanguage[5];
-        labels.korean = perLanguage[6]; labels.japanese = perLanguage[7]; labels.chinese = perLanguage[8];
-        labels.italian = perLanguage[9];
-        TextureLanguage picture = child(panel, "Picture").AddComponent<TextureLanguage>();
-        picture.gameObject.AddComponent<RawImage>();
-        picture.english = new Texture2D(1, 1); picture.german = new Texture2D(1, 1);
 
         Assert.Equal("ENGLISH", menu.settings.language.languageText.text);
         Arrow(menu.settings.language, true);
@@ -55,13 +29,25 @@ public class SettingsTests : MenuTest
         Engine.RunSeconds(0.2f);
         Assert.Equal("SANDKASTEN", menu.sandboxButton.GetComponentInChildren<Text>().text);
 
-        panel.SetActive(true);
-        Engine.Step();
-        Assert.Equal("SCHLACHT", worldText.GetComponent<TextMesh>().text);
-        Assert.Equal("ANGESCHALTET", steamText.GetComponent<Text>().text);
-        Assert.True(perLanguage[1].activeSelf);
-        Assert.False(perLanguage[0].activeSelf);
-        Assert.Same(picture.german, picture.GetComponent<RawImage>().texture);
+        // The info book's world text and its sandbox guide, shown in German when the book opens.
+        click(menu.infoButton);
+        Assert.Equal("EINHEITEN", menu.unitsPageTitle.GetComponent<TextMesh>().text);
+        click(menu.bookTabs[1]);
+        Assert.True(menu.sandboxGuide.german.activeSelf);
+        Assert.False(menu.sandboxGuide.english.activeSelf);
+        click(menu.closeBookButton);
+
+        // The sandbox's unit groups title, from the translation table; the logo, back in the main menu.
+        click(menu.sandboxButton);
+        Engine.RunSeconds(1f);
+        scene = SandboxScene.current;
+        click(scene.unitGroupButton);
+        Assert.Equal("WÄHLEN SIE HIER EINHEITEN", scene.unitGroupTitle.GetComponent<Text>().text);
+        click(scene.mainMenuButton);
+        click(scene.exitMapButton);
+        click(scene.sandBoxExitButton);
+        Engine.RunSeconds(1f);
+        Assert.Equal("Logo_DE", MainMenuScene.current.logo.texture.name);
         Assert.Empty(exceptions);
     }
 
@@ -102,9 +88,11 @@ public class SettingsTests : MenuTest
         Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
         Assert.Equal(0, PlayerPrefs.GetInt("BLOOM_KEY"));
 
-        SceneManager.LoadScene("MainMenu");
-        Engine.Step();
-        PostProcessingSettings post = MainMenuScene.current.postProcessingSettings;
+        // The sandbox's camera takes them.
+        Engine.RunSeconds(0.2f);
+        click(menu.sandboxButton);
+        Engine.RunSeconds(1f);
+        PostProcessingSettings post = SandboxScene.current.player.GetComponent<PostProcessingSettings>();
         Bloom bloom;
         post.GetComponent<PostProcessVolume>().profile.TryGetSettings(out bloom);
         Assert.False(bloom.enabled.value);
@@ -149,15 +137,18 @@ public class SettingsTests : MenuTest
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("BATTLE_MUSIC_VOLUME_KEY"), 3);
         Assert.Equal("100%", menu.settings.ambienceVolume.text.text);
 
-        // Battle music fades in to the chosen volume and no further.
-        GameObject battleMusic = new GameObject("BattleMusic");
-        AudioSource source = battleMusic.AddComponent<AudioSource>();
-        source.volume = 0f;
-        AudioSourceControl control = battleMusic.AddComponent<AudioSourceControl>();
-        control.musicType = BACKGROUND_MUSIC_TYPE.BATTLE_MUSIC;
-        control.phadeLength = 1f;
-        control.turnAudioOn();
-        Engine.RunSeconds(2f);
+        // In a sandbox battle whose units have an enemy near, the battle music fades in to the chosen volume and no further.
+        click(menu.settings.settingsOK, step: false);
+        Engine.RunSeconds(0.2f);
+        click(menu.sandboxButton);
+        Engine.RunSeconds(1f);
+        scene = SandboxScene.current;
+        place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, 10f));
+        AudioSource source = scene.battleMusicScript.GetComponent<AudioSource>();
+        Assert.False(source.isPlaying);
+        startBattle();
+        Engine.RunSeconds(5f);
         Assert.InRange(source.volume, 0.5f, 0.51f);
         Assert.True(source.isPlaying);
         Assert.Empty(exceptions);
@@ -208,23 +199,25 @@ public class SettingsTests : MenuTest
         Assert.Equal("x0.5", menu.settings.rotationSpeed.text.text);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("CAM_ROTATE_SPEED_KEY"));
 
-        // The bird's-eye camera: without inertia it moves at full speed (20 × x2) from the first frame.
-        GameObject player = new GameObject("Player");
-        player.AddComponent<CharacterController>();
-        CameraPanning panning = player.AddComponent<CameraPanning>();
-        panning.charCont = player.GetComponent<CharacterController>();
-        player.AddComponent<CameraRotate>();
-        Engine.Step();
+        // The sandbox's camera: without inertia it moves at full speed (20 × x2) from the first frame.
+        click(menu.settings.settingsOK, step: false);
+        Engine.RunSeconds(0.2f);
+        click(menu.sandboxButton);
+        Engine.RunSeconds(1f);
+        Transform player = SandboxScene.current.player.transform;
+        Vector3 start = player.position;
         Input.SetKey("w", true);
         Engine.Step();
         Input.SetKey("w", false);
-        Assert.Equal(40f / 60f, player.transform.position.z, 3);
+        Vector3 forward = player.forward; // it pans along the ground under its view
+        Assert.Equal(40f / 60f * new Vector3(forward.x, 0f, forward.z).magnitude, Vector3.Distance(start, player.position), 3);
 
-        // X inverted, at x0.5: the mouse moving right turns the camera left by 1.5 degrees.
+        // X inverted, at x0.5: once tab frees the camera, the mouse moving right turns it left by 1.5 degrees.
+        press("tab");
+        float yaw = player.eulerAngles.y;
         Input.SetAxis("Mouse X", 1f);
         Engine.Step();
-        Assert.Equal(358.5f, player.transform.eulerAngles.y, 2);
-        Assert.Equal(40f / 60f, player.transform.position.z, 3);
+        Assert.Equal(yaw - 1.5f, player.eulerAngles.y, 2);
         Assert.Empty(exceptions);
     }
 

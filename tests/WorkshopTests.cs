@@ -138,7 +138,7 @@ public class WorkshopTests : GameTest, IDisposable
         subscribeMap("Arena");
         open();
 
-        scene.mainMenuPart.SetActive(true);
+        click(scene.mainMenuButton);
         click(scene.communityMapsButton);
         Assert.Equal("Arena", scene.communityMapNames[0].text);
         click(scene.communityMapOpenButtons[0]);
@@ -156,17 +156,11 @@ public class WorkshopTests : GameTest, IDisposable
     [Fact]
     public void CommunityMapsShowNineAPageAndAMessageWhenNoneIsSubscribed()
     {
+        for (int i = 1; i <= 10; i++) subscribeMap("Map" + i);
         open();
 
-        scene.communityMapsPopUp.SetActive(true);
-        Assert.True(scene.noSubscriptionsMessage.activeSelf);
-        Assert.All(scene.communityMapPlates, plate => Assert.False(plate.activeSelf));
-        Assert.Equal("1/1", scene.communityMapsPageInfo.text);
-        scene.communityMapsPopUp.SetActive(false);
-        scene.noSubscriptionsMessage.SetActive(false);
-
-        for (int i = 1; i <= 10; i++) subscribeMap("Map" + i);
-        scene.communityMapsPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.communityMapsButton);
         Assert.False(scene.noSubscriptionsMessage.activeSelf);
         Assert.Equal("1/2", scene.communityMapsPageInfo.text);
         Assert.All(scene.communityMapPlates, plate => Assert.True(plate.activeSelf));
@@ -187,8 +181,11 @@ public class WorkshopTests : GameTest, IDisposable
         SteamMaster.steamEnabled = false;
         scene = OpenSandbox();
 
-        scene.communityMapsPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.communityMapsButton);
         Assert.True(scene.noSubscriptionsMessage.activeSelf);
+        Assert.All(scene.communityMapPlates, plate => Assert.False(plate.activeSelf));
+        Assert.Equal("1/1", scene.communityMapsPageInfo.text);
         Assert.Empty(Directory.GetFiles(WorkshopDownloader.workshopMapsFolder()));
     }
 
@@ -236,7 +233,7 @@ public class WorkshopTests : GameTest, IDisposable
     {
         mapFile(Application.persistentDataPath, "Arena");
         open();
-        scene.mainMenuPart.SetActive(true);
+        click(scene.mainMenuButton);
         click(scene.steamWorkshopButton);
     }
 
@@ -291,7 +288,7 @@ public class WorkshopTests : GameTest, IDisposable
         Assert.True(scene.steamWorkshopPopUpContent.activeSelf);
 
         // The item is subscribed: it is listed among the community maps.
-        scene.communityMapsPopUp.SetActive(true);
+        click(scene.communityMapsButton);
         Assert.Equal("Arena", scene.communityMapNames[0].text);
         Assert.Empty(exceptions);
     }
@@ -304,7 +301,8 @@ public class WorkshopTests : GameTest, IDisposable
         if (weaponisedAnimal) wepAnimPrefabFile(Application.persistentDataPath, "Biter");
         else buildingPrefabFile(Application.persistentDataPath, "Hut");
         open();
-        scene.steamWorkshopPopUpObject.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.steamWorkshopButton);
         click(weaponisedAnimal ? scene.uploadWepAnimPrefabsTab : scene.uploadPrefabsTab);
         GameObject details = weaponisedAnimal ? scene.newWepAnimPrefabDetailsPopUp : scene.newPrefabDetailsPopUp;
 
