@@ -25,14 +25,13 @@ public class MazeTests : GameTest, IDisposable
         Dispose();
     }
 
-    // The maze's statics, as in a fresh process (the countdown would otherwise reach the sandbox's next battles).
+    // The maze's statics, as in a fresh process.
     static void resetMaze()
     {
         BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic;
         typeof(FPSMazeBattleManage).GetField("score", statics).SetValue(null, 0);
         typeof(FPSMazeBattleManage).GetField("mazeCoin", statics).SetValue(null, 0);
         FPSMazeBattleManage.Instance = null;
-        SandboxVictoryChecker.CountdownFeature = false;
         SandboxVictoryChecker.CountDownTime = 120f;
         HotKeysScript.showAnimalHP = false;
         CoinBox.coins.Clear();
@@ -131,6 +130,29 @@ public class MazeTests : GameTest, IDisposable
         Assert.Equal("50", back.mazeCoinsText.text);
         Assert.Equal(50, savedFile().UserTotalMazeCoin);
         Assert.Equal(GameTmpDataManager.SandboxBattleType.None, GameTmpDataManager.GetInstance().CurSandboxBattleType);
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void AfterTheMazeASandboxBattleHasNoCountdown()
+    {
+        scene = enterMaze();
+        click(scene.backButton);
+        click(scene.endBattleButton);
+        Engine.RunSeconds(0.5f);
+        click(MainMenuScene.current.challengeBackButton);
+        Engine.RunSeconds(0.2f);
+        click(MainMenuScene.current.sandboxButton);
+        Engine.RunSeconds(1f);
+
+        scene = SandboxScene.current;
+        place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, 30f));
+        startBattle();
+        Assert.False(scene.countDown.gameObject.activeSelf);
+        Engine.frameDeltaTime = 0.1f;
+        Engine.RunSeconds(250f);
+        Assert.False(scene.victoryPopUpSandBox.activeSelf);
         Assert.Empty(exceptions);
     }
 

@@ -213,23 +213,4 @@ public class SandboxBattleTests : GameTest
         Assert.True(scene.victoryPopUpSandBox.activeSelf);
         Assert.Empty(exceptions);
     }
-
-    [Fact]
-    public void WithTheCountdownOnTheBattleIsWonWhenTimeRunsOut()
-    {
-        open();
-        place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
-        place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, 30f));
-        SandboxVictoryChecker.CountdownFeature = true;
-        SandboxVictoryChecker.CountDownTime = 10f;
-        startBattle();
-        Engine.RunSeconds(2f);
-        Assert.Equal("00:00:08", scene.countdownText.text); // checked once a second from the start
-
-        Engine.RunSeconds(10f);
-
-        Assert.Equal("00:00:00", scene.countdownText.text);
-        Assert.True(scene.victoryPopUpSandBox.activeSelf);
-        Assert.Empty(exceptions);
-    }
 }

@@ -120,6 +120,7 @@ public class FPSMazeBattleManage : MonoBehaviour
             if (GameTmpDataManager.GetInstance().CurSandboxBattleType == GameTmpDataManager.SandboxBattleType.FPSMaze)
             {
                 GameTmpDataManager.GetInstance().CurSandboxBattleType = GameTmpDataManager.SandboxBattleType.None;
+                SandboxVictoryChecker.CountdownFeature = false;
             }
         }
     }
