@@ -170,6 +170,25 @@ public class SandboxRulesTests : GameTest
         Assert.Empty(exceptions);
     }
 
+    [Theory]
+    [InlineData(18)]
+    [InlineData(19)]
+    public void OpeningTheVictoryPopUpKeepsTheTimerOfTheMapLoaded(int timer)
+    {
+        SandBoxMap map = new SandBoxMap("m1");
+        map.setProp(timer, 300);
+        SandBoxMapPersister.saveMap(map);
+        open();
+        scene.loadMapPopUp.SetActive(true);
+        click(scene.mapLoadSelects[0]);
+
+        openPopUp(scene.victoryButton);
+
+        Assert.Equal("300", (timer == 18 ? scene.victoryPopUp.timeToVictoryField : scene.victoryPopUp.timeToDefeatField).text);
+        Assert.Equal(300, props[timer]);
+        Assert.Empty(exceptions);
+    }
+
     [Fact]
     public void ArmyLimitsAreStoredShownAndTheirPlacementBlockerStandsWhileTeam1Places()
     {

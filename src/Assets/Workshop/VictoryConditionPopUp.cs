@@ -14,10 +14,12 @@ public class VictoryConditionPopUp : MonoBehaviour
     void OnEnable()
     {
         this.highlightTheVictoryCondition();
-        if (mainScript.getWinAfterTime() < 100000)
+        int winAfterTime = mainScript.getWinAfterTime();
+        int loseAfterTime = mainScript.getLoseAfterTime();
+        if (winAfterTime < 100000)
         {
             this.timeToVictoryToggle.isOn = true;
-            this.timeToVictoryField.text = ""+mainScript.getWinAfterTime();
+            this.timeToVictoryField.text = ""+winAfterTime;
             this.timeToVictoryField.gameObject.SetActive(true);
         }
         else
@@ -27,10 +29,10 @@ public class VictoryConditionPopUp : MonoBehaviour
             this.timeToVictoryField.gameObject.SetActive(false);
         }
 
-        if(mainScript.getLoseAfterTime() < 100000)
+        if(loseAfterTime < 100000)
         {
             this.timeToDefeatToggle.isOn = true;
-            this.timeToDefeatField.text = ""+mainScript.getLoseAfterTime();
+            this.timeToDefeatField.text = ""+loseAfterTime;
             this.timeToDefeatField.gameObject.SetActive(true);
         }
         else
@@ -39,6 +41,8 @@ public class VictoryConditionPopUp : MonoBehaviour
             this.timeToDefeatField.text = "1000000";
             this.timeToDefeatField.gameObject.SetActive(false);
         }
+        mainScript.setWinAfterTime(winAfterTime);
+        mainScript.setLoseAfterTime(loseAfterTime);
     }
 
     public void toggleTimeToVictory()
