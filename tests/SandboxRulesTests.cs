@@ -91,6 +91,24 @@ public class SandboxRulesTests : GameTest
     }
 
     [Fact]
+    public void AMapLoadedOverTheUnderwaterLandscapeKeepsItsLighting()
+    {
+        SandBoxMap map = new SandBoxMap("m1");
+        map.setProp(1, 2);
+        SandBoxMapPersister.saveMap(map);
+        open();
+        openPopUp(scene.landscapeButton);
+        click(scene.landscapeTiles[2]);
+
+        scene.loadMapPopUp.SetActive(true);
+        click(scene.mapLoadSelects[0]);
+
+        Assert.Equal(2, props[1]);
+        Assert.Equal(new[] { false, true, false, false }, scene.lightSetups.Select(l => l.activeSelf));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
     public void WindIsStoredInTheMapAndBlowsTheWindZone()
     {
         open();

@@ -98,8 +98,9 @@ public class SandboxMainScript : MonoBehaviour
     private void restoreProps()
     {
         CameraPanning.cameraPanningEnabled = getCameraPanningEnabledFlag();
-        lightingManager.set(getLighting());
+        int lighting = getLighting();
         landscapeManager.setMap(getLandscape());
+        lightingManager.set(lighting);
         landscapeManager.showPlacementBlocker();
         getInitPlayerPositionRotation();
         limitsBox.updateLimits(getPlayerBudgetLimit(), getPlayerUnitCountLimit());
