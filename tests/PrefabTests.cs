@@ -203,6 +203,32 @@ public class PrefabTests : GameTest
         click(scene.buildingPrefabDeleteConfirm);
         Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, ninth)));
         Assert.Equal(8, filesOf("BUILD_PREF_P").Count(f => !f.EndsWith(BuildingPrefabManager.IMAGE_SUFFIX)));
+        Assert.Equal("1/1", scene.buildingPrefabsPageInfo.text);
+        Assert.All(scene.buildingPrefabIcons, icon => Assert.True(icon.gameObject.activeSelf));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
+    public void DeletingTheOnlyArmedAnimalPrefabOfTheLastPageShowsThePageBefore()
+    {
+        open();
+        place(UnitPrefabs.PIRANHA, 1, Vector3.zero);
+        for (int i = 1; i <= 9; i++)
+        {
+            click(scene.createWepAnimPrefabButton);
+            scene.wepAnimPrefabNameField.text = "A" + i;
+            click(scene.wepAnimPrefabNamingProceed);
+            scene.wepAnimPrefabSaveButton.onClick.Invoke();
+            Engine.RunSeconds(0.2f);
+        }
+        scene.wepAnimPrefabsNextPage.onClick.Invoke();
+        Assert.Equal("2/2", scene.wepAnimPrefabsPageInfo.text);
+
+        click(scene.wepAnimPrefabDeleteButtons[0]);
+        click(scene.wepAnimPrefabDeleteConfirm);
+
+        Assert.Equal("1/1", scene.wepAnimPrefabsPageInfo.text);
+        Assert.All(scene.wepAnimPrefabIcons, icon => Assert.True(icon.gameObject.activeSelf));
         Assert.Empty(exceptions);
     }
 }

@@ -129,6 +129,10 @@ public class PlayerPrefabsManager : MonoBehaviour
         {
             maxPage = 0;
         }
+        if(page > maxPage)
+        {
+            page = maxPage;
+        }
     }
 
     private void updatePageInfo()

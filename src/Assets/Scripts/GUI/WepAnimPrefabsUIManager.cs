@@ -139,6 +139,10 @@ public class WepAnimPrefabsUIManager : MonoBehaviour
         {
             maxPage = 0;
         }
+        if (currentPage > maxPage)
+        {
+            currentPage = maxPage;
+        }
     }
 
     private void updatePageInfo()
