@@ -91,6 +91,24 @@ public class SandboxRulesTests : GameTest
     }
 
     [Fact]
+    public void AMapLoadedOverTheUnderwaterLandscapeKeepsItsLighting()
+    {
+        SandBoxMap map = new SandBoxMap("m1");
+        map.setProp(1, 2);
+        SandBoxMapPersister.saveMap(map);
+        open();
+        openPopUp(scene.landscapeButton);
+        click(scene.landscapeTiles[2]);
+
+        scene.loadMapPopUp.SetActive(true);
+        click(scene.mapLoadSelects[0]);
+
+        Assert.Equal(2, props[1]);
+        Assert.Equal(new[] { false, true, false, false }, scene.lightSetups.Select(l => l.activeSelf));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
     public void WindIsStoredInTheMapAndBlowsTheWindZone()
     {
         open();
@@ -165,6 +183,25 @@ public class SandboxRulesTests : GameTest
         type(popUp.timeToDefeatField, "0");
         Assert.Equal("1", popUp.timeToDefeatField.text);
         Assert.Equal(1, scene.mainScript.getLoseAfterTime());
+        Assert.Empty(exceptions);
+    }
+
+    [Theory]
+    [InlineData(18)]
+    [InlineData(19)]
+    public void OpeningTheVictoryPopUpKeepsTheTimerOfTheMapLoaded(int timer)
+    {
+        SandBoxMap map = new SandBoxMap("m1");
+        map.setProp(timer, 300);
+        SandBoxMapPersister.saveMap(map);
+        open();
+        scene.loadMapPopUp.SetActive(true);
+        click(scene.mapLoadSelects[0]);
+
+        openPopUp(scene.victoryButton);
+
+        Assert.Equal("300", (timer == 18 ? scene.victoryPopUp.timeToVictoryField : scene.victoryPopUp.timeToDefeatField).text);
+        Assert.Equal(300, props[timer]);
         Assert.Empty(exceptions);
     }
 
