@@ -53,7 +53,9 @@ public class PrefabTests : GameTest
         Assert.Equal(1248, scene.buildingPrefabImages[0].texture.width);
         Assert.Equal("1/1", scene.buildingPrefabsPageInfo.text);
 
-        // On a new map, the icon hands the prefab to the placer; a click unpacks both blocks, the upper one still on top.
+        // On a new map, the icon hands the prefab to the placer; a click unpacks both blocks on the ground, the upper one
+        // still on top.
+        click(scene.mainMenuButton);
         click(scene.newMapButton);
         Engine.Step();
         Assert.Equal(0, scene.buildingBlockItems.childCount);
@@ -61,6 +63,7 @@ public class PrefabTests : GameTest
         clickAt(new Vector3(10f, 0f, 10f));
         BuildingBlock[] blocks = scene.buildingBlockItems.GetComponentsInChildren<BuildingBlock>().OrderBy(b => b.transform.position.y).ToArray();
         Assert.Equal(2, blocks.Length);
+        Assert.Equal(0f, blocks[0].transform.position.y, 3);
         Assert.Equal(0.5f, blocks[1].transform.position.y - blocks[0].transform.position.y, 3);
         Assert.Equal(blocks[0].transform.position.x, blocks[1].transform.position.x, 3);
         Assert.InRange(blocks[0].transform.position.x, 9.5f, 10.5f);

@@ -106,10 +106,13 @@ public class SandboxBattleTests : GameTest
         open();
         click(scene.startBattleButton);
         Assert.True(scene.playerNeedsAnArmyPopUp.activeSelf);
+        closePopUp(scene.playerNeedsAnArmyPopUp);
+        Assert.False(scene.playerNeedsAnArmyPopUp.activeSelf);
 
         place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
         click(scene.startBattleButton);
         Assert.True(scene.needAtLeastTwoArmiesPopUp.activeSelf);
+        closePopUp(scene.needAtLeastTwoArmiesPopUp);
 
         // Capture the flag needs no enemy, but a flag.
         scene.mainScript.setWinCondition(2);

@@ -134,7 +134,7 @@ public class SandboxControlTests : GameTest
     {
         open();
         IAnimal commando = place(SandboxScene.COMMANDO_BO, 1, new Vector3(0f, 0f, 0f));
-        place(UnitPrefabs.PIRANHA, 2, new Vector3(150f, 0f, 0f));
+        place(UnitPrefabs.PIRANHA, 2, new Vector3(60f, 0f, 0f)); // it searches the commando's damage points
         startBattle();
         clickInBattle(pickPoint(commando));
         Assert.Equal(new[] { commando }, scene.unitSelector.getSelectedAnimals());

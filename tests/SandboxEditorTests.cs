@@ -144,6 +144,14 @@ public class SandboxEditorTests : GameTest
         place(UnitPrefabs.PIRANHA, 2, new Vector3(6f, 0f, -6f));
         Assert.Equal(new List<int> { 1, 2, 2 }, teams());
 
+        // Undo takes back the unit placed last, redo places it again.
+        click(scene.undoButton);
+        Engine.Step();
+        Assert.Equal(new List<int> { 1, 2 }, teams());
+        click(scene.redoButton);
+        Engine.Step();
+        Assert.Equal(new List<int> { 1, 2, 2 }, teams());
+
         // Holding the right button over a unit deletes it.
         IAnimal piranha2 = IAnimal.getAnimalRegister().First(a => a.getTeam() == 2 && a.getPrefabIndex() == UnitPrefabs.PIRANHA);
         clickAt(pickPoint(piranha2), 1);
