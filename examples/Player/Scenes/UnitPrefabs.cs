@@ -11,13 +11,17 @@ using UnityEngine.AI;
 // What a scene gives the units: ground beneath them (a ground unit without it counts as falling and its AI waits), an
 // AudioManager for their sounds (the spider's attack), and a SandboxMainScript handed to their Pathfinding (read at death).
 // The scene's other unit prefabs (SandboxScene's CommandoBo and GenericHuman) are built with the same parts and wiring.
-public static class UnitPrefabs
+public static partial class UnitPrefabs
 {
     public const int PIRANHA = 147;
     public const int SABRE_TOOTHED_SPIDER = 44;
 
     // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman), in the palette's order.
-    public static readonly int[] PALETTE = { SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA };
+    public static readonly int[] PALETTE =
+    {
+        SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA,
+        WYVERN, PTERANODON, FLYING_BUG, DRAGON_RIDE,
+    };
 
     public const int GROUND_LAYER = 11;
     public const int BLOCK_LAYER = 12;
@@ -37,6 +41,10 @@ public static class UnitPrefabs
         if (piranha != null && spider != null) return;
         piranha = buildPiranha();
         spider = buildSpider();
+        buildWyvern();
+        buildPteranodon();
+        buildFlyingBug();
+        buildDragonRide();
     }
 
     public static string pathOf(int prefabIndex)
