@@ -41,6 +41,7 @@ public abstract class GameTest : IDisposable
         typeof(GameSettings).GetField("initiated", flags).SetValue(null, false);
         GameSettings.audioMaxVolumes.Clear();
         IAnimal.animalRegister = new System.Collections.Generic.List<IAnimal>();
+        SaveManager.UserSaveFile = null; // read again from this test's data folder
         SandboxMainScript.BATTLE_IN_PROGRESS = false;
         typeof(SandBoxCustomBattleInit).GetField("INIT_CUSTOM_SANDBOX_BATTLE", flags).SetValue(null, false);
         typeof(SandBoxCustomBattleInit).GetField("IS_CUSTOM_SANDBOX_BATTLE", flags).SetValue(null, false);
@@ -65,7 +66,6 @@ public abstract class GameTest : IDisposable
     public static void ResetMenuStatics()
     {
         ResetSandboxStatics();
-        SaveManager.UserSaveFile = null;
         MainMenu.alreadyStartedTheGame = false;
         OnReturnToMainMenuScript.menuToShowOnReturn = OnReturnToMainMenuScript.MENU_TO_SHOW.NONE;
     }
@@ -165,11 +165,11 @@ public abstract class GameTest : IDisposable
         click(scene.teamSelectButtons[team - 1]);
     }
 
-    // A unit's icon, and its first skin where the icon opens a skins menu.
+    // A unit's icon, and its skin where the icon opens a skins menu.
     protected void chooseUnit(int prefabIndex)
     {
         click(scene.unitIcon(prefabIndex));
-        if (scene.unitIcon(prefabIndex).skinMenuToOpen != null) click(scene.unitIconSkins[0]);
+        if (scene.unitIcon(prefabIndex).skinMenuToOpen != null) click(scene.unitIconSkin);
     }
 
     // Places what an icon makes as the player does: the team, the icon, a click on the ground through the placing area.

@@ -249,14 +249,14 @@ public class MazeTests : GameTest, IDisposable
     {
         MainMenuScene menu = openChallenge();
         MazeAnimalDisplay entry = menu.mazeAnimalDisplayParent.GetComponentInChildren<MazeAnimalDisplay>();
-        Assert.Equal(UnitPrefabs.SABRE_TOOTHED_SPIDER, entry.AnimalID);
+        Assert.Equal(UnitPrefabs.PTERANODON, entry.AnimalID);
         Assert.Equal("100", entry.NeedCoinTxt.text);
         Assert.True(entry.ExchangeBtn.activeSelf);
 
         // Short of coins: the pop-up, nothing spent, nothing bought.
         entry.Exchange();
         Assert.True(menu.notEnoughCoinPopUp.activeSelf);
-        Assert.False(SaveManager.Instance.IsItemAvailable(UnitPrefabs.SABRE_TOOTHED_SPIDER));
+        Assert.False(SaveManager.Instance.IsItemAvailable(UnitPrefabs.PTERANODON));
         menu.notEnoughCoinPopUp.SetActive(false);
 
         SaveManager.Instance.IncreaseMazeCoin(150);
@@ -268,22 +268,21 @@ public class MazeTests : GameTest, IDisposable
         Assert.True(entry.OwnBtn.activeSelf);
         SaveFile saved = savedFile();
         Assert.Equal(50, saved.UserTotalMazeCoin);
-        Assert.Equal(new[] { UnitPrefabs.SABRE_TOOTHED_SPIDER }, saved.NotFreeItems);
+        Assert.Equal(new[] { UnitPrefabs.PTERANODON }, saved.NotFreeItems);
 
-        // In the sandbox the skin's lock is gone: the skin is chosen and placed.
+        // In the sandbox the pteranodon's skin has no lock any more: it is chosen and placed.
         click(menu.challengeBackButton);
         Engine.RunSeconds(0.2f);
         click(menu.sandboxButton);
         Engine.RunSeconds(1f);
         scene = SandboxScene.current;
-        scene.skinMenu.SetActive(true);
-        Engine.Step();
+        click(scene.unitIcon(UnitPrefabs.PTERANODON));
         Assert.False(scene.skinLock.gameObject.activeSelf);
-        click(scene.unitIconSkins[1]);
+        click(scene.unitIconSkin);
         Assert.False(scene.skinMenu.activeSelf);
         Assert.False(scene.lockGuide.activeSelf);
         clickAt(new Vector3(5f, 0f, 5f));
-        Assert.Equal(UnitPrefabs.SABRE_TOOTHED_SPIDER, scene.animals.GetComponentInChildren<IAnimal>().getPrefabIndex());
+        Assert.Equal(UnitPrefabs.PTERANODON, scene.animals.GetComponentInChildren<IAnimal>().getPrefabIndex());
         Assert.Empty(exceptions);
     }
 

@@ -96,13 +96,10 @@ public class SandboxEditorTests : GameTest
         place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
         Assert.Equal("$12/1", scene.teamStats.text);
 
-        // Team 2 picks the spider's plain skin from its skins menu.
+        // Team 2 picks the spider.
         selectTeam(2);
         Assert.Equal("TEAM 2", scene.teamButtonText.text);
         click(scene.unitIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER));
-        Assert.True(scene.skinMenu.activeSelf);
-        click(scene.unitIconSkins[0]);
-        Assert.False(scene.skinMenu.activeSelf);
         clickAt(new Vector3(-5f, 0f, 6f));
         clickAt(new Vector3(5f, 0f, 6f));
         Assert.Equal("$70/2", scene.teamStats.text);
@@ -124,10 +121,10 @@ public class SandboxEditorTests : GameTest
     {
         open();
         click(scene.unitIcon(UnitPrefabs.PIRANHA));
-        click(scene.unitIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER));
+        click(scene.unitIcon(UnitPrefabs.PTERANODON));
         Engine.Step();
 
-        click(scene.unitIconSkins[1]);
+        click(scene.unitIconSkin);
 
         Assert.True(scene.lockGuide.activeSelf);
         Assert.True(scene.skinMenu.activeSelf);

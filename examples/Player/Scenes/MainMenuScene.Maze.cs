@@ -10,7 +10,7 @@ using UnityEngine.UI;
 //   pop-up, and the Battle button;
 // - the main menu's FPSMazeBattleManage (isSandbox false): Battle → StartMazeBattle → the "Sandbox" scene plays the map
 //   StreamingAssets/Maps/SandBoxMap_Maze.
-// Maze coins buy the sabre-toothed spider's second skin, the one the sandbox's skins menu locks (AnimalLock).
+// Maze coins buy the pteranodon, whose skin the sandbox's skins menu locks until then (AnimalLock).
 public partial class MainMenuScene
 {
     public const int MAZE_SKIN_PRICE = 100;
@@ -47,11 +47,11 @@ public partial class MainMenuScene
         mazePopUp.MazeAnimalDisplay = mazeAnimalDisplayTemplate;
         mazePopUp.MazeAnimalDisplayParent = mazeAnimalDisplayParent;
         mazePopUp.NotEnoughCoin = notEnoughCoinPopUp;
-        AnimalIDAndSprite spiderSkin = new AnimalIDAndSprite();
-        spiderSkin.AnimalID = UnitPrefabs.SABRE_TOOTHED_SPIDER;
-        spiderSkin.AnimalSprite = new Sprite();
-        spiderSkin.NeedCoin = MAZE_SKIN_PRICE;
-        mazePopUp.ExchangeAnimalInfo = new AnimalIDAndSprite[] { spiderSkin };
+        AnimalIDAndSprite pteranodon = new AnimalIDAndSprite();
+        pteranodon.AnimalID = UnitPrefabs.PTERANODON;
+        pteranodon.AnimalSprite = new Sprite();
+        pteranodon.NeedCoin = MAZE_SKIN_PRICE;
+        mazePopUp.ExchangeAnimalInfo = new AnimalIDAndSprite[] { pteranodon };
 
         GameObject manager = node("FPSMazeBattleManage", canvas.transform);
         fpsMazeBattleManage = manager.AddComponent<FPSMazeBattleManage>();

@@ -84,9 +84,9 @@ public partial class SandboxScene
     public UnitsLockManager unitsLockManager;
     public List<UnitIcon> unitIcons;
     public GameObject unitHighlightPrefab;
-    // The spider's icon opens a skins menu: the plain skin, and one locked until bought with maze coins (AnimalLock).
+    // The pteranodon's icon opens a skins menu: its skin, locked until bought with maze coins (AnimalLock).
     public GameObject skinMenu;
-    public UnitIconSkin[] unitIconSkins;
+    public UnitIconSkin unitIconSkin;
     public AnimalLock skinLock;
     public GameObject lockGuide;
 
@@ -453,23 +453,18 @@ public partial class SandboxScene
             typeof(UnitsLockManager).GetField("unit" + i).SetValue(unitsLockManager, slot);
         }
 
-        skinMenu = inactive("SabreToothedSpiderSkins", palette.transform);
+        skinMenu = inactive("PteranodonSkins", palette.transform);
         lockGuide = inactive("LockGuide", canvas.transform);
-        unitIconSkins = new UnitIconSkin[2];
-        for (int i = 0; i < unitIconSkins.Length; i++)
-        {
-            UnitIconSkin skin = child("Skin" + (i + 1), skinMenu.transform).AddComponent<UnitIconSkin>();
-            skin.buttonPingAtCam = buttonPingAtCam;
-            skin.unitPlacer = unitPlacer;
-            skin.unitHighlightPrefab = unitHighlightPrefab;
-            skin.unitPrefabIndex = UnitPrefabs.SABRE_TOOTHED_SPIDER;
-            skin.skinMenu = skinMenu;
-            unitIconSkins[i] = skin;
-        }
-        skinLock = child("Lock", unitIconSkins[1].transform).AddComponent<AnimalLock>();
-        skinLock.UnitIconSkin = unitIconSkins[1];
+        unitIconSkin = child("Skin", skinMenu.transform).AddComponent<UnitIconSkin>();
+        unitIconSkin.buttonPingAtCam = buttonPingAtCam;
+        unitIconSkin.unitPlacer = unitPlacer;
+        unitIconSkin.unitHighlightPrefab = unitHighlightPrefab;
+        unitIconSkin.unitPrefabIndex = UnitPrefabs.PTERANODON;
+        unitIconSkin.skinMenu = skinMenu;
+        skinLock = child("Lock", unitIconSkin.transform).AddComponent<AnimalLock>();
+        skinLock.UnitIconSkin = unitIconSkin;
         skinLock.LockGuide = lockGuide;
-        unitIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER).skinMenuToOpen = skinMenu;
+        unitIcon(UnitPrefabs.PTERANODON).skinMenuToOpen = skinMenu;
     }
 
     void buildRules()
