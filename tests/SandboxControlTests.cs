@@ -186,25 +186,26 @@ public class SandboxControlTests : GameTest
     }
 
     [Fact]
-    public void AUnitWithoutControlsCantBeTakenOverButOneWithAFollowCameraCanBeRidden()
+    public void AUnitWithoutControlsCantBeTakenOverButTheDragonIsRidden()
     {
         open();
         IAnimal piranha = place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        IAnimal dragon = place(UnitPrefabs.DRAGON_RIDE, 1, new Vector3(10f, 0f, 0f));
         place(UnitPrefabs.PIRANHA, 2, new Vector3(150f, 0f, 0f));
         startBattle();
         clickInBattle(pickPoint(piranha));
 
-        press("f");
+        press(GameSettings.getFPSKey());
         Assert.True(scene.cannotControlAnimPopUp.activeSelf);
         Assert.Equal(0, scene.fpsControl.getState());
         Assert.Null(scene.player.transform.parent);
 
-        // A unit whose model carries a follow camera: the riding system puts the player's camera on it.
-        GameObject followCamera = new GameObject("FollowCamera");
-        followCamera.transform.SetParent(piranha.transform, false);
-        piranha.followCamera = followCamera;
-        press("f");
-        Assert.Same(followCamera.transform, scene.player.transform.parent);
+        // The dragon's ride prefab carries a follow camera: the riding system puts the player's camera on it.
+        clickInBattle(pickPoint(dragon));
+        Assert.Equal(new[] { dragon }, scene.unitSelector.getSelectedAnimals());
+        press(GameSettings.getFPSKey());
+        Assert.Same(dragon.getFollowCamera().transform, scene.player.transform.parent);
+        Assert.True(scene.player.transform.IsChildOf(dragon.transform));
         Assert.Equal(Vector3.zero, scene.player.transform.localPosition);
         Assert.Equal(27, scene.player.layer);
         Assert.Empty(exceptions);
