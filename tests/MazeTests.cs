@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The FPS maze: played from the main menu's challenge, the maze generated with its coins, the GenericHuman under the
@@ -276,14 +277,14 @@ public class MazeTests : GameTest, IDisposable
         Assert.True(entry.ExchangeBtn.activeSelf);
 
         // Short of coins: the pop-up, nothing spent, nothing bought.
-        entry.Exchange();
+        click(entry.ExchangeBtn.GetComponent<Button>());
         Assert.True(menu.notEnoughCoinPopUp.activeSelf);
         Assert.False(SaveManager.Instance.IsItemAvailable(UnitPrefabs.PTERANODON));
-        menu.notEnoughCoinPopUp.SetActive(false);
+        click(menu.notEnoughCoinPopUp.GetComponentInChildren<TransitionButton>());
 
         SaveManager.Instance.IncreaseMazeCoin(150);
         Assert.Equal("150", menu.mazeCoinsText.text);
-        entry.Exchange();
+        click(entry.ExchangeBtn.GetComponent<Button>());
         Assert.False(menu.notEnoughCoinPopUp.activeSelf);
         Assert.Equal("50", menu.mazeCoinsText.text);
         Assert.False(entry.ExchangeBtn.activeSelf);

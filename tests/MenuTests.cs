@@ -174,6 +174,9 @@ public class MenuTests : MenuTest
         click(menu.campaignsButton, step: false);
         Assert.True(menu.campaignsMenu.activeSelf);
         Assert.False(menu.mainPart.activeSelf);
+        click(menu.campaignsBackButton, step: false);
+        Assert.True(menu.mainPart.activeSelf);
+        Assert.False(menu.campaignsMenu.activeSelf);
         Assert.Empty(exceptions);
     }
 }

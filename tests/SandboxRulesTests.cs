@@ -100,7 +100,8 @@ public class SandboxRulesTests : GameTest
         openPopUp(scene.landscapeButton);
         click(scene.landscapeTiles[2]);
 
-        scene.loadMapPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.loadMapButton);
         click(scene.mapLoadSelects[0]);
 
         Assert.Equal(2, props[1]);
@@ -195,7 +196,8 @@ public class SandboxRulesTests : GameTest
         map.setProp(timer, 300);
         SandBoxMapPersister.saveMap(map);
         open();
-        scene.loadMapPopUp.SetActive(true);
+        click(scene.mainMenuButton);
+        click(scene.loadMapButton);
         click(scene.mapLoadSelects[0]);
 
         openPopUp(scene.victoryButton);

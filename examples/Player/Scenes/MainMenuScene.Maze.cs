@@ -32,12 +32,14 @@ public partial class MainMenuScene
         GameObject popUp = node("MazePopUp", challengePart.transform, false);
         mazeCoinsText = text(popUp.transform, "TotalMazeCoins");
         notEnoughCoinPopUp = node("NotEnoughCoinPopUp", popUp.transform, false);
+        transition(notEnoughCoinPopUp.transform, "OKButton", null, null, notEnoughCoinPopUp);
         mazeAnimalDisplayParent = node("Animals", popUp.transform).transform;
 
         GameObject template = node("MazeAnimalDisplay", popUp.transform, false);
         template.AddComponent<RectTransform>();
         mazeAnimalDisplayTemplate = template.AddComponent<MazeAnimalDisplay>();
         mazeAnimalDisplayTemplate.ExchangeBtn = node("ExchangeBtn", template.transform);
+        mazeAnimalDisplayTemplate.ExchangeBtn.AddComponent<Button>().onClick.AddListener(mazeAnimalDisplayTemplate.Exchange);
         mazeAnimalDisplayTemplate.OwnBtn = node("OwnBtn", template.transform, false);
         mazeAnimalDisplayTemplate.AnimalIcon = node("AnimalIcon", template.transform).AddComponent<Image>();
         mazeAnimalDisplayTemplate.NeedCoinTxt = text(template.transform, "NeedCoin");

@@ -498,6 +498,7 @@ public partial class SandboxScene
         skinLock = child("Lock", unitIconSkin.transform).AddComponent<AnimalLock>();
         skinLock.UnitIconSkin = unitIconSkin;
         skinLock.LockGuide = lockGuide;
+        closer(lockGuide);
         unitIcon(UnitPrefabs.PTERANODON).skinMenuToOpen = skinMenu;
     }
 

@@ -4,7 +4,8 @@
 // arrays and List<T> (copied element by element), [Serializable] classes and structs (copied field by field), and
 // references to engine objects, which are pointed at the copy when they lie inside the copied hierarchy and kept
 // otherwise. Other fields keep the value the script's constructor gives them. The stand-in's own components copy
-// all their fields the same way. Event listeners (delegates) are not copied.
+// all their fields the same way. Event listeners that are methods of engine objects are copied (pointed at the copy
+// like references); other delegates are not.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -109,7 +110,14 @@ namespace UnityEngine
             result = value;
             if (value == null) return true;
             if (value is Object o) { if (map.TryGetValue(o, out object copy)) result = copy; return true; }
-            if (value is Delegate) return false;
+            if (value is Delegate d)
+            {
+                // A listener set as the editor sets them, a method of an engine object, calls the copy's where that object
+                // lies inside the copy; others (a script's lambdas) are not copied.
+                if (!(d.Target is Object owner)) return false;
+                if (map.TryGetValue(owner, out object ownerCopy)) result = Delegate.CreateDelegate(d.GetType(), ownerCopy, d.Method);
+                return true;
+            }
             Type vt = value.GetType();
             if (vt.IsPrimitive || vt.IsEnum || value is string || value is decimal) return true;
             if (depth >= MaxDepth) return false;
