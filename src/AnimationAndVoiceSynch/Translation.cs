@@ -16,7 +16,10 @@ public partial class Translation : MonoBehaviour
     // Once: one row of SteamTranslationFile a text, its ten languages tab-separated in GameSettings' language order (1 = English).
     private void Awake()
     {
-        if (done) { return; }
+        if (done)
+        {
+            return;
+        }
         done = true;
         MobileTexts = new Dictionary<int, List<string>>();
         SteamTexts = new Dictionary<int, List<string>>();
@@ -24,7 +27,10 @@ public partial class Translation : MonoBehaviour
         MobileTextsNotMatched = new Dictionary<string, List<string>>();
         foreach (string row in SteamTranslationFile.text.Split('\n'))
         {
-            if (row.Trim().Length > 0) { SteamTexts.Add(SteamTexts.Count, new List<string>(row.TrimEnd('\r').Split('\t'))); }
+            if (row.Trim().Length > 0)
+            {
+                SteamTexts.Add(SteamTexts.Count, new List<string>(row.TrimEnd('\r').Split('\t')));
+            }
         }
     }
 }

@@ -47,10 +47,6 @@ public class LandscapeMapManager : MonoBehaviour
 
     private UnitPlacementBlocker[] getPlacementBlockers()
     {
-        if (currentMap < 1 || currentMap > landscapes.Length)
-        {
-            return new UnitPlacementBlocker[0];
-        }
         return landscapes[currentMap - 1].GetComponentsInChildren<UnitPlacementBlocker>(true);
     }
 }

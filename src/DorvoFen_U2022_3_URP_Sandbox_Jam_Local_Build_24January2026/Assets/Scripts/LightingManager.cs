@@ -15,9 +15,6 @@ public class LightingManager : MonoBehaviour
         {
             lightSetups[i].SetActive(i == timeOfDay - 1);
         }
-        if (timeOfDay >= 1 && timeOfDay <= skyboxes.Length)
-        {
-            RenderSettings.skybox = skyboxes[timeOfDay - 1];
-        }
+        RenderSettings.skybox = skyboxes[timeOfDay - 1];
     }
 }

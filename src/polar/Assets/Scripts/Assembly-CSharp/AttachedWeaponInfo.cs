@@ -10,7 +10,7 @@ public class AttachedWeaponInfo {
 	private int parentRigidBodyIndex;
 
 	public AttachedWeaponInfo(int weaponPrefabIndex, float scale = 1f, float damageMultiplier = 1f)
-		: this(weaponPrefabIndex, scale, damageMultiplier, Vector3.zero, Quaternion.identity, 1) { }
+		: this(weaponPrefabIndex, scale, damageMultiplier, Vector3.zero, new Quaternion(), 1) { }
 
 	public AttachedWeaponInfo(int weaponPrefabIndex, float scale, float damageMultiplier, Vector3 localPosition, Quaternion localRotation, int parentRigidBodyIndex){
 		this.weaponPrefabIndex = weaponPrefabIndex;
