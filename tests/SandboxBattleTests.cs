@@ -125,6 +125,28 @@ public class SandboxBattleTests : GameTest
         Assert.Empty(exceptions);
     }
 
+    // Gore as the settings screen saved it: the bites spray blood and drop it on the ground only while it is on.
+    [Theory]
+    [InlineData(1)]
+    [InlineData(0)]
+    public void BitesShowBloodOnlyWithGoreOn(int gore)
+    {
+        PlayerPrefs.SetInt("GORE_KEY", gore);
+        open();
+        IAnimal spider = place(UnitPrefabs.SABRE_TOOTHED_SPIDER, 1, new Vector3(0f, 0f, 0f));
+        IAnimal piranha = place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, 2.5f));
+        startBattle();
+        ClawHook jaw = ((Piranha)piranha).jawBite;
+        Battlefield.touch(jaw, Battlefield.flesh(spider));
+        Battlefield.touch(((SaberToothedSpider)spider).venomInjector, Battlefield.flesh(piranha));
+        Engine.RunSeconds(1f);
+
+        Assert.True(spider.getDamageProcessor().getHealth() < 500f);
+        Assert.Equal(gore == 1, jaw.blood.blood.isPlaying);
+        Assert.Equal(gore == 1, Object.FindObjectsOfType<Transform>().Any(t => t.name.StartsWith("BloodDrop")));
+        Assert.Empty(exceptions);
+    }
+
     [Fact]
     public void ThePlayerLosesWhenHisArmyIsGone()
     {

@@ -316,9 +316,9 @@ public partial class SandboxScene
         gun.bulletGroundSplashPrefab = effectPrefab("Maze/BulletGroundSplash");
         gun.bulletHardSurfaceSplashPrefab = effectPrefab("Maze/BulletHardSurfaceSplash");
         fpsWeapon.gunScript = gun;
-        fpsWeapon.smallBloodExplosion = bloodExplosionPrefab("Maze/SmallBloodExplosion");
-        fpsWeapon.mediumBloodExplosion = bloodExplosionPrefab("Maze/MediumBloodExplosion");
-        fpsWeapon.bigBloodExplosion = bloodExplosionPrefab("Maze/BigBloodExplosion");
+        fpsWeapon.smallBloodExplosion = UnitPrefabs.bloodSplashEffect("Maze/SmallBloodExplosion");
+        fpsWeapon.mediumBloodExplosion = UnitPrefabs.bloodSplashEffect("Maze/MediumBloodExplosion");
+        fpsWeapon.bigBloodExplosion = UnitPrefabs.bloodSplashEffect("Maze/BigBloodExplosion");
 
         fpsWeapon.handgun = gunModel("Handgun", out fpsWeapon.handGunShootSound, out fpsWeapon.handgunShootFlash);
         fpsWeapon.shotgun = gunModel("Shotgun", out fpsWeapon.shotgunShootSound, out fpsWeapon.shotgunShootFlash);
@@ -370,19 +370,6 @@ public partial class SandboxScene
         GameObject effect = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
         Resources.Register(path, effect);
         effect.AddComponent<ParticleSystem>();
-        return effect;
-    }
-
-    static GameObject bloodExplosionPrefab(string path)
-    {
-        GameObject effect = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-        Resources.Register(path, effect);
-        GameObject splash = child("BloodSplash", effect.transform);
-        BloodSplash bloodSplash = splash.AddComponent<BloodSplash>();
-        bloodSplash.blood = splash.AddComponent<ParticleSystem>();
-        BloodSplashControl control = effect.AddComponent<BloodSplashControl>();
-        control.bloodSplash = bloodSplash;
-        control.stopTime = 1f;
         return effect;
     }
 }

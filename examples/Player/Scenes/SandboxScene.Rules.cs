@@ -140,9 +140,7 @@ public partial class SandboxScene
         Resources.Register("Unit Creator/Piercer", piercerObject);
         GameObject piercerBlade = inactive("PiercerBlade", piercerObject.transform);
         PiercerScript piercerScript = piercerBlade.AddComponent<PiercerScript>();
-        GameObject splash = child("BloodSplash", piercerObject.transform);
-        BloodSplash bloodSplash = splash.AddComponent<BloodSplash>();
-        bloodSplash.blood = splash.AddComponent<ParticleSystem>();
+        BloodSplash bloodSplash = UnitPrefabs.bloodSplash(piercerObject.transform, null);
         GameObject deleteCollider = child("DeleteCollider", piercerObject.transform);
         deleteCollider.layer = ATTACHED_WEAPON_LAYER;
         deleteCollider.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);

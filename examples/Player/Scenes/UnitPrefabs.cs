@@ -11,7 +11,7 @@ using UnityEngine.AI;
 // What a scene gives the units: ground beneath them (a ground unit without it counts as falling and its AI waits), an
 // AudioManager for their sounds (the spider's attack), and a SandboxMainScript handed to their Pathfinding (read at death).
 // The scene's other unit prefabs (SandboxScene's CommandoBo and GenericHuman) are built with the same parts and wiring.
-public static class UnitPrefabs
+public static partial class UnitPrefabs
 {
     public const int PIRANHA = 147;
     public const int SABRE_TOOTHED_SPIDER = 44;
@@ -35,6 +35,7 @@ public static class UnitPrefabs
     public static void Register()
     {
         if (piranha != null && spider != null) return;
+        registerBlood();
         piranha = buildPiranha();
         spider = buildSpider();
     }
@@ -87,6 +88,7 @@ public static class UnitPrefabs
         jawBite.maxPierceTime = 2f;
         jawBite.minTimeBetweenPiercing = 0.5f;
         jawBite.maximumBiteForce = 2000f;
+        jawBite.blood = bloodSplash(jaw.transform, r);
 
         GameObject taker1 = damageTaker("DamageTaker", trunk.transform, new Vector3(0.4f, 0.5f, 0.6f), root);
         GameObject taker2 = damageTaker("DamageTaker", head.transform, new Vector3(0.3f, 0.4f, 0.3f), root);
@@ -178,6 +180,7 @@ public static class UnitPrefabs
         injector.minPierceTime = 1f;
         injector.maxPierceTime = 1.5f;
         injector.venomReloadTime = 3f;
+        injector.blood = bloodSplash(fangsTrigger.transform, r);
         Transform pullPosition = part("PullPosition", fangs.transform, new Vector3(0f, 0f, 0.3f)).transform;
 
         GameObject taker1 = damageTaker("DamageTaker", torso.transform, new Vector3(1f, 0.6f, 1f), root);
