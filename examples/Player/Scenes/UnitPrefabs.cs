@@ -10,14 +10,18 @@ using UnityEngine.AI;
 // damage are on FLESH_LAYER, and the collider of its IAnimalInfo, which the mouse picks, is on ANIMAL_LAYER.
 // What a scene gives the units: ground beneath them (a ground unit without it counts as falling and its AI waits), an
 // AudioManager for their sounds (the spider's attack), and a SandboxMainScript handed to their Pathfinding (read at death).
-// The scene's other unit prefabs (SandboxScene's CommandoBo and GenericHuman) are built with the same parts and wiring.
+// The scene's other unit prefabs (SandboxScene's CommandoBo and GenericHuman, and one species of each other family in
+// UnitPrefabs.*.cs) are built with the same parts and wiring.
 public static partial class UnitPrefabs
 {
     public const int PIRANHA = 147;
     public const int SABRE_TOOTHED_SPIDER = 44;
 
-    // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman), in the palette's order.
-    public static readonly int[] PALETTE = { SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA };
+    // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman, the other families'), in the
+    // palette's order.
+    public static readonly int[] PALETTE = { SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA,
+        SALTWATER_CROCODILE,
+    };
 
     public const int GROUND_LAYER = 11;
     public const int BLOCK_LAYER = 12;
@@ -38,6 +42,7 @@ public static partial class UnitPrefabs
         registerBlood();
         piranha = buildPiranha();
         spider = buildSpider();
+        registerCrocodile();
     }
 
     public static string pathOf(int prefabIndex)

@@ -1,0 +1,58 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Every family of units fights in the sandbox: two units of a family, of two teams, placed within reach the player's
+// way, find each other once the battle starts, and one's attack lands on the other.
+public class UnitFamiliesTests : GameTest
+{
+    public UnitFamiliesTests()
+    {
+        ResetBattleStatics();
+    }
+
+    [Theory]
+    [InlineData(UnitPrefabs.SALTWATER_CROCODILE)]
+    public void TwoUnitsOfTheFamilyFindEachOtherAndOnesAttackLands(int prefabIndex)
+    {
+        open();
+        IAnimal attacker = place(prefabIndex, 1, new Vector3(0f, 0f, 0f));
+        IAnimal victim = place(prefabIndex, 2, new Vector3(0f, 0f, 3f));
+        startBattle();
+        Engine.RunSeconds(1f);
+        Assert.Same(victim, attacker.enemySearcher.getClosestEnemy().getAnimalScript());
+        Assert.Same(attacker, victim.enemySearcher.getClosestEnemy().getAnimalScript());
+        Assert.Equal(AIMode.FIGHT, attacker.getCurrentAIMode());
+
+        float health = victim.getDamageProcessor().getHealth();
+        strike(attacker, victim);
+        Engine.RunSeconds(1f);
+        Assert.True(victim.getDamageProcessor().getHealth() < health);
+        Assert.Empty(exceptions);
+    }
+
+    // The physics engine's part where the attacker's weapons reach the victim's flesh (its first DamageTaker): a bite or
+    // a blade, a trigger of its own, is entered by the flesh; a striking limb (a DamageInflicter) enters the flesh's
+    // trigger at the speed of its swing. A weapon whose collider is off reaches nothing.
+    static void strike(IAnimal attacker, IAnimal victim)
+    {
+        Collider flesh = Battlefield.flesh(victim);
+        foreach (Collider weapon in attacker.GetComponentsInChildren<Collider>())
+        {
+            if (!weapon.enabled) continue;
+            if (weapon.GetComponent<DamageInflicter>() != null)
+            {
+                weapon.attachedRigidbody.velocity = new Vector3(0f, 0f, 5f);
+                Battlefield.touch(flesh.GetComponent<DamageTaker>(), weapon);
+            }
+            else if (weapon.isTrigger && weapon.GetComponent<DamageTaker>() == null)
+            {
+                foreach (MonoBehaviour script in weapon.GetComponents<MonoBehaviour>())
+                {
+                    if (script.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) != null)
+                        Battlefield.touch(script, flesh);
+                }
+            }
+        }
+    }
+}
