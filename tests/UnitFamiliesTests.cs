@@ -13,6 +13,8 @@ public class UnitFamiliesTests : GameTest
 
     [Theory]
     [InlineData(UnitPrefabs.SALTWATER_CROCODILE)]
+    [InlineData(UnitPrefabs.MINOTAUR_NEW)]
+    [InlineData(UnitPrefabs.BERSERKER_GORILLA)]
     public void TwoUnitsOfTheFamilyFindEachOtherAndOnesAttackLands(int prefabIndex)
     {
         open();

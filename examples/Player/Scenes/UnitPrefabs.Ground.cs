@@ -4,23 +4,31 @@ using UnityEngine;
 // One ground unit of each family that had none, built as the piranha and the spider are: the species' script with its
 // companions, wired as the prefab wires them, a ragdoll of the bones its scripts name, and the common parts (UnitPrefabs).
 //   Saltwater crocodile (38, Dinosaur): bites with a ClawHook on its jaw and shakes what it holds.
+//   MinotaurNew (111, GenericAnimal): swings an axe (SwordOnHand) and charges light enemies with two horns (ClawHooks).
+//   Berserker gorilla (12, Primates): punches with its fists.
+// A fist, chest or horn is a DamageInflicter: a limb whose hit deals damage by its speed. The minotaur's damage
+// override scales its limbs and axe by the sandbox's attack multiplier; GenericRammerDamageOverride scales the others'.
 // Gore: a bite or a blade that draws blood while gore is on (GameSettings.isGoreOn) sprays it from a BloodSplash, which
 // drops blood on the ground beneath (BLOOD_DROP_PATH, a blank placeholder effect).
 public static partial class UnitPrefabs
 {
     public const int SALTWATER_CROCODILE = 38;
+    public const int MINOTAUR_NEW = 111;
+    public const int BERSERKER_GORILLA = 12;
 
     public const string BLOOD_DROP_PATH = "Effects/BloodDrop";
+    public const string BLOOD_SPLASH_PATH = "Effects/BloodSplash";
 
-    static GameObject bloodDrop;
+    static GameObject bloodDrop, bloodSplashPrefab;
 
     // ---- gore
 
-    // The blood that falls on the ground: a blank placeholder.
+    // The blood that falls on the ground (a blank placeholder), and the splash a blade's hit spawns at the wound.
     static void registerBlood()
     {
         bloodDrop = new GameObject("BloodDrop");
         Resources.Register(BLOOD_DROP_PATH, bloodDrop);
+        bloodSplashPrefab = bloodSplashEffect(BLOOD_SPLASH_PATH);
     }
 
     // A splash spawned at a wound that a blade or a bullet hits: BloodSplashControl starts its flow and stops it.
@@ -129,6 +137,172 @@ public static partial class UnitPrefabs
         crocodile.jawBite = jawBite;
     }
 
+    // ---- MinotaurNew
+
+    static void registerMinotaur()
+    {
+        GameObject root = new GameObject("MinotaurNew");
+        Resources.Register("Animals/MinotaurNew", root);
+        Transform r = root.transform;
+
+        Skeleton s = new Skeleton(r);
+        s.bone("lowerSpine", new Vector3(0f, 1.1f, 0f), 60f);
+        s.bone("upperSpine", new Vector3(0f, 1.6f, 0f), 50f, "lowerSpine");
+        s.bone("neck", new Vector3(0f, 2.1f, 0.1f), 10f, "upperSpine");
+        s.bipedLimbs(new[] { "tibia", "fibula", "foot", "foot" }, new[] { "upperArm", "lowerArm", "palm" }, 0.85f, 1.7f, 4f);
+        Rigidbody palmR = s["palmR"];
+
+        // The axe in the right hand.
+        GameObject axe = part("Axe", palmR.transform, new Vector3(0f, -0.2f, 0.3f));
+        trigger(axe, new Vector3(0.2f, 0.6f, 0.4f));
+        SwordOnHand axeBlade = axe.AddComponent<SwordOnHand>();
+        axeBlade.rigBody = palmR;
+        axeBlade.hitDamage = 60f;
+        axeBlade.hitSound1 = clip("AxeHit1");
+        axeBlade.hitSound2 = clip("AxeHit2");
+        axeBlade.hitSound3 = clip("AxeHit3");
+        axeBlade.bloodOn = true;
+        axeBlade.bloodSplashPrefab = bloodSplashPrefab;
+        axe.AddComponent<SwordOnHandTriggerDetector>().swordOnHand = axeBlade;
+
+        // The horns it charges with (their colliders on only while charging), and the limbs that strike.
+        ClawHook horn1 = horn("HornL", s["neck"], root, -0.15f), horn2 = horn("HornR", s["neck"], root, 0.15f);
+        DamageInflicter[] limbs = s.inflicters(root, 1f, "palmL", "palmR", "footL", "footR", "footL2", "footR2");
+
+        GameObject[] takers = s.damageTakers(root, new Vector3(0.5f, 0.5f, 0.4f), "lowerSpine", "upperSpine", "neck");
+        Animator headAnimator = s.animator("Head"), legsAnimator = s.animator("Legs"), armsAnimator = s.animator("Arms");
+
+        MinotaurNew minotaur = root.AddComponent<MinotaurNew>();
+        axeBlade.animalScript = minotaur;
+        UnitParts parts = commonParts(root, s["lowerSpine"].transform, new PartsLayout
+        {
+            infoSize = new Vector3(1f, 2.4f, 0.6f), agentSpeed = 6f, minDistance = 2f, statsHeight = 2.8f, teamColoursHeight = 2.6f,
+        });
+
+        MinotaurNewInfo info = parts.infoObject.AddComponent<MinotaurNewInfo>();
+        info.animalScriptObject = root;
+        numbered(info, "position", s.firstBones(15));
+
+        MinotaurNewRigidBodyControl bodies = root.AddComponent<MinotaurNewRigidBodyControl>();
+        Skeleton.wire(bodies, "{0}RigidBody", s.bodies);
+        bodies.rigidBodyForExplosionForce = s["lowerSpine"];
+        MinotaurNewJointAngleCopy angleCopy = root.AddComponent<MinotaurNewJointAngleCopy>();
+        s.wireAngleCopy(angleCopy);
+        MinotaurNewJointStrengthControl jointStrength = root.AddComponent<MinotaurNewJointStrengthControl>();
+        jointStrength.joints = angleCopy;
+        MinotaurNewDamageOverride damageOverride = root.AddComponent<MinotaurNewDamageOverride>();
+        numbered(damageOverride, "damageInflicter", limbs);
+        damageOverride.axe = axeBlade;
+
+        MinotaurNewDamageProcessor processor = root.AddComponent<MinotaurNewDamageProcessor>();
+        wireProcessor(processor, root, parts, BloodType.RED_BLOOD);
+        processor.rigidBodyControl = bodies;
+        processor.jointAngleCopy = angleCopy;
+        processor.jointStrengthControl = jointStrength;
+        processor.piercer1 = horn1.gameObject;
+        processor.piercer2 = horn2.gameObject;
+        processor.legsAnimator = legsAnimator;
+        processor.armsAnimator = armsAnimator;
+        processor.headAnimator = headAnimator;
+        numbered(processor, "damageTaker", takers);
+
+        wireAnimal(minotaur, parts, info, bodies, processor);
+        minotaur.headAnimator = headAnimator;
+        minotaur.legsAnimator = legsAnimator;
+        minotaur.armsAnimator = armsAnimator;
+        minotaur.mainRigidBody = s["lowerSpine"];
+        minotaur.lowerSpineRigidBody = s["lowerSpine"];
+        minotaur.upperSpineRigidBody = s["upperSpine"];
+        minotaur.footLRigiBody = s["footL"];
+        minotaur.footRRigiBody = s["footR"];
+        minotaur.palmRRigiBody = palmR;
+        minotaur.palmRPullPos = part("PullPosition", palmR.transform, new Vector3(0f, -0.1f, 0f)).transform;
+        minotaur.jointStrengthControl = jointStrength;
+        minotaur.damageInflicter = axeBlade;
+        minotaur.piercer1 = horn1;
+        minotaur.piercer2 = horn2;
+        minotaur.piercer1Coll = horn1.GetComponent<Collider>();
+        minotaur.piercer2Coll = horn2.GetComponent<Collider>();
+    }
+
+    // A horn on the minotaur's head: a piercing trigger, off until it charges.
+    static ClawHook horn(string name, Rigidbody head, GameObject root, float side)
+    {
+        GameObject go = part(name, head.transform, new Vector3(side, 0.3f, 0.2f));
+        trigger(go, new Vector3(0.1f, 0.1f, 0.4f));
+        go.GetComponent<Collider>().enabled = false;
+        ClawHook hook = go.AddComponent<ClawHook>();
+        hook.animalScriptObject = root;
+        hook.piercerRigidBody = head;
+        hook.damagePerSecond = 100f;
+        hook.minPierceTime = 0.5f;
+        hook.maxPierceTime = 1f;
+        hook.minTimeBetweenPiercing = 1f;
+        hook.maximumBiteForce = 5000f;
+        hook.blood = bloodSplash(go.transform, root.transform);
+        return hook;
+    }
+
+    // ---- Berserker gorilla
+
+    static void registerGorilla()
+    {
+        GameObject root = new GameObject("BerserkerGorilla");
+        Resources.Register("Animals/BerserkerGorilla", root);
+        Transform r = root.transform;
+
+        Skeleton s = new Skeleton(r);
+        s.bone("lowerSpine", new Vector3(0f, 0.9f, 0f), 60f);
+        s.bone("upperSpine", new Vector3(0f, 1.3f, 0f), 60f, "lowerSpine");
+        s.bone("head", new Vector3(0f, 1.7f, 0.1f), 10f, "upperSpine");
+        s.bipedLimbs(new[] { "tibia", "fibula", "foot" }, new[] { "upperArm", "lowerArm" }, 0.65f, 1.35f, 5f);
+
+        DamageInflicter[] fists = s.inflicters(root, 3f, "lowerArmL", "lowerArmR");
+        GameObject[] takers = s.damageTakers(root, new Vector3(0.6f, 0.5f, 0.4f), "lowerSpine", "upperSpine", "head");
+        Animator headAnimator = s.animator("Head"), legsAnimator = s.animator("Legs"), armsAnimator = s.animator("Arms");
+
+        BerserkerGorilla gorilla = root.AddComponent<BerserkerGorilla>();
+        UnitParts parts = commonParts(root, s["lowerSpine"].transform, new PartsLayout
+        {
+            infoSize = new Vector3(1f, 1.8f, 0.8f), agentSpeed = 6f, minDistance = 2f, statsHeight = 2.2f,
+        });
+
+        BerserkerGorillaInfo info = parts.infoObject.AddComponent<BerserkerGorillaInfo>();
+        info.animalScriptObject = root;
+        numbered(info, "position", s.firstBones(5));
+
+        PrimatesRigidBodyControl bodies = root.AddComponent<PrimatesRigidBodyControl>();
+        Skeleton.wire(bodies, "{0}RigidBody", s.bodies);
+        bodies.rigidBodyForExplosionForce = s["upperSpine"];
+        JointAngleCopyPrimates angleCopy = root.AddComponent<JointAngleCopyPrimates>();
+        s.wireAngleCopy(angleCopy);
+        BerserkerGorillaJointStrengthControl jointStrength = root.AddComponent<BerserkerGorillaJointStrengthControl>();
+        jointStrength.joints = angleCopy;
+        GorillaAudio audio = root.AddComponent<GorillaAudio>();
+        numbered(audio, "attackSound", clips("GorillaAttack", 6));
+        numbered(root.AddComponent<GenericRammerDamageOverride>(), "damageInflicter", fists);
+
+        BerserkerGorillaDamageProcessor processor = root.AddComponent<BerserkerGorillaDamageProcessor>();
+        wireProcessor(processor, root, parts, BloodType.RED_BLOOD);
+        processor.primatesRigidBodyControl = bodies;
+        processor.jointAngleCopy = angleCopy;
+        processor.jointStrengthControl = jointStrength;
+        processor.legsAnimator = legsAnimator;
+        processor.armsAnimator = armsAnimator;
+        processor.headAnimator = headAnimator;
+        numbered(processor, "damageTaker", takers);
+
+        wireAnimal(gorilla, parts, info, bodies, processor);
+        gorilla.headAnimator = headAnimator;
+        gorilla.legsAnimator = legsAnimator;
+        gorilla.armsAnimator = armsAnimator;
+        gorilla.headRigidBody = s["head"];
+        gorilla.lowerSpineRigidBody = s["lowerSpine"];
+        gorilla.upperSpineRigidBody = s["upperSpine"];
+        gorilla.jointStrengthControl = jointStrength;
+        gorilla.gorillaAudio = audio;
+    }
+
     // ---- a ragdoll of named bones
 
     // The bones a species' scripts name, each a body under the root, jointed to the bone it hangs from, with the reference
@@ -188,6 +362,17 @@ public static partial class UnitPrefabs
             }
         }
 
+        // Two legs under the lower spine and two arms from the upper spine (tibiaL ..., upperArmL ...).
+        public void bipedLimbs(string[] legNames, string[] armNames, float hipHeight, float shoulderHeight, float mass)
+        {
+            foreach (string side in new[] { "L", "R" })
+            {
+                float x = side == "L" ? -1f : 1f;
+                limb("", legNames, side, new Vector3(0.2f * x, hipHeight, 0f), hipHeight / legNames.Length, mass, "lowerSpine");
+                limb("", armNames, side, new Vector3(0.45f * x, shoulderHeight, 0f), 0.3f, mass, "upperSpine");
+            }
+        }
+
         // The animated model's part an animator plays.
         public Animator animator(string name)
         {
@@ -203,6 +388,21 @@ public static partial class UnitPrefabs
         public GameObject[] damageTakers(GameObject processorObject, Vector3 size, params string[] names)
         {
             return System.Array.ConvertAll(names, n => damageTaker("DamageTaker", bodies[n].transform, size, processorObject));
+        }
+
+        // Limbs that strike: a collider on the bone, tagged as the enemy's DamageTakers look for it.
+        public DamageInflicter[] inflicters(GameObject animal, float damageMultiplier, params string[] names)
+        {
+            return System.Array.ConvertAll(names, n =>
+            {
+                GameObject go = part("DamageInflicter", bodies[n].transform, Vector3.zero);
+                go.tag = "DamageInflictor";
+                go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+                DamageInflicter inflicter = go.AddComponent<DamageInflicter>();
+                inflicter.animalScriptObject = animal;
+                inflicter.damageMultiplier = damageMultiplier;
+                return inflicter;
+            });
         }
 
         // The angle copy's joints and their references (backTibiaL, backTibiaLRef...).

@@ -20,7 +20,7 @@ public static partial class UnitPrefabs
     // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman, the other families'), in the
     // palette's order.
     public static readonly int[] PALETTE = { SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA,
-        SALTWATER_CROCODILE,
+        SALTWATER_CROCODILE, MINOTAUR_NEW, BERSERKER_GORILLA,
     };
 
     public const int GROUND_LAYER = 11;
@@ -43,6 +43,8 @@ public static partial class UnitPrefabs
         piranha = buildPiranha();
         spider = buildSpider();
         registerCrocodile();
+        registerMinotaur();
+        registerGorilla();
     }
 
     public static string pathOf(int prefabIndex)
