@@ -15,6 +15,8 @@ public class UnitFamiliesTests : GameTest
     [InlineData(UnitPrefabs.SALTWATER_CROCODILE)]
     [InlineData(UnitPrefabs.MINOTAUR_NEW)]
     [InlineData(UnitPrefabs.BERSERKER_GORILLA)]
+    [InlineData(UnitPrefabs.QUADRIPED_BASE)]
+    [InlineData(UnitPrefabs.WATER_BUFFALO)]
     public void TwoUnitsOfTheFamilyFindEachOtherAndOnesAttackLands(int prefabIndex)
     {
         open();

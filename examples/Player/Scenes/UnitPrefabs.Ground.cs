@@ -6,6 +6,8 @@ using UnityEngine;
 //   Saltwater crocodile (38, Dinosaur): bites with a ClawHook on its jaw and shakes what it holds.
 //   MinotaurNew (111, GenericAnimal): swings an axe (SwordOnHand) and charges light enemies with two horns (ClawHooks).
 //   Berserker gorilla (12, Primates): punches with its fists.
+//   QuadripedBase1 (100, BaseAnimal): the generic quadruped, which rams with its chest.
+//   Water buffalo (5, Quadripeds): butts with its horns.
 // A fist, chest or horn is a DamageInflicter: a limb whose hit deals damage by its speed. The minotaur's damage
 // override scales its limbs and axe by the sandbox's attack multiplier; GenericRammerDamageOverride scales the others'.
 // Gore: a bite or a blade that draws blood while gore is on (GameSettings.isGoreOn) sprays it from a BloodSplash, which
@@ -15,6 +17,8 @@ public static partial class UnitPrefabs
     public const int SALTWATER_CROCODILE = 38;
     public const int MINOTAUR_NEW = 111;
     public const int BERSERKER_GORILLA = 12;
+    public const int QUADRIPED_BASE = 100;
+    public const int WATER_BUFFALO = 5;
 
     public const string BLOOD_DROP_PATH = "Effects/BloodDrop";
     public const string BLOOD_SPLASH_PATH = "Effects/BloodSplash";
@@ -301,6 +305,153 @@ public static partial class UnitPrefabs
         gorilla.upperSpineRigidBody = s["upperSpine"];
         gorilla.jointStrengthControl = jointStrength;
         gorilla.gorillaAudio = audio;
+    }
+
+    // ---- QuadripedBase1: BaseAnimal's tunables set on the prefab
+
+    static void registerQuadripedBase()
+    {
+        GameObject root = new GameObject("QuadripedBase1");
+        Resources.Register("Animals/QuadripedBase1", root);
+        Transform r = root.transform;
+
+        Skeleton s = new Skeleton(r);
+        s.bone("backSpine", new Vector3(0f, 0.8f, -0.4f), 80f);
+        s.bone("frontSpine", new Vector3(0f, 0.8f, 0.4f), 80f, "backSpine");
+        s.quadrupedLegs(new[] { "Tibia", "Fibula", "Foot" }, 0.4f, 0.7f, 5f);
+
+        DamageInflicter[] chest = s.inflicters(root, 2f, "frontSpine");
+        GameObject[] takers = s.damageTakers(root, new Vector3(0.6f, 0.5f, 0.8f), "backSpine", "frontSpine");
+        Animator backLegsAnimator = s.animator("BackLegs"), frontLegsAnimator = s.animator("FrontLegs");
+
+        QuadripedBase animal = root.AddComponent<QuadripedBase>();
+        UnitParts parts = commonParts(root, s["frontSpine"].transform, new PartsLayout());
+
+        QuadripedBaseInfo info = parts.infoObject.AddComponent<QuadripedBaseInfo>();
+        info.animalScriptObject = root;
+        numbered(info, "position", takers);
+
+        QuadripedBaseRigidBodyControl bodies = root.AddComponent<QuadripedBaseRigidBodyControl>();
+        Skeleton.wire(bodies, "{0}", s.bodies);
+        bodies.rigidBodyForExplosionForce = s["frontSpine"];
+        QuadripedBaseJointAngleCopy angleCopy = root.AddComponent<QuadripedBaseJointAngleCopy>();
+        s.wireAngleCopy(angleCopy);
+        numbered(root.AddComponent<GenericRammerDamageOverride>(), "damageInflicter", chest);
+
+        QuadripedBaseDamageProcessor processor = root.AddComponent<QuadripedBaseDamageProcessor>();
+        wireProcessor(processor, root, parts, BloodType.RED_BLOOD);
+        processor.defaultInitHealth = 300f;
+        processor.rigidBodyControl = bodies;
+        processor.jointAngleCopy = angleCopy;
+        processor.backLegsAnimator = backLegsAnimator;
+        processor.frontLegsAnimator = frontLegsAnimator;
+        numbered(processor, "damageTaker", takers);
+
+        wireAnimal(animal, parts, info, bodies, processor);
+        animal.mainRigidBody = s["frontSpine"];
+        animal.directioner = part("Directioner", r, Vector3.zero).transform;
+        animal.prefabIndex = QUADRIPED_BASE;
+        animal.price = 10f;
+        animal.offGroundHeight = 3f;
+        animal.finalDestinationSeparation = 1f;
+        animal.wonderDistanceMin = 3f;
+        animal.wonderDistanceMax = 6f;
+        animal.attackDistance = 2f;
+        animal.circlingDistance = 10f;
+        animal.fleeDistance = 10f;
+        animal.fleeBuffer = 5f;
+        animal.fallDamage = true;
+        animal.mainRigidBodyStrengthCollider = part("StrengthCollider", s["frontSpine"].transform, Vector3.zero).transform;
+        animal.backLegsAnimator = backLegsAnimator;
+        animal.frontLegsAnimator = frontLegsAnimator;
+        animal.rigidBodyControl = bodies;
+        animal.jointAngleCopy = angleCopy;
+        animal.runSpeed = 8f;
+        animal.runForce = 800f;
+        animal.runBalanceForce = 200f;
+        animal.forwardBalancingForce = 500f;
+        animal.sidewaysBalancingForce = 500f;
+        animal.walkTurningForce = 300f;
+        animal.runTurningForce = 600f;
+        animal.walkTurningSpeed = 3f;
+        animal.runTurningSpeed = 5f;
+        animal.getUpForce = 1000f;
+        animal.walkAnimSpeed = 1f;
+        animal.runAnimSpeed = 2f;
+    }
+
+    // ---- Water buffalo: a Quadripeds unit, whose spines lie with their forward axis up and drive along -right
+
+    static void registerWaterBuffalo()
+    {
+        GameObject root = new GameObject("WaterBuffalo");
+        Resources.Register("Animals/WaterBuffaloNew", root);
+        Transform r = root.transform;
+
+        Skeleton s = new Skeleton(r);
+        Rigidbody back = s.bone("backSpine", new Vector3(0f, 1f, -0.5f), 200f);
+        Rigidbody front = s.bone("frontSpine", new Vector3(0f, 1f, 0.5f), 200f, "backSpine");
+        back.transform.rotation = front.transform.rotation = Quaternion.LookRotation(Vector3.up, Vector3.left);
+        s.bone("neck", new Vector3(0f, 1.2f, 1f), 30f, "frontSpine");
+        s.bone("head", new Vector3(0f, 1.1f, 1.4f), 40f, "neck");
+        s.quadrupedLegs(new[] { "Tibia", "Fibula" }, 0.5f, 0.7f, 10f);
+
+        DamageInflicter[] horns = s.inflicters(root, 2f, "head");
+        GameObject[] takers = s.damageTakers(root, new Vector3(0.8f, 0.8f, 1f), "backSpine", "frontSpine", "head");
+        Animator headAnimator = s.animator("Head"), backLegsAnimator = s.animator("BackLegs"), frontLegsAnimator = s.animator("FrontLegs");
+
+        WaterBuffalo buffalo = root.AddComponent<WaterBuffalo>();
+        UnitParts parts = commonParts(root, back.transform, new PartsLayout { infoSize = new Vector3(2f, 1f, 1.2f), statsHeight = 2.2f });
+
+        WaterBuffaloInfo info = parts.infoObject.AddComponent<WaterBuffaloInfo>();
+        info.animalScriptObject = root;
+        numbered(info, "position", s.firstBones(9));
+
+        QuadripedRigidBodyControl bodies = root.AddComponent<QuadripedRigidBodyControl>();
+        Skeleton.wire(bodies, "{0}RigidBody", s.bodies);
+        bodies.tibiaLBackRigidBody = s["backTibiaL"];
+        bodies.fibulaLBackRigidBody = s["backFibulaL"];
+        bodies.tibiaRBackRigidBody = s["backTibiaR"];
+        bodies.fibulaRBackRigidBody = s["backFibulaR"];
+        bodies.tibiaLFrontRigidBody = s["frontTibiaL"];
+        bodies.fibulaLFrontRigidBody = s["frontFibulaL"];
+        bodies.tibiaRFrontRigidBody = s["frontTibiaR"];
+        bodies.fibulaRFrontRigidBody = s["frontFibulaR"];
+        bodies.rigidBodyForExplosionForce = back;
+        JointAngleCopy angleCopy = root.AddComponent<JointAngleCopy>();
+        s.wireAngleCopy(angleCopy);
+        WaterBuffaloJointStrengthControl jointStrength = root.AddComponent<WaterBuffaloJointStrengthControl>();
+        Skeleton.wire(jointStrength, "{0}", s.joints);
+        WaterBuffaloAudio audio = root.AddComponent<WaterBuffaloAudio>();
+        numbered(audio, "idleSound", clips("BuffaloIdle", 7));
+        numbered(audio, "attackSound", clips("BuffaloAttack", 7));
+        numbered(root.AddComponent<GenericRammerDamageOverride>(), "damageInflicter", horns);
+
+        WaterBuffaloDamageProcessor processor = root.AddComponent<WaterBuffaloDamageProcessor>();
+        wireProcessor(processor, root, parts, BloodType.RED_BLOOD);
+        processor.rigidBodyControl = bodies;
+        processor.jointAngleCopy = angleCopy;
+        processor.jointStrengthControl = jointStrength;
+        processor.backSpineFallCOG = part("FallCOG", back.transform, Vector3.zero).transform;
+        processor.frontSpineFallCOG = part("FallCOG", front.transform, Vector3.zero).transform;
+        processor.headAnimator = headAnimator;
+        processor.backLegsAnimator = backLegsAnimator;
+        processor.frontLegsAnimator = frontLegsAnimator;
+        numbered(processor, "damageTaker", takers);
+
+        wireAnimal(buffalo, parts, info, bodies, processor);
+        buffalo.headAnimator = headAnimator;
+        buffalo.backLegsAnimator = backLegsAnimator;
+        buffalo.frontLegsAnimator = frontLegsAnimator;
+        buffalo.backSpineRigidBody = back;
+        buffalo.frontSpineRigidBody = front;
+        buffalo.frontRef = part("FrontRef", r, new Vector3(0f, 1f, 1.5f)).transform;
+        buffalo.backSpineNormalCOG = part("NormalCOG", back.transform, Vector3.zero).transform;
+        buffalo.frontSpineNormalCOG = part("NormalCOG", front.transform, Vector3.zero).transform;
+        buffalo.backSpineRunCOG = part("RunCOG", back.transform, Vector3.zero).transform;
+        buffalo.frontSpineRunCOG = part("RunCOG", front.transform, Vector3.zero).transform;
+        buffalo.jointStrengthControl = jointStrength;
+        buffalo.waterBuffaloAudio = audio;
     }
 
     // ---- a ragdoll of named bones

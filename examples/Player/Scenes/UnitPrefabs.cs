@@ -20,7 +20,7 @@ public static partial class UnitPrefabs
     // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman, the other families'), in the
     // palette's order.
     public static readonly int[] PALETTE = { SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA,
-        SALTWATER_CROCODILE, MINOTAUR_NEW, BERSERKER_GORILLA,
+        SALTWATER_CROCODILE, MINOTAUR_NEW, BERSERKER_GORILLA, QUADRIPED_BASE, WATER_BUFFALO,
     };
 
     public const int GROUND_LAYER = 11;
@@ -45,6 +45,8 @@ public static partial class UnitPrefabs
         registerCrocodile();
         registerMinotaur();
         registerGorilla();
+        registerQuadripedBase();
+        registerWaterBuffalo();
     }
 
     public static string pathOf(int prefabIndex)
