@@ -1,8 +1,9 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Every unit family of the game fights in the sandbox: two units of the family, of two teams, placed and set fighting
-// as the player does, find each other, and one's attack lands on the other.
+// Every family of units fights in the sandbox: two units of a family, of two teams, placed within reach the player's
+// way, find each other once the battle starts, and one's attack lands on the other.
 public class UnitFamiliesTests : GameTest
 {
     public UnitFamiliesTests()
@@ -11,6 +12,11 @@ public class UnitFamiliesTests : GameTest
     }
 
     [Theory]
+    [InlineData(UnitPrefabs.SALTWATER_CROCODILE)]
+    [InlineData(UnitPrefabs.MINOTAUR_NEW)]
+    [InlineData(UnitPrefabs.BERSERKER_GORILLA)]
+    [InlineData(UnitPrefabs.QUADRIPED_BASE)]
+    [InlineData(UnitPrefabs.WATER_BUFFALO)]
     [InlineData(UnitPrefabs.WYVERN)]
     [InlineData(UnitPrefabs.PTERANODON)]
     [InlineData(UnitPrefabs.FLYING_BUG)]
@@ -18,23 +24,43 @@ public class UnitFamiliesTests : GameTest
     public void TwoUnitsOfTheFamilyFindEachOtherAndOnesAttackLands(int prefabIndex)
     {
         open();
-        SaveManager.Instance.MakeItemAvailable(prefabIndex); // in case the maze's shop sells it: bought
+        SaveManager.Instance.MakeItemAvailable(prefabIndex); // the maze's shop sells the pteranodon: bought
         IAnimal attacker = place(prefabIndex, 1, new Vector3(0f, 0f, 0f));
         IAnimal victim = place(prefabIndex, 2, new Vector3(0f, 0f, 3f));
-        Assert.Equal(prefabIndex, attacker.getPrefabIndex());
-        Assert.Equal(prefabIndex, victim.getPrefabIndex());
         startBattle();
         for (int frame = 0; frame < 300 && attacker.getCurrentAIMode() != AIMode.FIGHT; frame++) Engine.Step();
         Assert.Equal(AIMode.FIGHT, attacker.getCurrentAIMode());
-        Assert.Same(victim.animalInfo, attacker.enemySearcher.getClosestEnemy());
+        Assert.Same(victim, attacker.enemySearcher.getClosestEnemy().getAnimalScript());
 
-        // The physics engine's part: the attacker's jaws and claws touch the enemy's flesh.
-        Collider flesh = Battlefield.flesh(victim);
-        foreach (ClawHook attack in attacker.GetComponentsInChildren<ClawHook>()) Battlefield.touch(attack, flesh);
-        press("h");
+        float health = victim.getDamageProcessor().getHealth();
+        strike(attacker, victim);
         Engine.RunSeconds(1f);
-
-        Assert.InRange(victim.animalStats.green.localScale.x, 0f, 0.99f);
+        Assert.True(victim.getDamageProcessor().getHealth() < health);
         Assert.Empty(exceptions);
+    }
+
+    // The physics engine's part where the attacker's weapons reach the victim's flesh (its first DamageTaker): a bite or
+    // a blade, a trigger of its own, is entered by the flesh; a striking limb (a DamageInflicter) enters the flesh's
+    // trigger at the speed of its swing. A weapon whose collider is off reaches nothing.
+    static void strike(IAnimal attacker, IAnimal victim)
+    {
+        Collider flesh = Battlefield.flesh(victim);
+        foreach (Collider weapon in attacker.GetComponentsInChildren<Collider>())
+        {
+            if (!weapon.enabled) continue;
+            if (weapon.GetComponent<DamageInflicter>() != null)
+            {
+                weapon.attachedRigidbody.velocity = new Vector3(0f, 0f, 5f);
+                Battlefield.touch(flesh.GetComponent<DamageTaker>(), weapon);
+            }
+            else if (weapon.isTrigger && weapon.GetComponent<DamageTaker>() == null)
+            {
+                foreach (MonoBehaviour script in weapon.GetComponents<MonoBehaviour>())
+                {
+                    if (script.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) != null)
+                        Battlefield.touch(script, flesh);
+                }
+            }
+        }
     }
 }

@@ -10,16 +10,19 @@ using UnityEngine.AI;
 // damage are on FLESH_LAYER, and the collider of its IAnimalInfo, which the mouse picks, is on ANIMAL_LAYER.
 // What a scene gives the units: ground beneath them (a ground unit without it counts as falling and its AI waits), an
 // AudioManager for their sounds (the spider's attack), and a SandboxMainScript handed to their Pathfinding (read at death).
-// The scene's other unit prefabs (SandboxScene's CommandoBo and GenericHuman) are built with the same parts and wiring.
+// The scene's other unit prefabs (SandboxScene's CommandoBo and GenericHuman, and one species of each other family in
+// UnitPrefabs.*.cs) are built with the same parts and wiring.
 public static partial class UnitPrefabs
 {
     public const int PIRANHA = 147;
     public const int SABRE_TOOTHED_SPIDER = 44;
 
-    // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman), in the palette's order.
+    // The units the scene has prefabs of (these, SandboxScene's CommandoBo and GenericHuman, the other families'), in the
+    // palette's order.
     public static readonly int[] PALETTE =
     {
         SandboxScene.COMMANDO_BO, SABRE_TOOTHED_SPIDER, SandboxScene.GENERIC_HUMAN, PIRANHA,
+        SALTWATER_CROCODILE, MINOTAUR_NEW, BERSERKER_GORILLA, QUADRIPED_BASE, WATER_BUFFALO,
         WYVERN, PTERANODON, FLYING_BUG, DRAGON_RIDE,
     };
 
@@ -39,8 +42,14 @@ public static partial class UnitPrefabs
     public static void Register()
     {
         if (piranha != null && spider != null) return;
+        registerBlood();
         piranha = buildPiranha();
         spider = buildSpider();
+        registerCrocodile();
+        registerMinotaur();
+        registerGorilla();
+        registerQuadripedBase();
+        registerWaterBuffalo();
         buildWyvern();
         buildPteranodon();
         buildFlyingBug();
@@ -95,6 +104,7 @@ public static partial class UnitPrefabs
         jawBite.maxPierceTime = 2f;
         jawBite.minTimeBetweenPiercing = 0.5f;
         jawBite.maximumBiteForce = 2000f;
+        jawBite.blood = bloodSplash(jaw.transform, r);
 
         GameObject taker1 = damageTaker("DamageTaker", trunk.transform, new Vector3(0.4f, 0.5f, 0.6f), root);
         GameObject taker2 = damageTaker("DamageTaker", head.transform, new Vector3(0.3f, 0.4f, 0.3f), root);
@@ -186,6 +196,7 @@ public static partial class UnitPrefabs
         injector.minPierceTime = 1f;
         injector.maxPierceTime = 1.5f;
         injector.venomReloadTime = 3f;
+        injector.blood = bloodSplash(fangsTrigger.transform, r);
         Transform pullPosition = part("PullPosition", fangs.transform, new Vector3(0f, 0f, 0.3f)).transform;
 
         GameObject taker1 = damageTaker("DamageTaker", torso.transform, new Vector3(1f, 0.6f, 1f), root);
