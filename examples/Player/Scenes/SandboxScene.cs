@@ -97,7 +97,8 @@ public partial class SandboxScene
     public GameObject lockGuide;
 
     // Placing units.
-    public static readonly string[] SPAWNER_ANIMALS = { "Commando Bo", "Saber Toothed Spider", "Piranha" };
+    public static readonly string[] SPAWNER_ANIMALS = { "Commando Bo", "Saber Toothed Spider", "Piranha", "Saltwater Crocodile",
+        "Minotaur", "Berserker Gorilla", "Water Buffalo", "Wyvern", "Pteranodon", "Buzzhook" };
     public UnitPlacer unitPlacer;
     public UnitPropertiesPopUp unitPropertiesPopUp;
     public SpawnerPropertiesBox spawnerProperties;
