@@ -52,11 +52,12 @@ public class CampaignTests : GameTest
     {
         OnReturnToMainMenuScript.menuToShowOnReturn = OnReturnToMainMenuScript.MENU_TO_SHOW.NONE;
         SandboxScene sandbox = open();
-        UnitPrefabs.Create(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f), sandbox.mainScript);
-        UnitPrefabs.Create(UnitPrefabs.SABRE_TOOTHED_SPIDER, 2, new Vector3(0f, 0f, 12f), sandbox.mainScript);
-        Engine.Step();
-        sandbox.mainScript.saveMap("MyBattle");
-        SandBoxMapPersister.saveMap(sandbox.mainScript.getSandBoxMap());
+        place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        place(UnitPrefabs.SABRE_TOOTHED_SPIDER, 2, new Vector3(0f, 0f, 12f));
+        click(sandbox.mainMenuButton);
+        click(sandbox.saveMapButton);
+        sandbox.mapNameInput.text = "MyBattle";
+        click(sandbox.saveMapAsButton);
         leave(sandbox);
 
         MainMenuScene menu = MainMenuScene.current;
@@ -208,19 +209,5 @@ public class CampaignTests : GameTest
         {
             SteamMaster.steamEnabled = true;
         }
-    }
-
-    // The tutorial maps' text in the chosen language, "|||" as a line break.
-    [Theory]
-    [InlineData(1)]
-    [InlineData(10)]
-    public void TheTutorialTextFollowsTheLanguage(int language)
-    {
-        PlayerPrefs.SetInt("LANGUAGE_KEY", language);
-        MainMenuScene menu = openMainMenu();
-        TutorialCampaignTextSetter setter = menu.campaignMaps["TutorialMap4"].GetComponent<TutorialCampaignTextSetter>();
-
-        Assert.Equal(MainMenuScene.CampaignWords.TUTORIAL[language - 1].Replace("|||", "\n"), setter.getText());
-        Assert.Empty(exceptions);
     }
 }

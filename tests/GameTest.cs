@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("STREAMING_ASSETS_PATH", Path.Combine(dataDir, "streaming"));
         Debug.printToConsole = false;
         Engine.Reset();
+        ResetBattleStatics();
     }
 
     public void Dispose()
@@ -212,6 +213,25 @@ public abstract class GameTest : IDisposable
     {
         click(scene.startBattleButton);
         Engine.RunSeconds(0.3f); // the landscape after 0.1 s, the units' AI after another 0.1 s
+    }
+
+    // ---- the physics engine's part
+
+    // A trigger touches another collider: the OnTriggerEnter of the trigger's scripts.
+    public static void touch(Component trigger, Collider other)
+    {
+        foreach (MonoBehaviour script in trigger.GetComponents<MonoBehaviour>())
+        {
+            System.Reflection.MethodInfo enter = script.GetType().GetMethod("OnTriggerEnter",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+            if (enter != null) enter.Invoke(script, new object[] { other });
+        }
+    }
+
+    // The collider of a unit's first body part that takes damage.
+    public static Collider flesh(IAnimal animal)
+    {
+        return animal.GetComponentInChildren<DamageTaker>().GetComponent<Collider>();
     }
 
     // Where the mouse picks a unit.

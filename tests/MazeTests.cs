@@ -43,11 +43,7 @@ public class MazeTests : GameTest, IDisposable
     // The physics engine's part: the player's capsule (its WeaponCollector) touches a trigger.
     static void touch(Component trigger, GenericFPS player)
     {
-        foreach (MonoBehaviour script in trigger.GetComponents<MonoBehaviour>())
-        {
-            MethodInfo enter = script.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            if (enter != null) enter.Invoke(script, new object[] { player.weaponCollector.GetComponent<Collider>() });
-        }
+        touch(trigger, player.weaponCollector.GetComponent<Collider>());
     }
 
     static SaveFile savedFile()

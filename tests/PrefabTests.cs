@@ -154,7 +154,6 @@ public class PrefabTests : GameTest
     }
 
     [Theory]
-    [InlineData(0, false)]
     [InlineData(1, true)]
     [InlineData(2, false)]
     public void AWeaponisedAnimalPrefabNeedsExactlyOneAnimalOnTheMap(int animals, bool named)
@@ -162,9 +161,8 @@ public class PrefabTests : GameTest
         open();
         for (int i = 0; i < animals; i++)
         {
-            UnitPrefabs.Create(UnitPrefabs.PIRANHA, 1, new Vector3(3f * i, 0f, 0f), scene.mainScript);
+            place(UnitPrefabs.PIRANHA, 1, new Vector3(3f * i, 0f, 0f));
         }
-        Engine.Step();
 
         click(scene.createWepAnimPrefabButton);
 

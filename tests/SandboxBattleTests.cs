@@ -8,11 +8,6 @@ using Xunit;
 // Starting, watching and ending a sandbox battle, and the rules that decide it.
 public class SandboxBattleTests : GameTest
 {
-    public SandboxBattleTests()
-    {
-        ResetBattleStatics();
-    }
-
     // Places a unit as GameTest.place does, then the pointer leaves the placing area.
     new IAnimal place(int prefabIndex, int team, Vector3 where)
     {
@@ -39,12 +34,12 @@ public class SandboxBattleTests : GameTest
     {
         ClawHook jaw = ((Piranha)piranha).jawBite;
         VenomInjector fangs = ((SaberToothedSpider)spider).venomInjector;
-        Collider spiderBody = Battlefield.flesh(spider), piranhaBody = Battlefield.flesh(piranha);
+        Collider spiderBody = flesh(spider), piranhaBody = flesh(piranha);
         for (int frame = 0; frame < 1200 && spider.isAlive() && piranha.isAlive(); frame++)
         {
             Engine.Step();
-            if (piranha.isAlive() && piranha.getCurrentAIMode() == AIMode.FIGHT && !jaw.isPiercing()) Battlefield.touch(jaw, spiderBody);
-            if (spider.isAlive() && spider.getCurrentActivityMode() == ActivityMode.ATTACK && !fangs.isItPiercing()) Battlefield.touch(fangs, piranhaBody);
+            if (piranha.isAlive() && piranha.getCurrentAIMode() == AIMode.FIGHT && !jaw.isPiercing()) touch(jaw, spiderBody);
+            if (spider.isAlive() && spider.getCurrentActivityMode() == ActivityMode.ATTACK && !fangs.isItPiercing()) touch(fangs, piranhaBody);
         }
     }
 
@@ -140,8 +135,8 @@ public class SandboxBattleTests : GameTest
         IAnimal piranha = place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, 2.5f));
         startBattle();
         ClawHook jaw = ((Piranha)piranha).jawBite;
-        Battlefield.touch(jaw, Battlefield.flesh(spider));
-        Battlefield.touch(((SaberToothedSpider)spider).venomInjector, Battlefield.flesh(piranha));
+        touch(jaw, flesh(spider));
+        touch(((SaberToothedSpider)spider).venomInjector, flesh(piranha));
         Engine.RunSeconds(1f);
 
         Assert.True(spider.getDamageProcessor().getHealth() < 500f);
@@ -204,7 +199,7 @@ public class SandboxBattleTests : GameTest
 
         // The physics engine's part: the unit reaches the flag and enters its trigger.
         CaptureTheFlag flag = scene.buildingBlockItems.GetComponentInChildren<CaptureTheFlag>();
-        Battlefield.touch(flag, mine.animalInfo.GetComponent<Collider>());
+        touch(flag, mine.animalInfo.GetComponent<Collider>());
         Engine.RunSeconds(3f);
 
         Assert.True(scene.victoryPopUpSandBox.activeSelf);

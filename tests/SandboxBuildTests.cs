@@ -9,12 +9,6 @@ using Xunit;
 public class SandboxBuildTests : GameTest
 {
     // The spawners and the flag as a fresh process has them.
-    public SandboxBuildTests()
-    {
-        Spawner.spawners.Clear();
-        SandboxVictoryChecker.capturedTheFlag = false;
-    }
-
     [Fact]
     public void BlocksStackOnEachOtherStayStaticAndMoveWithTheGizmo()
     {
@@ -141,10 +135,9 @@ public class SandboxBuildTests : GameTest
         place(scene.spawnerIcon, 2, new Vector3(4f, 0f, 0f));
         Spawner spawner = scene.buildingBlockItems.GetComponentInChildren<Spawner>();
         spawner.GetComponent<BuildingBlock>().enableBlock();
-        IAnimal visitor = UnitPrefabs.Create(UnitPrefabs.PIRANHA, visitorTeam, new Vector3(4f, 0f, 1f), scene.mainScript);
-        Engine.Step();
+        IAnimal visitor = place(UnitPrefabs.PIRANHA, visitorTeam, new Vector3(4f, 0f, 3f));
 
-        Battlefield.touch(spawner.GetComponentInChildren<SpawnerDeactivator>(), visitor.animalInfo.GetComponent<Collider>()); // it walks in
+        touch(spawner.GetComponentInChildren<SpawnerDeactivator>(), visitor.animalInfo.GetComponent<Collider>()); // it walks in
 
         Assert.Equal(stillProducing, spawner.isSpawnerStillProducing());
         Assert.Empty(exceptions);
@@ -159,10 +152,9 @@ public class SandboxBuildTests : GameTest
         place(scene.captureFlagIcon, 1, new Vector3(6f, 0f, 0f));
         BuildingBlock flag = scene.buildingBlockItems.GetComponentInChildren<BuildingBlock>();
         Assert.Contains("CaptureFlag", flag.name);
-        IAnimal animal = UnitPrefabs.Create(UnitPrefabs.PIRANHA, team, new Vector3(6f, 0f, 0f), scene.mainScript);
-        Engine.Step();
+        IAnimal animal = place(UnitPrefabs.PIRANHA, team, new Vector3(6f, 0f, 2f));
 
-        Battlefield.touch(flag.GetComponentInChildren<CaptureTheFlag>(), animal.animalInfo.GetComponent<Collider>()); // it walks in
+        touch(flag.GetComponentInChildren<CaptureTheFlag>(), animal.animalInfo.GetComponent<Collider>()); // it walks in
 
         Assert.Equal(captured, SandboxVictoryChecker.capturedTheFlag);
         Assert.Empty(exceptions);

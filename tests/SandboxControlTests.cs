@@ -7,11 +7,6 @@ using Xunit;
 // unit properties and team colours shown by their keys.
 public class SandboxControlTests : GameTest
 {
-    public SandboxControlTests()
-    {
-        ResetBattleStatics();
-    }
-
     // A mouse click (button 0 left, 1 right) on a point of the world outside the placing area, and a frame after it.
     void clickInBattle(Vector3 where, int button = 0)
     {

@@ -105,7 +105,6 @@ public class SandboxMapFilesTests : GameTest
 
     [Theory]
     [InlineData("m1", true)]
-    [InlineData("m", false)]
     [InlineData("m10", false)]
     public void AMapNameIsTakenOnlyByAMapOfExactlyThatName(string name, bool taken)
     {

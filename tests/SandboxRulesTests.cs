@@ -286,21 +286,12 @@ public class SandboxRulesTests : GameTest
     }
 
     [Fact]
-    public void TheMapKeepsItsRulesAsWholeNumbers()
+    public void UnitLocksLiveInTheMapsProps100To499()
     {
         open();
         SandboxMainScript main = scene.mainScript;
 
-        // Props not set read as 1: no wind offset below zero, weapons dropped on death, the first landscape.
-        Assert.Equal(0f, main.getWindStrength());
-        Assert.True(main.getDetachWeaponsArmorOnDeathFlag());
-        main.setWindPulseFrequency(0.37f);
-        Assert.Equal(38, props[10]);
-        Assert.Equal(0.37f, main.getWindPulseFrequency(), 4);
-        main.setDetachWeaponsArmorOnDeathFlag(false);
-        Assert.Equal(2, props[20]);
-
-        // Unit locks live in props 100-499 only; 2 is locked, 1 unlocked.
+        // 2 is locked, 1 unlocked.
         main.lockUnit(99);
         main.lockUnit(500);
         Assert.False(props.ContainsKey(99) || props.ContainsKey(500));

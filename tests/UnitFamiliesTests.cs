@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -6,11 +5,6 @@ using Xunit;
 // way, find each other once the battle starts, and one's attack lands on the other.
 public class UnitFamiliesTests : GameTest
 {
-    public UnitFamiliesTests()
-    {
-        ResetBattleStatics();
-    }
-
     [Theory]
     [InlineData(UnitPrefabs.SALTWATER_CROCODILE)]
     [InlineData(UnitPrefabs.MINOTAUR_NEW)]
@@ -44,22 +38,18 @@ public class UnitFamiliesTests : GameTest
     // trigger at the speed of its swing. A weapon whose collider is off reaches nothing.
     static void strike(IAnimal attacker, IAnimal victim)
     {
-        Collider flesh = Battlefield.flesh(victim);
+        Collider body = flesh(victim);
         foreach (Collider weapon in attacker.GetComponentsInChildren<Collider>())
         {
             if (!weapon.enabled) continue;
             if (weapon.GetComponent<DamageInflicter>() != null)
             {
                 weapon.attachedRigidbody.velocity = new Vector3(0f, 0f, 5f);
-                Battlefield.touch(flesh.GetComponent<DamageTaker>(), weapon);
+                touch(body, weapon);
             }
             else if (weapon.isTrigger && weapon.GetComponent<DamageTaker>() == null)
             {
-                foreach (MonoBehaviour script in weapon.GetComponents<MonoBehaviour>())
-                {
-                    if (script.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) != null)
-                        Battlefield.touch(script, flesh);
-                }
+                touch(weapon, body);
             }
         }
     }

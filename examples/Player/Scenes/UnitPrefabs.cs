@@ -56,30 +56,6 @@ public static partial class UnitPrefabs
         buildDragonRide();
     }
 
-    public static string pathOf(int prefabIndex)
-    {
-        if (prefabIndex == PIRANHA) return PIRANHA_PATH;
-        if (prefabIndex == SABRE_TOOTHED_SPIDER) return SABRE_TOOTHED_SPIDER_PATH;
-        return null;
-    }
-
-    // Places a unit as UnitPlacer does: the prefab's copy, its team, AI off until the battle starts, the sandbox's main
-    // script for its pathfinding (the death code reads the map's rules through it), its mass, and the default AI mode.
-    public static IAnimal Create(int prefabIndex, int team, Vector3 position, SandboxMainScript mainScript)
-    {
-        Register();
-        GameObject unit = Object.Instantiate(Resources.Load<GameObject>(pathOf(prefabIndex)), position, Quaternion.identity);
-        IAnimal animal = unit.GetComponent<IAnimal>();
-        animal.setTeam(team);
-        animal.turnOffAI();
-        animal.pathFindingScript.setMainScript(mainScript);
-        animal.rigidBodyControlScript.init();
-        AnimalPropsOverride props = unit.GetComponent<AnimalPropsOverride>();
-        props.forceInit();
-        props.setAIMode(0);
-        return animal;
-    }
-
     // ---- Piranha
 
     static GameObject buildPiranha()
