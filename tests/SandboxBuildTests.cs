@@ -133,9 +133,9 @@ public class SandboxBuildTests : GameTest
         pick(scene.spawnerProperties.animalInput, "Piranha");
         scene.spawnerProperties.canBeDeactivated.isOn = canBeDeactivated;
         place(scene.spawnerIcon, 2, new Vector3(4f, 0f, 0f));
+        IAnimal visitor = place(UnitPrefabs.PIRANHA, visitorTeam, new Vector3(4f, 0f, 3f));
         Spawner spawner = scene.buildingBlockItems.GetComponentInChildren<Spawner>();
         spawner.GetComponent<BuildingBlock>().enableBlock();
-        IAnimal visitor = place(UnitPrefabs.PIRANHA, visitorTeam, new Vector3(4f, 0f, 3f));
 
         touch(spawner.GetComponentInChildren<SpawnerDeactivator>(), visitor.animalInfo.GetComponent<Collider>()); // it walks in
 
