@@ -14,7 +14,6 @@
 //   Engine.frameDeltaTime     real seconds per frame (default 1/60); game time advances by it times Time.timeScale.
 //   Engine.Run(frames)        Step() that many times, stopping early once Application.Quit() has been called.
 //   Engine.RunSeconds(s)      Run() for s seconds of frames (s / frameDeltaTime frames, rounded up).
-//   Engine.inFrame            true while Step() runs.
 // Scene objects come from SceneManager.sceneLoaded handlers; prefabs from Resources.Register.
 // An exception thrown by a script's message, coroutine or Invoke is logged (Debug.LogException) and the frame goes on.
 using System;
@@ -28,7 +27,7 @@ namespace UnityEngine
     public static class Engine
     {
         public static float frameDeltaTime = 1f / 60f;
-        public static bool inFrame { get; private set; }
+        static bool inFrame;
 
         const int MaxFixedStepsPerFrame = 1000;
         const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -94,7 +93,6 @@ namespace UnityEngine
             {
                 Time.frameCount++;
                 Time.unscaledDeltaTime = frameDeltaTime;
-                Time.unscaledNow += frameDeltaTime;
                 Time.frameDelta = frameDeltaTime * Time.timeScale;
                 Time.frameTime += Time.frameDelta;
                 RunStarts();

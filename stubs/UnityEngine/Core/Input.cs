@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static bool GetKey(string name) { return held.Contains(Norm(name)); }

@@ -18,7 +18,6 @@ namespace UnityEngine
             set { if (this is Component c && !ReferenceEquals(c.go, null)) c.go.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() { return id; }
         internal static int NewId() { return ++nextId; }
 
         // Destroy waits for the end of the frame (or for the given delay in game time).

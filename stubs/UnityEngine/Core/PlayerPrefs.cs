@@ -27,9 +27,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
-        public static void DeleteKey(string key) { Load(); if (values.Remove(key)) Save(); }
-        public static void DeleteAll() { Load(); values.Clear(); Save(); }
-
         public static void Save()
         {
             Load();

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double frameTime, fixedTimeNow, unscaledNow, levelLoadTime;
+        internal static double frameTime, fixedTimeNow, levelLoadTime;
         internal static float frameDelta;
         internal static bool inFixedStep;
         internal static double now { get { return inFixedStep ? fixedTimeNow : frameTime; } }
@@ -14,13 +14,12 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float timeSinceLevelLoad { get { return (float)(now - levelLoadTime); } }
-        public static float unscaledTime { get { return (float)unscaledNow; } }
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
-            frameTime = fixedTimeNow = unscaledNow = levelLoadTime = 0;
+            frameTime = fixedTimeNow = levelLoadTime = 0;
             frameDelta = 0f;
             inFixedStep = false;
             fixedDeltaTime = 0.02f;

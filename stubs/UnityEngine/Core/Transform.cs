@@ -50,8 +50,6 @@ namespace UnityEngine
             if (!ReferenceEquals(go, null)) Engine.RefreshTree(go);
         }
 
-        public int GetSiblingIndex() { return ReferenceEquals(parentTransform, null) ? 0 : parentTransform.children.IndexOf(this); }
-
         public void SetSiblingIndex(int index)
         {
             if (ReferenceEquals(parentTransform, null)) return;

@@ -38,8 +38,6 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(currentState, normalizedTime); }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-
-        public bool GetBool(string name) { bool value; return bools.TryGetValue(name, out value) && value; }
     }
 
     public struct AnimatorStateInfo
