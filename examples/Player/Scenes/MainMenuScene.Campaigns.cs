@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The main menu's campaigns, the player's own battles and the Steam achievements, in their plainest form:
 // - the campaigns menu, one button per campaign; each campaign menu holds its map buttons (InitiateSandBoxCampaignBattle,
@@ -43,8 +44,8 @@ public partial class MainMenuScene
     partial void buildCampaigns()
     {
         Transform root = canvas.transform;
-        commandoBoCampaign = node("CommandoBoCampaign", root, false);
-        sandboxBattlesCampaign = node("SandboxBattlesCampaign", root, false);
+        commandoBoCampaign = inactive("CommandoBoCampaign", root);
+        sandboxBattlesCampaign = inactive("SandboxBattlesCampaign", root);
 
         tutorial = campaign<TutorialCampaign>(tutorialCampaign, "TutorialMap", 1, 10,
             OnReturnToMainMenuScript.MENU_TO_SHOW.TUTORIAL_CAMPAIGN);
@@ -84,7 +85,7 @@ public partial class MainMenuScene
         campaignsBackButton = transition(campaignsMenu.transform, "BackButton", null, mainPart, campaignsMenu);
         buildUserBattles();
 
-        GameObject steam = node("SteamMaster", root);
+        GameObject steam = child("SteamMaster", root);
         steamManager = steam.AddComponent<SteamManager>();
         steamManager.enabled = false;
         steamMaster = steam.AddComponent<SteamMaster>();
@@ -117,7 +118,7 @@ public partial class MainMenuScene
     InitiateSandBoxCampaignBattle campaignMap(Transform menu, string name, string victoryKey,
         OnReturnToMainMenuScript.MENU_TO_SHOW returnTo)
     {
-        GameObject go = node(name, menu);
+        GameObject go = child(name, menu);
         go.AddComponent<Image>();
         go.AddComponent<Animator>();
         text(go.transform, "Text").text = name.Replace("Map", "");
@@ -141,7 +142,7 @@ public partial class MainMenuScene
         userBattleNames = new Text[9];
         for (int i = 0; i < 9; i++)
         {
-            GameObject plate = node("Map" + (i + 1), customBattlesMenu.transform);
+            GameObject plate = child("Map" + (i + 1), customBattlesMenu.transform);
             userBattleNames[i] = text(plate.transform, "Name");
             userBattleButtons[i] = plate.AddComponent<InitiateSandBoxCustomBattle>();
             userBattleButtons[i].click = click;
@@ -154,11 +155,11 @@ public partial class MainMenuScene
         }
         userBattlesPageInfo = text(customBattlesMenu.transform, "PageInfo");
         userBattles.pageInfo = userBattlesPageInfo;
-        userBattlesNextPage = node("NextPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
+        userBattlesNextPage = child("NextPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
         userBattlesNextPage.buttonPingAtCam = buttonPing;
         userBattlesNextPage.loadSandBoxMapManager = userBattles;
         userBattlesNextPage.nextPage = true;
-        userBattlesPreviousPage = node("PreviousPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
+        userBattlesPreviousPage = child("PreviousPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
         userBattlesPreviousPage.buttonPingAtCam = buttonPing;
         userBattlesPreviousPage.loadSandBoxMapManager = userBattles;
         userBattlesPreviousPage.nextPage = false;

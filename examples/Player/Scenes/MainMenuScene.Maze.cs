@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The main menu's FPS maze challenge, in its plainest form:
 // - a "Challenge" button in the main part opens challengePart (MainMenu.Start also opens it on the way back from the
@@ -29,19 +30,19 @@ public partial class MainMenuScene
         challengeButton = transition(mainPart.transform, "ChallengeButton", null, challengePart);
         challengeBackButton = transition(challengePart.transform, "BackButton", null, mainPart, challengePart);
 
-        GameObject popUp = node("MazePopUp", challengePart.transform, false);
+        GameObject popUp = inactive("MazePopUp", challengePart.transform);
         mazeCoinsText = text(popUp.transform, "TotalMazeCoins");
-        notEnoughCoinPopUp = node("NotEnoughCoinPopUp", popUp.transform, false);
+        notEnoughCoinPopUp = inactive("NotEnoughCoinPopUp", popUp.transform);
         transition(notEnoughCoinPopUp.transform, "OKButton", null, null, notEnoughCoinPopUp);
-        mazeAnimalDisplayParent = node("Animals", popUp.transform).transform;
+        mazeAnimalDisplayParent = child("Animals", popUp.transform).transform;
 
-        GameObject template = node("MazeAnimalDisplay", popUp.transform, false);
+        GameObject template = inactive("MazeAnimalDisplay", popUp.transform);
         template.AddComponent<RectTransform>();
         mazeAnimalDisplayTemplate = template.AddComponent<MazeAnimalDisplay>();
-        mazeAnimalDisplayTemplate.ExchangeBtn = node("ExchangeBtn", template.transform);
+        mazeAnimalDisplayTemplate.ExchangeBtn = child("ExchangeBtn", template.transform);
         mazeAnimalDisplayTemplate.ExchangeBtn.AddComponent<Button>().onClick.AddListener(mazeAnimalDisplayTemplate.Exchange);
-        mazeAnimalDisplayTemplate.OwnBtn = node("OwnBtn", template.transform, false);
-        mazeAnimalDisplayTemplate.AnimalIcon = node("AnimalIcon", template.transform).AddComponent<Image>();
+        mazeAnimalDisplayTemplate.OwnBtn = inactive("OwnBtn", template.transform);
+        mazeAnimalDisplayTemplate.AnimalIcon = child("AnimalIcon", template.transform).AddComponent<Image>();
         mazeAnimalDisplayTemplate.NeedCoinTxt = text(template.transform, "NeedCoin");
 
         mazePopUp = popUp.AddComponent<MazePopUp>();
@@ -55,12 +56,12 @@ public partial class MainMenuScene
         pteranodon.NeedCoin = MAZE_SKIN_PRICE;
         mazePopUp.ExchangeAnimalInfo = new AnimalIDAndSprite[] { pteranodon };
 
-        GameObject manager = node("FPSMazeBattleManage", canvas.transform);
+        GameObject manager = child("FPSMazeBattleManage", canvas.transform);
         fpsMazeBattleManage = manager.AddComponent<FPSMazeBattleManage>();
         setSerialized(fpsMazeBattleManage, "isSandbox", false);
         setSerialized(fpsMazeBattleManage, "loadingScreen", loadingScreen);
 
-        mazeBattleButton = node("BattleButton", popUp.transform).AddComponent<Button>();
+        mazeBattleButton = child("BattleButton", popUp.transform).AddComponent<Button>();
         mazeBattleButton.onClick.AddListener(mazePopUp.Battle);
         popUp.SetActive(true);
     }

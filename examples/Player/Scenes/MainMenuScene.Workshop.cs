@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The main menu's community battles, in their plainest form: the community battles menu holds CommunityMapsManager,
 // which lists the maps of the subscribed Steam Workshop items (WorkshopDownloader) on 9 plates, 9 a page, with the
@@ -19,7 +20,7 @@ public partial class MainMenuScene
 
     partial void buildWorkshop()
     {
-        GameObject list = node("CommunityMaps", communityBattlesMenu.transform, false);
+        GameObject list = inactive("CommunityMaps", communityBattlesMenu.transform);
         communityMaps = list.AddComponent<CommunityMapsManager>();
         communityMaps.buttonPingAtCam = buttonPing;
         communityMaps.parentPopUp = communityBattlesMenu;
@@ -35,9 +36,9 @@ public partial class MainMenuScene
         for (int i = 0; i < 9; i++)
         {
             int plate = i;
-            communityMapPlates[i] = node("Map" + (i + 1), list.transform);
+            communityMapPlates[i] = child("Map" + (i + 1), list.transform);
             communityMapNames[i] = text(communityMapPlates[i].transform, "Name");
-            communityMapImages[i] = node("Image", communityMapPlates[i].transform).AddComponent<RawImage>();
+            communityMapImages[i] = child("Image", communityMapPlates[i].transform).AddComponent<RawImage>();
             communityMapPlayButtons[i] = communityMapPlates[i].AddComponent<Button>();
             communityMapPlayButtons[i].onClick.AddListener(() => communityMaps.loadMapAsCustomMap(plate));
             typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(communityMaps, communityMapPlates[i]);
@@ -46,13 +47,13 @@ public partial class MainMenuScene
         }
         communityMapsPageInfo = text(list.transform, "PageInfo");
         communityMaps.pageInfo = communityMapsPageInfo;
-        noSubscriptionsMessage = node("NoSubscriptionsMessage", list.transform, false);
+        noSubscriptionsMessage = inactive("NoSubscriptionsMessage", list.transform);
         communityMaps.noSubsMessage = noSubscriptionsMessage;
-        communityMapsNextPage = node("NextPage", list.transform).AddComponent<Button>();
+        communityMapsNextPage = child("NextPage", list.transform).AddComponent<Button>();
         communityMapsNextPage.onClick.AddListener(communityMaps.loadNextPage);
-        communityMapsPreviousPage = node("PreviousPage", list.transform).AddComponent<Button>();
+        communityMapsPreviousPage = child("PreviousPage", list.transform).AddComponent<Button>();
         communityMapsPreviousPage.onClick.AddListener(communityMaps.loadPreviousPage);
-        openSteamWorkshopButton = node("OpenSteamWorkshop", list.transform).AddComponent<Button>();
+        openSteamWorkshopButton = child("OpenSteamWorkshop", list.transform).AddComponent<Button>();
         openSteamWorkshopButton.onClick.AddListener(communityMaps.openSteamWorkshop);
         list.SetActive(true);
         communityBattlesBackButton = transition(communityBattlesMenu.transform, "BackButton", null, mainPart, communityBattlesMenu);

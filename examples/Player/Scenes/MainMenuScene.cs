@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "MainMenu" scene's objects. The canvas is built inactive, its fields wired, and then switched on, as a scene loads:
 // fields first, then Awake / OnEnable, then Start on the first frame.
@@ -79,11 +80,11 @@ public partial class MainMenuScene
         canvas = new GameObject("Canvas");
         canvas.SetActive(false);
         Transform root = canvas.transform;
-        buttonPing = node("ButtonPingAtCam", root).AddComponent<ButtonPingAtCam>();
+        buttonPing = child("ButtonPingAtCam", root).AddComponent<ButtonPingAtCam>();
         buttonPing.click = click;
         buttonPing.cameraPosition = cam.transform;
 
-        logo = node("Logo", root).AddComponent<RawImage>();
+        logo = child("Logo", root).AddComponent<RawImage>();
         TextureLanguage logoLanguage = logo.gameObject.AddComponent<TextureLanguage>();
         Texture2D[] logos = new Texture2D[10];
         for (int i = 0; i < 10; i++) { logos[i] = new Texture2D(1, 1); logos[i].name = "Logo_" + Words.CODES[i]; }
@@ -98,22 +99,22 @@ public partial class MainMenuScene
 
     void buildMainMenu(Transform root)
     {
-        phader = node("Phader", root).AddComponent<Animator>();
-        blocker = node("BlockerForAllButtons", root, false);
-        loadingScreen = node("LoadingScreen", root, false);
-        challengePart = node("ChallengePart", root, false);
+        phader = child("Phader", root).AddComponent<Animator>();
+        blocker = inactive("BlockerForAllButtons", root);
+        loadingScreen = inactive("LoadingScreen", root);
+        challengePart = inactive("ChallengePart", root);
 
-        campaignsMenu = node("CampaignsMenu", root, false);
-        customBattlesMenu = node("CustomBattlesMenu", root, false);
-        communityBattlesMenu = node("CommunityBattlesMenu", root, false);
-        tutorialCampaign = node("TutorialCampaign", root, false);
-        humanSalvationCampaign = node("HumanSalvationCampaign", root, false);
-        riseOfTheApesCampaign = node("RiseOfTheApesCampaign", root, false);
-        fpsMapsCampaign = node("FPSMapsCampaign", root, false);
-        fantasticBeastsCampaign = node("FantasticBeastsCampaign", root, false);
-        deadRisingCampaign = node("DeadRisingCampaign", root, false);
+        campaignsMenu = inactive("CampaignsMenu", root);
+        customBattlesMenu = inactive("CustomBattlesMenu", root);
+        communityBattlesMenu = inactive("CommunityBattlesMenu", root);
+        tutorialCampaign = inactive("TutorialCampaign", root);
+        humanSalvationCampaign = inactive("HumanSalvationCampaign", root);
+        riseOfTheApesCampaign = inactive("RiseOfTheApesCampaign", root);
+        fpsMapsCampaign = inactive("FPSMapsCampaign", root);
+        fantasticBeastsCampaign = inactive("FantasticBeastsCampaign", root);
+        deadRisingCampaign = inactive("DeadRisingCampaign", root);
 
-        GameObject menu = node("MainMenu", root);
+        GameObject menu = child("MainMenu", root);
         mainMenu = menu.AddComponent<MainMenu>();
         music = menu.AddComponent<AudioSource>();
         onReturnToMainMenu = menu.AddComponent<OnReturnToMainMenuScript>();
@@ -127,7 +128,7 @@ public partial class MainMenuScene
         onReturnToMainMenu.deadRisingCampaign = deadRisingCampaign;
 
         // The main part: shown by startMainMenu, its buttons staggered in by MainPart.
-        mainPart = node("MainPart", root, false);
+        mainPart = inactive("MainPart", root);
         MainPart part = mainPart.AddComponent<MainPart>();
         MoveUIOnEnable logoPlace = mainPart.AddComponent<MoveUIOnEnable>();
         logoPlace.uiItem = logo.transform;
@@ -159,24 +160,24 @@ public partial class MainMenuScene
 
     void buildUpdatePopUp(Transform root)
     {
-        GameObject summary = node("UpdateSummary", root);
+        GameObject summary = child("UpdateSummary", root);
         updateSummary = summary.AddComponent<UpdateSummaryScript>();
         updateSummary.updateKey = "UPDATE_SUMMARY_KEY";
-        updateSummary.updatePopUp = node("UpdatePopUp", summary.transform, false);
+        updateSummary.updatePopUp = inactive("UpdatePopUp", summary.transform);
         updateSummary.text = text(updateSummary.updatePopUp.transform, "Text");
         inLanguages(updateSummary, Words.WHATS_NEW);
-        TransitionButton2 close = node("CloseButton", updateSummary.updatePopUp.transform).AddComponent<TransitionButton2>();
+        TransitionButton2 close = child("CloseButton", updateSummary.updatePopUp.transform).AddComponent<TransitionButton2>();
         close.buttonPingAtCam = buttonPing;
         close.toDeactivate = updateSummary.updatePopUp;
     }
 
     void buildInfoBook(Transform root)
     {
-        infoBook = node("InfoBook", root, false).AddComponent<Book>();
-        infoButton = node("InfoButton", root).AddComponent<ActivateButton>();
+        infoBook = inactive("InfoBook", root).AddComponent<Book>();
+        infoButton = child("InfoButton", root).AddComponent<ActivateButton>();
         infoButton.buttonPingAtCam = buttonPing;
         infoButton.toActivate = infoBook.gameObject;
-        closeBookButton = node("CloseButton", infoBook.transform).AddComponent<TransitionButton2>();
+        closeBookButton = child("CloseButton", infoBook.transform).AddComponent<TransitionButton2>();
         closeBookButton.buttonPingAtCam = buttonPing;
         closeBookButton.toDeactivate = infoBook.gameObject;
 
@@ -184,12 +185,12 @@ public partial class MainMenuScene
         bookTabs = new BookPageSelect[tabs.Length];
         for (int i = 0; i < tabs.Length; i++)
         {
-            GameObject tab = node(tabs[i], infoBook.transform);
+            GameObject tab = child(tabs[i], infoBook.transform);
             bookTabs[i] = tab.AddComponent<BookPageSelect>();
             bookTabs[i].buttonPingAtCam = buttonPing;
             bookTabs[i].bookScript = infoBook;
             bookTabs[i].buttonAnimator = tab.AddComponent<Animator>();
-            bookTabs[i].page = node(tabs[i].Replace("Tab", "Page"), infoBook.transform, false);
+            bookTabs[i].page = inactive(tabs[i].Replace("Tab", "Page"), infoBook.transform);
         }
         infoBook.currentButtonAnimator = bookTabs[0].buttonAnimator;
         infoBook.currentPage = bookTabs[0].page;
@@ -197,50 +198,42 @@ public partial class MainMenuScene
         // The controls page leafs through its sheets.
         controlsBooklet = bookTabs[2].page.AddComponent<BookLet>();
         controlsBooklet.buttonPingAtCam = buttonPing;
-        controlsBooklet.pagesObject = node("Sheets", bookTabs[2].page.transform).transform;
-        for (int i = 1; i <= 4; i++) node("Sheet" + i, controlsBooklet.pagesObject);
+        controlsBooklet.pagesObject = child("Sheets", bookTabs[2].page.transform).transform;
+        for (int i = 1; i <= 4; i++) child("Sheet" + i, controlsBooklet.pagesObject);
         controlsBooklet.pageInfo = text(bookTabs[2].page.transform, "PageInfo");
-        bookletPageRight = node("PageRight", bookTabs[2].page.transform).AddComponent<Button>();
+        bookletPageRight = child("PageRight", bookTabs[2].page.transform).AddComponent<Button>();
         bookletPageRight.onClick.AddListener(controlsBooklet.pageRight);
-        bookletPageLeft = node("PageLeft", bookTabs[2].page.transform).AddComponent<Button>();
+        bookletPageLeft = child("PageLeft", bookTabs[2].page.transform).AddComponent<Button>();
         bookletPageLeft.onClick.AddListener(controlsBooklet.pageLeft);
 
         // The units page's title, a world text; the sandbox page's guide, a picture for each language.
-        unitsPageTitle = node("Title", bookTabs[0].page.transform).AddComponent<TextLanguageSet2>();
+        unitsPageTitle = child("Title", bookTabs[0].page.transform).AddComponent<TextLanguageSet2>();
         unitsPageTitle.gameObject.AddComponent<TextMesh>();
         inLanguages(unitsPageTitle, Words.UNITS);
-        sandboxGuide = node("Guide", bookTabs[1].page.transform).AddComponent<LabelLanguageSet>();
+        sandboxGuide = child("Guide", bookTabs[1].page.transform).AddComponent<LabelLanguageSet>();
         GameObject[] guides = new GameObject[10];
-        for (int i = 0; i < 10; i++) guides[i] = node("Guide_" + Words.CODES[i], sandboxGuide.transform);
+        for (int i = 0; i < 10; i++) guides[i] = child("Guide_" + Words.CODES[i], sandboxGuide.transform);
         inLanguages(sandboxGuide, guides);
 
-        creditsPanel = node("CreditsPanel", root, false);
-        creditsButton = node("CreditsButton", root).AddComponent<FirstClickOnSecondOff>();
+        creditsPanel = inactive("CreditsPanel", root);
+        creditsButton = child("CreditsButton", root).AddComponent<FirstClickOnSecondOff>();
         creditsButton.buttonPingAtCam = buttonPing;
         creditsButton.menu = creditsPanel;
-        creditsCloseArea = node("CloseArea", creditsPanel.transform).AddComponent<CloseOnHighlight>();
+        creditsCloseArea = child("CloseArea", creditsPanel.transform).AddComponent<CloseOnHighlight>();
         creditsCloseArea.toDeactivate = creditsPanel;
     }
 
     // ---- plain builders
 
-    internal static GameObject node(string name, Transform parent, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.SetActive(active);
-        return go;
-    }
-
     internal static Text text(Transform parent, string name)
     {
-        return node(name, parent).AddComponent<Text>();
+        return child(name, parent).AddComponent<Text>();
     }
 
     // A Text with its ten inspector strings (Words order: English first).
     internal static TextLanguageSet label(Transform parent, string[] words)
     {
-        GameObject go = node("Label", parent);
+        GameObject go = child("Label", parent);
         go.AddComponent<Text>();
         TextLanguageSet set = go.AddComponent<TextLanguageSet>();
         inLanguages(set, words);
@@ -256,7 +249,7 @@ public partial class MainMenuScene
 
     internal static GameObject button(Transform parent, string name, string[] words)
     {
-        GameObject go = node(name, parent);
+        GameObject go = child(name, parent);
         if (words != null) label(go.transform, words);
         return go;
     }

@@ -1,6 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "Sandbox" scene's battle parts, in their plainest form:
 // - starting a battle: StartBattleButton → StartSandBoxBattle, with its refusal pop-ups (no player army, no enemies, no
@@ -334,19 +335,19 @@ public partial class SandboxScene
         UnitPrefabs.joint(rightArm, upperSpine);
 
         // The animated model the joints copy, and the aiming references.
-        GameObject model = UnitPrefabs.part("Model", r, Vector3.zero);
-        Animator legsAnimator = UnitPrefabs.part("Legs", model.transform, Vector3.zero).AddComponent<Animator>();
-        Animator armsAnimator = UnitPrefabs.part("Arms", model.transform, Vector3.zero).AddComponent<Animator>();
-        Animator headAnimator = UnitPrefabs.part("HeadModel", model.transform, Vector3.zero).AddComponent<Animator>();
-        Transform spineRef = UnitPrefabs.part("SpineRef", model.transform, new Vector3(0f, 1.4f, 0f)).transform;
-        Transform headRef = UnitPrefabs.part("HeadRef", spineRef, new Vector3(0f, 0.4f, 0f)).transform;
-        Transform palmR = UnitPrefabs.part("PalmR", spineRef, new Vector3(0.3f, 0.1f, 0.4f)).transform;
-        Transform spineRefAngleTarget = UnitPrefabs.part("SpineRefAngleTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
-        Transform palmRAngleTarget = UnitPrefabs.part("PalmRAngleTarget", r, new Vector3(0.3f, 1.5f, 0.4f)).transform;
-        Transform dirToTarget = UnitPrefabs.part("DirToTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
-        MeshRenderer helmet = UnitPrefabs.part("Helmet", head.transform, Vector3.zero).AddComponent<MeshRenderer>();
-        MeshRenderer mask = UnitPrefabs.part("Mask", head.transform, Vector3.zero).AddComponent<MeshRenderer>();
-        MeshRenderer vest = UnitPrefabs.part("Vest", upperSpine.transform, Vector3.zero).AddComponent<MeshRenderer>();
+        GameObject model = child("Model", r);
+        Animator legsAnimator = child("Legs", model.transform).AddComponent<Animator>();
+        Animator armsAnimator = child("Arms", model.transform).AddComponent<Animator>();
+        Animator headAnimator = child("HeadModel", model.transform).AddComponent<Animator>();
+        Transform spineRef = child("SpineRef", model.transform, new Vector3(0f, 1.4f, 0f)).transform;
+        Transform headRef = child("HeadRef", spineRef, new Vector3(0f, 0.4f, 0f)).transform;
+        Transform palmR = child("PalmR", spineRef, new Vector3(0.3f, 0.1f, 0.4f)).transform;
+        Transform spineRefAngleTarget = child("SpineRefAngleTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
+        Transform palmRAngleTarget = child("PalmRAngleTarget", r, new Vector3(0.3f, 1.5f, 0.4f)).transform;
+        Transform dirToTarget = child("DirToTarget", r, new Vector3(0f, 1.4f, 0f)).transform;
+        MeshRenderer helmet = child("Helmet", head.transform).AddComponent<MeshRenderer>();
+        MeshRenderer mask = child("Mask", head.transform).AddComponent<MeshRenderer>();
+        MeshRenderer vest = child("Vest", upperSpine.transform).AddComponent<MeshRenderer>();
 
         JointAngleCopyHumans angleCopy = root.AddComponent<JointAngleCopyHumans>();
         angleCopy.upperSpineRef = spineRef;
@@ -378,13 +379,13 @@ public partial class SandboxScene
         info.position6 = taker3;
 
         // The gun in the right hand.
-        GameObject gunObject = UnitPrefabs.part("MachineGun", rightArm.transform, new Vector3(0f, 0f, 0.3f));
+        GameObject gunObject = child("MachineGun", rightArm.transform, new Vector3(0f, 0f, 0.3f));
         MachineGun gun = gunObject.AddComponent<MachineGun>();
         gun.animal = r;
         gun.humanInfo = info;
         gun.rightArm = rightArm;
         gun.palmRAngleTarget = palmRAngleTarget;
-        gun.shotPointRef = UnitPrefabs.part("ShotPoint", gunObject.transform, new Vector3(0f, 0f, 0.4f)).transform;
+        gun.shotPointRef = child("ShotPoint", gunObject.transform, new Vector3(0f, 0f, 0.4f)).transform;
         gun.gunFlash = gunObject.AddComponent<ParticleSystem>();
         gun.damage = 20f;
         gun.maxForce = 100f;

@@ -1,6 +1,7 @@
 using System.Reflection;
 using UmbraEvolution.UmbraMazeMagician;
 using UnityEngine;
+using static Scenes;
 
 // The "Sandbox" scene's FPS maze, in its plainest form (the maze map, StreamingAssets/Maps/SandBoxMap_Maze, holds the
 // pickups the maze itself doesn't place, and two transfer gates):

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "Sandbox" scene's player-made prefabs, in their plainest form:
 // - building prefabs (under the buildings group, which a custom battle hides): CreateBuildingPrefabButton opens the name

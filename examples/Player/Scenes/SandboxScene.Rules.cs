@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "Sandbox" scene's building palettes and the map's rules and environment, in their plainest form:
 // - the palettes of building blocks (a wooden block, a capture flag, a spawner), weapons (a mine, an ammo box) and

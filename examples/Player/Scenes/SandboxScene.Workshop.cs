@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "Sandbox" scene's Steam Workshop parts, in their plainest form:
 // - Steam: SteamMaster switches the Steam stand-in (SteamManager) on, as in the main menu;

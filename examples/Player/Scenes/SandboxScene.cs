@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "Sandbox" scene's objects: the map editor around SandboxMainScript, each part in its plainest form.
 // The scene is built with its root objects inactive; Create() wakes them in order once every part is in place (as a
@@ -724,20 +725,6 @@ public partial class SandboxScene
         GameObject go = new GameObject(name);
         go.SetActive(false);
         roots.Add(go);
-        return go;
-    }
-
-    public static GameObject child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    public static GameObject inactive(string name, Transform parent)
-    {
-        GameObject go = child(name, parent);
-        go.SetActive(false);
         return go;
     }
 

@@ -53,4 +53,23 @@ public static class Scenes
         go.SetActive(true);
         return translation;
     }
+
+    // ---- building blocks (a child is put in place before it gets components, so nothing of a prefab ever runs)
+
+    // An object under 'parent', at a local position (its origin unless one is given).
+    public static GameObject child(string name, Transform parent, Vector3 localPosition = default)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
+    // An object under 'parent', inactive (it is switched off once in place).
+    public static GameObject inactive(string name, Transform parent)
+    {
+        GameObject go = child(name, parent);
+        go.SetActive(false);
+        return go;
+    }
 }

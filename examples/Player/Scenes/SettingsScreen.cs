@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static MainMenuScene;
+using static Scenes;
 
 // The settings screen, as the main menu and the sandbox hold it: three pages (gameplay, graphics, camera) and OK.
 public class SettingsScreen
@@ -53,7 +54,7 @@ public class SettingsScreen
 
     void build(Transform root, GameSettingsUtil gameSettingsUtil, AudioSource music, Transform logo, GameObject back)
     {
-        settingsPart = node("SettingsPart", root, false).AddComponent<SettingsPart>();
+        settingsPart = inactive("SettingsPart", root).AddComponent<SettingsPart>();
         Transform settings = settingsPart.transform;
         if (logo != null)
         {
@@ -62,9 +63,9 @@ public class SettingsScreen
             logoPlace.position = new Vector3(0, 450, 0);
         }
         settingsLabels.Add(label(settings, Words.SETTINGS));
-        Transform gameplay = node("Gameplay", settings, false).transform;
-        Transform graphics = node("Graphics", settings, false).transform;
-        Transform cameraPage = node("Camera", settings, false).transform;
+        Transform gameplay = inactive("Gameplay", settings).transform;
+        Transform graphics = inactive("Graphics", settings).transform;
+        Transform cameraPage = inactive("Camera", settings).transform;
         settingsPart.gameplay = gameplay.gameObject;
         settingsPart.graphics = graphics.gameObject;
         settingsPart.cameraPart = cameraPage.gameObject;
@@ -92,7 +93,7 @@ public class SettingsScreen
         rotationSpeed = row(cameraPage, "RotationSpeed", Words.ROTATION_SPEED, out t).AddComponent<CameraRotationSpeedProcessor>(); rotationSpeed.text = t;
 
         // Key bindings.
-        Transform keys = node("Controls", cameraPage).transform;
+        Transform keys = child("Controls", cameraPage).transform;
         settingsLabels.Add(label(keys, Words.CONTROLS));
         InputField f;
         forwardKey = keyField(keys, "ForwardKey", out f).AddComponent<CamMoveForwardSetting>(); forwardKey.input = f;
@@ -138,7 +139,7 @@ public class SettingsScreen
 
     SettingsArrow pageArrow(Transform settings, string name, bool isLeft)
     {
-        SettingsArrow arrow = node(name, settings).AddComponent<SettingsArrow>();
+        SettingsArrow arrow = child(name, settings).AddComponent<SettingsArrow>();
         arrow.click = click;
         arrow.isLeftArrow = isLeft;
         arrow.gameplay = settingsPart.gameplay;
@@ -150,13 +151,13 @@ public class SettingsScreen
     // A settings row: its label, the value text, and the two arrows that drive the row's IArrowProcessor.
     GameObject row(Transform page, string name, string[] words, out Text value)
     {
-        GameObject go = node(name, page);
+        GameObject go = child(name, page);
         settingsLabels.Add(label(go.transform, words));
         value = text(go.transform, "Value");
-        LeftArrow left = node("LeftArrow", go.transform).AddComponent<LeftArrow>();
+        LeftArrow left = child("LeftArrow", go.transform).AddComponent<LeftArrow>();
         left.click = click;
         left.arrowProcessorObject = go;
-        RightArrow right = node("RightArrow", go.transform).AddComponent<RightArrow>();
+        RightArrow right = child("RightArrow", go.transform).AddComponent<RightArrow>();
         right.click = click;
         right.arrowProcessorObject = go;
         return go;
@@ -164,7 +165,7 @@ public class SettingsScreen
 
     static GameObject keyField(Transform parent, string name, out InputField field)
     {
-        GameObject go = node(name, parent);
+        GameObject go = child(name, parent);
         field = go.AddComponent<InputField>();
         return go;
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static Scenes;
 
 // The flying families' unit prefabs, one species each, in the plainest form of the piranha's and the spider's:
 //   Wyvern (68, AerialUnit): grabs its prey with the claws of its feet, then bites and stings it (ClawHooks).
@@ -99,8 +100,8 @@ public static partial class UnitPrefabs
         jointStrength.joints = angleCopy;
         ClawHook jaw = f.claw("JawBite", "head");
         // The jaw's solid halves, which it takes off while airborne.
-        Collider topJaw = part("TopJaw", f.bodies["head"].transform, Vector3.zero).AddComponent<BoxCollider>();
-        Collider bottomJaw = part("BottomJaw", f.bodies["head"].transform, Vector3.zero).AddComponent<BoxCollider>();
+        Collider topJaw = child("TopJaw", f.bodies["head"].transform).AddComponent<BoxCollider>();
+        Collider bottomJaw = child("BottomJaw", f.bodies["head"].transform).AddComponent<BoxCollider>();
         Animator legs = f.animator("Legs"), wings = f.animator("Wings"), head = f.animator("Head");
 
         Pteranodon pteranodon = f.root.AddComponent<Pteranodon>();
@@ -229,28 +230,28 @@ public static partial class UnitPrefabs
         dragon.rightFootRigidBody = f.bodies["foot2R"];
         dragon.leftFootPullPos = f.pullPosition("foot2L");
         dragon.rightFootPullPos = f.pullPosition("foot2R");
-        dragon.neckPos = part("NeckPos", f.bodies["neck1"].transform, Vector3.zero).transform;
-        dragon.headPullRef = part("HeadPullRef", headBody, Vector3.zero).transform;
-        dragon.headPullPos1 = part("HeadPullPos1", headBody, new Vector3(-0.2f, 0f, 0.3f)).transform;
-        dragon.headPullPos2 = part("HeadPullPos2", headBody, new Vector3(0.2f, 0f, 0.3f)).transform;
+        dragon.neckPos = child("NeckPos", f.bodies["neck1"].transform).transform;
+        dragon.headPullRef = child("HeadPullRef", headBody).transform;
+        dragon.headPullPos1 = child("HeadPullPos1", headBody, new Vector3(-0.2f, 0f, 0.3f)).transform;
+        dragon.headPullPos2 = child("HeadPullPos2", headBody, new Vector3(0.2f, 0f, 0.3f)).transform;
         dragon.jawBite = jaw;
         dragon.footLClaw = footL;
         dragon.footRClaw = footR;
         dragon.dragonFire = fire;
         dragon.dragonFireTrans = fire.transform;
-        dragon.dragonFireRefPos = part("DragonFireRefPos", headBody, Vector3.zero).transform;
-        dragon.dragonFirePullPos = part("DragonFirePullPos", headBody, new Vector3(0f, 0f, 0.5f)).transform;
-        dragon.dragonFireTargetDir = part("DragonFireTargetDir", headBody, Vector3.zero).transform;
+        dragon.dragonFireRefPos = child("DragonFireRefPos", headBody).transform;
+        dragon.dragonFirePullPos = child("DragonFirePullPos", headBody, new Vector3(0f, 0f, 0.5f)).transform;
+        dragon.dragonFireTargetDir = child("DragonFireTargetDir", headBody).transform;
         dragon.prefabIndex = DRAGON_RIDE;
         // The seat the rider's camera takes, above and behind the dragon's back.
-        dragon.followCamera = part("FollowCamera", f.main.transform, new Vector3(0f, 3f, -8f));
+        dragon.followCamera = child("FollowCamera", f.main.transform, new Vector3(0f, 3f, -8f));
     }
 
     // The fire the dragon breathes from its mouth, off until it breathes: a beam of two trigger capsules that burns the
     // units it touches, its particles and sounds, and the smoke it leaves on small burnt units.
     static DragonFire dragonFire(Transform head, Dragon owner)
     {
-        GameObject go = part("DragonFire", head, new Vector3(0f, 0f, 0.6f));
+        GameObject go = child("DragonFire", head, new Vector3(0f, 0f, 0.6f));
         DragonFire fire = go.AddComponent<DragonFire>();
         fire.enabled = false;
         fire.ownerAnimScript = owner;
@@ -260,12 +261,12 @@ public static partial class UnitPrefabs
         fire.capCollider1 = go.AddComponent<CapsuleCollider>();
         fire.capCollider2 = go.AddComponent<CapsuleCollider>();
         fire.capCollider1.isTrigger = fire.capCollider2.isTrigger = true;
-        fire.fireBeam = part("FireBeam", go.transform, Vector3.zero).AddComponent<ParticleSystem>();
-        fire.fireImpact = part("FireImpact", go.transform, Vector3.zero).AddComponent<ParticleSystem>();
-        fire.smoke = part("Smoke", go.transform, Vector3.zero).AddComponent<ParticleSystem>();
-        fire.smokePrefab = marker("BurntSmoke", go.transform);
+        fire.fireBeam = child("FireBeam", go.transform).AddComponent<ParticleSystem>();
+        fire.fireImpact = child("FireImpact", go.transform).AddComponent<ParticleSystem>();
+        fire.smoke = child("Smoke", go.transform).AddComponent<ParticleSystem>();
+        fire.smokePrefab = inactive("BurntSmoke", go.transform);
         fire.fireStartSound = clip("FireStart");
-        GameObject sound = part("FireSound", go.transform, Vector3.zero);
+        GameObject sound = child("FireSound", go.transform);
         fire.fireSound = sound.AddComponent<AudioSourceWrapper>();
         fire.fireSound.audioSource = sound.AddComponent<AudioSource>();
         fire.fireSound.volume = 1f;
@@ -289,7 +290,7 @@ public static partial class UnitPrefabs
         {
             root = new GameObject(name);
             Resources.Register(path, root);
-            model = part("Model", root.transform, Vector3.zero).transform;
+            model = child("Model", root.transform).transform;
         }
 
         // The bodies the rigidbody control lists, at the main body's height; the angle copy's joints, each from its body
@@ -299,7 +300,7 @@ public static partial class UnitPrefabs
             fill(control, (string name) => bodies[name] = body(name, root.transform, new Vector3(0f, height, 0f), mass));
             main = bodies[mainBody];
             fill(angleCopy, (string name) => joint(bodies[name], main));
-            fill(angleCopy, (string name) => part(name, model, Vector3.zero).transform);
+            fill(angleCopy, (string name) => child(name, model).transform);
             parts = commonParts(root, main.transform, new PartsLayout());
         }
 
@@ -333,7 +334,7 @@ public static partial class UnitPrefabs
         // An attack trigger on a body: a ClawHook that pierces the enemy's flesh it touches and holds on.
         public ClawHook claw(string name, string bodyName)
         {
-            GameObject go = part(name, bodies[bodyName].transform, new Vector3(0f, 0f, 0.3f));
+            GameObject go = child(name, bodies[bodyName].transform, new Vector3(0f, 0f, 0.3f));
             trigger(go, new Vector3(0.4f, 0.4f, 0.4f));
             ClawHook hook = go.AddComponent<ClawHook>();
             hook.animalScriptObject = root;
@@ -356,19 +357,19 @@ public static partial class UnitPrefabs
 
         public Animator animator(string name)
         {
-            return part(name, model, Vector3.zero).AddComponent<Animator>();
+            return child(name, model).AddComponent<Animator>();
         }
 
         // Where a pull on a body is applied.
         public Transform pullPosition(string bodyName)
         {
-            return part("PullPos", bodies[bodyName].transform, new Vector3(0f, 0f, 0.3f)).transform;
+            return child("PullPos", bodies[bodyName].transform, new Vector3(0f, 0f, 0.3f)).transform;
         }
 
         // The transform the unit turns towards its enemy to choose where to fly.
         public Transform directioner()
         {
-            return part("Directioner", root.transform, Vector3.zero).transform;
+            return child("Directioner", root.transform).transform;
         }
 
         Rigidbody next()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static Scenes;
 
 // One ground unit of each family that had none, built as the piranha and the spider are: the species' script with its
 // companions, wired as the prefab wires them, a ragdoll of the bones its scripts name, and the common parts (UnitPrefabs).
@@ -50,7 +51,7 @@ public static partial class UnitPrefabs
     // ground beneath (kept under the unit).
     internal static BloodSplash bloodSplash(Transform at, Transform animal)
     {
-        GameObject go = part("BloodSplash", at, Vector3.zero);
+        GameObject go = child("BloodSplash", at);
         BloodSplash splash = go.AddComponent<BloodSplash>();
         splash.blood = go.AddComponent<ParticleSystem>();
         go.AddComponent<Renderer>();
@@ -82,7 +83,7 @@ public static partial class UnitPrefabs
         }
         s.quadrupedLegs(new[] { "Tibia", "Fibula", "Foot" }, 0.4f, 0.35f, 5f);
 
-        GameObject jaw = part("Jaw", s["head"].transform, new Vector3(0f, 0f, 0.4f));
+        GameObject jaw = child("Jaw", s["head"].transform, new Vector3(0f, 0f, 0.4f));
         trigger(jaw, new Vector3(0.4f, 0.3f, 0.5f));
         ClawHook jawBite = jaw.AddComponent<ClawHook>();
         jawBite.animalScriptObject = root;
@@ -157,7 +158,7 @@ public static partial class UnitPrefabs
         Rigidbody palmR = s["palmR"];
 
         // The axe in the right hand.
-        GameObject axe = part("Axe", palmR.transform, new Vector3(0f, -0.2f, 0.3f));
+        GameObject axe = child("Axe", palmR.transform, new Vector3(0f, -0.2f, 0.3f));
         trigger(axe, new Vector3(0.2f, 0.6f, 0.4f));
         SwordOnHand axeBlade = axe.AddComponent<SwordOnHand>();
         axeBlade.rigBody = palmR;
@@ -220,7 +221,7 @@ public static partial class UnitPrefabs
         minotaur.footLRigiBody = s["footL"];
         minotaur.footRRigiBody = s["footR"];
         minotaur.palmRRigiBody = palmR;
-        minotaur.palmRPullPos = part("PullPosition", palmR.transform, new Vector3(0f, -0.1f, 0f)).transform;
+        minotaur.palmRPullPos = child("PullPosition", palmR.transform, new Vector3(0f, -0.1f, 0f)).transform;
         minotaur.jointStrengthControl = jointStrength;
         minotaur.damageInflicter = axeBlade;
         minotaur.piercer1 = horn1;
@@ -232,7 +233,7 @@ public static partial class UnitPrefabs
     // A horn on the minotaur's head: a piercing trigger, off until it charges.
     static ClawHook horn(string name, Rigidbody head, GameObject root, float side)
     {
-        GameObject go = part(name, head.transform, new Vector3(side, 0.3f, 0.2f));
+        GameObject go = child(name, head.transform, new Vector3(side, 0.3f, 0.2f));
         trigger(go, new Vector3(0.1f, 0.1f, 0.4f));
         go.GetComponent<Collider>().enabled = false;
         ClawHook hook = go.AddComponent<ClawHook>();
@@ -349,7 +350,7 @@ public static partial class UnitPrefabs
 
         wireAnimal(animal, parts, info, bodies, processor);
         animal.mainRigidBody = s["frontSpine"];
-        animal.directioner = part("Directioner", r, Vector3.zero).transform;
+        animal.directioner = child("Directioner", r).transform;
         animal.prefabIndex = QUADRIPED_BASE;
         animal.price = 10f;
         animal.offGroundHeight = 3f;
@@ -361,7 +362,7 @@ public static partial class UnitPrefabs
         animal.fleeDistance = 10f;
         animal.fleeBuffer = 5f;
         animal.fallDamage = true;
-        animal.mainRigidBodyStrengthCollider = part("StrengthCollider", s["frontSpine"].transform, Vector3.zero).transform;
+        animal.mainRigidBodyStrengthCollider = child("StrengthCollider", s["frontSpine"].transform).transform;
         animal.backLegsAnimator = backLegsAnimator;
         animal.frontLegsAnimator = frontLegsAnimator;
         animal.rigidBodyControl = bodies;
@@ -432,8 +433,8 @@ public static partial class UnitPrefabs
         processor.rigidBodyControl = bodies;
         processor.jointAngleCopy = angleCopy;
         processor.jointStrengthControl = jointStrength;
-        processor.backSpineFallCOG = part("FallCOG", back.transform, Vector3.zero).transform;
-        processor.frontSpineFallCOG = part("FallCOG", front.transform, Vector3.zero).transform;
+        processor.backSpineFallCOG = child("FallCOG", back.transform).transform;
+        processor.frontSpineFallCOG = child("FallCOG", front.transform).transform;
         processor.headAnimator = headAnimator;
         processor.backLegsAnimator = backLegsAnimator;
         processor.frontLegsAnimator = frontLegsAnimator;
@@ -445,11 +446,11 @@ public static partial class UnitPrefabs
         buffalo.frontLegsAnimator = frontLegsAnimator;
         buffalo.backSpineRigidBody = back;
         buffalo.frontSpineRigidBody = front;
-        buffalo.frontRef = part("FrontRef", r, new Vector3(0f, 1f, 1.5f)).transform;
-        buffalo.backSpineNormalCOG = part("NormalCOG", back.transform, Vector3.zero).transform;
-        buffalo.frontSpineNormalCOG = part("NormalCOG", front.transform, Vector3.zero).transform;
-        buffalo.backSpineRunCOG = part("RunCOG", back.transform, Vector3.zero).transform;
-        buffalo.frontSpineRunCOG = part("RunCOG", front.transform, Vector3.zero).transform;
+        buffalo.frontRef = child("FrontRef", r, new Vector3(0f, 1f, 1.5f)).transform;
+        buffalo.backSpineNormalCOG = child("NormalCOG", back.transform).transform;
+        buffalo.frontSpineNormalCOG = child("NormalCOG", front.transform).transform;
+        buffalo.backSpineRunCOG = child("RunCOG", back.transform).transform;
+        buffalo.frontSpineRunCOG = child("RunCOG", front.transform).transform;
         buffalo.jointStrengthControl = jointStrength;
         buffalo.waterBuffaloAudio = audio;
     }
@@ -471,7 +472,7 @@ public static partial class UnitPrefabs
         public Skeleton(Transform root)
         {
             this.root = root;
-            model = part("Model", root, Vector3.zero).transform;
+            model = child("Model", root).transform;
         }
 
         public Rigidbody this[string name] { get { return bodies[name]; } }
@@ -484,7 +485,7 @@ public static partial class UnitPrefabs
             if (parent != null)
             {
                 joints[name] = joint(b, bodies[parent]);
-                refs[name] = part(name + "Ref", model, position).transform;
+                refs[name] = child(name + "Ref", model, position).transform;
             }
             return b;
         }
@@ -527,7 +528,7 @@ public static partial class UnitPrefabs
         // The animated model's part an animator plays.
         public Animator animator(string name)
         {
-            return part(name, model, Vector3.zero).AddComponent<Animator>();
+            return child(name, model).AddComponent<Animator>();
         }
 
         // The first bones built, as the points on the body an enemy aims at (an Info's damage points).
@@ -546,7 +547,7 @@ public static partial class UnitPrefabs
         {
             return System.Array.ConvertAll(names, n =>
             {
-                GameObject go = part("DamageInflicter", bodies[n].transform, Vector3.zero);
+                GameObject go = child("DamageInflicter", bodies[n].transform);
                 go.tag = "DamageInflictor";
                 go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
                 DamageInflicter inflicter = go.AddComponent<DamageInflicter>();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
+using static Scenes;
 
 // The unit prefabs the game loads from Resources ("Animals/<name>", PrefabsManager's table), built in their plainest
 // form: a species' script with its companions, wired as the prefab wires them, and a ragdoll reduced to a few bodies.
@@ -94,7 +95,7 @@ public static partial class UnitPrefabs
         ConfigurableJoint headJoint = joint(head, trunk);
         ConfigurableJoint tailJoint = joint(tail, trunk);
 
-        GameObject jaw = part("Jaw", head.transform, new Vector3(0f, 0f, 0.25f));
+        GameObject jaw = child("Jaw", head.transform, new Vector3(0f, 0f, 0.25f));
         trigger(jaw, new Vector3(0.3f, 0.3f, 0.3f));
         ClawHook jawBite = jaw.AddComponent<ClawHook>();
         jawBite.animalScriptObject = root;
@@ -109,11 +110,11 @@ public static partial class UnitPrefabs
         GameObject taker1 = damageTaker("DamageTaker", trunk.transform, new Vector3(0.4f, 0.5f, 0.6f), root);
         GameObject taker2 = damageTaker("DamageTaker", head.transform, new Vector3(0.3f, 0.4f, 0.3f), root);
 
-        GameObject model = part("Model", r, Vector3.zero);
+        GameObject model = child("Model", r);
         Animator bodyAnimator = model.AddComponent<Animator>();
-        Transform headRef = part("HeadRef", model.transform, Vector3.zero).transform;
-        Transform tailRef = part("TailRef", model.transform, Vector3.zero).transform;
-        GameObject jawModel = part("JawModel", model.transform, Vector3.zero);
+        Transform headRef = child("HeadRef", model.transform).transform;
+        Transform tailRef = child("TailRef", model.transform).transform;
+        GameObject jawModel = child("JawModel", model.transform);
         Animator jawAnimator = jawModel.AddComponent<Animator>();
 
         Piranha fish = root.AddComponent<Piranha>();
@@ -185,7 +186,7 @@ public static partial class UnitPrefabs
             joint(legs[i], torso);
         }
 
-        GameObject fangsTrigger = part("FangsTrigger", fangs.transform, new Vector3(0f, -0.1f, 0.2f));
+        GameObject fangsTrigger = child("FangsTrigger", fangs.transform, new Vector3(0f, -0.1f, 0.2f));
         trigger(fangsTrigger, new Vector3(0.4f, 0.3f, 0.3f));
         VenomInjector injector = fangsTrigger.AddComponent<VenomInjector>();
         injector.animalScriptObject = root;
@@ -197,18 +198,18 @@ public static partial class UnitPrefabs
         injector.maxPierceTime = 1.5f;
         injector.venomReloadTime = 3f;
         injector.blood = bloodSplash(fangsTrigger.transform, r);
-        Transform pullPosition = part("PullPosition", fangs.transform, new Vector3(0f, 0f, 0.3f)).transform;
+        Transform pullPosition = child("PullPosition", fangs.transform, new Vector3(0f, 0f, 0.3f)).transform;
 
         GameObject taker1 = damageTaker("DamageTaker", torso.transform, new Vector3(1f, 0.6f, 1f), root);
         GameObject taker2 = damageTaker("DamageTaker", ass.transform, new Vector3(0.8f, 0.7f, 0.9f), root);
         GameObject taker3 = damageTaker("DamageTaker", fangs.transform, new Vector3(0.4f, 0.3f, 0.3f), root);
 
-        GameObject model = part("Model", r, Vector3.zero);
-        Animator fangsAnimator = part("FangsModel", model.transform, Vector3.zero).AddComponent<Animator>();
-        Animator legsAnimator = part("LegsModel", model.transform, Vector3.zero).AddComponent<Animator>();
-        GameObject assModel = part("AssModel", model.transform, Vector3.zero);
+        GameObject model = child("Model", r);
+        Animator fangsAnimator = child("FangsModel", model.transform).AddComponent<Animator>();
+        Animator legsAnimator = child("LegsModel", model.transform).AddComponent<Animator>();
+        GameObject assModel = child("AssModel", model.transform);
         Animator assAnimator = assModel.AddComponent<Animator>();
-        Transform assRef = part("AssRef", assModel.transform, Vector3.zero).transform;
+        Transform assRef = child("AssRef", assModel.transform).transform;
 
         SaberToothedSpider animal = root.AddComponent<SaberToothedSpider>();
         UnitParts parts = commonParts(root, torso.transform, new PartsLayout());
@@ -305,23 +306,23 @@ public static partial class UnitPrefabs
         UnitParts p = new UnitParts();
         Transform r = root.transform;
 
-        p.infoObject = part("Info", mainBody, Vector3.zero);
+        p.infoObject = child("Info", mainBody);
         p.infoObject.layer = ANIMAL_LAYER;
         BoxCollider infoCollider = p.infoObject.AddComponent<BoxCollider>();
         infoCollider.size = layout.infoSize;
         infoCollider.center = layout.infoCenter;
 
-        p.enemySearcherObject = part("EnemySearcher", mainBody, Vector3.zero);
+        p.enemySearcherObject = child("EnemySearcher", mainBody);
         p.enemySearcher = p.enemySearcherObject.AddComponent<EnemySearcher>();
         p.enemySearcher.animalScriptObject = root;
         p.enemySearcher.detectionPeriod = 0.5f;
         p.enemySearcher.maxAttackHeightAdj = 5f;
 
-        p.motionTarget = part("MotionTarget", r, Vector3.zero).transform;
-        GameObject effective = part("MotionTargetEffective", r, Vector3.zero);
+        p.motionTarget = child("MotionTarget", r).transform;
+        GameObject effective = child("MotionTargetEffective", r);
         p.motionTargetEffective = effective.transform;
         effective.AddComponent<NavMeshAgent>();
-        p.pathFinderObject = part("Pathfinding", r, Vector3.zero);
+        p.pathFinderObject = child("Pathfinding", r);
         p.pathfinding = p.pathFinderObject.AddComponent<Pathfinding>();
         p.pathfinding.animalObject = root;
         p.pathfinding.positionRef = mainBody;
@@ -331,12 +332,12 @@ public static partial class UnitPrefabs
         p.pathfinding.agentOffset = 1f;
         p.pathfinding.minDistance = layout.minDistance;
 
-        GameObject statsObject = part("Stats", r, new Vector3(0f, layout.statsHeight, 0f));
+        GameObject statsObject = child("Stats", r, new Vector3(0f, layout.statsHeight, 0f));
         p.stats = statsObject.AddComponent<AnimalStats>();
-        p.stats.healthBar = part("HealthBar", statsObject.transform, Vector3.zero).transform;
-        p.stats.green = part("Green", p.stats.healthBar, Vector3.zero).transform;
-        p.stats.red = part("Red", p.stats.healthBar, Vector3.zero).transform;
-        p.stats.propsBar = part("PropsBar", statsObject.transform, new Vector3(0f, layout.propsBarHeight, 0f)).transform;
+        p.stats.healthBar = child("HealthBar", statsObject.transform).transform;
+        p.stats.green = child("Green", p.stats.healthBar).transform;
+        p.stats.red = child("Red", p.stats.healthBar).transform;
+        p.stats.propsBar = child("PropsBar", statsObject.transform, new Vector3(0f, layout.propsBarHeight, 0f)).transform;
         p.stats.aiMode = label("AIMode", p.stats.propsBar);
         p.stats.detectionDistance = label("DetectionDistance", p.stats.propsBar);
         p.stats.hpMultiplier = label("HPMultiplier", p.stats.propsBar);
@@ -344,24 +345,24 @@ public static partial class UnitPrefabs
         p.stats.initialHP = label("InitialHP", p.stats.propsBar);
         p.stats.modifiedAttachedWeaponWarning = label(layout.warningLabel, p.stats.propsBar);
 
-        GameObject markers = part("TeamColours", r, new Vector3(0f, layout.teamColoursHeight, 0f));
+        GameObject markers = child("TeamColours", r, new Vector3(0f, layout.teamColoursHeight, 0f));
         p.teamColours = markers.AddComponent<TeamColourSetter>();
-        p.teamColours.red = marker("Red", markers.transform);
-        p.teamColours.green = marker("Green", markers.transform);
-        p.teamColours.violet = marker("Violet", markers.transform);
-        p.teamColours.yellow = marker("Yellow", markers.transform);
-        p.teamColours.orange = marker("Orange", markers.transform);
-        p.teamColours.darkBlue = marker("DarkBlue", markers.transform);
+        p.teamColours.red = inactive("Red", markers.transform);
+        p.teamColours.green = inactive("Green", markers.transform);
+        p.teamColours.violet = inactive("Violet", markers.transform);
+        p.teamColours.yellow = inactive("Yellow", markers.transform);
+        p.teamColours.orange = inactive("Orange", markers.transform);
+        p.teamColours.darkBlue = inactive("DarkBlue", markers.transform);
 
-        p.selectCircle = marker("SelectCircle", r);
+        p.selectCircle = inactive("SelectCircle", r);
         if (layout.skin)
         {
-            GameObject skin = part("Skin", r, Vector3.zero);
+            GameObject skin = child("Skin", r);
             p.skin = skin.AddComponent<SkinnedMeshRenderer>();
             p.skin.material = new Material();
         }
-        p.bloodPool = marker("BloodPool", r);
-        p.bloodPoolPosition = layout.bloodPoolPosition ? part("BloodPoolPosition", mainBody, Vector3.zero).transform : mainBody;
+        p.bloodPool = inactive("BloodPool", r);
+        p.bloodPoolPosition = layout.bloodPoolPosition ? child("BloodPoolPosition", mainBody).transform : mainBody;
 
         p.props = root.AddComponent<AnimalPropsOverride>();
         return p;
@@ -399,19 +400,11 @@ public static partial class UnitPrefabs
         processor.groundLayers = (1 << GROUND_LAYER) | (1 << BLOCK_LAYER);
     }
 
-    // ---- building blocks (a child is put in place before it gets components, so nothing of a prefab ever runs)
-
-    internal static GameObject part(string name, Transform parent, Vector3 localPosition)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
+    // ---- building blocks (on Scenes.child, which puts a child in place before it gets components)
 
     internal static Rigidbody body(string name, Transform parent, Vector3 localPosition, float mass)
     {
-        GameObject go = part(name, parent, localPosition);
+        GameObject go = child(name, parent, localPosition);
         Rigidbody rb = go.AddComponent<Rigidbody>();
         rb.mass = mass;
         return rb;
@@ -433,7 +426,7 @@ public static partial class UnitPrefabs
 
     internal static GameObject damageTaker(string name, Transform bone, Vector3 size, GameObject processorObject)
     {
-        GameObject go = part(name, bone, Vector3.zero);
+        GameObject go = child(name, bone);
         go.layer = FLESH_LAYER;
         trigger(go, size);
         DamageTaker taker = go.AddComponent<DamageTaker>();
@@ -444,7 +437,7 @@ public static partial class UnitPrefabs
 
     internal static TextMesh label(string name, Transform parent)
     {
-        return part(name, parent, Vector3.zero).AddComponent<TextMesh>();
+        return child(name, parent).AddComponent<TextMesh>();
     }
 
     static AudioClip clip(string name)
@@ -453,12 +446,5 @@ public static partial class UnitPrefabs
         c.name = name;
         c.length = 0.5f;
         return c;
-    }
-
-    internal static GameObject marker(string name, Transform parent)
-    {
-        GameObject go = part(name, parent, Vector3.zero);
-        go.SetActive(false);
-        return go;
     }
 }
