@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using static Scenes;
@@ -64,11 +63,5 @@ public partial class MainMenuScene
         mazeBattleButton = child("BattleButton", popUp.transform).AddComponent<Button>();
         mazeBattleButton.onClick.AddListener(mazePopUp.Battle);
         popUp.SetActive(true);
-    }
-
-    // A [SerializeField] private field of a script, set as the scene file sets it.
-    static void setSerialized(Object script, string field, object value)
-    {
-        script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using static Scenes;
@@ -124,7 +123,7 @@ public partial class SandboxScene
         GameObject countdownObject = inactive("Countdown", hud.transform);
         countDown = countdownObject.AddComponent<SandboxBattleCountdown>();
         countdownText = text("Text", countdownObject.transform, "");
-        setBattleSerialized(countDown, "txtCountdown", countdownText);
+        setSerialized(countDown, "txtCountdown", countdownText);
 
         // The end pop-ups.
         victoryPopUpSandBox = inactive("VictoryPopUp", canvas.transform);
@@ -200,7 +199,7 @@ public partial class SandboxScene
         endSandboxBattle.victoryTimer = victoryTimer;
         endSandboxBattle.defeatTimer = defeatTimer;
         endSandboxBattle.HotKeysScript = hotKeysScript;
-        setBattleSerialized(endSandboxBattle, "loadingScreen", loadingScreen);
+        setSerialized(endSandboxBattle, "loadingScreen", loadingScreen);
 
         // The end pop-ups' buttons.
         endBattleButton = endButton("EndBattleButton", endBattlePopUp);
@@ -221,13 +220,13 @@ public partial class SandboxScene
         // The maze manager of the sandbox scene.
         GameObject maze = child("FPSMazeBattleManage", battle.transform);
         fpsMazeBattleManage = maze.AddComponent<FPSMazeBattleManage>();
-        setBattleSerialized(fpsMazeBattleManage, "isSandbox", true);
-        setBattleSerialized(fpsMazeBattleManage, "loadingScreen", loadingScreen);
-        setBattleSerialized(fpsMazeBattleManage, "hiddenObjs", new GameObject[0]);
-        setBattleSerialized(fpsMazeBattleManage, "backButton", backButton);
-        setBattleSerialized(fpsMazeBattleManage, "fPScontroller", fpsControl);
-        setBattleSerialized(fpsMazeBattleManage, "startSandBoxBattle", startSandBoxBattle);
-        setBattleSerialized(fpsMazeBattleManage, "prefabsManager", prefabsManager);
+        setSerialized(fpsMazeBattleManage, "isSandbox", true);
+        setSerialized(fpsMazeBattleManage, "loadingScreen", loadingScreen);
+        setSerialized(fpsMazeBattleManage, "hiddenObjs", new GameObject[0]);
+        setSerialized(fpsMazeBattleManage, "backButton", backButton);
+        setSerialized(fpsMazeBattleManage, "fPScontroller", fpsControl);
+        setSerialized(fpsMazeBattleManage, "startSandBoxBattle", startSandBoxBattle);
+        setSerialized(fpsMazeBattleManage, "prefabsManager", prefabsManager);
 
         wireBattleMainScript();
     }
@@ -279,7 +278,7 @@ public partial class SandboxScene
         endSandboxBattle.mainScript = mainScript;
         victoryChecker.mainScript = mainScript;
         fpsControl.mainScript = mainScript;
-        setBattleSerialized(fpsMazeBattleManage, "mainScript", mainScript);
+        setSerialized(fpsMazeBattleManage, "mainScript", mainScript);
     }
 
     T battleButton<T>(string name, GameObject popUp) where T : Component
@@ -450,10 +449,5 @@ public partial class SandboxScene
         Rigidbody body = UnitPrefabs.body(name, parent, localPosition, mass);
         body.gameObject.AddComponent<BoxCollider>().size = size;
         return body;
-    }
-
-    static void setBattleSerialized(Object script, string field, object value)
-    {
-        script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }
 }

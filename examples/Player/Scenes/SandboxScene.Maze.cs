@@ -1,4 +1,3 @@
-using System.Reflection;
 using UmbraEvolution.UmbraMazeMagician;
 using UnityEngine;
 using static Scenes;
@@ -65,10 +64,10 @@ public partial class SandboxScene
         mazeDefeatEndButton = endButton("FinishButton", defeatPopUpMaze);
         mazeHiddenObjs = new GameObject[] { mainMenuAnimator.gameObject };
 
-        setMazeSerialized("mazeGenerator", mazeGenerator);
-        setMazeSerialized("hiddenObjs", mazeHiddenObjs);
-        setMazeSerialized("victoryNextButton", victoryNextButton);
-        setMazeSerialized("victoryFinishButton", victoryFinishButton.gameObject);
+        setSerialized(fpsMazeBattleManage, "mazeGenerator", mazeGenerator);
+        setSerialized(fpsMazeBattleManage, "hiddenObjs", mazeHiddenObjs);
+        setSerialized(fpsMazeBattleManage, "victoryNextButton", victoryNextButton);
+        setSerialized(fpsMazeBattleManage, "victoryFinishButton", victoryFinishButton.gameObject);
 
         buildFPSHands();
         buildDebugPanels();
@@ -94,11 +93,6 @@ public partial class SandboxScene
         d.prefab = prefab;
         d.fixedCount = count;
         return d;
-    }
-
-    void setMazeSerialized(string field, object value)
-    {
-        typeof(FPSMazeBattleManage).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fpsMazeBattleManage, value);
     }
 
     // ---- prefabs (registered first, so nothing of a prefab runs)
@@ -160,7 +154,7 @@ public partial class SandboxScene
         trigger.size = new Vector3(size, 2f, size);
         trigger.center = new Vector3(0f, 1f, 0f);
         T detection = area.AddComponent<T>();
-        typeof(T).GetField("transferGate", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(detection, gate);
+        setSerialized(detection, "transferGate", gate);
     }
 
     // One ammo box a gun, the one of the maze's fixed weapon shown.
@@ -180,7 +174,7 @@ public partial class SandboxScene
             AmmoBox ammo = box.AddComponent<AmmoBox>();
             ammo.weapon = guns[i];
             ammo.bulletCount = rounds[i];
-            typeof(RandomAmmoBox).GetField(fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(random, ammo);
+            setSerialized(random, fields[i], ammo);
         }
     }
 

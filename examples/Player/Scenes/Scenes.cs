@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -71,5 +72,11 @@ public static class Scenes
         GameObject go = child(name, parent);
         go.SetActive(false);
         return go;
+    }
+
+    // A [SerializeField] private field of a script, set as the scene file sets it.
+    public static void setSerialized(UnityEngine.Object script, string field, object value)
+    {
+        script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }
 }
