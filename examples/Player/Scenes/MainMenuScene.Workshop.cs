@@ -45,14 +45,11 @@ public partial class MainMenuScene
             typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(communityMaps, communityMapNames[i]);
             typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(communityMaps, communityMapImages[i]);
         }
-        communityMapsPageInfo = text(list.transform, "PageInfo");
+        communityMapsPageInfo = pageControls(list.transform, communityMaps.loadNextPage, communityMaps.loadPreviousPage,
+            out communityMapsNextPage, out communityMapsPreviousPage);
         communityMaps.pageInfo = communityMapsPageInfo;
         noSubscriptionsMessage = inactive("NoSubscriptionsMessage", list.transform);
         communityMaps.noSubsMessage = noSubscriptionsMessage;
-        communityMapsNextPage = child("NextPage", list.transform).AddComponent<Button>();
-        communityMapsNextPage.onClick.AddListener(communityMaps.loadNextPage);
-        communityMapsPreviousPage = child("PreviousPage", list.transform).AddComponent<Button>();
-        communityMapsPreviousPage.onClick.AddListener(communityMaps.loadPreviousPage);
         openSteamWorkshopButton = child("OpenSteamWorkshop", list.transform).AddComponent<Button>();
         openSteamWorkshopButton.onClick.AddListener(communityMaps.openSteamWorkshop);
         list.SetActive(true);

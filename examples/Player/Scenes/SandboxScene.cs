@@ -728,18 +728,6 @@ public partial class SandboxScene
         return go;
     }
 
-    public static T ui<T>(string name, Transform parent) where T : Component
-    {
-        return child(name, parent).AddComponent<T>();
-    }
-
-    public static Text text(string name, Transform parent, string value)
-    {
-        Text t = ui<Text>(name, parent);
-        t.text = value;
-        return t;
-    }
-
     // A button that shows a part, or hides it when shown.
     public ActivateButton opener(string name, Transform parent, GameObject toActivate)
     {
@@ -772,17 +760,4 @@ public partial class SandboxScene
         f.text = value;
         f.onEndEdit.AddListener(text => validate());
         return f;
-    }
-
-    // A list's page info and its arrows to the next and the previous page.
-    public static Text pageControls(Transform list, UnityAction loadNextPage, UnityAction loadPreviousPage, out Button nextPage,
-        out Button previousPage)
-    {
-        Text pageInfo = text("PageInfo", list, "");
-        nextPage = ui<Button>("NextPage", list);
-        nextPage.onClick.AddListener(loadNextPage);
-        previousPage = ui<Button>("PreviousPage", list);
-        previousPage.onClick.AddListener(loadPreviousPage);
-        return pageInfo;
-    }
-}
+    }}

@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The scenes' objects, created in code in their plainest form (the game's scene files are not part of the project).
 public static class Scenes
@@ -72,6 +74,30 @@ public static class Scenes
         GameObject go = child(name, parent);
         go.SetActive(false);
         return go;
+    }
+
+    public static T ui<T>(string name, Transform parent) where T : Component
+    {
+        return child(name, parent).AddComponent<T>();
+    }
+
+    public static Text text(string name, Transform parent, string value)
+    {
+        Text t = ui<Text>(name, parent);
+        t.text = value;
+        return t;
+    }
+
+    // A list's page info and its arrows to the next and the previous page.
+    public static Text pageControls(Transform list, UnityAction loadNextPage, UnityAction loadPreviousPage, out Button nextPage,
+        out Button previousPage)
+    {
+        Text pageInfo = text("PageInfo", list, "");
+        nextPage = ui<Button>("NextPage", list);
+        nextPage.onClick.AddListener(loadNextPage);
+        previousPage = ui<Button>("PreviousPage", list);
+        previousPage.onClick.AddListener(loadPreviousPage);
+        return pageInfo;
     }
 
     // A [SerializeField] private field of a script, set as the scene file sets it.
