@@ -29,22 +29,8 @@ public partial class MainMenuScene
         communityMaps.loadingScreen = loadingScreen;
         communityMaps.phaderAnimator = phader;
 
-        communityMapPlates = new GameObject[9];
-        communityMapNames = new Text[9];
-        communityMapImages = new RawImage[9];
-        communityMapPlayButtons = new Button[9];
-        for (int i = 0; i < 9; i++)
-        {
-            int plate = i;
-            communityMapPlates[i] = child("Map" + (i + 1), list.transform);
-            communityMapNames[i] = text(communityMapPlates[i].transform, "Name");
-            communityMapImages[i] = child("Image", communityMapPlates[i].transform).AddComponent<RawImage>();
-            communityMapPlayButtons[i] = communityMapPlates[i].AddComponent<Button>();
-            communityMapPlayButtons[i].onClick.AddListener(() => communityMaps.loadMapAsCustomMap(plate));
-            typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(communityMaps, communityMapPlates[i]);
-            typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(communityMaps, communityMapNames[i]);
-            typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(communityMaps, communityMapImages[i]);
-        }
+        communityMapPlayButtons = communityPlates(list.transform, communityMaps, communityMaps.loadMapAsCustomMap,
+            out communityMapPlates, out communityMapNames, out communityMapImages);
         communityMapsPageInfo = pageControls(list.transform, communityMaps.loadNextPage, communityMaps.loadPreviousPage,
             out communityMapsNextPage, out communityMapsPreviousPage);
         communityMaps.pageInfo = communityMapsPageInfo;

@@ -102,22 +102,8 @@ public partial class SandboxScene
         communityMapsButton.buttonPingAtCam = buttonPingAtCam;
         communityMapsButton.toActivate = communityMapsPopUp;
 
-        communityMapPlates = new GameObject[9];
-        communityMapNames = new Text[9];
-        communityMapImages = new RawImage[9];
-        communityMapOpenButtons = new Button[9];
-        for (int i = 0; i < 9; i++)
-        {
-            int plate = i;
-            communityMapPlates[i] = child("Map" + (i + 1), communityMapsPopUp.transform);
-            communityMapNames[i] = text("Name", communityMapPlates[i].transform, "");
-            communityMapImages[i] = ui<RawImage>("Image", communityMapPlates[i].transform);
-            communityMapOpenButtons[i] = communityMapPlates[i].AddComponent<Button>();
-            communityMapOpenButtons[i].onClick.AddListener(() => communityMaps.loadMapAsEditableSandbox(plate));
-            typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(communityMaps, communityMapPlates[i]);
-            typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(communityMaps, communityMapNames[i]);
-            typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(communityMaps, communityMapImages[i]);
-        }
+        communityMapOpenButtons = communityPlates(communityMapsPopUp.transform, communityMaps, communityMaps.loadMapAsEditableSandbox,
+            out communityMapPlates, out communityMapNames, out communityMapImages);
         communityMapsPageInfo = pageControls(communityMapsPopUp.transform, communityMaps.loadNextPage, communityMaps.loadPreviousPage,
             out communityMapsNextPage, out communityMapsPreviousPage);
         communityMaps.pageInfo = communityMapsPageInfo;

@@ -100,6 +100,30 @@ public static class Scenes
         return pageInfo;
     }
 
+    // CommunityMapsManager's 9 plates under 'list', each a Button handing its number to 'open', with its name and picture,
+    // handed to the manager's fields map<n>, map<n>Name and mapImage<n>.
+    public static Button[] communityPlates(Transform list, CommunityMapsManager maps, Action<int> open,
+        out GameObject[] plates, out Text[] names, out RawImage[] images)
+    {
+        plates = new GameObject[9];
+        names = new Text[9];
+        images = new RawImage[9];
+        Button[] buttons = new Button[9];
+        for (int i = 0; i < 9; i++)
+        {
+            int plate = i;
+            plates[i] = child("Map" + (i + 1), list);
+            names[i] = text("Name", plates[i].transform, "");
+            images[i] = ui<RawImage>("Image", plates[i].transform);
+            buttons[i] = plates[i].AddComponent<Button>();
+            buttons[i].onClick.AddListener(() => open(plate));
+            typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(maps, plates[i]);
+            typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(maps, names[i]);
+            typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(maps, images[i]);
+        }
+        return buttons;
+    }
+
     // A [SerializeField] private field of a script, set as the scene file sets it.
     public static void setSerialized(UnityEngine.Object script, string field, object value)
     {
