@@ -121,7 +121,7 @@ public partial class MainMenuScene
         GameObject go = child(name, menu);
         go.AddComponent<Image>();
         go.AddComponent<Animator>();
-        text(go.transform, "Text").text = name.Replace("Map", "");
+        text("Text", go.transform, name.Replace("Map", ""));
         InitiateSandBoxCampaignBattle map = go.AddComponent<InitiateSandBoxCampaignBattle>();
         map.click = click;
         map.blockerForAllButton = blocker;
@@ -143,7 +143,7 @@ public partial class MainMenuScene
         for (int i = 0; i < 9; i++)
         {
             GameObject plate = child("Map" + (i + 1), customBattlesMenu.transform);
-            userBattleNames[i] = text(plate.transform, "Name");
+            userBattleNames[i] = text("Name", plate.transform, "");
             userBattleButtons[i] = plate.AddComponent<InitiateSandBoxCustomBattle>();
             userBattleButtons[i].click = click;
             userBattleButtons[i].blockerForAllButton = blocker;
@@ -153,7 +153,7 @@ public partial class MainMenuScene
             typeof(LoadSandBoxMapManager).GetField("map" + (i + 1)).SetValue(userBattles, plate);
             typeof(LoadSandBoxMapManager).GetField("map" + (i + 1) + "Name").SetValue(userBattles, userBattleNames[i]);
         }
-        userBattlesPageInfo = text(customBattlesMenu.transform, "PageInfo");
+        userBattlesPageInfo = text("PageInfo", customBattlesMenu.transform, "");
         userBattles.pageInfo = userBattlesPageInfo;
         userBattlesNextPage = child("NextPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
         userBattlesNextPage.buttonPingAtCam = buttonPing;

@@ -30,7 +30,7 @@ public partial class MainMenuScene
         challengeBackButton = transition(challengePart.transform, "BackButton", null, mainPart, challengePart);
 
         GameObject popUp = inactive("MazePopUp", challengePart.transform);
-        mazeCoinsText = text(popUp.transform, "TotalMazeCoins");
+        mazeCoinsText = text("TotalMazeCoins", popUp.transform, "");
         notEnoughCoinPopUp = inactive("NotEnoughCoinPopUp", popUp.transform);
         transition(notEnoughCoinPopUp.transform, "OKButton", null, null, notEnoughCoinPopUp);
         mazeAnimalDisplayParent = child("Animals", popUp.transform).transform;
@@ -42,7 +42,7 @@ public partial class MainMenuScene
         mazeAnimalDisplayTemplate.ExchangeBtn.AddComponent<Button>().onClick.AddListener(mazeAnimalDisplayTemplate.Exchange);
         mazeAnimalDisplayTemplate.OwnBtn = inactive("OwnBtn", template.transform);
         mazeAnimalDisplayTemplate.AnimalIcon = child("AnimalIcon", template.transform).AddComponent<Image>();
-        mazeAnimalDisplayTemplate.NeedCoinTxt = text(template.transform, "NeedCoin");
+        mazeAnimalDisplayTemplate.NeedCoinTxt = text("NeedCoin", template.transform, "");
 
         mazePopUp = popUp.AddComponent<MazePopUp>();
         mazePopUp.TotalScoreTxt = mazeCoinsText;

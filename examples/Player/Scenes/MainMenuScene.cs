@@ -164,7 +164,7 @@ public partial class MainMenuScene
         updateSummary = summary.AddComponent<UpdateSummaryScript>();
         updateSummary.updateKey = "UPDATE_SUMMARY_KEY";
         updateSummary.updatePopUp = inactive("UpdatePopUp", summary.transform);
-        updateSummary.text = text(updateSummary.updatePopUp.transform, "Text");
+        updateSummary.text = text("Text", updateSummary.updatePopUp.transform, "");
         inLanguages(updateSummary, Words.WHATS_NEW);
         TransitionButton2 close = child("CloseButton", updateSummary.updatePopUp.transform).AddComponent<TransitionButton2>();
         close.buttonPingAtCam = buttonPing;
@@ -200,7 +200,7 @@ public partial class MainMenuScene
         controlsBooklet.buttonPingAtCam = buttonPing;
         controlsBooklet.pagesObject = child("Sheets", bookTabs[2].page.transform).transform;
         for (int i = 1; i <= 4; i++) child("Sheet" + i, controlsBooklet.pagesObject);
-        controlsBooklet.pageInfo = text(bookTabs[2].page.transform, "PageInfo");
+        controlsBooklet.pageInfo = text("PageInfo", bookTabs[2].page.transform, "");
         bookletPageRight = child("PageRight", bookTabs[2].page.transform).AddComponent<Button>();
         bookletPageRight.onClick.AddListener(controlsBooklet.pageRight);
         bookletPageLeft = child("PageLeft", bookTabs[2].page.transform).AddComponent<Button>();
@@ -224,11 +224,6 @@ public partial class MainMenuScene
     }
 
     // ---- plain builders
-
-    internal static Text text(Transform parent, string name)
-    {
-        return child(name, parent).AddComponent<Text>();
-    }
 
     // A Text with its ten inspector strings (Words order: English first).
     internal static TextLanguageSet label(Transform parent, string[] words)

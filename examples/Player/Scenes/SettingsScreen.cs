@@ -153,7 +153,7 @@ public class SettingsScreen
     {
         GameObject go = child(name, page);
         settingsLabels.Add(label(go.transform, words));
-        value = text(go.transform, "Value");
+        value = text("Value", go.transform, "");
         LeftArrow left = child("LeftArrow", go.transform).AddComponent<LeftArrow>();
         left.click = click;
         left.arrowProcessorObject = go;
