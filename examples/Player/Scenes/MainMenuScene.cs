@@ -200,11 +200,8 @@ public partial class MainMenuScene
         controlsBooklet.buttonPingAtCam = buttonPing;
         controlsBooklet.pagesObject = child("Sheets", bookTabs[2].page.transform).transform;
         for (int i = 1; i <= 4; i++) child("Sheet" + i, controlsBooklet.pagesObject);
-        controlsBooklet.pageInfo = text("PageInfo", bookTabs[2].page.transform, "");
-        bookletPageRight = child("PageRight", bookTabs[2].page.transform).AddComponent<Button>();
-        bookletPageRight.onClick.AddListener(controlsBooklet.pageRight);
-        bookletPageLeft = child("PageLeft", bookTabs[2].page.transform).AddComponent<Button>();
-        bookletPageLeft.onClick.AddListener(controlsBooklet.pageLeft);
+        controlsBooklet.pageInfo = pageControls(bookTabs[2].page.transform, controlsBooklet.pageRight, controlsBooklet.pageLeft,
+            out bookletPageRight, out bookletPageLeft);
 
         // The units page's title, a world text; the sandbox page's guide, a picture for each language.
         unitsPageTitle = child("Title", bookTabs[0].page.transform).AddComponent<TextLanguageSet2>();
