@@ -367,22 +367,17 @@ public partial class SandboxScene
         p.page2 = inactive("Page2", p.emptyLandscapes.transform);
         p.page3 = inactive("Page3", p.emptyLandscapes.transform);
         p.page4 = inactive("Page4", p.emptyLandscapes.transform);
-        p.pageInfo = text("PageInfo", p.emptyLandscapes.transform, "1/4");
-        emptyPageRight = ui<Button>("PageRight", p.emptyLandscapes.transform);
-        emptyPageRight.onClick.AddListener(p.turnRightPage);
-        emptyPageLeft = ui<Button>("PageLeft", p.emptyLandscapes.transform);
-        emptyPageLeft.onClick.AddListener(p.turnLeftPage);
+        p.pageInfo = pageControls(p.emptyLandscapes.transform, p.turnRightPage, p.turnLeftPage, out emptyPageRight, out emptyPageLeft);
+        p.pageInfo.text = "1/4";
 
         p.filledLandscapes = inactive("FilledLandscapes", changeLandscapePopUp.transform);
         p.filledPage1 = child("Page1", p.filledLandscapes.transform);
         p.filledPage2 = inactive("Page2", p.filledLandscapes.transform);
         p.filledPage3 = inactive("Page3", p.filledLandscapes.transform);
         p.filledPage4 = inactive("Page4", p.filledLandscapes.transform);
-        p.filledPageInfo = text("PageInfo", p.filledLandscapes.transform, "1/4");
-        filledPageRight = ui<Button>("PageRight", p.filledLandscapes.transform);
-        filledPageRight.onClick.AddListener(p.turnRightFilledPage);
-        filledPageLeft = ui<Button>("PageLeft", p.filledLandscapes.transform);
-        filledPageLeft.onClick.AddListener(p.turnLeftFilledPage);
+        p.filledPageInfo = pageControls(p.filledLandscapes.transform, p.turnRightFilledPage, p.turnLeftFilledPage,
+            out filledPageRight, out filledPageLeft);
+        p.filledPageInfo.text = "1/4";
 
         // A landscape tile: its click shows that landscape with its placement blocker, closes the pop-up and keeps the
         // change in the history.
