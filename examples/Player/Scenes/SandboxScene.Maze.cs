@@ -117,8 +117,7 @@ public partial class SandboxScene
         gate.unitPrefabIndex = TRANSFER_GATE_RED;
         gate.lightAnimator = child("Light", transferGatePrefab.transform).AddComponent<Animator>();
         gate.transferSound = new AudioClip();
-        gate.spawnPosition = child("SpawnPosition", transferGatePrefab.transform).transform;
-        gate.spawnPosition.localPosition = new Vector3(0f, 0.5f, 2f);
+        gate.spawnPosition = child("SpawnPosition", transferGatePrefab.transform, new Vector3(0f, 0.5f, 2f)).transform;
         gateArea<TransferGateDetection>("Detection", gate, 1f);
         gateArea<TransferGateSafeAreaDetection>("SafeArea", gate, 3f);
 
@@ -225,8 +224,7 @@ public partial class SandboxScene
         Animator bodyAnimator = model.AddComponent<Animator>();
 
         // The FPS capsule the player drives (its collider on while controlled), carrying the pickups' collector.
-        GameObject capsule = child("FPSCapsule", r);
-        capsule.transform.localPosition = new Vector3(0f, 1f, 0f);
+        GameObject capsule = child("FPSCapsule", r, new Vector3(0f, 1f, 0f));
         Rigidbody capsuleBody = capsule.AddComponent<Rigidbody>();
         capsuleBody.mass = 70f;
         CapsuleCollider capsuleCollider = capsule.AddComponent<CapsuleCollider>();
@@ -243,8 +241,7 @@ public partial class SandboxScene
         collector.collectWeaponSound = new AudioClip();
         collector.collectCoinSound = new AudioClip();
         collector.collectBloodSound = new AudioClip();
-        Transform dock = child("DockPos", capsule.transform).transform;
-        dock.localPosition = new Vector3(0f, 0.7f, 0f);
+        Transform dock = child("DockPos", capsule.transform, new Vector3(0f, 0.7f, 0f)).transform;
 
         PrimatesRigidBodyControl bodies = root.AddComponent<PrimatesRigidBodyControl>();
         bodies.lowerSpineRigidBody = lowerSpine; bodies.upperSpineRigidBody = upperSpine; bodies.headRigidBody = head;

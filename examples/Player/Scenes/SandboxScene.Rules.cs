@@ -118,8 +118,7 @@ public partial class SandboxScene
         Spawner spawner = spawnerObject.AddComponent<Spawner>();
         spawner.lightAnimator = child("Light", spawnerObject.transform).AddComponent<Animator>();
         spawner.turnOffSound = new AudioClip();
-        GameObject spawnPosition = child("SpawnPosition", spawnerObject.transform);
-        spawnPosition.transform.localPosition = new Vector3(0f, 0f, 2f);
+        GameObject spawnPosition = child("SpawnPosition", spawnerObject.transform, new Vector3(0f, 0f, 2f));
         spawner.spawnPosition = spawnPosition.transform;
         GameObject deactivator = child("Deactivator", spawnerObject.transform);
         BoxCollider deactivatorCollider = deactivator.AddComponent<BoxCollider>();
@@ -170,9 +169,8 @@ public partial class SandboxScene
         GameObject snappers = inactive("Snappers", go.transform);
         foreach (float y in new[] { 0.5f, 0f })
         {
-            GameObject snapper = child(y > 0f ? "Top" : "Bottom", snappers.transform);
+            GameObject snapper = child(y > 0f ? "Top" : "Bottom", snappers.transform, new Vector3(-0.25f, y, -0.25f));
             snapper.layer = SNAPPER_LAYER;
-            snapper.transform.localPosition = new Vector3(-0.25f, y, -0.25f);
             BoxCollider snapperCollider = snapper.AddComponent<BoxCollider>();
             snapperCollider.size = new Vector3(0.5f, 0.02f, 0.5f);
             snapperCollider.center = new Vector3(0.25f, y > 0f ? 0.01f : -0.01f, 0.25f);
