@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The main menu's campaigns, the player's own battles and the Steam achievements, in their plainest form:
 // - the campaigns menu, one button per campaign; each campaign menu holds its map buttons (InitiateSandBoxCampaignBattle,
@@ -43,8 +44,8 @@ public partial class MainMenuScene
     partial void buildCampaigns()
     {
         Transform root = canvas.transform;
-        commandoBoCampaign = node("CommandoBoCampaign", root, false);
-        sandboxBattlesCampaign = node("SandboxBattlesCampaign", root, false);
+        commandoBoCampaign = inactive("CommandoBoCampaign", root);
+        sandboxBattlesCampaign = inactive("SandboxBattlesCampaign", root);
 
         tutorial = campaign<TutorialCampaign>(tutorialCampaign, "TutorialMap", 1, 10,
             OnReturnToMainMenuScript.MENU_TO_SHOW.TUTORIAL_CAMPAIGN);
@@ -84,7 +85,7 @@ public partial class MainMenuScene
         campaignsBackButton = transition(campaignsMenu.transform, "BackButton", null, mainPart, campaignsMenu);
         buildUserBattles();
 
-        GameObject steam = node("SteamMaster", root);
+        GameObject steam = child("SteamMaster", root);
         steamManager = steam.AddComponent<SteamManager>();
         steamManager.enabled = false;
         steamMaster = steam.AddComponent<SteamMaster>();
@@ -117,10 +118,10 @@ public partial class MainMenuScene
     InitiateSandBoxCampaignBattle campaignMap(Transform menu, string name, string victoryKey,
         OnReturnToMainMenuScript.MENU_TO_SHOW returnTo)
     {
-        GameObject go = node(name, menu);
+        GameObject go = child(name, menu);
         go.AddComponent<Image>();
         go.AddComponent<Animator>();
-        text(go.transform, "Text").text = name.Replace("Map", "");
+        text("Text", go.transform, name.Replace("Map", ""));
         InitiateSandBoxCampaignBattle map = go.AddComponent<InitiateSandBoxCampaignBattle>();
         map.click = click;
         map.blockerForAllButton = blocker;
@@ -141,8 +142,8 @@ public partial class MainMenuScene
         userBattleNames = new Text[9];
         for (int i = 0; i < 9; i++)
         {
-            GameObject plate = node("Map" + (i + 1), customBattlesMenu.transform);
-            userBattleNames[i] = text(plate.transform, "Name");
+            GameObject plate = child("Map" + (i + 1), customBattlesMenu.transform);
+            userBattleNames[i] = text("Name", plate.transform, "");
             userBattleButtons[i] = plate.AddComponent<InitiateSandBoxCustomBattle>();
             userBattleButtons[i].click = click;
             userBattleButtons[i].blockerForAllButton = blocker;
@@ -152,13 +153,13 @@ public partial class MainMenuScene
             typeof(LoadSandBoxMapManager).GetField("map" + (i + 1)).SetValue(userBattles, plate);
             typeof(LoadSandBoxMapManager).GetField("map" + (i + 1) + "Name").SetValue(userBattles, userBattleNames[i]);
         }
-        userBattlesPageInfo = text(customBattlesMenu.transform, "PageInfo");
+        userBattlesPageInfo = text("PageInfo", customBattlesMenu.transform, "");
         userBattles.pageInfo = userBattlesPageInfo;
-        userBattlesNextPage = node("NextPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
+        userBattlesNextPage = child("NextPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
         userBattlesNextPage.buttonPingAtCam = buttonPing;
         userBattlesNextPage.loadSandBoxMapManager = userBattles;
         userBattlesNextPage.nextPage = true;
-        userBattlesPreviousPage = node("PreviousPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
+        userBattlesPreviousPage = child("PreviousPage", customBattlesMenu.transform).AddComponent<LoadSandBoxMapPageChange>();
         userBattlesPreviousPage.buttonPingAtCam = buttonPing;
         userBattlesPreviousPage.loadSandBoxMapManager = userBattles;
         userBattlesPreviousPage.nextPage = false;

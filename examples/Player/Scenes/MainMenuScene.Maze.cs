@@ -1,6 +1,6 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The main menu's FPS maze challenge, in its plainest form:
 // - a "Challenge" button in the main part opens challengePart (MainMenu.Start also opens it on the way back from the
@@ -29,20 +29,20 @@ public partial class MainMenuScene
         challengeButton = transition(mainPart.transform, "ChallengeButton", null, challengePart);
         challengeBackButton = transition(challengePart.transform, "BackButton", null, mainPart, challengePart);
 
-        GameObject popUp = node("MazePopUp", challengePart.transform, false);
-        mazeCoinsText = text(popUp.transform, "TotalMazeCoins");
-        notEnoughCoinPopUp = node("NotEnoughCoinPopUp", popUp.transform, false);
+        GameObject popUp = inactive("MazePopUp", challengePart.transform);
+        mazeCoinsText = text("TotalMazeCoins", popUp.transform, "");
+        notEnoughCoinPopUp = inactive("NotEnoughCoinPopUp", popUp.transform);
         transition(notEnoughCoinPopUp.transform, "OKButton", null, null, notEnoughCoinPopUp);
-        mazeAnimalDisplayParent = node("Animals", popUp.transform).transform;
+        mazeAnimalDisplayParent = child("Animals", popUp.transform).transform;
 
-        GameObject template = node("MazeAnimalDisplay", popUp.transform, false);
+        GameObject template = inactive("MazeAnimalDisplay", popUp.transform);
         template.AddComponent<RectTransform>();
         mazeAnimalDisplayTemplate = template.AddComponent<MazeAnimalDisplay>();
-        mazeAnimalDisplayTemplate.ExchangeBtn = node("ExchangeBtn", template.transform);
+        mazeAnimalDisplayTemplate.ExchangeBtn = child("ExchangeBtn", template.transform);
         mazeAnimalDisplayTemplate.ExchangeBtn.AddComponent<Button>().onClick.AddListener(mazeAnimalDisplayTemplate.Exchange);
-        mazeAnimalDisplayTemplate.OwnBtn = node("OwnBtn", template.transform, false);
-        mazeAnimalDisplayTemplate.AnimalIcon = node("AnimalIcon", template.transform).AddComponent<Image>();
-        mazeAnimalDisplayTemplate.NeedCoinTxt = text(template.transform, "NeedCoin");
+        mazeAnimalDisplayTemplate.OwnBtn = inactive("OwnBtn", template.transform);
+        mazeAnimalDisplayTemplate.AnimalIcon = child("AnimalIcon", template.transform).AddComponent<Image>();
+        mazeAnimalDisplayTemplate.NeedCoinTxt = text("NeedCoin", template.transform, "");
 
         mazePopUp = popUp.AddComponent<MazePopUp>();
         mazePopUp.TotalScoreTxt = mazeCoinsText;
@@ -55,19 +55,13 @@ public partial class MainMenuScene
         pteranodon.NeedCoin = MAZE_SKIN_PRICE;
         mazePopUp.ExchangeAnimalInfo = new AnimalIDAndSprite[] { pteranodon };
 
-        GameObject manager = node("FPSMazeBattleManage", canvas.transform);
+        GameObject manager = child("FPSMazeBattleManage", canvas.transform);
         fpsMazeBattleManage = manager.AddComponent<FPSMazeBattleManage>();
         setSerialized(fpsMazeBattleManage, "isSandbox", false);
         setSerialized(fpsMazeBattleManage, "loadingScreen", loadingScreen);
 
-        mazeBattleButton = node("BattleButton", popUp.transform).AddComponent<Button>();
+        mazeBattleButton = child("BattleButton", popUp.transform).AddComponent<Button>();
         mazeBattleButton.onClick.AddListener(mazePopUp.Battle);
         popUp.SetActive(true);
-    }
-
-    // A [SerializeField] private field of a script, set as the scene file sets it.
-    static void setSerialized(Object script, string field, object value)
-    {
-        script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 // The main menu's community battles, in their plainest form: the community battles menu holds CommunityMapsManager,
 // which lists the maps of the subscribed Steam Workshop items (WorkshopDownloader) on 9 plates, 9 a page, with the
@@ -19,7 +20,7 @@ public partial class MainMenuScene
 
     partial void buildWorkshop()
     {
-        GameObject list = node("CommunityMaps", communityBattlesMenu.transform, false);
+        GameObject list = inactive("CommunityMaps", communityBattlesMenu.transform);
         communityMaps = list.AddComponent<CommunityMapsManager>();
         communityMaps.buttonPingAtCam = buttonPing;
         communityMaps.parentPopUp = communityBattlesMenu;
@@ -28,31 +29,14 @@ public partial class MainMenuScene
         communityMaps.loadingScreen = loadingScreen;
         communityMaps.phaderAnimator = phader;
 
-        communityMapPlates = new GameObject[9];
-        communityMapNames = new Text[9];
-        communityMapImages = new RawImage[9];
-        communityMapPlayButtons = new Button[9];
-        for (int i = 0; i < 9; i++)
-        {
-            int plate = i;
-            communityMapPlates[i] = node("Map" + (i + 1), list.transform);
-            communityMapNames[i] = text(communityMapPlates[i].transform, "Name");
-            communityMapImages[i] = node("Image", communityMapPlates[i].transform).AddComponent<RawImage>();
-            communityMapPlayButtons[i] = communityMapPlates[i].AddComponent<Button>();
-            communityMapPlayButtons[i].onClick.AddListener(() => communityMaps.loadMapAsCustomMap(plate));
-            typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(communityMaps, communityMapPlates[i]);
-            typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(communityMaps, communityMapNames[i]);
-            typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(communityMaps, communityMapImages[i]);
-        }
-        communityMapsPageInfo = text(list.transform, "PageInfo");
+        communityMapPlayButtons = communityPlates(list.transform, communityMaps, communityMaps.loadMapAsCustomMap,
+            out communityMapPlates, out communityMapNames, out communityMapImages);
+        communityMapsPageInfo = pageControls(list.transform, communityMaps.loadNextPage, communityMaps.loadPreviousPage,
+            out communityMapsNextPage, out communityMapsPreviousPage);
         communityMaps.pageInfo = communityMapsPageInfo;
-        noSubscriptionsMessage = node("NoSubscriptionsMessage", list.transform, false);
+        noSubscriptionsMessage = inactive("NoSubscriptionsMessage", list.transform);
         communityMaps.noSubsMessage = noSubscriptionsMessage;
-        communityMapsNextPage = node("NextPage", list.transform).AddComponent<Button>();
-        communityMapsNextPage.onClick.AddListener(communityMaps.loadNextPage);
-        communityMapsPreviousPage = node("PreviousPage", list.transform).AddComponent<Button>();
-        communityMapsPreviousPage.onClick.AddListener(communityMaps.loadPreviousPage);
-        openSteamWorkshopButton = node("OpenSteamWorkshop", list.transform).AddComponent<Button>();
+        openSteamWorkshopButton = child("OpenSteamWorkshop", list.transform).AddComponent<Button>();
         openSteamWorkshopButton.onClick.AddListener(communityMaps.openSteamWorkshop);
         list.SetActive(true);
         communityBattlesBackButton = transition(communityBattlesMenu.transform, "BackButton", null, mainPart, communityBattlesMenu);

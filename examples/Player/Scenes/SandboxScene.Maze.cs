@@ -1,6 +1,6 @@
-using System.Reflection;
 using UmbraEvolution.UmbraMazeMagician;
 using UnityEngine;
+using static Scenes;
 
 // The "Sandbox" scene's FPS maze, in its plainest form (the maze map, StreamingAssets/Maps/SandBoxMap_Maze, holds the
 // pickups the maze itself doesn't place, and two transfer gates):
@@ -64,10 +64,10 @@ public partial class SandboxScene
         mazeDefeatEndButton = endButton("FinishButton", defeatPopUpMaze);
         mazeHiddenObjs = new GameObject[] { mainMenuAnimator.gameObject };
 
-        setMazeSerialized("mazeGenerator", mazeGenerator);
-        setMazeSerialized("hiddenObjs", mazeHiddenObjs);
-        setMazeSerialized("victoryNextButton", victoryNextButton);
-        setMazeSerialized("victoryFinishButton", victoryFinishButton.gameObject);
+        setSerialized(fpsMazeBattleManage, "mazeGenerator", mazeGenerator);
+        setSerialized(fpsMazeBattleManage, "hiddenObjs", mazeHiddenObjs);
+        setSerialized(fpsMazeBattleManage, "victoryNextButton", victoryNextButton);
+        setSerialized(fpsMazeBattleManage, "victoryFinishButton", victoryFinishButton.gameObject);
 
         buildFPSHands();
         buildDebugPanels();
@@ -95,11 +95,6 @@ public partial class SandboxScene
         return d;
     }
 
-    void setMazeSerialized(string field, object value)
-    {
-        typeof(FPSMazeBattleManage).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fpsMazeBattleManage, value);
-    }
-
     // ---- prefabs (registered first, so nothing of a prefab runs)
 
     void registerMazePrefabs()
@@ -122,8 +117,7 @@ public partial class SandboxScene
         gate.unitPrefabIndex = TRANSFER_GATE_RED;
         gate.lightAnimator = child("Light", transferGatePrefab.transform).AddComponent<Animator>();
         gate.transferSound = new AudioClip();
-        gate.spawnPosition = child("SpawnPosition", transferGatePrefab.transform).transform;
-        gate.spawnPosition.localPosition = new Vector3(0f, 0.5f, 2f);
+        gate.spawnPosition = child("SpawnPosition", transferGatePrefab.transform, new Vector3(0f, 0.5f, 2f)).transform;
         gateArea<TransferGateDetection>("Detection", gate, 1f);
         gateArea<TransferGateSafeAreaDetection>("SafeArea", gate, 3f);
 
@@ -159,7 +153,7 @@ public partial class SandboxScene
         trigger.size = new Vector3(size, 2f, size);
         trigger.center = new Vector3(0f, 1f, 0f);
         T detection = area.AddComponent<T>();
-        typeof(T).GetField("transferGate", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(detection, gate);
+        setSerialized(detection, "transferGate", gate);
     }
 
     // One ammo box a gun, the one of the maze's fixed weapon shown.
@@ -179,7 +173,7 @@ public partial class SandboxScene
             AmmoBox ammo = box.AddComponent<AmmoBox>();
             ammo.weapon = guns[i];
             ammo.bulletCount = rounds[i];
-            typeof(RandomAmmoBox).GetField(fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(random, ammo);
+            setSerialized(random, fields[i], ammo);
         }
     }
 
@@ -230,8 +224,7 @@ public partial class SandboxScene
         Animator bodyAnimator = model.AddComponent<Animator>();
 
         // The FPS capsule the player drives (its collider on while controlled), carrying the pickups' collector.
-        GameObject capsule = child("FPSCapsule", r);
-        capsule.transform.localPosition = new Vector3(0f, 1f, 0f);
+        GameObject capsule = child("FPSCapsule", r, new Vector3(0f, 1f, 0f));
         Rigidbody capsuleBody = capsule.AddComponent<Rigidbody>();
         capsuleBody.mass = 70f;
         CapsuleCollider capsuleCollider = capsule.AddComponent<CapsuleCollider>();
@@ -248,8 +241,7 @@ public partial class SandboxScene
         collector.collectWeaponSound = new AudioClip();
         collector.collectCoinSound = new AudioClip();
         collector.collectBloodSound = new AudioClip();
-        Transform dock = child("DockPos", capsule.transform).transform;
-        dock.localPosition = new Vector3(0f, 0.7f, 0f);
+        Transform dock = child("DockPos", capsule.transform, new Vector3(0f, 0.7f, 0f)).transform;
 
         PrimatesRigidBodyControl bodies = root.AddComponent<PrimatesRigidBodyControl>();
         bodies.lowerSpineRigidBody = lowerSpine; bodies.upperSpineRigidBody = upperSpine; bodies.headRigidBody = head;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "Sandbox" scene's building palettes and the map's rules and environment, in their plainest form:
 // - the palettes of building blocks (a wooden block, a capture flag, a spawner), weapons (a mine, an ammo box) and
@@ -117,8 +118,7 @@ public partial class SandboxScene
         Spawner spawner = spawnerObject.AddComponent<Spawner>();
         spawner.lightAnimator = child("Light", spawnerObject.transform).AddComponent<Animator>();
         spawner.turnOffSound = new AudioClip();
-        GameObject spawnPosition = child("SpawnPosition", spawnerObject.transform);
-        spawnPosition.transform.localPosition = new Vector3(0f, 0f, 2f);
+        GameObject spawnPosition = child("SpawnPosition", spawnerObject.transform, new Vector3(0f, 0f, 2f));
         spawner.spawnPosition = spawnPosition.transform;
         GameObject deactivator = child("Deactivator", spawnerObject.transform);
         BoxCollider deactivatorCollider = deactivator.AddComponent<BoxCollider>();
@@ -169,9 +169,8 @@ public partial class SandboxScene
         GameObject snappers = inactive("Snappers", go.transform);
         foreach (float y in new[] { 0.5f, 0f })
         {
-            GameObject snapper = child(y > 0f ? "Top" : "Bottom", snappers.transform);
+            GameObject snapper = child(y > 0f ? "Top" : "Bottom", snappers.transform, new Vector3(-0.25f, y, -0.25f));
             snapper.layer = SNAPPER_LAYER;
-            snapper.transform.localPosition = new Vector3(-0.25f, y, -0.25f);
             BoxCollider snapperCollider = snapper.AddComponent<BoxCollider>();
             snapperCollider.size = new Vector3(0.5f, 0.02f, 0.5f);
             snapperCollider.center = new Vector3(0.25f, y > 0f ? 0.01f : -0.01f, 0.25f);
@@ -366,22 +365,17 @@ public partial class SandboxScene
         p.page2 = inactive("Page2", p.emptyLandscapes.transform);
         p.page3 = inactive("Page3", p.emptyLandscapes.transform);
         p.page4 = inactive("Page4", p.emptyLandscapes.transform);
-        p.pageInfo = text("PageInfo", p.emptyLandscapes.transform, "1/4");
-        emptyPageRight = ui<Button>("PageRight", p.emptyLandscapes.transform);
-        emptyPageRight.onClick.AddListener(p.turnRightPage);
-        emptyPageLeft = ui<Button>("PageLeft", p.emptyLandscapes.transform);
-        emptyPageLeft.onClick.AddListener(p.turnLeftPage);
+        p.pageInfo = pageControls(p.emptyLandscapes.transform, p.turnRightPage, p.turnLeftPage, out emptyPageRight, out emptyPageLeft);
+        p.pageInfo.text = "1/4";
 
         p.filledLandscapes = inactive("FilledLandscapes", changeLandscapePopUp.transform);
         p.filledPage1 = child("Page1", p.filledLandscapes.transform);
         p.filledPage2 = inactive("Page2", p.filledLandscapes.transform);
         p.filledPage3 = inactive("Page3", p.filledLandscapes.transform);
         p.filledPage4 = inactive("Page4", p.filledLandscapes.transform);
-        p.filledPageInfo = text("PageInfo", p.filledLandscapes.transform, "1/4");
-        filledPageRight = ui<Button>("PageRight", p.filledLandscapes.transform);
-        filledPageRight.onClick.AddListener(p.turnRightFilledPage);
-        filledPageLeft = ui<Button>("PageLeft", p.filledLandscapes.transform);
-        filledPageLeft.onClick.AddListener(p.turnLeftFilledPage);
+        p.filledPageInfo = pageControls(p.filledLandscapes.transform, p.turnRightFilledPage, p.turnLeftFilledPage,
+            out filledPageRight, out filledPageLeft);
+        p.filledPageInfo.text = "1/4";
 
         // A landscape tile: its click shows that landscape with its placement blocker, closes the pop-up and keeps the
         // change in the history.

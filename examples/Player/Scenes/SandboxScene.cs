@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
+using static Scenes;
 
 // The "Sandbox" scene's objects: the map editor around SandboxMainScript, each part in its plainest form.
 // The scene is built with its root objects inactive; Create() wakes them in order once every part is in place (as a
@@ -727,32 +728,6 @@ public partial class SandboxScene
         return go;
     }
 
-    public static GameObject child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    public static GameObject inactive(string name, Transform parent)
-    {
-        GameObject go = child(name, parent);
-        go.SetActive(false);
-        return go;
-    }
-
-    public static T ui<T>(string name, Transform parent) where T : Component
-    {
-        return child(name, parent).AddComponent<T>();
-    }
-
-    public static Text text(string name, Transform parent, string value)
-    {
-        Text t = ui<Text>(name, parent);
-        t.text = value;
-        return t;
-    }
-
     // A button that shows a part, or hides it when shown.
     public ActivateButton opener(string name, Transform parent, GameObject toActivate)
     {
@@ -785,17 +760,4 @@ public partial class SandboxScene
         f.text = value;
         f.onEndEdit.AddListener(text => validate());
         return f;
-    }
-
-    // A list's page info and its arrows to the next and the previous page.
-    public static Text pageControls(Transform list, UnityAction loadNextPage, UnityAction loadPreviousPage, out Button nextPage,
-        out Button previousPage)
-    {
-        Text pageInfo = text("PageInfo", list, "");
-        nextPage = ui<Button>("NextPage", list);
-        nextPage.onClick.AddListener(loadNextPage);
-        previousPage = ui<Button>("PreviousPage", list);
-        previousPage.onClick.AddListener(loadPreviousPage);
-        return pageInfo;
-    }
-}
+    }}

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The scenes' objects, created in code in their plainest form (the game's scene files are not part of the project).
 public static class Scenes
@@ -52,5 +55,78 @@ public static class Scenes
         translation.SteamTranslationFile = new TextAsset(File.ReadAllText(file));
         go.SetActive(true);
         return translation;
+    }
+
+    // ---- building blocks (a child is put in place before it gets components, so nothing of a prefab ever runs)
+
+    // An object under 'parent', at a local position (its origin unless one is given).
+    public static GameObject child(string name, Transform parent, Vector3 localPosition = default)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
+    // An object under 'parent', inactive (it is switched off once in place).
+    public static GameObject inactive(string name, Transform parent)
+    {
+        GameObject go = child(name, parent);
+        go.SetActive(false);
+        return go;
+    }
+
+    public static T ui<T>(string name, Transform parent) where T : Component
+    {
+        return child(name, parent).AddComponent<T>();
+    }
+
+    public static Text text(string name, Transform parent, string value)
+    {
+        Text t = ui<Text>(name, parent);
+        t.text = value;
+        return t;
+    }
+
+    // A list's page info and its arrows to the next and the previous page.
+    public static Text pageControls(Transform list, UnityAction loadNextPage, UnityAction loadPreviousPage, out Button nextPage,
+        out Button previousPage)
+    {
+        Text pageInfo = text("PageInfo", list, "");
+        nextPage = ui<Button>("NextPage", list);
+        nextPage.onClick.AddListener(loadNextPage);
+        previousPage = ui<Button>("PreviousPage", list);
+        previousPage.onClick.AddListener(loadPreviousPage);
+        return pageInfo;
+    }
+
+    // CommunityMapsManager's 9 plates under 'list', each a Button handing its number to 'open', with its name and picture,
+    // handed to the manager's fields map<n>, map<n>Name and mapImage<n>.
+    public static Button[] communityPlates(Transform list, CommunityMapsManager maps, Action<int> open,
+        out GameObject[] plates, out Text[] names, out RawImage[] images)
+    {
+        plates = new GameObject[9];
+        names = new Text[9];
+        images = new RawImage[9];
+        Button[] buttons = new Button[9];
+        for (int i = 0; i < 9; i++)
+        {
+            int plate = i;
+            plates[i] = child("Map" + (i + 1), list);
+            names[i] = text("Name", plates[i].transform, "");
+            images[i] = ui<RawImage>("Image", plates[i].transform);
+            buttons[i] = plates[i].AddComponent<Button>();
+            buttons[i].onClick.AddListener(() => open(plate));
+            typeof(CommunityMapsManager).GetField("map" + (i + 1)).SetValue(maps, plates[i]);
+            typeof(CommunityMapsManager).GetField("map" + (i + 1) + "Name").SetValue(maps, names[i]);
+            typeof(CommunityMapsManager).GetField("mapImage" + (i + 1)).SetValue(maps, images[i]);
+        }
+        return buttons;
+    }
+
+    // A [SerializeField] private field of a script, set as the scene file sets it.
+    public static void setSerialized(UnityEngine.Object script, string field, object value)
+    {
+        script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }
 }
