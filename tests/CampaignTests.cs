@@ -116,9 +116,12 @@ public class CampaignTests : GameTest
         Assert.Equal(MainMenuScene.CampaignWords.TUTORIAL[0].Replace("|||", "\n"),
             tutorial.transform.Find("Content/MaxBackImage/Text").GetComponent<Text>().text);
 
-        // The player places a piranha and starts the battle; the enemy dies (the physics engine's part: the bites that
-        // reach it, as one blow) and the victory is written under the map's key.
-        place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 6f));
+        closePopUp(tutorial);
+
+        // The player (team 1, whose team button the battle hides) places a piranha and starts the battle; the enemy dies
+        // (the physics engine's part: the bites that reach it, as one blow) and the victory is written under the map's key.
+        chooseUnit(UnitPrefabs.PIRANHA);
+        clickAt(new Vector3(0f, 0f, 6f));
         IAnimal own = IAnimal.getAnimalRegister().Single(a => a.getTeam() == 1);
         click(scene.startBattleButton);
         Assert.True(SandboxMainScript.BATTLE_IN_PROGRESS);

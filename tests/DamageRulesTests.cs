@@ -73,6 +73,22 @@ public class DamageRulesTests : GameTest
         Assert.Empty(exceptions);
     }
 
+    [Fact]
+    public void AUnitPlacedNotToChaseIdlesUntilAnEnemyComesWithinRange()
+    {
+        open();
+        scene.unitPropertiesPopUp.aiModeInput.value = 1; // "Do not chase"
+        IAnimal piranha = place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
+        scene.unitPropertiesPopUp.aiModeInput.value = 0;
+        IAnimal spider = place(UnitPrefabs.SABRE_TOOTHED_SPIDER, 2, new Vector3(150f, 0f, 0f)); // out of detection range
+        startBattle();
+        Engine.RunSeconds(1f);
+
+        Assert.Equal(AIMode.IDLE, piranha.getCurrentAIMode());
+        Assert.Equal(AIMode.ENEMY_SEARCH, spider.getCurrentAIMode());
+        Assert.Empty(exceptions);
+    }
+
     [Theory]
     [InlineData(UnitPrefabs.SABRE_TOOTHED_SPIDER, null, true)] // the spider's own immunity to its venom
     [InlineData(UnitPrefabs.PIRANHA, null, false)]

@@ -123,6 +123,7 @@ public abstract class GameTest : IDisposable
     // A click on a menu button (buttons are IPointerDownHandlers), then a frame for what it starts (unless step is false).
     protected static void click(IPointerDownHandler button, bool step = true)
     {
+        Assert.True(((Component)button).gameObject.activeInHierarchy, "hidden: " + ((Component)button).name);
         button.OnPointerDown(new PointerEventData());
         if (step) Engine.Step();
     }
@@ -130,6 +131,7 @@ public abstract class GameTest : IDisposable
     // A click on a UI Button (its onClick), then a frame.
     protected static void click(UnityEngine.UI.Button button)
     {
+        Assert.True(button.gameObject.activeInHierarchy, "hidden: " + button.name);
         button.onClick.Invoke();
         Engine.Step();
     }
@@ -151,6 +153,7 @@ public abstract class GameTest : IDisposable
     protected static void closePopUp(GameObject popUp)
     {
         click(popUp.GetComponentInChildren<TransitionButton2>());
+        Assert.False(popUp.activeSelf);
     }
 
     // A key pressed for a frame, then a frame with it let go.
@@ -185,10 +188,20 @@ public abstract class GameTest : IDisposable
         click(scene.teamSelectButtons[team - 1]);
     }
 
+    // A unit's icon, shown as the player reaches it: the unit group button, then its group pointed at and clicked.
+    protected UnitIcon showIcon(int prefabIndex)
+    {
+        click(scene.unitGroupButton);
+        UnitGroupSelect group = scene.unitGroupOf(prefabIndex);
+        group.OnPointerEnter(new PointerEventData());
+        click(group);
+        return scene.unitIcon(prefabIndex);
+    }
+
     // A unit's icon, and its skin where the icon opens a skins menu.
     protected void chooseUnit(int prefabIndex)
     {
-        click(scene.unitIcon(prefabIndex));
+        click(showIcon(prefabIndex));
         if (scene.unitIcon(prefabIndex).skinMenuToOpen != null) click(scene.unitIconSkin);
     }
 

@@ -295,7 +295,7 @@ public class MazeTests : GameTest, IDisposable
         click(menu.sandboxButton);
         Engine.RunSeconds(1f);
         scene = SandboxScene.current;
-        click(scene.unitIcon(UnitPrefabs.PTERANODON));
+        click(showIcon(UnitPrefabs.PTERANODON));
         Assert.False(scene.skinLock.gameObject.activeSelf);
         click(scene.unitIconSkin);
         Assert.False(scene.skinMenu.activeSelf);

@@ -43,6 +43,7 @@ public class PrefabTests : GameTest
 
         Assert.False(scene.buildingPrefabIconSavePopUp.activeSelf);
         Assert.True(scene.buildingPrefabSavedPopUp.activeSelf);
+        closePopUp(scene.buildingPrefabSavedPopUp);
         string[] files = filesOf("BUILD_PREF_Tower_");
         Assert.Equal(2, files.Length);
         Assert.EndsWith(BuildingPrefabManager.IMAGE_SUFFIX, files[1]);
@@ -101,6 +102,7 @@ public class PrefabTests : GameTest
         Engine.RunSeconds(0.2f);
 
         Assert.True(scene.wepAnimPrefabSavedPopUp.activeSelf);
+        closePopUp(scene.wepAnimPrefabSavedPopUp);
         string[] files = filesOf(WeaponisedAnimalPrefabManager.PREFAB_PREFIX + "Spiky_");
         Assert.Equal(2, files.Length);
         Assert.EndsWith(WeaponisedAnimalPrefabManager.IMAGE_SUFFIX, files[1]);
@@ -108,6 +110,7 @@ public class PrefabTests : GameTest
         Assert.Equal("1/1", scene.wepAnimPrefabsPageInfo.text);
 
         // On a new map, team 2 places the prefab: a piranha of team 2 with the piercer and its damage multiplier.
+        click(scene.mainMenuButton);
         click(scene.newMapButton);
         Engine.Step();
         place(scene.wepAnimPrefabIcons[0], 2, new Vector3(10f, 0f, 10f));
@@ -139,6 +142,7 @@ public class PrefabTests : GameTest
         click(scene.createBuildingPrefabButton);
         Assert.True(scene.noBuildingBlocksPopUp.activeSelf);
         Assert.False(scene.buildingPrefabNamePopUp.activeSelf);
+        closePopUp(scene.noBuildingBlocksPopUp);
 
         click(scene.woodBlockIcon);
         clickAt(Vector3.zero);
@@ -168,6 +172,7 @@ public class PrefabTests : GameTest
 
         Assert.Equal(named, scene.wepAnimPrefabNamePopUp.activeSelf);
         Assert.Equal(!named, scene.makeSureOneAnimalPopUp.activeSelf);
+        if (!named) closePopUp(scene.makeSureOneAnimalPopUp);
         Assert.Empty(exceptions);
     }
 

@@ -14,6 +14,7 @@ public class SandboxBuildTests : GameTest
     {
         open();
         scene.staticSettingDown.value = 1;
+        Assert.Equal("Building blocks are static and cannot be moved by anything.", scene.staticSetting.descriptionText.text);
         place(scene.woodBlockIcon, 1, Vector3.zero);
         clickAt(new Vector3(0f, 0.5f, 0f));
 

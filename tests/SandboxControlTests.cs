@@ -192,6 +192,7 @@ public class SandboxControlTests : GameTest
 
         press(GameSettings.getFPSKey());
         Assert.True(scene.cannotControlAnimPopUp.activeSelf);
+        closePopUp(scene.cannotControlAnimPopUp);
         Assert.Equal(0, scene.fpsControl.getState());
         Assert.Null(scene.player.transform.parent);
 

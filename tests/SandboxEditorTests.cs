@@ -96,10 +96,12 @@ public class SandboxEditorTests : GameTest
         place(UnitPrefabs.PIRANHA, 1, new Vector3(0f, 0f, 0f));
         Assert.Equal("$12/1", scene.teamStats.text);
 
-        // Team 2 picks the spider.
+        // Team 2 picks the spider, in its group, which takes the place of the piranha's.
         selectTeam(2);
         Assert.Equal("TEAM 2", scene.teamButtonText.text);
-        click(scene.unitIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER));
+        click(showIcon(UnitPrefabs.SABRE_TOOTHED_SPIDER));
+        Assert.Equal("Snakes", scene.unitGroupText.text);
+        Assert.False(scene.unitGroupOf(UnitPrefabs.PIRANHA).unitGroup.activeSelf);
         clickAt(new Vector3(-5f, 0f, 6f));
         clickAt(new Vector3(5f, 0f, 6f));
         Assert.Equal("$70/2", scene.teamStats.text);
@@ -120,8 +122,8 @@ public class SandboxEditorTests : GameTest
     public void ALockedSkinShowsItsGuideInsteadOfBeingPlaced()
     {
         open();
-        click(scene.unitIcon(UnitPrefabs.PIRANHA));
-        click(scene.unitIcon(UnitPrefabs.PTERANODON));
+        click(showIcon(UnitPrefabs.PIRANHA));
+        click(showIcon(UnitPrefabs.PTERANODON));
         Engine.Step();
 
         click(scene.unitIconSkin);

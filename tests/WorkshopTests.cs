@@ -184,6 +184,7 @@ public class WorkshopTests : GameTest, IDisposable
         click(scene.mainMenuButton);
         click(scene.communityMapsButton);
         Assert.True(scene.noSubscriptionsMessage.activeSelf);
+        closePopUp(scene.noSubscriptionsMessage);
         Assert.All(scene.communityMapPlates, plate => Assert.False(plate.activeSelf));
         Assert.Equal("1/1", scene.communityMapsPageInfo.text);
         Assert.Empty(Directory.GetFiles(WorkshopDownloader.workshopMapsFolder()));

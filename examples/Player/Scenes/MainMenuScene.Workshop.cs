@@ -36,6 +36,7 @@ public partial class MainMenuScene
         communityMaps.pageInfo = communityMapsPageInfo;
         noSubscriptionsMessage = inactive("NoSubscriptionsMessage", list.transform);
         communityMaps.noSubsMessage = noSubscriptionsMessage;
+        transition(noSubscriptionsMessage.transform, "OKButton", null, null, noSubscriptionsMessage);
         openSteamWorkshopButton = child("OpenSteamWorkshop", list.transform).AddComponent<Button>();
         openSteamWorkshopButton.onClick.AddListener(communityMaps.openSteamWorkshop);
         list.SetActive(true);

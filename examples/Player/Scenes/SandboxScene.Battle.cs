@@ -238,6 +238,7 @@ public partial class SandboxScene
         fpsControl = child("FPSControl", battle.transform).AddComponent<FPSControl>();
         fpsDock = child("FPSDock", world.transform).transform;
         cannotControlAnimPopUp = inactive("CannotControlAnimPopUp", canvas.transform);
+        closer(cannotControlAnimPopUp);
         aimer = inactive("Aimer", hud.transform);
         fpsDashboard = inactive("FPSDashboard", hud.transform);
         fpsHealthBar = text("Health", fpsDashboard.transform, "");

@@ -95,6 +95,8 @@ public partial class SandboxScene
         buildingPrefabNameField = ui<InputField>("Name", buildingPrefabNamePopUp.transform);
         buildingPrefabIconSavePopUp = inactive("BuildingPrefabIconSavePopUp", canvas.transform);
         buildingPrefabSavedPopUp = inactive("BuildingPrefabSavedPopUp", canvas.transform);
+        closer(noBuildingBlocksPopUp);
+        closer(buildingPrefabSavedPopUp);
 
         createBuildingPrefabButton = child("CreateBuildingPrefabButton", group).AddComponent<CreateBuildingPrefabButton>();
         createBuildingPrefabButton.buttonPingAtCam = buttonPingAtCam;
@@ -147,6 +149,8 @@ public partial class SandboxScene
         wepAnimPrefabNameField = ui<InputField>("Name", wepAnimPrefabNamePopUp.transform);
         wepAnimPrefabImageSnapPopUp = inactive("WepAnimPrefabImageSnapPopUp", canvas.transform);
         wepAnimPrefabSavedPopUp = inactive("WepAnimPrefabSavedPopUp", canvas.transform);
+        closer(makeSureOneAnimalPopUp);
+        closer(wepAnimPrefabSavedPopUp);
 
         createWepAnimPrefabButton = child("CreateWepAnimPrefabButton", creatorMenu).AddComponent<CreateWeaponisedAnimPrefabButton>();
         createWepAnimPrefabButton.buttonPingAtCam = buttonPingAtCam;

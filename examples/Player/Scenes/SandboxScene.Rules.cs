@@ -412,7 +412,8 @@ public partial class SandboxScene
         pathFindingPopUpObject = inactive("PathFindingPopUp", mapPart.transform);
         pathFindingPopUp = pathFindingPopUpObject.AddComponent<PathFindingPopUp>();
         pathFindingPopUp.descriptionText = text("Description", pathFindingPopUpObject.transform, "");
-        pathFindingPopUp.pathFindingDropDown = ui<Dropdown>("PathFinding", pathFindingPopUpObject.transform);
+        pathFindingPopUp.pathFindingDropDown = dropdown("PathFinding", pathFindingPopUpObject.transform, "Straight line",
+            "Around obstacles");
         pathFindingPopUp.pathFindingDropDown.onValueChanged.AddListener(value => pathFindingPopUp.OnChange());
         pathFindingButton = opener("PathFindingButton", mapPart.transform, pathFindingPopUpObject);
 
@@ -442,7 +443,8 @@ public partial class SandboxScene
         armyLimitsPopup.buttonPingAtCam = buttonPingAtCam;
         armyLimitsPopup.costLimitInput = ui<InputField>("CostLimit", armyLimitsPopUpObject.transform);
         armyLimitsPopup.countLimitInput = ui<InputField>("CountLimit", armyLimitsPopUpObject.transform);
-        armyLimitsPopup.areaBlockInput = ui<Dropdown>("AreaBlock", armyLimitsPopUpObject.transform);
+        armyLimitsPopup.areaBlockInput = dropdown("AreaBlock", armyLimitsPopUpObject.transform, "No area lock",
+            placementBlockers[0].name, placementBlockers[1].name);
         armyLimitsPopup.limitsBox = limitsBox;
         armyLimitsPopup.landscapeManager = landscapeManager;
         armyLimitsPopup.popUp = armyLimitsPopUpObject;

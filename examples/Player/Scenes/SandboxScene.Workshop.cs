@@ -109,6 +109,7 @@ public partial class SandboxScene
         communityMaps.pageInfo = communityMapsPageInfo;
         noSubscriptionsMessage = inactive("NoSubscriptionsMessage", communityMapsPopUp.transform);
         communityMaps.noSubsMessage = noSubscriptionsMessage;
+        closer(noSubscriptionsMessage);
     }
 
     void buildWorkshopPrefabs(Transform buildingsGroup, Transform wepAnimPrefabsPart)

@@ -90,6 +90,8 @@ public partial class SandboxScene
     // icon hands to UnitPlacer.
     public UnitsLockManager unitsLockManager;
     public List<UnitIcon> unitIcons;
+    // The unit groups part's entries: pointing at one shows its group of icons (UnitPrefabs.GROUPS).
+    public List<UnitGroupSelect> unitGroupSelects;
     public GameObject unitHighlightPrefab;
     // The pteranodon's icon opens a skins menu: its skin, locked until bought with maze coins (AnimalLock).
     public GameObject skinMenu;
@@ -100,12 +102,15 @@ public partial class SandboxScene
     // Placing units.
     public static readonly string[] SPAWNER_ANIMALS = { "Commando Bo", "Saber Toothed Spider", "Piranha", "Saltwater Crocodile",
         "Minotaur", "Berserker Gorilla", "Water Buffalo", "Wyvern", "Pteranodon", "Buzzhook" };
+    // The AI modes a unit or a spawner's units are placed with (AnimalPropsOverride.setAIMode's 0, 1, 2).
+    public static readonly string[] AI_MODES = { "Normal", "Do not chase", "Strict patrol" };
     public UnitPlacer unitPlacer;
     public UnitPropertiesPopUp unitPropertiesPopUp;
     public SpawnerPropertiesBox spawnerProperties;
     public WeaponsPropsBox weaponProperties;
     public UnitCreatorPropsBox unitCreatorProperties;
     public Dropdown staticSettingDown;
+    public BuildingBlocksStaticSetting staticSetting;
     public UnitScalePopUp unitScalePopUp;
     public BuildingPrefabUnpacker buildingPrefabUnpacker;
     public WeaponisedAnimalPrefabUnpacker weaponisedAnimalPrefabUnpacker;
@@ -381,7 +386,7 @@ public partial class SandboxScene
 
         GameObject unitProps = child("UnitPropertiesBox", canvas.transform);
         unitPropertiesPopUp = unitProps.AddComponent<UnitPropertiesPopUp>();
-        unitPropertiesPopUp.aiModeInput = ui<Dropdown>("AIMode", unitProps.transform);
+        unitPropertiesPopUp.aiModeInput = dropdown("AIMode", unitProps.transform, AI_MODES);
         unitPropertiesPopUp.detectionDistanceInput = field("DetectionDistance", unitProps.transform, unitPropertiesPopUp.validateDetectionDistance);
         unitPropertiesPopUp.hpMultiplierInput = field("HPMultiplier", unitProps.transform, unitPropertiesPopUp.validateHPMultiplier);
         unitPropertiesPopUp.attackMultiplierInput = field("AttackMultiplier", unitProps.transform, unitPropertiesPopUp.validateDamageMultiplier);
@@ -390,9 +395,7 @@ public partial class SandboxScene
         spawnerProperties = spawnerProps.AddComponent<SpawnerPropertiesBox>();
         // The spawner's animals: those of the scene's units that its list names.
         SpawnerPropertiesBox box = spawnerProperties;
-        box.animalInput = ui<Dropdown>("Animal", spawnerProps.transform);
-        foreach (string animal in SPAWNER_ANIMALS) box.animalInput.options.Add(new Dropdown.OptionData(animal));
-        box.animalInput.captionText = text("Caption", box.animalInput.transform, SPAWNER_ANIMALS[0]);
+        box.animalInput = dropdown("Animal", spawnerProps.transform, SPAWNER_ANIMALS);
         box.totalCount = field("TotalCount", spawnerProps.transform, box.validateTotalCount, "10");
         box.maxSimultaneously = field("MaxSimultaneously", spawnerProps.transform, box.validateMaxSimultaneously, "5");
         box.maxTeamCount = field("MaxTeamCount", spawnerProps.transform, box.validateMaxTeamCount, "20");
@@ -400,7 +403,7 @@ public partial class SandboxScene
         box.delay = field("Delay", spawnerProps.transform, box.validateDelay, "5");
         box.removeCorpses = ui<Toggle>("RemoveCorpses", spawnerProps.transform);
         box.canBeDeactivated = ui<Toggle>("CanBeDeactivated", spawnerProps.transform);
-        box.aiModeInput = ui<Dropdown>("AIMode", spawnerProps.transform);
+        box.aiModeInput = dropdown("AIMode", spawnerProps.transform, AI_MODES);
         box.detectionDistanceInput = field("DetectionDistance", spawnerProps.transform, box.validateDetectionDistance);
         box.hpMultiplierInput = field("HPMultiplier", spawnerProps.transform, box.validateHPMultiplier);
         box.attackMultiplierInput = field("AttackMultiplier", spawnerProps.transform, box.validateDamageMultiplier);
@@ -413,7 +416,11 @@ public partial class SandboxScene
         unitCreatorProperties = creatorProps.AddComponent<UnitCreatorPropsBox>();
         unitCreatorProperties.damageMultiplier = field("DamageMultiplier", creatorProps.transform, unitCreatorProperties.validateDamageMultiplier);
 
-        staticSettingDown = ui<Dropdown>("BuildingBlocksStaticSetting", canvas.transform);
+        staticSettingDown = dropdown("BuildingBlocksStaticSetting", canvas.transform, "Dynamic", "Static");
+        staticSetting = staticSettingDown.gameObject.AddComponent<BuildingBlocksStaticSetting>();
+        staticSetting.staticSettingDown = staticSettingDown;
+        staticSetting.descriptionText = text("Description", staticSettingDown.transform, "");
+        staticSettingDown.onValueChanged.AddListener(value => staticSetting.OnChange());
 
         GameObject scalePopUp = inactive("UnitScalePopUp", canvas.transform);
         unitScalePopUp = scalePopUp.AddComponent<UnitScalePopUp>();
@@ -468,14 +475,29 @@ public partial class SandboxScene
         unitPlacer.gizmoArrows = gizmoArrows;
         unitPlacer.teamStats = teamStats;
 
-        // The units palette: an icon for each unit the scene has a prefab of; the lock manager's slot i is the icon i
-        // (lock 100 + i), and its slots past the icons are empty.
+        // The units palette: an icon for each unit the scene has a prefab of, in its family's group, shown once the group
+        // is picked in the unit groups part; the lock manager's slot i is the icon i (lock 100 + i), and its slots past
+        // the icons are empty.
         GameObject palette = child("UnitIcons", canvas.transform);
         unitsLockManager = palette.AddComponent<UnitsLockManager>();
         unitIcons = new List<UnitIcon>();
+        unitGroupSelects = new List<UnitGroupSelect>();
+        Dictionary<int, Transform> groupOf = new Dictionary<int, Transform>();
+        foreach ((string family, int[] units) in UnitPrefabs.GROUPS)
+        {
+            GameObject group = inactive(family, palette.transform);
+            foreach (int unit in units) groupOf[unit] = group.transform;
+            UnitGroupSelect select = child(family, unitGroupSelectPart.transform).AddComponent<UnitGroupSelect>();
+            select.buttonPingAtCam = buttonPingAtCam;
+            select.unitGroup = group;
+            select.unitGroupSelectionPart = unitGroupSelectPart;
+            select.unitGroupButtonText = unitGroupText;
+            select.unitGroupText = text("Text", select.transform, family);
+            unitGroupSelects.Add(select);
+        }
         for (int i = 0; i < 155; i++)
         {
-            GameObject slot = child("UnitSlot" + i, palette.transform);
+            GameObject slot = child("UnitSlot" + i, i < UnitPrefabs.PALETTE.Length ? groupOf[UnitPrefabs.PALETTE[i]] : palette.transform);
             if (i < UnitPrefabs.PALETTE.Length)
             {
                 slot.AddComponent<Animator>();
@@ -651,6 +673,7 @@ public partial class SandboxScene
         customBattleParts["undoButton"] = undoButton.gameObject;
         customBattleParts["redoButton"] = redoButton.gameObject;
         customBattleParts["teamButton"] = teamButton.gameObject;
+        closer(customBattleParts["tutorialTextPopUp"]);
         Transform tutorialText = child("Content", customBattleParts["tutorialTextPopUp"].transform).transform;
         tutorialText = child("MaxBackImage", tutorialText).transform;
         text("Text", tutorialText, "");
@@ -715,6 +738,11 @@ public partial class SandboxScene
     public UnitIcon unitIcon(int prefabIndex)
     {
         return unitIcons.Find(icon => icon.unitPrefabIndex == prefabIndex);
+    }
+
+    public UnitGroupSelect unitGroupOf(int prefabIndex)
+    {
+        return unitGroupSelects.Find(select => select.unitGroup.transform == unitIcon(prefabIndex).transform.parent);
     }
 
     // ---- plain builders

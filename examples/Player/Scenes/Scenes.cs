@@ -88,6 +88,15 @@ public static class Scenes
         return t;
     }
 
+    // A dropdown offering its options, the first one in its caption.
+    public static Dropdown dropdown(string name, Transform parent, params string[] options)
+    {
+        Dropdown d = ui<Dropdown>(name, parent);
+        foreach (string option in options) d.options.Add(new Dropdown.OptionData(option));
+        d.captionText = text("Caption", d.transform, options[0]);
+        return d;
+    }
+
     // A list's page info and its arrows to the next and the previous page.
     public static Text pageControls(Transform list, UnityAction loadNextPage, UnityAction loadPreviousPage, out Button nextPage,
         out Button previousPage)

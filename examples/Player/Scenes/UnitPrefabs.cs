@@ -27,6 +27,17 @@ public static partial class UnitPrefabs
         WYVERN, PTERANODON, FLYING_BUG, DRAGON_RIDE,
     };
 
+    // The palette's unit groups: one a family, named after it, with the family's units of the palette.
+    public static readonly (string family, int[] units)[] GROUPS =
+    {
+        ("Humans", new[] { SandboxScene.COMMANDO_BO, SandboxScene.GENERIC_HUMAN }),
+        ("Snakes", new[] { SABRE_TOOTHED_SPIDER }), ("Aquatic", new[] { PIRANHA }),
+        ("Dinosaur", new[] { SALTWATER_CROCODILE }), ("GenericAnimal", new[] { MINOTAUR_NEW }),
+        ("Primates", new[] { BERSERKER_GORILLA }), ("BaseAnimal", new[] { QUADRIPED_BASE }),
+        ("Quadripeds", new[] { WATER_BUFFALO }), ("AerialUnit", new[] { WYVERN }), ("AerialUnit2", new[] { PTERANODON }),
+        ("AerialUnit3", new[] { FLYING_BUG }), ("DragonUnit", new[] { DRAGON_RIDE }),
+    };
+
     public const int GROUND_LAYER = 11;
     public const int BLOCK_LAYER = 12;
     public const int ANIMAL_LAYER = 24;

@@ -72,14 +72,16 @@ namespace UnityEngine.UI
         public System.Collections.Generic.List<OptionData> options = new System.Collections.Generic.List<OptionData>();
         int selected;
 
-        // Setting the value (as picking an option does) shows that option in the caption and raises onValueChanged
-        // when the value changes.
+        // Setting the value (as picking an option does) keeps it within the options (ignored while there are none),
+        // shows that option in the caption and raises onValueChanged when the value changes.
         public int value
         {
             get { return selected; }
             set
             {
-                if (captionText != null && value < options.Count) captionText.text = options[value].text;
+                if (options.Count == 0) return;
+                value = System.Math.Clamp(value, 0, options.Count - 1);
+                if (captionText != null) captionText.text = options[value].text;
                 if (value == selected) return;
                 selected = value;
                 onValueChanged.Invoke(selected);
