@@ -129,7 +129,8 @@ public class SandboxControlTests : GameTest
     {
         open();
         IAnimal commando = place(SandboxScene.COMMANDO_BO, 1, new Vector3(0f, 0f, 0f));
-        place(UnitPrefabs.PIRANHA, 2, new Vector3(60f, 0f, 0f)); // it searches the commando's damage points
+        // Ahead of the commando (units are placed facing -z), beyond the 30 m he shoots from; it searches his damage points.
+        IAnimal piranha = place(UnitPrefabs.PIRANHA, 2, new Vector3(0f, 0f, -40f));
         startBattle();
         clickInBattle(pickPoint(commando));
         Assert.Equal(new[] { commando }, scene.unitSelector.getSelectedAnimals());
@@ -165,6 +166,19 @@ public class SandboxControlTests : GameTest
         Assert.Equal(new Vector3(0f, 0.6f, 0.4f), scene.player.transform.localPosition);
         Assert.Equal(fps.upperSpine.position, scene.fpsDock.position);
         Assert.False(fps.helmetRenderer.enabled);
+
+        // The mouse moves down until the aimer rests on the piranha; a click fires the gun once, and the piranha is hurt.
+        float health = piranha.getDamageProcessor().getHealth();
+        Transform eye = scene.player.transform;
+        Input.SetAxis("Mouse Y", -0.1f);
+        for (int frame = 0; frame < 100; frame++)
+        {
+            if (Physics.Raycast(eye.position, eye.forward, out RaycastHit hit, 1500f, fps.hitLayer) && hit.transform.IsChildOf(piranha.transform)) break;
+            Engine.Step();
+        }
+        Input.SetAxis("Mouse Y", 0f);
+        clickInBattle(pickPoint(piranha));
+        Assert.True(piranha.getDamageProcessor().getHealth() < health);
 
         // F once more: back to the bird's view, the unit's AI as it was.
         press("f");

@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // Every family of units fights in the sandbox: two units of a family, of two teams, placed within reach the player's
-// way, find each other once the battle starts, and one's attack lands on the other.
+// way (the victim in front of the attacker: units are placed facing -z), find each other once the battle starts, and
+// one's attack lands on the other. The CommandoBo's attack is his gun, which he fires by himself (nothing to strike with).
 public class UnitFamiliesTests : GameTest
 {
     [Theory]
@@ -15,12 +16,13 @@ public class UnitFamiliesTests : GameTest
     [InlineData(UnitPrefabs.PTERANODON)]
     [InlineData(UnitPrefabs.FLYING_BUG)]
     [InlineData(UnitPrefabs.DRAGON_RIDE)]
+    [InlineData(SandboxScene.COMMANDO_BO)]
     public void TwoUnitsOfTheFamilyFindEachOtherAndOnesAttackLands(int prefabIndex)
     {
         open();
         SaveManager.Instance.MakeItemAvailable(prefabIndex); // the maze's shop sells the pteranodon: bought
         IAnimal attacker = place(prefabIndex, 1, new Vector3(0f, 0f, 0f));
-        IAnimal victim = place(prefabIndex, 2, new Vector3(0f, 0f, 3f));
+        IAnimal victim = place(prefabIndex, 2, new Vector3(0f, 0f, -3f));
         startBattle();
         for (int frame = 0; frame < 300 && attacker.getCurrentAIMode() != AIMode.FIGHT; frame++) Engine.Step();
         Assert.Equal(AIMode.FIGHT, attacker.getCurrentAIMode());
@@ -29,6 +31,7 @@ public class UnitFamiliesTests : GameTest
         float health = victim.getDamageProcessor().getHealth();
         strike(attacker, victim);
         Engine.RunSeconds(1f);
+        for (int frame = 0; frame < 300 && victim.getDamageProcessor().getHealth() == health; frame++) Engine.Step(); // a gun fires after its grenade
         Assert.True(victim.getDamageProcessor().getHealth() < health);
         Assert.Empty(exceptions);
     }

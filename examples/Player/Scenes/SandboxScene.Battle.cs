@@ -16,7 +16,8 @@ using static Scenes;
 // - the sandbox's FPSMazeBattleManage (isSandbox), which StartSandBoxBattle asks for the maze score even in ordinary
 //   battles (the maze's own parts are wired in SandboxScene.Maze.cs);
 // - a unit the player can take control of in third and first person: the CommandoBo prefab (index 35, "Animals/
-//   CommandoBo") with its CommandoBoFPS, in its plainest form (three bodies of the ragdoll, the gun in its hand).
+//   CommandoBo") with its CommandoBoFPS, in its plainest form (three bodies of the ragdoll, the gun in its hand with its
+//   tracer, grenade and hit effects).
 public partial class SandboxScene
 {
     // Start.
@@ -393,6 +394,29 @@ public partial class SandboxScene
         gun.gunShotSound = new AudioClip();
         gun.grenadeLaunchSound = new AudioClip();
         gun.detachedMass = 2f;
+        gun.weaponScript = gunObject.AddComponent<MiscWeapon>();
+        gun.weaponScript.enabled = false; // until the gun is dropped
+        gun.bullet = inactive("Bullet", gunObject.transform); // the tracer each shot shows and stretches
+        gun.bloodExplosionPrefab = UnitPrefabs.bloodSplashEffect("Effects/BloodExplosion");
+        gun.bulletGroundSplashPrefab = effectPrefab("Effects/BulletGroundSplash");
+        gun.bulletHardSurfaceSplashPrefab = effectPrefab("Effects/BulletHardSurfaceSplash");
+
+        // The sleeping-gas grenade on the gun, thrown first at a close enemy: its gas, out after 3 s, puts the units within
+        // reach of its sleep collider to sleep.
+        GameObject grenadeObject = child("Grenade", gunObject.transform, new Vector3(0f, -0.1f, 0.2f));
+        Grenade grenade = grenadeObject.AddComponent<Grenade>();
+        grenade.animal = r;
+        grenade.weaponScript = grenadeObject.AddComponent<MiscWeapon>();
+        grenade.weaponScript.enabled = false; // until it is thrown
+        grenade.gas = child("Gas", grenadeObject.transform).AddComponent<ParticleSystem>();
+        GameObject sleepCollider = child("SleepCollider", grenadeObject.transform);
+        SphereCollider reach = sleepCollider.AddComponent<SphereCollider>();
+        reach.isTrigger = true;
+        reach.radius = 6f;
+        grenade.sleepColliderAnimator = sleepCollider.AddComponent<Animator>();
+        sleepCollider.AddComponent<SleepGasScript>().grenadeScript = grenade;
+        grenade.gasHissingSound = new AudioClip();
+        gun.grenade = grenadeObject;
         root.AddComponent<CommandoBoDamageOverride>().machineGun = gun;
 
         PrimatesRigidBodyControl bodies = root.AddComponent<PrimatesRigidBodyControl>();
