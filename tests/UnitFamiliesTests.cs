@@ -33,6 +33,11 @@ public class UnitFamiliesTests : GameTest
         Engine.RunSeconds(1f);
         for (int frame = 0; frame < 300 && victim.getDamageProcessor().getHealth() == health; frame++) Engine.Step(); // a gun fires after its grenade
         Assert.True(victim.getDamageProcessor().getHealth() < health);
+
+        // Its death: the ragdoll goes limp, the blood pool spreads.
+        victim.getDamageProcessor().processDamage(100000f, attacker.GetHashCode(), attacker);
+        Engine.RunSeconds(4f);
+        Assert.False(victim.isAlive());
         Assert.Empty(exceptions);
     }
 

@@ -426,6 +426,14 @@ public partial class SandboxScene
         bodies.headRigidBody = head;
         bodies.upperArmRRigidBody = rightArm;
         bodies.rigidBodyForExplosionForce = upperSpine;
+        // The legs and the rest of the arms, whose masses the dead commando's ragdoll changes.
+        foreach (string limb in new[] { "tibiaR", "fibulaR", "footR", "tibiaL", "fibulaL", "footL", "lowerArmR", "upperArmL", "lowerArmL" })
+        {
+            Rigidbody from = limb == "lowerArmR" ? rightArm : limb.Contains("Arm") ? upperSpine : lowerSpine;
+            Rigidbody bone = UnitPrefabs.body(limb, from.transform, Vector3.zero, 3f);
+            UnitPrefabs.joint(bone, from);
+            typeof(PrimatesRigidBodyControl).GetField(limb + "RigidBody").SetValue(bodies, bone);
+        }
 
         CommandoBo commando = root.AddComponent<CommandoBo>();
         CommandoBoDamageProcessor processor = root.AddComponent<CommandoBoDamageProcessor>();
