@@ -201,8 +201,9 @@ public abstract class GameTest : IDisposable
     // A unit's icon, and its skin where the icon opens a skins menu.
     protected void chooseUnit(int prefabIndex)
     {
-        click(showIcon(prefabIndex));
-        if (scene.unitIcon(prefabIndex).skinMenuToOpen != null) click(scene.unitIconSkin);
+        UnitIcon icon = showIcon(prefabIndex);
+        click(icon);
+        if (icon.skinMenuToOpen != null) click(scene.unitIconSkin);
     }
 
     // Places what an icon makes as the player does: the team, the icon, a click on the ground through the placing area.
