@@ -149,7 +149,7 @@ public abstract class GameTest : IDisposable
         dropdown.value = dropdown.options.FindIndex(o => o.text == option);
     }
 
-    // A pop-up's OK button, which closes it.
+    // A pop-up's OK button (or its No), which closes it.
     protected static void closePopUp(GameObject popUp)
     {
         click(popUp.GetComponentInChildren<TransitionButton2>());

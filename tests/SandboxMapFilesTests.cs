@@ -61,6 +61,10 @@ public class SandboxMapFilesTests : GameTest
         click(scene.mainMenuButton);
         click(scene.loadMapButton);
         click(scene.mapDeleteSelects[0]);
+        closePopUp(scene.deleteConfirmPopUp);
+        Assert.True(File.Exists(mapFile("m1")));
+        Assert.Equal("m1", scene.mapNames[0].text);
+        click(scene.mapDeleteSelects[0]);
         Assert.True(scene.deleteConfirmPopUp.activeSelf);
         click(scene.mapDeleteConfirm);
         Assert.False(File.Exists(mapFile("m1")));

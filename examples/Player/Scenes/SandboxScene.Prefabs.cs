@@ -97,6 +97,7 @@ public partial class SandboxScene
         buildingPrefabSavedPopUp = inactive("BuildingPrefabSavedPopUp", canvas.transform);
         closer(noBuildingBlocksPopUp);
         closer(buildingPrefabSavedPopUp);
+        closer(buildingPrefabNamePopUp, "CancelButton");
 
         createBuildingPrefabButton = child("CreateBuildingPrefabButton", group).AddComponent<CreateBuildingPrefabButton>();
         createBuildingPrefabButton.buttonPingAtCam = buttonPingAtCam;
@@ -125,6 +126,7 @@ public partial class SandboxScene
         buildingPrefabDeleteConfirm.buttonPingAtCam = buttonPingAtCam;
         buildingPrefabDeleteConfirm.playerPrefabsManager = playerPrefabsManager;
         buildingPrefabDeleteConfirm.deleteConfirmPopUp = buildingPrefabDeleteConfirmPopUp;
+        closer(buildingPrefabDeleteConfirmPopUp, "NoButton");
 
         buildingPrefabIcons = buildingPrefabIconList(list.transform, playerPrefabsManager, false,
             out buildingPrefabNames, out buildingPrefabImages);
@@ -151,6 +153,7 @@ public partial class SandboxScene
         wepAnimPrefabSavedPopUp = inactive("WepAnimPrefabSavedPopUp", canvas.transform);
         closer(makeSureOneAnimalPopUp);
         closer(wepAnimPrefabSavedPopUp);
+        closer(wepAnimPrefabNamePopUp, "CancelButton");
 
         createWepAnimPrefabButton = child("CreateWepAnimPrefabButton", creatorMenu).AddComponent<CreateWeaponisedAnimPrefabButton>();
         createWepAnimPrefabButton.buttonPingAtCam = buttonPingAtCam;
@@ -178,6 +181,7 @@ public partial class SandboxScene
         wepAnimPrefabDeleteConfirm.buttonPingAtCam = buttonPingAtCam;
         wepAnimPrefabDeleteConfirm.wepAnimPrefabsUIManager = wepAnimPrefabsUIManager;
         wepAnimPrefabDeleteConfirm.deleteConfirmPopUp = wepAnimPrefabDeleteConfirmPopUp;
+        closer(wepAnimPrefabDeleteConfirmPopUp, "NoButton");
 
         wepAnimPrefabIcons = wepAnimPrefabIconList(list.transform, wepAnimPrefabsUIManager, false,
             out wepAnimPrefabNames, out wepAnimPrefabImages);

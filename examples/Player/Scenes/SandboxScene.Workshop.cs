@@ -280,10 +280,11 @@ public partial class SandboxScene
         return buttons;
     }
 
-    // The details an upload asks for: a name and the required description.
-    static GameObject detailsPopUp(string name, Transform page, out InputField nameField, out InputField description)
+    // The details an upload asks for: a name and the required description, with a Back to the page's list.
+    GameObject detailsPopUp(string name, Transform page, out InputField nameField, out InputField description)
     {
         GameObject popUp = inactive(name, page);
+        closer(popUp, "BackButton");
         nameField = ui<InputField>("Name", popUp.transform);
         description = ui<InputField>("Description", popUp.transform);
         return popUp;

@@ -576,6 +576,8 @@ public partial class SandboxScene
         mapNameInput = ui<InputField>("MapName", saveMapAsPopUp.transform);
         saveAsButton = transition("SaveAsButton", mainMenuPart.transform, saveMapAsPopUp, mainMenuPart);
         closer(mapSavedPopUp);
+        transition("BackButton", saveMapAsPopUp.transform, mainMenuPart, saveMapAsPopUp);
+        closer(mapNameAlreadyExistsPopUp, "NoButton");
 
         saveMapButton = child("SaveMapButton", mainMenuPart.transform).AddComponent<SaveMapButton>();
         saveMapButton.buttonPingAtCam = buttonPingAtCam;
@@ -601,7 +603,9 @@ public partial class SandboxScene
         loadSandBoxMapManager = loadMapPopUp.AddComponent<LoadSandBoxMapManager>();
         loadSandBoxMapManager.loadMapPopUp = loadMapPopUp;
         loadMapButton = transition("LoadMapButton", mainMenuPart.transform, loadMapPopUp, mainMenuPart);
+        transition("BackButton", loadMapPopUp.transform, mainMenuPart, loadMapPopUp);
         deleteConfirmPopUp = inactive("DeleteMapConfirmPopUp", loadMapPopUp.transform);
+        closer(deleteConfirmPopUp, "NoButton");
         mapDeleteConfirm = child("ConfirmButton", deleteConfirmPopUp.transform).AddComponent<SandBoxMapDeleteConfirm>();
         mapDeleteConfirm.buttonPingAtCam = buttonPingAtCam;
         mapDeleteConfirm.loadSandBoxMapManager = loadSandBoxMapManager;
@@ -775,10 +779,10 @@ public partial class SandboxScene
         return button;
     }
 
-    // A pop-up's OK button, which closes it.
-    public TransitionButton2 closer(GameObject popUp)
+    // A pop-up's OK button (or the No, Cancel or Back that leaves it without acting), which closes it.
+    public TransitionButton2 closer(GameObject popUp, string name = "OKButton")
     {
-        return transition("OKButton", popUp.transform, null, popUp);
+        return transition(name, popUp.transform, null, popUp);
     }
 
     // A field whose end of edit runs its validator (as the scene wires it).
