@@ -241,7 +241,7 @@ public class LavaGolemn : Humans
                     subState = 10;
                 }
                 
-                if (distanceToTarget < 5f)
+                else if (distanceToTarget < 5f)
                 {
                     runInit2(0.5f, 4f);
                     subState = 3;
