@@ -66,11 +66,21 @@ public class SaveManager : SingletonMonoBehaviour<SaveManager>
 
             SaveFile = File.Open(FILE_LOCATION(), FileMode.Open);
 
-            BinaryFormatter bf = new BinaryFormatter();
-            bf.Binder = new SaveFileBinder();
-            UserSaveFile = (SaveFile)bf.Deserialize(SaveFile);
-            Debug.Log("loadUserSaveFile");
-            SaveFile.Close();
+            try
+            {
+                BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new SaveFileBinder();
+                UserSaveFile = (SaveFile)bf.Deserialize(SaveFile);
+                Debug.Log("loadUserSaveFile");
+            }
+            catch (SerializationException e)
+            {
+                Debug.LogWarning("loadUserSaveFile: " + e.Message);
+            }
+            finally
+            {
+                SaveFile.Close();
+            }
         }
         return UserSaveFile;
     }
