@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +15,8 @@ public class WeaponAttachedPropBox : MonoBehaviour
 
     public float getDamageMultiplier()
     {
-        return float.Parse(damageMultiplier.text);
+        float value;
+        return float.TryParse(damageMultiplier.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 1f;
     }
 
 
@@ -25,7 +27,8 @@ public class WeaponAttachedPropBox : MonoBehaviour
             damageMultiplier.text = "1";
             return;
         }
-        if (float.Parse(damageMultiplier.text) < 0)
+        float value;
+        if (!float.TryParse(damageMultiplier.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0)
         {
             damageMultiplier.text = "1";
         }
