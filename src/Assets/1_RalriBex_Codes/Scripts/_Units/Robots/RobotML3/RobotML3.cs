@@ -84,7 +84,7 @@ public class RobotML3 : BaseAnimal {
 			}
 		}
 
-		if (additionalArtillery && additionalAircraftLauncher && additionalParalysis) {
+		if (additionalArtillery) {
 			additionalArtillery = GetComponentInChildren<ML3_ElectromagneticArtillery> ();
 			additionalArtillery.DestoryDef ();
 			additionalArtillery.SetAnimalState (damageProcessorScript);
@@ -96,6 +96,10 @@ public class RobotML3 : BaseAnimal {
 				animalInfo.addDamagePoint (additionalArtillery.damagePoint2);
 			if (additionalArtillery.damagePoint3 != null)
 				animalInfo.addDamagePoint (additionalArtillery.damagePoint3);
+			artillery = additionalArtillery;
+		}
+
+		if (additionalAircraftLauncher) {
 
 			additionalAircraftLauncher = GetComponentInChildren<ML3_AircraftLauncher> ();
 			additionalAircraftLauncher.DestoryDef ();
@@ -103,6 +107,9 @@ public class RobotML3 : BaseAnimal {
 			airLauncherDamageProcess.enemySearcher = additionalAircraftLauncher.enemySearcherScript.gameObject;
 			additionalAircraftLauncher.SetAnimalState (airLauncherDamageProcess);
 			additionalAircraftLauncher.artillery = additionalArtillery;
+		}
+
+		if (additionalParalysis) {
 
 			additionalParalysis = GetComponentInChildren<ML3_Paralysis> ();
 			additionalParalysis.DestoryDef ();
@@ -153,6 +160,8 @@ public class RobotML3 : BaseAnimal {
 			if(artillery.damagePoint1 != null) animalInfo.addDamagePoint(artillery.damagePoint1);
 			if(artillery.damagePoint2 != null) animalInfo.addDamagePoint(artillery.damagePoint2);
 			if(artillery.damagePoint3 != null) animalInfo.addDamagePoint(artillery.damagePoint3);
+			if (additionalAircraftLauncher) additionalAircraftLauncher.artillery = artillery;
+			if (additionalParalysis) additionalParalysis.artillery = artillery;
 		}
 
 		if (!isAdditionalAircraftLauncher) {
