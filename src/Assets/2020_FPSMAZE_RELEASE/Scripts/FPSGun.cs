@@ -17,7 +17,7 @@ public class FPSGun : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (timeUntilToRecoilForTarget > Time.timeSinceLevelLoad)
+        if (timeUntilToRecoilForTarget > Time.timeSinceLevelLoad && targetRigidBody != null)
         {
             targetRigidBody.AddForce(recoilDirection * targetRecoilForce);
         }
@@ -51,7 +51,7 @@ public class FPSGun : MonoBehaviour
                     {
                         GameObject bloodPrefab = GameObject.Instantiate(bloodExplosionPrefab, hit.point, Quaternion.identity);
                         bloodPrefab.transform.forward = -recoilDirection;
-                        bloodPrefab.transform.parent = targetRigidBody.transform;
+                        bloodPrefab.transform.parent = targetRigidBody != null ? targetRigidBody.transform : hit.transform;
                         bloodPrefab.GetComponent<BloodSplashControl>().animal = damageTaker.getAnimalScript().gameObject.transform;
                         bloodPrefab.GetComponent<BloodSplashControl>().bloodType = damageTaker.getBloodType();
                     }
