@@ -202,6 +202,7 @@ public class GhorHammer : Primates
         {
             subState = 1;
             mode = defaultIdleState;
+            return;
         }
         else if (enemySearcher.getClosestEnemy() != null)
         {
