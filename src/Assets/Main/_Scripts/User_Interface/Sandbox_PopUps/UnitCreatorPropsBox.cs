@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +13,12 @@ public class UnitCreatorPropsBox : MonoBehaviour
 
     public float getDamageMultiplier()
     {
-        return float.Parse(damageMultiplier.text);
+        float value;
+        if (float.TryParse(damageMultiplier.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+        {
+            return value;
+        }
+        return 1f;
     }
 
     public void validateDamageMultiplier()
@@ -23,7 +29,12 @@ public class UnitCreatorPropsBox : MonoBehaviour
         }
         else
         {
-            if (float.Parse(damageMultiplier.text) < 0)
+            float value;
+            if (!float.TryParse(damageMultiplier.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                damageMultiplier.text = "1";
+            }
+            else if (value < 0)
             {
                 damageMultiplier.text = "0";
             }
