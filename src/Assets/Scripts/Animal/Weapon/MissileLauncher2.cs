@@ -61,6 +61,9 @@ public class MissileLauncher2 : IAttachedWeapon
 
     IEnumerator launchMissile(float waitTime) {
         yield return new WaitForSeconds(waitTime);
+        if (enemySearcherScript.getClosestDamagePoint() == null) {
+            yield break;
+        }
         GameObject missile = Instantiate(missilePrefab, missileRef.position, missileRef.rotation);
         missile.transform.parent = animalScript.transform;
         MiniMissile miniMissile = missile.GetComponent<MiniMissile>();
