@@ -239,7 +239,7 @@ public class Sabre : Dinosaur {
 		if(subState == 1){
 			runInit(0.5f, 2.0f);
 			subState = 2;
-		} else if(subState == 2){
+		} else if(subState == 2 && enemySearcher.getClosestEnemy() != null){
 			if(enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass() < 50){
 				subState = 3;
 			} else {
