@@ -243,6 +243,7 @@ public class Export : Snakes
                 if((d1 < 6 ||  d2 < 6 || timeRunningInVicinity > 5 || enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass() < 50 || misses >= 2) && timeInState > .2)
                 {
                     subState = 3;
+                    timeRunningInVicinity = 0;
                 }
                 
             }
