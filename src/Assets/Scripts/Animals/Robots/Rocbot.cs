@@ -125,19 +125,21 @@ public class Rocbot : BaseAnimal
 			mainRigidBodyStrengthCollider.localScale = new Vector3(1f, 1f, 1f) / mainRigidBodyStrengthCollider.lossyScale.x;
 		}
 
-		if (!isTorso)
+		if (!(isTorso && isGun && isRocket))
 		{
-			rigidBodyControl.attachWeapon(4633, this.pos_torso.localScale.x * this.transform.localScale.x/1.66f, 1f, this.pos_torso.position, this.pos_torso.rotation, this.mainRigidBody);
-			torso = transform.GetComponentInChildren<RoboticAttachableTorso>();
+			if (!isTorso)
+				rigidBodyControl.attachWeapon(4633, this.pos_torso.localScale.x * this.transform.localScale.x/1.66f, 1f, this.pos_torso.position, this.pos_torso.rotation, this.mainRigidBody);
+			torso = isTorso ? torso_Tmp : transform.GetComponentInChildren<RoboticAttachableTorso>();
 			torso.DestoryDef();
 			torso_hp = torso.animalStat;
 			torso.SetAnimalState(torsoDamageProcess);
 		}
 
-		if (!isGun)
+		if (!(isTorso && isGun && isRocket))
 		{
-			rigidBodyControl.attachWeapon(4635, this.pos_gun.transform.localScale.x * this.transform.localScale.x / 1.66f, 1f, this.pos_gun.position, this.pos_gun.rotation, this.mainRigidBody);
-			gun2 = GetComponentInChildren<RoboticLM2MachineGun2>();
+			if (!isGun)
+				rigidBodyControl.attachWeapon(4635, this.pos_gun.transform.localScale.x * this.transform.localScale.x / 1.66f, 1f, this.pos_gun.position, this.pos_gun.rotation, this.mainRigidBody);
+			gun2 = isGun ? gun_Tmp : GetComponentInChildren<RoboticLM2MachineGun2>();
 			gun2.DestoryDef();
 			gun_hp = gun2.animalStat;
 			gunDamageProcess.enemySearcher = gun2.enemySearcherScript.gameObject;
@@ -147,10 +149,11 @@ public class Rocbot : BaseAnimal
 			
 		}
 
-		if (!isRocket)
+		if (!(isTorso && isGun && isRocket))
 		{
-			rigidBodyControl.attachWeapon(4634, this.pos_rocket.localScale.x * this.transform.localScale.x / 1.66f, 1f, this.pos_rocket.position, this.pos_rocket.rotation, this.mainRigidBody);
-			rocket = GetComponentInChildren<RoboticLM2RocketLauncher>();
+			if (!isRocket)
+				rigidBodyControl.attachWeapon(4634, this.pos_rocket.localScale.x * this.transform.localScale.x / 1.66f, 1f, this.pos_rocket.position, this.pos_rocket.rotation, this.mainRigidBody);
+			rocket = isRocket ? rocker_Tmp : GetComponentInChildren<RoboticLM2RocketLauncher>();
 			rocket.DestoryDef();
 			rocket_hp = rocket.animalStat;
 			rocketDamageProcess.enemySearcher = rocket.enemySearcherScript.gameObject;
