@@ -126,6 +126,14 @@ public class LM2MachineGun2 : IAttachedWeapon
             moveAngle = maxSpeed;
         }
 
+        float pitchMaxSpeed = Mathf.Abs(Mathf.Atan(localTarPosition.z / localTarPosition.y) * Mathf.Rad2Deg);
+        float pitchMoveAngle = Time.deltaTime * 150;
+
+        if (pitchMoveAngle > pitchMaxSpeed && localTarPosition.y < 0)
+        {
+            pitchMoveAngle = pitchMaxSpeed;
+        }
+
         if (localTarPosition.x > 0)
         {
             handle1Ref.parent.Rotate(new Vector3(0, 0, 1), moveAngle);
@@ -137,11 +145,11 @@ public class LM2MachineGun2 : IAttachedWeapon
 
         if (localTarPosition.z > 0)
         {
-            handle1Ref.parent.Rotate(new Vector3(-1, 0, 0), moveAngle);
+            handle1Ref.parent.Rotate(new Vector3(-1, 0, 0), pitchMoveAngle);
         }
         else
         {
-            handle1Ref.parent.Rotate(new Vector3(1, 0, 0), moveAngle);
+            handle1Ref.parent.Rotate(new Vector3(1, 0, 0), pitchMoveAngle);
         }
 
         float pitch = Mathf.DeltaAngle(0, handle1Ref.parent.localEulerAngles.x);
