@@ -112,7 +112,9 @@ public class LM2RocketLauncher : IAttachedWeapon
 
     private Vector3 getTargetPoint()
     {
-        if (enemySearcherScript.getClosestEnemy().getAnimalScript().getAnimalMass() < 60)
+        var enemyAnimal = enemySearcherScript.getClosestEnemy().getAnimalScript();
+
+        if (enemyAnimal == null || enemyAnimal.getAnimalMass() < 60)
         {
             return enemySearcherScript.getClosestEnemyMidPointPosition();
         }
