@@ -289,7 +289,10 @@ public class Carca : GenericAnimal
                 mainRigidBody.AddRelativeTorque(new Vector3(0, 0, 25000));
                 mainRigidBody.AddForce(new Vector3(0, -10000, 0));
 
-                jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 150 * getPropsOverride().getDamageMultiplier());
+                if (jawBite.getPiercedAnimalScript() != null)
+                {
+                    jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 150 * getPropsOverride().getDamageMultiplier());
+                }
 
                 timeInState -= Time.deltaTime;
 
@@ -304,7 +307,10 @@ public class Carca : GenericAnimal
                 mainRigidBody.AddRelativeTorque(new Vector3(0, 0, -25000));
                 mainRigidBody.AddForce(new Vector3(0, -10000, 0));
 
-                jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 150 * getPropsOverride().getDamageMultiplier());
+                if (jawBite.getPiercedAnimalScript() != null)
+                {
+                    jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 150 * getPropsOverride().getDamageMultiplier());
+                }
 
                 timeInState -= Time.deltaTime;
 
@@ -342,7 +348,10 @@ public class Carca : GenericAnimal
                 footL2RigiBody.AddForce(0, -5000, 0);
                 footR2RigiBody.AddForce(0, -5000, 0);
 
-                jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 150 * getPropsOverride().getDamageMultiplier());
+                if (jawBite.getPiercedAnimalScript() != null)
+                {
+                    jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 150 * getPropsOverride().getDamageMultiplier());
+                }
 
                 timeInState += Time.deltaTime;
 
@@ -385,7 +394,10 @@ public class Carca : GenericAnimal
             }
             else if (attackState == 2)
             {
-                jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 120 * getPropsOverride().getDamageMultiplier());
+                if (jawBite.getPiercedAnimalScript() != null)
+                {
+                    jawBite.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(Time.deltaTime * 120 * getPropsOverride().getDamageMultiplier());
+                }
             }
 
             if (!jawBite.isPiercing() || jawBite.getPiercedAnimalScript() == null)
