@@ -34,7 +34,7 @@ public class MachineGun : DetachableWeapon {
     if (timeUntilToRecoil > Time.timeSinceLevelLoad) {
       rightArm.AddForce(-recoilDirection * 30f);
     }
-    if (timeUntilToRecoilForTarget > Time.timeSinceLevelLoad) {
+    if (timeUntilToRecoilForTarget > Time.timeSinceLevelLoad && targetRigidBody != null) {
       targetRigidBody.AddForce(recoilDirection * targetRecoilForce);
     }
   }
@@ -84,7 +84,7 @@ public class MachineGun : DetachableWeapon {
         if (GameSettings.isGoreOn()) {
           GameObject bloodSplash = Instantiate(bloodExplosionPrefab, hit.point, Quaternion.identity) as GameObject;
           bloodSplash.transform.forward = -recoilDirection;
-          bloodSplash.transform.parent = targetRigidBody.transform;
+          bloodSplash.transform.parent = targetRigidBody != null ? targetRigidBody.transform : hit.transform;
           bloodSplash.GetComponent<BloodSplashControl>().animal = damageTaker.getAnimalScript().gameObject.transform;
           bloodSplash.GetComponent<BloodSplashControl>().bloodType = damageTaker.getBloodType();
         }
@@ -135,7 +135,7 @@ public class MachineGun : DetachableWeapon {
         if (GameSettings.isGoreOn()) {
           GameObject bloodSplash = Instantiate(bloodExplosionPrefab, hit.point, Quaternion.identity) as GameObject;
           bloodSplash.transform.forward = -recoilDirection;
-          bloodSplash.transform.parent = targetRigidBody.transform;
+          bloodSplash.transform.parent = targetRigidBody != null ? targetRigidBody.transform : hit.transform;
           bloodSplash.GetComponent<BloodSplashControl>().animal = damageTaker.getAnimalScript().gameObject.transform;
           bloodSplash.GetComponent<BloodSplashControl>().bloodType = damageTaker.getBloodType();
         }
