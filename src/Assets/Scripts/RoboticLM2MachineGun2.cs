@@ -233,13 +233,19 @@ public class RoboticLM2MachineGun2 : IAttachedWeapon
 		{
 			handle1Ref.parent.Rotate(new Vector3(0f, 0f, -1f), num2);
 		}
+		float num3 = Mathf.Abs(Mathf.Atan(vector.z / vector.y) * 57.29578f);
+		float num4 = Time.deltaTime * 150f;
+		if (num4 > num3 && vector.y < 0f)
+		{
+			num4 = num3;
+		}
 		if (vector.z > 0f)
 		{
-			handle1Ref.parent.Rotate(Vector3.left, num2);
+			handle1Ref.parent.Rotate(Vector3.left, num4);
 		}
 		else
 		{
-			handle1Ref.parent.Rotate(Vector3.right, num2);
+			handle1Ref.parent.Rotate(Vector3.right, num4);
 		}
 		float pitch = Mathf.DeltaAngle(0f, handle1Ref.parent.localEulerAngles.x);
 		if (pitch > limitAngle)
