@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,17 +24,17 @@ public class UnitPropertiesPopUp : MonoBehaviour
 
     public float getDetectionDistance()
     {
-        return float.Parse(detectionDistanceInput.text);
+        return float.Parse(detectionDistanceInput.text, CultureInfo.InvariantCulture);
     }
 
     public float getHPMultiplier()
     {
-        return float.Parse(hpMultiplierInput.text);
+        return float.Parse(hpMultiplierInput.text, CultureInfo.InvariantCulture);
     }
 
     public float getDamageMultiplier()
     {
-        return float.Parse(attackMultiplierInput.text);
+        return float.Parse(attackMultiplierInput.text, CultureInfo.InvariantCulture);
     }
 
     public void validateDetectionDistance()
@@ -43,7 +44,8 @@ public class UnitPropertiesPopUp : MonoBehaviour
             detectionDistanceInput.text = "0";
         }else
         {
-            if(float.Parse(detectionDistanceInput.text) < 0f)
+            float value;
+            if (!float.TryParse(detectionDistanceInput.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0f)
             {
                 detectionDistanceInput.text = "0";
             }
@@ -54,11 +56,12 @@ public class UnitPropertiesPopUp : MonoBehaviour
     {
         if (hpMultiplierInput.text.Length == 0)
         {
-            hpMultiplierInput.text = "0";
+            hpMultiplierInput.text = "0.01";
         }
         else
         {
-            if (float.Parse(hpMultiplierInput.text) < 0.01f)
+            float value;
+            if (!float.TryParse(hpMultiplierInput.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0.01f)
             {
                 hpMultiplierInput.text = "0.01";
             }
@@ -69,11 +72,12 @@ public class UnitPropertiesPopUp : MonoBehaviour
     {
         if (attackMultiplierInput.text.Length == 0)
         {
-            attackMultiplierInput.text = "0";
+            attackMultiplierInput.text = "0.01";
         }
         else
         {
-            if (float.Parse(attackMultiplierInput.text) < 0.01f)
+            float value;
+            if (!float.TryParse(attackMultiplierInput.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0.01f)
             {
                 attackMultiplierInput.text = "0.01";
             }
