@@ -18,7 +18,7 @@ public class GorgonFumes : MonoBehaviour
     List<IWeapon> weapons = new List<IWeapon>();
     List<GameObject> buildingBlocks = new List<GameObject>();
 
-    void Update()
+    void FixedUpdate()
     {
         if (exertForces)
         {
