@@ -1,6 +1,8 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -43,10 +45,53 @@ public class WeaponisedAnimalPrefabsLoader : MonoBehaviour
         {
             FileStream file = File.Open(filePath, FileMode.Open);
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new PrefabTypeBinder();
             prefab = (WeaponisedAnimalPrefab)bf.Deserialize(file);
             file.Close();
         }
         return prefab;
+    }
+
+    internal sealed class PrefabTypeBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type t = Type.GetType(typeName + ", " + assemblyName);
+            if (t == null || !isAllowed(t))
+            {
+                throw new SerializationException("Type not permitted: " + typeName);
+            }
+            return t;
+        }
+
+        private static bool isAllowed(Type t)
+        {
+            if (t.IsArray)
+            {
+                return isAllowed(t.GetElementType());
+            }
+            if (t.IsGenericType && !t.IsGenericTypeDefinition)
+            {
+                foreach (Type arg in t.GetGenericArguments())
+                {
+                    if (!isAllowed(arg))
+                    {
+                        return false;
+                    }
+                }
+                return isAllowed(t.GetGenericTypeDefinition());
+            }
+            if (t.Assembly == typeof(WeaponisedAnimalPrefab).Assembly)
+            {
+                return true;
+            }
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)
+                || t == typeof(DateTime) || t == typeof(Nullable<>))
+            {
+                return true;
+            }
+            return t.Assembly == typeof(object).Assembly && t.Namespace == "System.Collections.Generic";
+        }
     }
 
     private static Texture2D loadPrefabTexture(string filePath)
