@@ -226,12 +226,13 @@ public class Spinosaurus : Dinosaur {
 
 			setMotion();
 			
-			if(distanceToTarget < 9f) {
+			if(enemySearcher.getClosestEnemy() != null && distanceToTarget < 9f) {
 				grab();
 			
 				bite();
 			}
 			
+			if(enemySearcher.getClosestEnemy() != null)
 			headRigidBody.AddForceAtPosition(
 				(Vector3.Normalize(getTargetPoint() - headPullRef.position) * 2000f), 
 				headPullPos1.position);
