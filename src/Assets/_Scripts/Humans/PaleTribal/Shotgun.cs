@@ -97,7 +97,7 @@ public class Shotgun : MonoBehaviour {
                         var bloodExplosion = (GameObject)Instantiate(bloodExplosionPrefab, 
                             hit.point, Quaternion.identity);
                         bloodExplosion.transform.forward = -recoilDirection;
-                        bloodExplosion.transform.parent = targetRigidBody.transform;
+                        bloodExplosion.transform.parent = targetRigidBody != null ? targetRigidBody.transform : hit.transform;
                         bloodExplosion.GetComponent<BloodSplashControl>().animal = damageTaker.getAnimalScript().gameObject.transform;
                         bloodExplosion.GetComponent<BloodSplashControl>().bloodType = damageTaker.getBloodType();
                         if (damageTaker.getBloodType() == BloodType.RED_BLOOD)
