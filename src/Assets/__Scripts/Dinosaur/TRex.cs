@@ -236,11 +236,11 @@ public class TRex : Dinosaur
 		{
 			setMotion();
 			headRigidBody.AddForceAtPosition(Vector3.Normalize(motionTarget.transform.position - headPullRef.position) * 1000f, headPullPos1.position);
-			if (distanceToTarget < 4.5f)
+			if (distanceToTarget < 4.5f && enemySearcher.getClosestEnemy() != null)
 			{
 				bodySlam();
 			}
-			if (distanceToTarget < 8f)
+			if (distanceToTarget < 8f && enemySearcher.getClosestEnemy() != null)
 			{
 				bite();
 			}
