@@ -371,7 +371,7 @@ public class Wyvern : AerialUnit
                         legsAnimator.Play("LegsFly");
                     }
 
-                    fly(1500f, 3f, distanceToTarget2D, 2f, 0f, cruisingAltitudeAdj / 2f, 2f, groundPos, groundPos, minLiftForBalance, 3f, 3f, 300f, 220f, 1500f, 15f, 0f, 0f);
+                    fly(1500f, 3f, distanceToTarget2D, 2f, 0f, cruisingAltitudeAdj / 2f, 2f, groundPos, motionTarget.transform.position, minLiftForBalance, 3f, 3f, 300f, 220f, 1500f, 15f, 0f, 0f);
                 }
                 else
                 {
