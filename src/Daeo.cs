@@ -224,7 +224,7 @@ public class Daeo : Dinosaur {
         if (subState == 1) {
             //run to the enemy
             runInit(0.5f, 2.5f);
-            if (enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass() < 50f && enemySearcher.getClosestEnemy().getAnimalScript().damageProcessorScript.getActualInitHealth() < 800f) subState = 3;
+            if (enemySearcher.getClosestEnemy() != null && enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass() < 50f && enemySearcher.getClosestEnemy().getAnimalScript().damageProcessorScript.getActualInitHealth() < 800f) subState = 3;
             else subState = Random.Range(2, 4);
             
         } else if (subState == 2) {
