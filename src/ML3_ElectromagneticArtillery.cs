@@ -43,6 +43,7 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 			if (this.enemySearcherScript.getClosestEnemy() == null)
 			{
 				this.state = 1;
+				this.isShootingBeam = false;
 				this.line.ResetBeam();
 				this.lineChild1.ResetBeam();
 				this.lineChild2.ResetBeam();
@@ -50,10 +51,10 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 			}
 			this.MoveBodyHandle(this.enemySearcherScript.getClosestDamagePointPosition());
 			this.MoveGunHandle(this.enemySearcherScript.getClosestDamagePointPosition());
+			Vector3 position = this.enemySearcherScript.getClosestDamagePointPosition();
+			this.distaceToTarget = Vector3.Distance(base.transform.position, position);
 			if (Time.timeSinceLevelLoad > this.nextTimeToShoot && this.distaceToTarget < this.minDistanceToShoot && Vector3.Angle(this.launcher.forward, this.launcherAimDir.forward) < 15f)
 			{
-				Vector3 position = this.enemySearcherScript.getClosestDamagePointPosition();
-				this.distaceToTarget = Vector3.Distance(base.transform.position, position);
 				this.line.SetBeamEnd(this.animalScript.enemySearcher.getClosestDamagePointPosition());
 				this.scanForOtherEnemies();
 				if (this.secondAnimal != null)
@@ -78,14 +79,14 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 				{
 					this.lineChild2.ResetBeam();
 				}
-				this.timeToShootFor -= Time.deltaTime;
-				if (this.timeToShootFor < 0f)
-				{
-					this.nextTimeToShoot = Time.timeSinceLevelLoad + this.beamInterval;
-					this.stopBeam();
-					this.state = 1;
-					return;
-				}
+			}
+			this.timeToShootFor -= Time.deltaTime;
+			if (this.timeToShootFor < 0f)
+			{
+				this.nextTimeToShoot = Time.timeSinceLevelLoad + this.beamInterval;
+				this.stopBeam();
+				this.state = 1;
+				return;
 			}
 			break;
 		case 3:
