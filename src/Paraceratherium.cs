@@ -274,6 +274,9 @@ public class Paraceratherium : Dinosaur {
                 }
             }
         }
+        else if (subState == 3 && enemySearcher.getClosestEnemy() == null) {
+            subState = 2;
+        }
         else if (subState == 3) {
             timeInState += Time.deltaTime;
 
