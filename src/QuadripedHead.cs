@@ -160,7 +160,7 @@ public class QuadripedHead : IAttachedWeapon {
 					if (headAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadShake")) {
 						headAnimator.Play("HeadIdle");
 					}
-					if (Vector3.Distance (enemySearcherScript.getClosestDamagePointPosition (), neck1.position) < distanceToBite*scale1D) {
+					if (Vector3.Distance (enemySearcherScript.getClosestDamagePointPosition (), (neck1 != null ? neck1.position : neck.position)) < distanceToBite*scale1D) {
 						bite ();
 					}
 					if (jawBite.isPiercing ()) {
