@@ -6,6 +6,6 @@ public class SuicideSueDamageOverride : MonoBehaviour, AnimDamageOverride
 
     public void applyDamageMultiplier(float multiplier)
     {
-        explosion.maxDamage = explosion.maxForce * multiplier;
+        explosion.maxDamage = explosion.maxDamage * multiplier;
     }
 }
