@@ -94,6 +94,11 @@ public abstract class BaseAnimal : IAnimal{
 
   protected override void processEscape(){
     if (subState == 1) {
+      if (enemySearcher.getClosestEnemy() == null){
+        subState = 1;
+        mode = AIMode.IDLE;
+        return;
+      }
       Vector3 dir = mainRigidBody.position - enemySearcher.getClosestEnemy().transform.position;
       dir = new Vector3(dir.x, 0, dir.z);
       this.motionTarget.position = mainRigidBody.position + Vector3.Normalize(dir) * 25;
