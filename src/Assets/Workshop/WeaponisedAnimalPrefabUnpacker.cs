@@ -47,6 +47,7 @@ public class WeaponisedAnimalPrefabUnpacker : MonoBehaviour
     {
         FileStream file = File.Open(filePath, FileMode.Open);
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new WeaponisedAnimalPrefabsLoader.PrefabTypeBinder();
         this.wepAnimPrefab = (WeaponisedAnimalPrefab)bf.Deserialize(file);
         file.Close();
     }
