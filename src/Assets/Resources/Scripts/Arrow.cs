@@ -71,7 +71,7 @@ public class Arrow : MonoBehaviour {
 				if (GameSettings.isGoreOn ()) {
 					GameObject bloodExplosion = Instantiate (this.bloodExplosionPrefab, hit.point, Quaternion.identity);
 					bloodExplosion.transform.forward = this.transform.right;
-					bloodExplosion.transform.parent = this.targetRigidBody.transform;
+					bloodExplosion.transform.parent = this.targetRigidBody != null ? this.targetRigidBody.transform : hitObject.transform;
 					bloodExplosion.GetComponent<BloodSplashControl> ().animal = damageTaker.getAnimalScript ().gameObject.transform;
 					bloodExplosion.GetComponent<BloodSplashControl> ().bloodType = damageTaker.getBloodType ();
 					if (damageTaker.getBloodType () == BloodType.RED_BLOOD) {

@@ -84,7 +84,7 @@ public class SpearAsProjectile : MonoBehaviour {
                         var bloodExplosion = (GameObject)Instantiate(bloodExplosionPrefab,
                             hit.point, Quaternion.identity);
                         bloodExplosion.transform.forward = transform.forward;
-                        bloodExplosion.transform.parent = targetRigidBody.transform;
+                        bloodExplosion.transform.parent = targetRigidBody != null ? targetRigidBody.transform : hitObject.transform;
                         bloodExplosion.GetComponent<BloodSplashControl>().animal = damageTaker.getAnimalScript().gameObject.transform;
                         bloodExplosion.GetComponent<BloodSplashControl>().bloodType = damageTaker.getBloodType();
                         if (damageTaker.getBloodType() == BloodType.RED_BLOOD)
