@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -140,17 +141,17 @@ public class SpawnerPropertiesBox : MonoBehaviour
 
     public float getDetectionDistance()
     {
-        return float.Parse(detectionDistanceInput.text);
+        return float.Parse(detectionDistanceInput.text, CultureInfo.InvariantCulture);
     }
 
     public float getHPMultiplier()
     {
-        return float.Parse(hpMultiplierInput.text);
+        return float.Parse(hpMultiplierInput.text, CultureInfo.InvariantCulture);
     }
 
     public float getDamageMultiplier()
     {
-        return float.Parse(attackMultiplierInput.text);
+        return float.Parse(attackMultiplierInput.text, CultureInfo.InvariantCulture);
     }
 
     public int getTotalCount () {
@@ -166,11 +167,11 @@ public class SpawnerPropertiesBox : MonoBehaviour
     }
 
     public float getInitialDelay() {
-        return float.Parse(initialDelay.text);
+        return float.Parse(initialDelay.text, CultureInfo.InvariantCulture);
     }
 
     public float getDelay() {
-        return float.Parse( delay.text);
+        return float.Parse(delay.text, CultureInfo.InvariantCulture);
     }
 
     public bool getRemoveCorpses () {
@@ -189,7 +190,8 @@ public class SpawnerPropertiesBox : MonoBehaviour
             return;
         }
 
-        if (float.Parse(detectionDistanceInput.text) < 0)
+        float value;
+        if (!float.TryParse(detectionDistanceInput.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0)
         {
             detectionDistanceInput.text = "0";
         }
@@ -197,22 +199,24 @@ public class SpawnerPropertiesBox : MonoBehaviour
 
     public void validateHPMultiplier(){
         if (hpMultiplierInput.text.Length == 0){
-            hpMultiplierInput.text = "0";
+            hpMultiplierInput.text = "0.01";
             return;
         }
 
-        if (float.Parse(hpMultiplierInput.text) < 0.01f){
+        float value;
+        if (!float.TryParse(hpMultiplierInput.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0.01f){
             hpMultiplierInput.text = "0.01";
         }
     }
 
     public void validateDamageMultiplier(){
         if (attackMultiplierInput.text.Length == 0){
-            attackMultiplierInput.text = "0";
+            attackMultiplierInput.text = "0.01";
             return;
         }
 
-        if (float.Parse(attackMultiplierInput.text) < 0.01f){
+        float value;
+        if (!float.TryParse(attackMultiplierInput.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0.01f){
             attackMultiplierInput.text = "0.01";
         }
     }
@@ -223,7 +227,8 @@ public class SpawnerPropertiesBox : MonoBehaviour
             return;
         }
 
-        if (int.Parse(totalCount.text) < 0) {
+        int value;
+        if (!int.TryParse(totalCount.text, out value) || value < 0) {
             totalCount.text = "0";
         }
     }
@@ -234,7 +239,8 @@ public class SpawnerPropertiesBox : MonoBehaviour
             return;
         }
 
-        if (int.Parse(maxSimultaneously.text) < 0) {
+        int value;
+        if (!int.TryParse(maxSimultaneously.text, out value) || value < 0) {
             maxSimultaneously.text = "0";
         }
     }
@@ -245,7 +251,8 @@ public class SpawnerPropertiesBox : MonoBehaviour
             return;
         }
 
-        if (int.Parse(maxTeamCount.text) < 0) {
+        int value;
+        if (!int.TryParse(maxTeamCount.text, out value) || value < 0) {
             maxTeamCount.text = "0";
         }
     }
@@ -256,18 +263,20 @@ public class SpawnerPropertiesBox : MonoBehaviour
             return;
         }
 
-        if (float.Parse(initialDelay.text) < 0) {
+        float value;
+        if (!float.TryParse(initialDelay.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0) {
             initialDelay.text = "0";
         }
     }
 
     public void validateDelay () {
         if (delay.text.Length == 0){
-            delay.text = "0";
+            delay.text = "0.2";
             return;
         }
 
-        if (float.Parse(delay.text) < 0.2f){
+        float value;
+        if (!float.TryParse(delay.text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value < 0.2f){
             delay.text = "0.2";
         }
     }

@@ -24,7 +24,8 @@ public class WeaponsPropsBox : MonoBehaviour
             bulletCountInput.text = "0";
             return;
         }
-        if (int.Parse(bulletCountInput.text) < 0)
+        int value;
+        if (!int.TryParse(bulletCountInput.text, out value) || value < 0)
         {
             bulletCountInput.text = "0";
         }
