@@ -20,11 +20,12 @@ public class PlayerArmyLimitsPopup : MonoBehaviour, IPointerDownHandler {
 
     public void OnPointerDown(PointerEventData eventData) {
         buttonPingAtCam.playClickSound();
-        if (costLimitInput.text.Length > 0) {
-            mainScript.setPlayerBudgetLimit(int.Parse(costLimitInput.text));
+        int value;
+        if (int.TryParse(costLimitInput.text, out value)) {
+            mainScript.setPlayerBudgetLimit(value);
         }
-        if (countLimitInput.text.Length > 0) {
-            mainScript.setPlayerUnitCountLimit(int.Parse(countLimitInput.text));
+        if (int.TryParse(countLimitInput.text, out value)) {
+            mainScript.setPlayerUnitCountLimit(value);
         }
         mainScript.setMapAreaLock(areaBlockInput.value);
         landscapeManager.showPlacementBlocker();

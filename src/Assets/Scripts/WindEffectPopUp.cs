@@ -25,24 +25,25 @@ public class WindEffectPopUp : MonoBehaviour, IPointerDownHandler
     {
         buttonPingAtCam.playClickSound();
 
-        if (strengthInput.text.Length > 0)
+        float value;
+        if (float.TryParse(strengthInput.text, out value))
         {
-            mainScript.setWindStrength(float.Parse(strengthInput.text));
+            mainScript.setWindStrength(value);
         }
 
-        if (turbublenceInput.text.Length > 0)
+        if (float.TryParse(turbublenceInput.text, out value))
         {
-            mainScript.setWindTurbulence(float.Parse(turbublenceInput.text));
+            mainScript.setWindTurbulence(value);
         }
 
-        if (pulseInput.text.Length > 0)
+        if (float.TryParse(pulseInput.text, out value))
         {
-            mainScript.setWindPulse(float.Parse(pulseInput.text));
+            mainScript.setWindPulse(value);
         }
 
-        if (pulseFrequencyInput.text.Length > 0)
+        if (float.TryParse(pulseFrequencyInput.text, out value))
         {
-            mainScript.setWindPulseFrequency(float.Parse(pulseFrequencyInput.text));
+            mainScript.setWindPulseFrequency(value);
         }
 
         updateWindEffect();
