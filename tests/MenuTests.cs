@@ -105,6 +105,20 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
+    public void AnUnreadableSaveFileIsReplacedByAFreshOne()
+    {
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "arbs_steam"), "not a save file");
+        watchExceptions();
+
+        OpenMainMenu();
+
+        Assert.Equal(0, SaveManager.UserSaveFile.UserTotalMazeCoin);
+        Assert.NotEqual("not a save file", File.ReadAllText(Path.Combine(Application.persistentDataPath, "arbs_steam")));
+        Assert.Empty(exceptions);
+    }
+
+    [Fact]
     public void TheWhatsNewPopupShowsOnceInTheChosenLanguage()
     {
         PlayerPrefs.SetInt("LANGUAGE_KEY", Language.GERMAN);

@@ -308,6 +308,9 @@ public class SandboxRulesTests : GameTest
     [InlineData("initialDelay", "-1", "0")]
     [InlineData("delay", "0.05", "0.2")]
     [InlineData("hpMultiplierInput", "0", "0.01")]
+    [InlineData("attackMultiplierInput", "", "0.01")]
+    [InlineData("delay", "", "0.2")]
+    [InlineData("maxSimultaneously", "-", "0")]
     [InlineData("detectionDistanceInput", "250", "250")]
     public void TheSpawnerBoxCorrectsWhatIsTyped(string field, string typed, string kept)
     {
@@ -323,10 +326,39 @@ public class SandboxRulesTests : GameTest
     [InlineData("", "1")]
     [InlineData("-2", "0")]
     [InlineData("1.5", "1.5")]
+    [InlineData("-", "1")]
     public void TheUnitCreatorBoxKeepsTheDamageMultiplierAtZeroOrMore(string typed, string kept)
     {
         open();
         type(scene.unitCreatorProperties.damageMultiplier, typed);
         Assert.Equal(kept, scene.unitCreatorProperties.damageMultiplier.text);
+    }
+
+    [Theory]
+    [InlineData("hpMultiplierInput", "", "0.01")]
+    [InlineData("attackMultiplierInput", ".", "0.01")]
+    public void TheUnitPropertiesPopUpKeepsTheMultipliersAtTheirMinimum(string field, string typed, string kept)
+    {
+        open();
+        UnityEngine.UI.InputField input = (UnityEngine.UI.InputField)typeof(UnitPropertiesPopUp).GetField(field).GetValue(scene.unitPropertiesPopUp);
+
+        type(input, typed);
+
+        Assert.Equal(kept, input.text);
+    }
+
+    [Fact]
+    public void APartlyTypedWindNumberIsLeftOutAndThePopUpCloses()
+    {
+        open();
+        openPopUp(scene.windButton);
+        scene.windEffectScript.strengthInput.text = "-";
+        scene.windEffectScript.turbublenceInput.text = "0.25";
+
+        click(scene.windEffectScript);
+
+        Assert.Equal(new[] { 0f, 0.25f }, new[] { scene.mainScript.getWindStrength(), scene.mainScript.getWindTurbulence() });
+        Assert.False(scene.windPopUp.activeSelf);
+        Assert.Empty(exceptions);
     }
 }
