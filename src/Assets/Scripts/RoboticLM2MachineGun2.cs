@@ -64,10 +64,10 @@ public class RoboticLM2MachineGun2 : IAttachedWeapon
 				return;
 			}
 			moveHandle(enemySearcherScript.getClosestDamagePointPosition());
-			float num = Vector3.Angle(-handle1Ref.up, enemySearcherScript.getClosestDamagePointPosition() - handle1Ref.position);
+			float ang = Vector3.Angle(-handle1Ref.up, enemySearcherScript.getClosestDamagePointPosition() - handle1Ref.position);
 			if (aimState == 1)
 			{
-				if (num < 15f)
+				if (ang < 15f)
 				{
 					noozlesAnimator.CrossFade("NozzlesShoot", 0.5f, 0, Util.rand(0f, 0.5f));
 					aimState = 2;
@@ -76,7 +76,7 @@ public class RoboticLM2MachineGun2 : IAttachedWeapon
 			}
 			if (aimState == 2)
 			{
-				if (num > 20f)
+				if (ang > 20f)
 				{
 					noozlesAnimator.CrossFade("NozzlesIdle", 0.5f);
 					aimState = 1;
@@ -218,34 +218,34 @@ public class RoboticLM2MachineGun2 : IAttachedWeapon
 
 	private void moveHandle(Vector3 tarPosition)
 	{
-		Vector3 vector = handle1Ref.InverseTransformPoint(tarPosition);
-		float num = Mathf.Abs(Mathf.Atan(vector.x / vector.y) * 57.29578f);
-		float num2 = Time.deltaTime * 150f;
-		if (num2 > num && vector.y < 0f)
+		Vector3 localTarPosition = handle1Ref.InverseTransformPoint(tarPosition);
+		float maxSpeed = Mathf.Abs(Mathf.Atan(localTarPosition.x / localTarPosition.y) * Mathf.Rad2Deg);
+		float moveAngle = Time.deltaTime * 150f;
+		if (moveAngle > maxSpeed && localTarPosition.y < 0f)
 		{
-			num2 = num;
+			moveAngle = maxSpeed;
 		}
-		if (vector.x > 0f)
+		if (localTarPosition.x > 0f)
 		{
-			handle1Ref.parent.Rotate(new Vector3(0f, 0f, 1f), num2);
-		}
-		else
-		{
-			handle1Ref.parent.Rotate(new Vector3(0f, 0f, -1f), num2);
-		}
-		float num3 = Mathf.Abs(Mathf.Atan(vector.z / vector.y) * 57.29578f);
-		float num4 = Time.deltaTime * 150f;
-		if (num4 > num3 && vector.y < 0f)
-		{
-			num4 = num3;
-		}
-		if (vector.z > 0f)
-		{
-			handle1Ref.parent.Rotate(Vector3.left, num4);
+			handle1Ref.parent.Rotate(new Vector3(0f, 0f, 1f), moveAngle);
 		}
 		else
 		{
-			handle1Ref.parent.Rotate(Vector3.right, num4);
+			handle1Ref.parent.Rotate(new Vector3(0f, 0f, -1f), moveAngle);
+		}
+		float pitchMaxSpeed = Mathf.Abs(Mathf.Atan(localTarPosition.z / localTarPosition.y) * Mathf.Rad2Deg);
+		float pitchMoveAngle = Time.deltaTime * 150f;
+		if (pitchMoveAngle > pitchMaxSpeed && localTarPosition.y < 0f)
+		{
+			pitchMoveAngle = pitchMaxSpeed;
+		}
+		if (localTarPosition.z > 0f)
+		{
+			handle1Ref.parent.Rotate(Vector3.left, pitchMoveAngle);
+		}
+		else
+		{
+			handle1Ref.parent.Rotate(Vector3.right, pitchMoveAngle);
 		}
 		float pitch = Mathf.DeltaAngle(0f, handle1Ref.parent.localEulerAngles.x);
 		if (pitch > limitAngle)
