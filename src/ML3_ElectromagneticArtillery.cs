@@ -150,21 +150,21 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 
 	private void MoveGunHandle(Vector3 tarPosition)
 	{
-		Vector3 vector = this.gunChild.InverseTransformPoint(tarPosition);
-		float num = Mathf.Abs(Mathf.Atan(vector.z / vector.y) * 57.29578f);
-		float num2 = Time.deltaTime * 180f;
-		if (num2 > num && vector.y < 0f)
+		Vector3 posInLocalSpace = this.gunChild.InverseTransformPoint(tarPosition);
+		float limitRotation = Mathf.Abs(Mathf.Atan(posInLocalSpace.z / posInLocalSpace.y) * Mathf.Rad2Deg);
+		float rotationSpeed = Time.deltaTime * 180f;
+		if (rotationSpeed > limitRotation && posInLocalSpace.y < 0f)
 		{
-			num2 = num;
+			rotationSpeed = limitRotation;
 		}
 		Vector3 localEulerAngles = this.gunChild.parent.localEulerAngles;
-		if (vector.z < 0f)
+		if (posInLocalSpace.z < 0f)
 		{
-			this.gunChild.parent.Rotate(new Vector3(1f, 0f, 0f), num2);
+			this.gunChild.parent.Rotate(new Vector3(1f, 0f, 0f), rotationSpeed);
 		}
 		else
 		{
-			this.gunChild.parent.Rotate(new Vector3(-1f, 0f, 0f), num2);
+			this.gunChild.parent.Rotate(new Vector3(-1f, 0f, 0f), rotationSpeed);
 		}
 		if (this.gunChild.parent.localEulerAngles.x > 285f)
 		{
@@ -179,19 +179,19 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 
 	private void MoveBodyHandle(Vector3 tarPosition)
 	{
-		Vector3 vector = this.launcherChild.InverseTransformPoint(tarPosition);
-		float num = Mathf.Abs(Mathf.Atan(vector.x / vector.y) * 57.29578f);
-		float num2 = Time.deltaTime * 180f;
-		if (num2 > num && vector.y < 0f)
+		Vector3 posInLocalSpace = this.launcherChild.InverseTransformPoint(tarPosition);
+		float limitRotation = Mathf.Abs(Mathf.Atan(posInLocalSpace.x / posInLocalSpace.y) * Mathf.Rad2Deg);
+		float rotationSpeed = Time.deltaTime * 180f;
+		if (rotationSpeed > limitRotation && posInLocalSpace.y < 0f)
 		{
-			num2 = num;
+			rotationSpeed = limitRotation;
 		}
-		if (vector.x > 0f)
+		if (posInLocalSpace.x > 0f)
 		{
-			this.launcherChild.parent.Rotate(new Vector3(0f, 1f, 0f), num2);
+			this.launcherChild.parent.Rotate(new Vector3(0f, 1f, 0f), rotationSpeed);
 			return;
 		}
-		this.launcherChild.parent.Rotate(new Vector3(0f, -1f, 0f), num2);
+		this.launcherChild.parent.Rotate(new Vector3(0f, -1f, 0f), rotationSpeed);
 	}
 
 	protected override void activateExtra()
@@ -318,7 +318,7 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 		if (this.enemySearcherScript.getClosestEnemy() != null)
 		{
 			this.firstAnimal = this.enemySearcherScript.getClosestEnemy();
-			float num = 10000f;
+			float closestSquaredDistance = 10000f;
 			float max = 50f;
 			foreach (IAnimal animal in IAnimal.getAnimalRegister())
 			{
@@ -327,9 +327,9 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 					float squaredDistance = this.getSquaredDistance(this.firstAnimal.midPoint.transform.position, animal.animalInfo.transform.position);
 					if (animal != this.firstAnimal.getAnimalScript() && squaredDistance < max)
 					{
-						if (squaredDistance < num)
+						if (squaredDistance < closestSquaredDistance)
 						{
-							num = squaredDistance;
+							closestSquaredDistance = squaredDistance;
 							this.thirdAnimal = this.secondAnimal;
 							this.secondAnimal = animal.animalInfo;
 						}
