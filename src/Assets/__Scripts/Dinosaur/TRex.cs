@@ -132,24 +132,24 @@ public class TRex : Dinosaur
 		if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
 		{
 			timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2f, 4f);
-			int num = Random.Range(0, 5);
-			if (num == 0)
+			int randomMotion = Random.Range(0, 5);
+			if (randomMotion == 0)
 			{
 				headAnimator.CrossFade("HeadLeft", 0.3f);
 			}
-			else if (num == 1)
+			else if (randomMotion == 1)
 			{
 				headAnimator.CrossFade("HeadRight", 0.3f);
 			}
-			else if (num == 2)
+			else if (randomMotion == 2)
 			{
 				headAnimator.CrossFade("HeadIdle", 0.3f);
 			}
-			else if (num == 3)
+			else if (randomMotion == 3)
 			{
 				headAnimator.CrossFade("HeadLeft2", 0.3f);
 			}
-			else if (num == 4)
+			else if (randomMotion == 4)
 			{
 				headAnimator.CrossFade("HeadRight2", 0.3f);
 			}
@@ -174,9 +174,9 @@ public class TRex : Dinosaur
 		}
 		else if (subState == 3)
 		{
-			float num = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
+			float distance = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
 			timeWalking += Time.deltaTime;
-			if (num < 1f || timeWalking > 10f)
+			if (distance < 1f || timeWalking > 10f)
 			{
 				idleInit(1f);
 				timeTillNextSearchMove = Time.timeSinceLevelLoad + Random.Range(6f, 9f);
@@ -195,24 +195,24 @@ public class TRex : Dinosaur
 		if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
 		{
 			timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2f, 4f);
-			int num2 = Random.Range(0, 5);
-			if (num2 == 0)
+			int randomMotion = Random.Range(0, 5);
+			if (randomMotion == 0)
 			{
 				headAnimator.CrossFade("HeadLeft", 0.3f);
 			}
-			else if (num2 == 1)
+			else if (randomMotion == 1)
 			{
 				headAnimator.CrossFade("HeadRight", 0.3f);
 			}
-			else if (num2 == 2)
+			else if (randomMotion == 2)
 			{
 				headAnimator.CrossFade("HeadIdle", 0.3f);
 			}
-			else if (num2 == 3)
+			else if (randomMotion == 3)
 			{
 				headAnimator.CrossFade("HeadLeft2", 0.3f);
 			}
-			else if (num2 == 4)
+			else if (randomMotion == 4)
 			{
 				headAnimator.CrossFade("HeadRight2", 0.3f);
 			}
@@ -511,10 +511,10 @@ public class TRex : Dinosaur
 			nextTimeToMaybeBodySlam = Time.timeSinceLevelLoad + 1f;
 			if (!(enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass() >= 200f) && !(Util.rand(0f, 1f) <= 0.5f) && !jawBite.isPiercing())
 			{
-				Vector3 vector = backSpineRigidBody.transform.InverseTransformPoint(motionTarget.position);
-				if (vector.z > 1.5f)
+				Vector3 localMotionTarget = backSpineRigidBody.transform.InverseTransformPoint(motionTarget.position);
+				if (localMotionTarget.z > 1.5f)
 				{
-					if (vector.x > 0f)
+					if (localMotionTarget.x > 0f)
 					{
 						swingForce = 200000f;
 					}
@@ -534,16 +534,16 @@ public class TRex : Dinosaur
 		if (Time.timeSinceLevelLoad > timeTillNextBite)
 		{
 			timeTillNextBite = Time.timeSinceLevelLoad + Random.Range(0.9f, 1.1f);
-			int num = Random.Range(0, 3);
-			if (num == 0)
+			int biteMotion = Random.Range(0, 3);
+			if (biteMotion == 0)
 			{
 				headAnimator.Play("HeadBite1");
 			}
-			else if (num == 1)
+			else if (biteMotion == 1)
 			{
 				headAnimator.Play("HeadBite2");
 			}
-			else if (num == 2)
+			else if (biteMotion == 2)
 			{
 				headAnimator.Play("HeadBite3");
 			}
@@ -628,9 +628,9 @@ public class TRex : Dinosaur
 		}
 		else if (subState == 3)
 		{
-			float num = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
+			float distance = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
 			timeWalking += Time.deltaTime;
-			if ((num < 1f && sameFloor(motionTarget.transform.position, -2f, 5f)) || timeWalking > 5f)
+			if ((distance < 1f && sameFloor(motionTarget.transform.position, -2f, 5f)) || timeWalking > 5f)
 			{
 				subState = 1;
 				mode = defaultIdleState;
@@ -649,13 +649,13 @@ public class TRex : Dinosaur
 		}
 		else if (subState == 2)
 		{
-			float num = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
-			if (num < 1f && sameFloor(motionTarget.transform.position, -2f, 5f))
+			float distance = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
+			if (distance < 1f && sameFloor(motionTarget.transform.position, -2f, 5f))
 			{
 				subState = 1;
 				mode = defaultIdleState;
 			}
-			else if (num < 6f && sameFloor(motionTarget.transform.position, -2f, 5f))
+			else if (distance < 6f && sameFloor(motionTarget.transform.position, -2f, 5f))
 			{
 				timeWalkingInVicinity += Time.deltaTime;
 			}
@@ -747,16 +747,16 @@ public class TRex : Dinosaur
 			if (Time.timeSinceLevelLoad > timeTillNextBiteFPS)
 			{
 				timeTillNextBiteFPS = Time.timeSinceLevelLoad + Random.Range(0.9f, 1.1f);
-				int num = Random.Range(0, 3);
-				if (num == 0)
+				int biteMotion = Random.Range(0, 3);
+				if (biteMotion == 0)
 				{
 					headAnimator.Play("HeadBite1");
 				}
-				else if (num == 1)
+				else if (biteMotion == 1)
 				{
 					headAnimator.Play("HeadBite2");
 				}
-				else if (num == 2)
+				else if (biteMotion == 2)
 				{
 					headAnimator.Play("HeadBite3");
 				}
