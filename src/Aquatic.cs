@@ -58,10 +58,10 @@ public abstract class Aquatic : IAnimal
 		}
 		else if (subState == 3)
 		{
-			float num = Vector3.Distance(mainRigidBody.position, motionTarget.position);
+			float distance = Vector3.Distance(mainRigidBody.position, motionTarget.position);
 			swim();
 			timeWalking += Time.deltaTime;
-			if (num < targetReachedDistance() || timeWalking > 10f)
+			if (distance < targetReachedDistance() || timeWalking > 10f)
 			{
 				timeTillNextSearchMove = Time.timeSinceLevelLoad + UnityEngine.Random.Range(minTimeTillNextWonder(), maxTimeTillNextWonder());
 				subState = 4;
@@ -93,11 +93,11 @@ public abstract class Aquatic : IAnimal
 
 	protected override void processForcedWalkToDestinationState()
 	{
-		float num = Vector3.Distance(mainRigidBody.position, motionTarget.position);
+		float distance = Vector3.Distance(mainRigidBody.position, motionTarget.position);
 		if (subState == 1)
 		{
 			swim();
-			if (num < targetReachedDistance())
+			if (distance < targetReachedDistance())
 			{
 				subState = 1;
 				mode = defaultIdleState;
@@ -136,77 +136,77 @@ public abstract class Aquatic : IAnimal
 
 	protected void direction(float forceSideways, float speedSideways, float forceFront, float speedFront)
 	{
-		Vector3 vector = mainRigidBody.transform.InverseTransformPoint(motionTargetEffective.position);
-		float angle = getAngle(vector.x, vector.z);
-		float num;
-		if (vector.x > 0f)
+		Vector3 localDirection = mainRigidBody.transform.InverseTransformPoint(motionTargetEffective.position);
+		float angle = getAngle(localDirection.x, localDirection.z);
+		float valueToReach;
+		if (localDirection.x > 0f)
 		{
-			num = angle * speedSideways;
+			valueToReach = angle * speedSideways;
 		}
 		else
 		{
-			num = -angle * speedSideways;
+			valueToReach = -angle * speedSideways;
 		}
-		if (mainRigidBody.angularVelocity.y > num)
+		if (mainRigidBody.angularVelocity.y > valueToReach)
 		{
-			mainRigidBody.AddRelativeTorque(new Vector3(0f, -forceSideways * differenceClamp(mainRigidBody.angularVelocity.y, num, 5f), 0f));
-		}
-		else
-		{
-			mainRigidBody.AddRelativeTorque(new Vector3(0f, forceSideways * differenceClamp(mainRigidBody.angularVelocity.y, num, 5f), 0f));
-		}
-		Vector3 vector2 = mainRigidBody.position - (motionTargetEffective.position - mainRigidBody.position);
-		vector = mainRigidBody.transform.InverseTransformPoint(vector2);
-		angle = getAngle(vector.y, vector.z);
-		if (vector.y > 0f)
-		{
-			num = angle * speedFront;
+			mainRigidBody.AddRelativeTorque(new Vector3(0f, -forceSideways * differenceClamp(mainRigidBody.angularVelocity.y, valueToReach, 5f), 0f));
 		}
 		else
 		{
-			num = -angle * speedFront;
+			mainRigidBody.AddRelativeTorque(new Vector3(0f, forceSideways * differenceClamp(mainRigidBody.angularVelocity.y, valueToReach, 5f), 0f));
 		}
-		if (mainRigidBody.angularVelocity.x > num)
+		Vector3 mirroredTarget = mainRigidBody.position - (motionTargetEffective.position - mainRigidBody.position);
+		localDirection = mainRigidBody.transform.InverseTransformPoint(mirroredTarget);
+		angle = getAngle(localDirection.y, localDirection.z);
+		if (localDirection.y > 0f)
 		{
-			mainRigidBody.AddRelativeTorque(new Vector3(-forceFront * differenceClamp(mainRigidBody.angularVelocity.x, num, 5f), 0f, 0f));
+			valueToReach = angle * speedFront;
 		}
 		else
 		{
-			mainRigidBody.AddRelativeTorque(new Vector3(forceFront * differenceClamp(mainRigidBody.angularVelocity.x, num, 5f), 0f, 0f));
+			valueToReach = -angle * speedFront;
+		}
+		if (mainRigidBody.angularVelocity.x > valueToReach)
+		{
+			mainRigidBody.AddRelativeTorque(new Vector3(-forceFront * differenceClamp(mainRigidBody.angularVelocity.x, valueToReach, 5f), 0f, 0f));
+		}
+		else
+		{
+			mainRigidBody.AddRelativeTorque(new Vector3(forceFront * differenceClamp(mainRigidBody.angularVelocity.x, valueToReach, 5f), 0f, 0f));
 		}
 	}
 
 	protected void balancing(float forwardBalancingForce, float sidewaysBalancingForce, float forwardBalancingSpeed, float sidewaysBalancingSpeed)
 	{
-		Vector3 vector = mainRigidBody.transform.InverseTransformDirection(mainRigidBody.angularVelocity);
-		float num = mainRigidBody.transform.forward.y * forwardBalancingSpeed;
-		float num2 = -mainRigidBody.transform.right.y * sidewaysBalancingSpeed;
-		if (vector.x > num)
+		Vector3 angularVelocityLocal = mainRigidBody.transform.InverseTransformDirection(mainRigidBody.angularVelocity);
+		float speedValueFB = mainRigidBody.transform.forward.y * forwardBalancingSpeed;
+		float speedValueLR = -mainRigidBody.transform.right.y * sidewaysBalancingSpeed;
+		if (angularVelocityLocal.x > speedValueFB)
 		{
-			mainRigidBody.AddRelativeTorque(new Vector3(-forwardBalancingForce * differenceClamp(vector.x, num, 5f), 0f, 0f));
+			mainRigidBody.AddRelativeTorque(new Vector3(-forwardBalancingForce * differenceClamp(angularVelocityLocal.x, speedValueFB, 5f), 0f, 0f));
 		}
 		else
 		{
-			mainRigidBody.AddRelativeTorque(new Vector3(forwardBalancingForce * differenceClamp(vector.x, num, 5f), 0f, 0f));
+			mainRigidBody.AddRelativeTorque(new Vector3(forwardBalancingForce * differenceClamp(angularVelocityLocal.x, speedValueFB, 5f), 0f, 0f));
 		}
-		if (vector.z > num2)
+		if (angularVelocityLocal.z > speedValueLR)
 		{
-			mainRigidBody.AddRelativeTorque(new Vector3(0f, 0f, -sidewaysBalancingForce * differenceClamp(vector.z, num2, 5f)));
+			mainRigidBody.AddRelativeTorque(new Vector3(0f, 0f, -sidewaysBalancingForce * differenceClamp(angularVelocityLocal.z, speedValueLR, 5f)));
 		}
 		else
 		{
-			mainRigidBody.AddRelativeTorque(new Vector3(0f, 0f, sidewaysBalancingForce * differenceClamp(vector.z, num2, 5f)));
+			mainRigidBody.AddRelativeTorque(new Vector3(0f, 0f, sidewaysBalancingForce * differenceClamp(angularVelocityLocal.z, speedValueLR, 5f)));
 		}
 	}
 
 	public float differenceClamp(float num1, float num2, float clamp)
 	{
-		float num3 = Mathf.Abs(num1 - num2);
-		if (num3 > clamp)
+		float difference = Mathf.Abs(num1 - num2);
+		if (difference > clamp)
 		{
-			num3 = clamp;
+			difference = clamp;
 		}
-		return num3;
+		return difference;
 	}
 
 	public override Vector3 forwardDirection()
