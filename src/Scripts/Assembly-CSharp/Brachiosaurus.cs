@@ -165,9 +165,9 @@ public class Brachiosaurus : Dinosaur
         }
         else if (subState == 3)
         {
-            float num = Util.getDistance2D(((Component)backSpineRigidBody).transform.position, ((Component)motionTarget).transform.position);
+            float distance = Util.getDistance2D(((Component)backSpineRigidBody).transform.position, ((Component)motionTarget).transform.position);
             timeWalking += Time.deltaTime;
-            if (num < 1f || timeWalking > 10f)
+            if (distance < 1f || timeWalking > 10f)
             {
                 idleInit(0.5f);
                 timeTillNextSearchMove = Time.timeSinceLevelLoad + Random.Range(5f, 8f);
@@ -232,30 +232,30 @@ public class Brachiosaurus : Dinosaur
             jointStrengthControl.setHeadNormalStrength();
             if ((((distanceToTarget < 7f && !isEnemyRunningAway()) || distanceToTarget < 4.5f) && isSidewaysDirectionStable(0.3f) && isFrontDirectionStable(0.5f) && ((Component)backSpineRigidBody).transform.InverseTransformPoint(((Component)motionTarget).transform.position).z > 2f) && Time.timeSinceLevelLoad > nextTimeToAttack)
             {
-                int num2;
+                int attackChoice;
                 if (enemyHeight() < 2.5f)
                 {
-                    num2 = 0;
+                    attackChoice = 0;
                 }
                 else if (enemyHeight() < 5f)
                 {
-                    num2 = 1;
+                    attackChoice = 1;
                 }
                 else if (isBase)
                 {
-                    num2 = 1;
+                    attackChoice = 1;
                 }
                 else
                 {
-                    num2 = Random.Range(1, 5);
+                    attackChoice = Random.Range(1, 5);
                 }
-                int num3 = num2;
-                if (num3 == 0)
+                int attackType = attackChoice;
+                if (attackType == 0)
                 {
                     timeInState = 0f;
                     subState = 3;
                 }
-                else if (num3 == 1 || num3 == 2 || num3 == 3)
+                else if (attackType == 1 || attackType == 2 || attackType == 3)
                 {
                     StartCoroutine(activate(0.6f, kickSound1));
                     StartCoroutine(activate(0.6f, kickSound2));
@@ -322,9 +322,9 @@ public class Brachiosaurus : Dinosaur
             backRightFootRigidbody.AddForce(new Vector3(0f, -15000f, 0f));
             if (chosenEnemy != null && distanceToTarget < 8f)
             {
-                Vector3 vector = new Vector3(chosenEnemy.animalInfo.transform.position.x, backLeftFootRigidbody.position.y, chosenEnemy.animalInfo.transform.position.z);
-                frontLeftFootRigidbody.AddForce(Vector3.Normalize(vector - frontLeftFootRigidbody.position) * 15000f);
-                frontRightFootRigidbody.AddForce(Vector3.Normalize(vector - frontRightFootRigidbody.position) * 15000f);
+                Vector3 stompTarget = new Vector3(chosenEnemy.animalInfo.transform.position.x, backLeftFootRigidbody.position.y, chosenEnemy.animalInfo.transform.position.z);
+                frontLeftFootRigidbody.AddForce(Vector3.Normalize(stompTarget - frontLeftFootRigidbody.position) * 15000f);
+                frontRightFootRigidbody.AddForce(Vector3.Normalize(stompTarget - frontRightFootRigidbody.position) * 15000f);
             }
             else
             {
@@ -487,9 +487,9 @@ public class Brachiosaurus : Dinosaur
         }
         else if (subState == 3)
         {
-            float num = Util.getDistance2D(((Component)backSpineRigidBody).transform.position, ((Component)motionTarget).transform.position);
+            float distance = Util.getDistance2D(((Component)backSpineRigidBody).transform.position, ((Component)motionTarget).transform.position);
             timeWalking += Time.deltaTime;
-            if ((num < 1f && sameFloor(((Component)motionTarget).transform.position, -2f, 6f)) || timeWalking > 5f)
+            if ((distance < 1f && sameFloor(((Component)motionTarget).transform.position, -2f, 6f)) || timeWalking > 5f)
             {
                 subState = 1;
                 mode = defaultIdleState;
@@ -515,13 +515,13 @@ public class Brachiosaurus : Dinosaur
         {
             return;
         }
-        float num = Util.getDistance2D(((Component)backSpineRigidBody).transform.position, ((Component)motionTarget).transform.position);
-        if (num < 1f && sameFloor(((Component)motionTarget).transform.position, -2f, 6f))
+        float distance = Util.getDistance2D(((Component)backSpineRigidBody).transform.position, ((Component)motionTarget).transform.position);
+        if (distance < 1f && sameFloor(((Component)motionTarget).transform.position, -2f, 6f))
         {
             subState = 1;
             mode = defaultIdleState;
         }
-        else if (num < 5f && sameFloor(((Component)motionTarget).transform.position, -2f, 6f))
+        else if (distance < 5f && sameFloor(((Component)motionTarget).transform.position, -2f, 6f))
         {
             timeWalkingInVicinity += Time.deltaTime;
         }
