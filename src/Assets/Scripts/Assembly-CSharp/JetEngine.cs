@@ -100,12 +100,12 @@ public class JetEngine : IAttachedWeapon
 			applyLiftForce(cruisingAltitude);
 			((Component)directioner).transform.LookAt(motionTargetPos());
 			((Component)directioner).transform.eulerAngles = new Vector3(0f, ((Component)directioner).transform.eulerAngles.y, 0f);
-			Vector3 vector = ((Component)directioner).transform.InverseTransformDirection(parentRigidBody.velocity);
-			if (vector.z < flightSpeed)
+			Vector3 localVelocity = ((Component)directioner).transform.InverseTransformDirection(parentRigidBody.velocity);
+			if (localVelocity.z < flightSpeed)
 			{
 				parentRigidBody.AddForce(((Component)directioner).transform.forward * 1200f * scale2D);
 			}
-			if (vector.x > 0f)
+			if (localVelocity.x > 0f)
 			{
 				parentRigidBody.AddForce(((Component)directioner).transform.right * -400f * scale2D);
 			}
@@ -153,11 +153,11 @@ public class JetEngine : IAttachedWeapon
 
 	private void rotateTowards(Transform source, Transform target)
 	{
-		float num = Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward);
-		if (num > 180f * Time.deltaTime)
+		float angle = Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward);
+		if (angle > 180f * Time.deltaTime)
 		{
 			((Component)source).transform.localEulerAngles = ((Component)source).transform.localEulerAngles + new Vector3(0f, 180f * Time.deltaTime, 0f);
-			if (Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward) > num)
+			if (Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward) > angle)
 			{
 				((Component)source).transform.localEulerAngles = ((Component)source).transform.localEulerAngles + new Vector3(0f, -360f * Time.deltaTime, 0f);
 			}
@@ -166,57 +166,57 @@ public class JetEngine : IAttachedWeapon
 
 	private float getCruisingAltitude(float distanceToTarget2D)
 	{
-		float num;
+		float cruisingAltitude;
 		if (distanceToTarget2D > descentDistance)
 		{
-			num = maxCruisingAltitude;
+			cruisingAltitude = maxCruisingAltitude;
 		}
 		else if (distanceToTarget2D < 4f)
 		{
-			num = 0f;
+			cruisingAltitude = 0f;
 		}
 		else
 		{
-			num = maxCruisingAltitude * (distanceToTarget2D - 4f) / (descentDistance - 4f);
+			cruisingAltitude = maxCruisingAltitude * (distanceToTarget2D - 4f) / (descentDistance - 4f);
 		}
 		if (groundPos.y > motionTargetPos().y)
 		{
-			num += groundPos.y;
+			cruisingAltitude += groundPos.y;
 		}
 		else
 		{
-			num += motionTargetPos().y;
+			cruisingAltitude += motionTargetPos().y;
 		}
-		return num;
+		return cruisingAltitude;
 	}
 
 	private void applyLiftForce(float cruisingAltitude)
 	{
-		float num = differenceClamp2(cruisingAltitude, animalScript.getHeightReferencePos().y, 3f) * Mathf.Sqrt(scale1D);
-		float num2 = minLiftForBalance + (num - parentRigidBody.velocity.y) * minLiftForBalance;
-		if (num2 > maximumForce)
+		float wantedLiftSpeed = differenceClamp2(cruisingAltitude, animalScript.getHeightReferencePos().y, 3f) * Mathf.Sqrt(scale1D);
+		float liftForce = minLiftForBalance + (wantedLiftSpeed - parentRigidBody.velocity.y) * minLiftForBalance;
+		if (liftForce > maximumForce)
 		{
-			num2 = maximumForce;
+			liftForce = maximumForce;
 		}
-		if (num2 < 0f)
+		if (liftForce < 0f)
 		{
-			num2 = 0f;
+			liftForce = 0f;
 		}
-		parentRigidBody.AddForce(new Vector3(0f, num2, 0f));
+		parentRigidBody.AddForce(new Vector3(0f, liftForce, 0f));
 	}
 
 	private float differenceClamp2(float num1, float num2, float clamp)
 	{
-		float num3 = num1 - num2;
-		if (num3 > clamp)
+		float difference = num1 - num2;
+		if (difference > clamp)
 		{
-			num3 = clamp;
+			difference = clamp;
 		}
-		else if (num3 < 0f - clamp)
+		else if (difference < 0f - clamp)
 		{
-			num3 = 0f - clamp;
+			difference = 0f - clamp;
 		}
-		return num3;
+		return difference;
 	}
 
 	private Vector3 motionTargetPos()
