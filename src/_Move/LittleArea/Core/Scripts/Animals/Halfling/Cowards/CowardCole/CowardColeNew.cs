@@ -87,24 +87,24 @@ public class CowardColeNew : Humans
 		if (Time.timeSinceLevelLoad > this.timeTillNextHeadMovement)
 		{
 			this.timeTillNextHeadMovement = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 3f);
-			int num2 = UnityEngine.Random.Range(0, 5);
-			if (num2 == 0)
+			int randomInt = UnityEngine.Random.Range(0, 5);
+			if (randomInt == 0)
 			{
 				this.headAnimator.CrossFade("HeadLeft", 0.4f);
 			}
-			else if (num2 == 1)
+			else if (randomInt == 1)
 			{
 				this.headAnimator.CrossFade("HeadRight", 0.4f);
 			}
-			else if (num2 == 2)
+			else if (randomInt == 2)
 			{
 				this.headAnimator.CrossFade("HeadIdle", 0.4f);
 			}
-			else if (num2 == 3)
+			else if (randomInt == 3)
 			{
 				this.headAnimator.CrossFade("HeadLeft2", 0.4f);
 			}
-			else if (num2 == 4)
+			else if (randomInt == 4)
 			{
 				this.headAnimator.CrossFade("HeadRight2", 0.4f);
 			}
@@ -153,24 +153,24 @@ public class CowardColeNew : Humans
 		if (Time.timeSinceLevelLoad > this.timeTillNextHeadMovement)
 		{
 			this.timeTillNextHeadMovement = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 3f);
-			int num = UnityEngine.Random.Range(0, 5);
-			if (num == 0)
+			int randomInt = UnityEngine.Random.Range(0, 5);
+			if (randomInt == 0)
 			{
 				this.headAnimator.CrossFade("HeadLeft", 0.4f);
 			}
-			else if (num == 1)
+			else if (randomInt == 1)
 			{
 				this.headAnimator.CrossFade("HeadRight", 0.4f);
 			}
-			else if (num == 2)
+			else if (randomInt == 2)
 			{
 				this.headAnimator.CrossFade("HeadIdle", 0.4f);
 			}
-			else if (num == 3)
+			else if (randomInt == 3)
 			{
 				this.headAnimator.CrossFade("HeadLeft2", 0.4f);
 			}
-			else if (num == 4)
+			else if (randomInt == 4)
 			{
 				this.headAnimator.CrossFade("HeadRight2", 0.4f);
 			}
@@ -207,9 +207,9 @@ public class CowardColeNew : Humans
 			}
 			else if (this.subState == 3)
 			{
-				Vector3 vector = this.lowerSpineRigidBody.transform.position - this.enemySearcher.getClosestEnemy().transform.position;
-				vector = new Vector3(vector.x, 0f, vector.z);
-				this.motionTarget.transform.position = this.lowerSpineRigidBody.transform.position + Vector3.Normalize(vector) * 25f;
+				Vector3 awayDirection = this.lowerSpineRigidBody.transform.position - this.enemySearcher.getClosestEnemy().transform.position;
+				awayDirection = new Vector3(awayDirection.x, 0f, awayDirection.z);
+				this.motionTarget.transform.position = this.lowerSpineRigidBody.transform.position + Vector3.Normalize(awayDirection) * 25f;
 				if (this.distanceToTarget > 20f)
 				{
 					this.enemySearcher.reset();
@@ -254,9 +254,9 @@ public class CowardColeNew : Humans
 		}
 		else if (this.subState == 3)
 		{
-			float distance2D2 = Util.getDistance2D(this.lowerSpineRigidBody.transform.position, this.motionTarget.transform.position);
+			float distance2D = Util.getDistance2D(this.lowerSpineRigidBody.transform.position, this.motionTarget.transform.position);
 			this.timeWalking += Time.deltaTime;
-			if ((distance2D2 < 0.5f && base.sameFloor(this.motionTarget.transform.position, 0f, 2f)) || this.timeWalking > 5f)
+			if ((distance2D < 0.5f && base.sameFloor(this.motionTarget.transform.position, 0f, 2f)) || this.timeWalking > 5f)
 			{
 				this.subState = 1;
 				this.mode = this.defaultIdleState;
@@ -334,32 +334,32 @@ public class CowardColeNew : Humans
 
 	private void playScaredSound()
 	{
-		int num = UnityEngine.Random.Range(0, 7);
-		if (num == 0)
+		int randomInt = UnityEngine.Random.Range(0, 7);
+		if (randomInt == 0)
 		{
 			AudioManager.addAudioJob(new AudioJob(this.scaredSound1, this.lowerSpineRigidBody.transform.position, 0.2f));
 		}
-		else if (num == 1)
+		else if (randomInt == 1)
 		{
 			AudioManager.addAudioJob(new AudioJob(this.scaredSound2, this.lowerSpineRigidBody.transform.position, 0.2f));
 		}
-		else if (num == 2)
+		else if (randomInt == 2)
 		{
 			AudioManager.addAudioJob(new AudioJob(this.scaredSound3, this.lowerSpineRigidBody.transform.position, 0.2f));
 		}
-		else if (num == 3)
+		else if (randomInt == 3)
 		{
 			AudioManager.addAudioJob(new AudioJob(this.scaredSound4, this.lowerSpineRigidBody.transform.position, 0.2f));
 		}
-		else if (num == 4)
+		else if (randomInt == 4)
 		{
 			AudioManager.addAudioJob(new AudioJob(this.scaredSound5, this.lowerSpineRigidBody.transform.position, 0.2f));
 		}
-		else if (num == 5)
+		else if (randomInt == 5)
 		{
 			AudioManager.addAudioJob(new AudioJob(this.scaredSound6, this.lowerSpineRigidBody.transform.position, 0.2f));
 		}
-		else if (num == 6)
+		else if (randomInt == 6)
 		{
 			AudioManager.addAudioJob(new AudioJob(this.scaredSound7, this.lowerSpineRigidBody.transform.position, 0.2f));
 		}
