@@ -54,15 +54,15 @@ public abstract class DragonUnit : IAnimal
 		this.forwardTilt = -this.applyCruisingForce(driveForce, sidewaysMotionStabilityForce, maxSpeed, distanceToTarget2D, breakDistance, stopDistance);
 		this.sidewaysTilt = this.direction(dirForce, dirSpeed, minTurn);
 		this.frontSpineRef.localEulerAngles = new Vector3(this.clamp(this.forwardTilt * 45f, 45f), this.sidewaysTiltProcessor(this.sidewaysTilt), 0f);
-		bool flag = true;
+		bool isItFlying = true;
 		if (this.getHeightReferencePos().y > this.cruisingAltitude + 0.5f || (Mathf.Abs(this.sidewaysTilt * 60f) > 10f && this.getHeightReferencePos().y > this.cruisingAltitude - 1f))
 		{
 			if (this.backSpineRigidBody.velocity.magnitude > minSpeedForGlide && distanceToTarget2D > minDistanceForGlide)
 			{
-				flag = false;
+				isItFlying = false;
 			}
 		}
-		if (flag)
+		if (isItFlying)
 		{
 			if (Time.timeSinceLevelLoad > this.nextTimeCanChangeWingAnim)
 			{
@@ -86,18 +86,18 @@ public abstract class DragonUnit : IAnimal
 
 	protected float getCruisingAltitude(float distanceToTarget2D, float descentDistance, float minDistance, float cruisingAltitudeAdj, float minAltitude, Vector3 groundPos, Vector3 targetPos)
 	{
-		float num;
+		float relCruisingAltitude;
 		if (distanceToTarget2D > descentDistance)
 		{
-			num = cruisingAltitudeAdj;
+			relCruisingAltitude = cruisingAltitudeAdj;
 		}
 		else if (distanceToTarget2D < minDistance)
 		{
-			num = minAltitude;
+			relCruisingAltitude = minAltitude;
 		}
 		else
 		{
-			num = (cruisingAltitudeAdj - minAltitude) * (distanceToTarget2D - minDistance) / (descentDistance - minDistance) + minAltitude;
+			relCruisingAltitude = (cruisingAltitudeAdj - minAltitude) * (distanceToTarget2D - minDistance) / (descentDistance - minDistance) + minAltitude;
 		}
 		float result;
 		if (targetPos.y > groundPos.y + 30f && targetPos.y < groundPos.y + 100f)
@@ -106,22 +106,22 @@ public abstract class DragonUnit : IAnimal
 		}
 		else if (targetPos.y > groundPos.y)
 		{
-			result = targetPos.y + num;
+			result = targetPos.y + relCruisingAltitude;
 		}
 		else
 		{
-			result = groundPos.y + num;
+			result = groundPos.y + relCruisingAltitude;
 		}
 		return result;
 	}
 
 	protected void applyLiftForce(float cruisingAltitude, float minLiftForBalance, float heightDiffClamp, float speed, float force)
 	{
-		float num = this.differenceClamp(cruisingAltitude, this.getHeightReferencePos().y, heightDiffClamp) * speed;
-		float num2 = minLiftForBalance + (num - this.backSpineRigidBody.velocity.y) * force;
+		float wantedLiftSpeed = this.differenceClamp(cruisingAltitude, this.getHeightReferencePos().y, heightDiffClamp) * speed;
+		float totalLiftForce = minLiftForBalance + (wantedLiftSpeed - this.backSpineRigidBody.velocity.y) * force;
 		if (this.wingsAnimator.GetCurrentAnimatorStateInfo(0).IsName("WingsGlide") || this.wingsAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.65f)
 		{
-			this.backSpineRigidBody.AddForce(new Vector3(0f, num2, 0f));
+			this.backSpineRigidBody.AddForce(new Vector3(0f, totalLiftForce, 0f));
 		}
 	}
 
@@ -166,34 +166,34 @@ public abstract class DragonUnit : IAnimal
 
 	protected float direction(float force, float speed, float minTurn)
 	{
-		Vector3 vector = this.backSpineRigidBody.transform.InverseTransformPoint(this.motionTargetEffective.position);
-		float num = base.getAngle(vector.x, vector.z);
-		float num2;
-		if (vector.x > 0f)
+		Vector3 relativeMotionTargetPos = this.backSpineRigidBody.transform.InverseTransformPoint(this.motionTargetEffective.position);
+		float angleToTarget = base.getAngle(relativeMotionTargetPos.x, relativeMotionTargetPos.z);
+		float wantedAngularVelocity;
+		if (relativeMotionTargetPos.x > 0f)
 		{
-			num2 = this.clamp(num, minTurn, 3f) * speed;
+			wantedAngularVelocity = this.clamp(angleToTarget, minTurn, 3f) * speed;
 		}
 		else
 		{
-			num2 = -this.clamp(num, minTurn, 3f) * speed;
-			num = -num;
+			wantedAngularVelocity = -this.clamp(angleToTarget, minTurn, 3f) * speed;
+			angleToTarget = -angleToTarget;
 		}
-		if (Mathf.Abs(num) > 0.05f)
+		if (Mathf.Abs(angleToTarget) > 0.05f)
 		{
-			if (this.backSpineRigidBody.angularVelocity.y > num2)
+			if (this.backSpineRigidBody.angularVelocity.y > wantedAngularVelocity)
 			{
-				this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, -force * this.differenceClampAbs(this.backSpineRigidBody.angularVelocity.y, num2, 5f), 0f));
+				this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, -force * this.differenceClampAbs(this.backSpineRigidBody.angularVelocity.y, wantedAngularVelocity, 5f), 0f));
 			}
 			else
 			{
-				this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, force * this.differenceClampAbs(this.backSpineRigidBody.angularVelocity.y, num2, 5f), 0f));
+				this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, force * this.differenceClampAbs(this.backSpineRigidBody.angularVelocity.y, wantedAngularVelocity, 5f), 0f));
 			}
 		}
 		if (this.backSpineRigidBody.velocity.magnitude < 15f)
 		{
-			num = num * this.backSpineRigidBody.velocity.magnitude / 15f;
+			angleToTarget = angleToTarget * this.backSpineRigidBody.velocity.magnitude / 15f;
 		}
-		return num;
+		return angleToTarget;
 	}
 
 	private float sidewaysTiltProcessor(float sidewaysTilt)
@@ -213,23 +213,23 @@ public abstract class DragonUnit : IAnimal
 	protected void balancing(float forwardBalancingForce, float sidewaysBalancingForce, float forwardBalancingSpeed, float sidewaysBalancingSpeed)
 	{
 		Vector3 angularVelocity = this.backSpineRigidBody.transform.InverseTransformDirection(this.backSpineRigidBody.angularVelocity);
-		float num = this.backSpineRigidBody.transform.forward.y * forwardBalancingSpeed;
-		float num2 = -this.backSpineRigidBody.transform.right.y * sidewaysBalancingSpeed;
-		if (angularVelocity.x > num)
+		float relWantedBankAngle = this.backSpineRigidBody.transform.forward.y * forwardBalancingSpeed;
+		float relWantedPitchAngle = -this.backSpineRigidBody.transform.right.y * sidewaysBalancingSpeed;
+		if (angularVelocity.x > relWantedBankAngle)
 		{
-			this.backSpineRigidBody.AddRelativeTorque(new Vector3(-forwardBalancingForce * this.differenceClampAbs(angularVelocity.x, num, 5f), 0f, 0f));
+			this.backSpineRigidBody.AddRelativeTorque(new Vector3(-forwardBalancingForce * this.differenceClampAbs(angularVelocity.x, relWantedBankAngle, 5f), 0f, 0f));
 		}
 		else
 		{
-			this.backSpineRigidBody.AddRelativeTorque(new Vector3(forwardBalancingForce * this.differenceClampAbs(angularVelocity.x, num, 5f), 0f, 0f));
+			this.backSpineRigidBody.AddRelativeTorque(new Vector3(forwardBalancingForce * this.differenceClampAbs(angularVelocity.x, relWantedBankAngle, 5f), 0f, 0f));
 		}
-		if (angularVelocity.z > num2)
+		if (angularVelocity.z > relWantedPitchAngle)
 		{
-			this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, 0f, -sidewaysBalancingForce * this.differenceClampAbs(angularVelocity.z, num2, 5f)));
+			this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, 0f, -sidewaysBalancingForce * this.differenceClampAbs(angularVelocity.z, relWantedPitchAngle, 5f)));
 		}
 		else
 		{
-			this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, 0f, sidewaysBalancingForce * this.differenceClampAbs(angularVelocity.z, num2, 5f)));
+			this.backSpineRigidBody.AddRelativeTorque(new Vector3(0f, 0f, sidewaysBalancingForce * this.differenceClampAbs(angularVelocity.z, relWantedPitchAngle, 5f)));
 		}
 	}
 
@@ -273,26 +273,26 @@ public abstract class DragonUnit : IAnimal
 
 	private float differenceClampAbs(float num1, float num2, float clamp)
 	{
-		float num = Mathf.Abs(num1 - num2);
-		if (num > clamp)
+		float diff = Mathf.Abs(num1 - num2);
+		if (diff > clamp)
 		{
-			num = clamp;
+			diff = clamp;
 		}
-		return num;
+		return diff;
 	}
 
 	private float differenceClamp(float num1, float num2, float clamp)
 	{
-		float num = num1 - num2;
-		if (num > clamp)
+		float diff = num1 - num2;
+		if (diff > clamp)
 		{
-			num = clamp;
+			diff = clamp;
 		}
-		else if (num < -clamp)
+		else if (diff < -clamp)
 		{
-			num = -clamp;
+			diff = -clamp;
 		}
-		return num;
+		return diff;
 	}
 
 	private float clamp(float num1, float clamp)
