@@ -132,14 +132,14 @@ public class Cavecrawler : GenericAnimal
 		{
 		case 1:
 		{
-			float num = this.enemyHeight();
+			float enemyH = this.enemyHeight();
 			float animalMass = this.enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass();
-			Debug.Log("动物高度：" + num + ", 体重：" + animalMass);
-			if (num < 5.7f)
+			Debug.Log("动物高度：" + enemyH + ", 体重：" + animalMass);
+			if (enemyH < 5.7f)
 			{
 				this.subState = 2;
 			}
-			else if (num >= 5.7f && num < 7f)
+			else if (enemyH >= 5.7f && enemyH < 7f)
 			{
 				if (animalMass > 200f)
 				{
@@ -150,7 +150,7 @@ public class Cavecrawler : GenericAnimal
 					this.subState = 2;
 				}
 			}
-			else if (num >= 7f)
+			else if (enemyH >= 7f)
 			{
 				this.subState = 7;
 			}
@@ -230,44 +230,44 @@ public class Cavecrawler : GenericAnimal
 				}
 				if (this.timeInState > 1f)
 				{
-					float num2 = 200f * this.getPropsOverride().getDamageMultiplier();
-					Vector3 vector = new Vector3(default(float), 0f, 0f);
+					float damage = 200f * this.getPropsOverride().getDamageMultiplier();
+					Vector3 damagePos = new Vector3(default(float), 0f, 0f);
 					BloodType type = BloodType.RED_BLOOD;
 					if (this.piercerL1.isPiercing())
 					{
-						this.piercerL1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num2);
+						this.piercerL1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerL1.stopPiercing();
-						vector = this.piercerL1.getPiercedRigidBody().position;
+						damagePos = this.piercerL1.getPiercedRigidBody().position;
 						type = this.piercerL1.getPiercedAnimalScript().damageProcessorScript.bloodType;
 					}
 					else if (this.piercerL2.isPiercing())
 					{
-						this.piercerL2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num2);
+						this.piercerL2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerL2.stopPiercing();
-						vector = this.piercerL2.getPiercedRigidBody().position;
+						damagePos = this.piercerL2.getPiercedRigidBody().position;
 						type = this.piercerL2.getPiercedAnimalScript().damageProcessorScript.bloodType;
 					}
 					else if (this.piercerR1.isPiercing())
 					{
-						this.piercerR1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num2);
+						this.piercerR1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerR1.stopPiercing();
-						vector = this.piercerR1.getPiercedRigidBody().position;
+						damagePos = this.piercerR1.getPiercedRigidBody().position;
 						type = this.piercerR1.getPiercedAnimalScript().damageProcessorScript.bloodType;
 					}
 					else if (this.piercerR2.isPiercing())
 					{
-						this.piercerR2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num2);
+						this.piercerR2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerR2.stopPiercing();
-						vector = this.piercerR2.getPiercedRigidBody().position;
+						damagePos = this.piercerR2.getPiercedRigidBody().position;
 						type = this.piercerR2.getPiercedAnimalScript().damageProcessorScript.bloodType;
 					}
 					if (GameSettings.isGoreOn())
 					{
-						GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.crunchBloodExplosionPrefab, vector, Quaternion.identity);
+						GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.crunchBloodExplosionPrefab, damagePos, Quaternion.identity);
 						gameObject.GetComponent<BloodSingleExplosion>().bloodType = type;
 						gameObject.transform.parent = base.transform;
 					}
-					AudioManager.addAudioJob(new AudioJob(this.crushSound, vector, 0.5f, 0.8f));
+					AudioManager.addAudioJob(new AudioJob(this.crushSound, damagePos, 0.5f, 0.8f));
 					this.subState = 3;
 				}
 			}
@@ -296,10 +296,10 @@ public class Cavecrawler : GenericAnimal
 				this.timeInState += Time.deltaTime;
 				if (this.timeInState > 0.5f)
 				{
-					float num3 = 50f * this.getPropsOverride().getDamageMultiplier();
+					float damage = 50f * this.getPropsOverride().getDamageMultiplier();
 					if (this.piercerL1.isPiercing())
 					{
-						this.piercerL1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num3);
+						this.piercerL1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerL1.stopPiercing();
 					}
 					else
@@ -308,7 +308,7 @@ public class Cavecrawler : GenericAnimal
 					}
 					if (this.piercerL2.isPiercing())
 					{
-						this.piercerL2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num3);
+						this.piercerL2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerL2.stopPiercing();
 					}
 					else
@@ -317,7 +317,7 @@ public class Cavecrawler : GenericAnimal
 					}
 					if (this.piercerR1.isPiercing())
 					{
-						this.piercerR1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num3);
+						this.piercerR1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerR1.stopPiercing();
 					}
 					else
@@ -326,7 +326,7 @@ public class Cavecrawler : GenericAnimal
 					}
 					if (this.piercerR2.isPiercing())
 					{
-						this.piercerR2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num3);
+						this.piercerR2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 						this.piercerR2.stopPiercing();
 					}
 					else
@@ -438,39 +438,39 @@ public class Cavecrawler : GenericAnimal
 		}
 		if (this.subState != 5 && this.subState != 6 && this.subState != 100 && this.subState != 11 && (this.piercerL1.isPiercing() || this.piercerL2.isPiercing() || this.piercerR1.isPiercing() || this.piercerR2.isPiercing()))
 		{
-			float num4 = 0f;
+			float piercedAnimalMass = 0f;
 			if (this.piercerL1.isPiercing())
 			{
-				num4 = this.piercerL1.getPiercedAnimalMass();
+				piercedAnimalMass = this.piercerL1.getPiercedAnimalMass();
 			}
 			else if (this.piercerL2.isPiercing())
 			{
-				num4 = this.piercerL2.getPiercedAnimalMass();
+				piercedAnimalMass = this.piercerL2.getPiercedAnimalMass();
 			}
 			else if (this.piercerR1.isPiercing())
 			{
-				num4 = this.piercerR1.getPiercedAnimalMass();
+				piercedAnimalMass = this.piercerR1.getPiercedAnimalMass();
 			}
 			else if (this.piercerR2.isPiercing())
 			{
-				num4 = this.piercerR2.getPiercedAnimalMass();
+				piercedAnimalMass = this.piercerR2.getPiercedAnimalMass();
 			}
-			if (num4 < 30f)
+			if (piercedAnimalMass < 30f)
 			{
 				this.attackState = 1;
 				this.subState = 6;
 			}
-			else if (num4 < 80f)
+			else if (piercedAnimalMass < 80f)
 			{
 				this.attackState = 1;
 				this.subState = 5;
 			}
 			else
 			{
-				float num5 = 45f * this.getPropsOverride().getDamageMultiplier();
+				float damage = 45f * this.getPropsOverride().getDamageMultiplier();
 				if (this.piercerL1.isPiercing())
 				{
-					this.piercerL1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num5);
+					this.piercerL1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 					this.piercerL1.stopPiercing();
 				}
 				else
@@ -479,7 +479,7 @@ public class Cavecrawler : GenericAnimal
 				}
 				if (this.piercerL2.isPiercing())
 				{
-					this.piercerL2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num5);
+					this.piercerL2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 					this.piercerL2.stopPiercing();
 				}
 				else
@@ -488,7 +488,7 @@ public class Cavecrawler : GenericAnimal
 				}
 				if (this.piercerR1.isPiercing())
 				{
-					this.piercerR1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num5);
+					this.piercerR1.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 					this.piercerR1.stopPiercing();
 				}
 				else
@@ -497,7 +497,7 @@ public class Cavecrawler : GenericAnimal
 				}
 				if (this.piercerR2.isPiercing())
 				{
-					this.piercerR2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(num5);
+					this.piercerR2.getPiercedAnimalScript().damageProcessorScript.processDamageExtra(damage);
 					this.piercerR2.stopPiercing();
 				}
 				else
@@ -541,17 +541,17 @@ public class Cavecrawler : GenericAnimal
 	// Token: 0x06002445 RID: 9285 RVA: 0x000EB658 File Offset: 0x000E9858
 	private bool isEnemyFacingYou(float angle)
 	{
-		Vector3 vector = this.getTargetPoint() - this.mainRigidBody.transform.position;
-		vector = new Vector3(vector.x, 0f, vector.z);
-		return Vector3.Angle(vector, this.enemySearcher.getClosestEnemy().getAnimalScript().forwardDirection()) > angle;
+		Vector3 motionTargetDirection = this.getTargetPoint() - this.mainRigidBody.transform.position;
+		motionTargetDirection = new Vector3(motionTargetDirection.x, 0f, motionTargetDirection.z);
+		return Vector3.Angle(motionTargetDirection, this.enemySearcher.getClosestEnemy().getAnimalScript().forwardDirection()) > angle;
 	}
 
 	// Token: 0x06002446 RID: 9286 RVA: 0x000EB6B8 File Offset: 0x000E98B8
 	private bool isFacingEnemy(float angle)
 	{
-		Vector3 vector = this.getTargetPoint() - this.mainRigidBody.transform.position;
-		vector = new Vector3(vector.x, 0f, vector.z);
-		return Vector3.Angle(vector, this.forwardDirection()) < angle;
+		Vector3 motionTargetDirection = this.getTargetPoint() - this.mainRigidBody.transform.position;
+		motionTargetDirection = new Vector3(motionTargetDirection.x, 0f, motionTargetDirection.z);
+		return Vector3.Angle(motionTargetDirection, this.forwardDirection()) < angle;
 	}
 
 	// Token: 0x06002447 RID: 9287 RVA: 0x000EB706 File Offset: 0x000E9906
