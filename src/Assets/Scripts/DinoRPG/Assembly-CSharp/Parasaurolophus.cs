@@ -64,32 +64,32 @@ public class Parasaurolophus : Dinosaur
         if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
         {
             timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(1.5f, 2.5f);
-            int num = Random.Range(0, 5);
-            if (num == 0)
+            int headMotion = Random.Range(0, 5);
+            if (headMotion == 0)
             {
                 headAnimator.CrossFade("HeadLeft", 0.5f);
             }
             else
             {
-                if (num == 1)
+                if (headMotion == 1)
                 {
                     headAnimator.CrossFade("HeadRight", 0.5f);
                 }
                 else
                 {
-                    if (num == 2)
+                    if (headMotion == 2)
                     {
                         headAnimator.CrossFade("HeadIdle", 0.5f);
                     }
                     else
                     {
-                        if (num == 3)
+                        if (headMotion == 3)
                         {
                             headAnimator.CrossFade("HeadLeft2", 0.5f);
                         }
                         else
                         {
-                            if (num == 4)
+                            if (headMotion == 4)
                             {
                                 headAnimator.CrossFade("HeadRight2", 0.5f);
                             }
@@ -121,9 +121,9 @@ public class Parasaurolophus : Dinosaur
             {
                 if (subState == 3)
                 {
-                    float num = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
+                    float distance = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
                     timeWalking += Time.deltaTime;
-                    if (num < 1f || timeWalking > 10f)
+                    if (distance < 1f || timeWalking > 10f)
                     {
                         idleInit(0.5f);
                         timeTillNextSearchMove = Time.timeSinceLevelLoad + Random.Range(6f, 11f);
@@ -147,32 +147,32 @@ public class Parasaurolophus : Dinosaur
         if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
         {
             timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(1.5f, 2.5f);
-            int num2 = Random.Range(0, 5);
-            if (num2 == 0)
+            int headMotion = Random.Range(0, 5);
+            if (headMotion == 0)
             {
                 headAnimator.CrossFade("HeadLeft", 0.5f);
             }
             else
             {
-                if (num2 == 1)
+                if (headMotion == 1)
                 {
                     headAnimator.CrossFade("HeadRight", 0.5f);
                 }
                 else
                 {
-                    if (num2 == 2)
+                    if (headMotion == 2)
                     {
                         headAnimator.CrossFade("HeadIdle", 0.5f);
                     }
                     else
                     {
-                        if (num2 == 3)
+                        if (headMotion == 3)
                         {
                             headAnimator.CrossFade("HeadLeft2", 0.5f);
                         }
                         else
                         {
-                            if (num2 == 4)
+                            if (headMotion == 4)
                             {
                                 headAnimator.CrossFade("HeadRight2", 0.5f);
                             }
@@ -353,9 +353,9 @@ public class Parasaurolophus : Dinosaur
             {
                 if (subState == 3)
                 {
-                    float num = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
+                    float distance = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
                     timeWalking += Time.deltaTime;
-                    if (num < 1f && sameFloor(motionTarget.transform.position, -1f, 3.5f) || timeWalking > 5f)
+                    if (distance < 1f && sameFloor(motionTarget.transform.position, -1f, 3.5f) || timeWalking > 5f)
                     {
                         subState = 1;
                         mode = defaultIdleState;
@@ -377,15 +377,15 @@ public class Parasaurolophus : Dinosaur
         {
             if (subState == 2)
             {
-                float num = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
-                if (num < 1f && sameFloor(motionTarget.transform.position, -1f, 3.5f))
+                float distance = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
+                if (distance < 1f && sameFloor(motionTarget.transform.position, -1f, 3.5f))
                 {
                     subState = 1;
                     mode = defaultIdleState;
                 }
                 else
                 {
-                    if (num < 6f && sameFloor(motionTarget.transform.position, -1f, 3.5f))
+                    if (distance < 6f && sameFloor(motionTarget.transform.position, -1f, 3.5f))
                     {
                         timeWalkingInVicinity += Time.deltaTime;
                     }
