@@ -106,57 +106,57 @@ public class AttachableWings : IAttachedWeapon
 
     protected float getCruisingAltitude(float distanceToTarget2D)
     {
-        float num;
+        float cruisingAltitude;
         if (distanceToTarget2D > this.descentDistance)
         {
-            num = this.maxCruisingAltitude;
+            cruisingAltitude = this.maxCruisingAltitude;
         }
         else if (distanceToTarget2D < 4f)
         {
-            num = 0f;
+            cruisingAltitude = 0f;
         }
         else
         {
-            num = this.maxCruisingAltitude * (distanceToTarget2D - 4f) / (this.descentDistance - 4f);
+            cruisingAltitude = this.maxCruisingAltitude * (distanceToTarget2D - 4f) / (this.descentDistance - 4f);
         }
 
         if (this.groundPos.y > this.motionTargetPos().y)
         {
-            num = this.groundPos.y + num;
+            cruisingAltitude = this.groundPos.y + cruisingAltitude;
         }
         else
         {
-            num = this.motionTargetPos().y + num;
+            cruisingAltitude = this.motionTargetPos().y + cruisingAltitude;
         }
 
-        return num;
+        return cruisingAltitude;
     }
     
     protected void applyLiftForce(float cruisingAltitude)
     {
         float d = this.differenceClamp2(cruisingAltitude, (this.animalScript.getHeightReferencePos()).y, 3f) * Mathf.Sqrt(this.scale1D);
-        float num = this.minLiftForBalance + (d - this.armsConnRigidBody.velocity.y) * this.minLiftForBalance;
-        if (num > this.maximumForce)
+        float liftForce = this.minLiftForBalance + (d - this.armsConnRigidBody.velocity.y) * this.minLiftForBalance;
+        if (liftForce > this.maximumForce)
         {
-            num = this.maximumForce;
+            liftForce = this.maximumForce;
         }
 
-        this.armsConnRigidBody.AddForce(new Vector3(0f, num, 0f));
+        this.armsConnRigidBody.AddForce(new Vector3(0f, liftForce, 0f));
     }
 
     private float differenceClamp2(float num1, float num2, float clamp)
     {
-        float num3 = num1 - num2;
-        if (num3 > clamp)
+        float diff = num1 - num2;
+        if (diff > clamp)
         {
-            num3 = clamp;
+            diff = clamp;
         }
-        else if (num3 < -clamp)
+        else if (diff < -clamp)
         {
-            num3 = -clamp;
+            diff = -clamp;
         }
 
-        return num3;
+        return diff;
     }
 
     private Vector3 motionTargetPos()
@@ -398,36 +398,36 @@ public class AttachableWings : IAttachedWeapon
     protected void balancing(float forwardBalancingForce, float sidewaysBalancingForce, float forwardBalancingSpeed, float sidewaysBalancingSpeed)
     {
         Vector3 localAngularVelocity = this.armsConnRigidBody.transform.InverseTransformDirection(this.armsConnRigidBody.angularVelocity);
-        float num = this.armsConnRigidBody.transform.forward.y * forwardBalancingSpeed;
-        float num2 = -this.armsConnRigidBody.transform.right.y * sidewaysBalancingSpeed;
-        if (localAngularVelocity.x > num)
+        float relWantedBankAngle = this.armsConnRigidBody.transform.forward.y * forwardBalancingSpeed;
+        float relWantedPitchAngle = -this.armsConnRigidBody.transform.right.y * sidewaysBalancingSpeed;
+        if (localAngularVelocity.x > relWantedBankAngle)
         {
-            this.armsConnRigidBody.AddRelativeTorque(new Vector3(-forwardBalancingForce * this.differenceClamp(localAngularVelocity.x, num, 5f), 0f, 0f));
+            this.armsConnRigidBody.AddRelativeTorque(new Vector3(-forwardBalancingForce * this.differenceClamp(localAngularVelocity.x, relWantedBankAngle, 5f), 0f, 0f));
         }
         else
         {
-            this.armsConnRigidBody.AddRelativeTorque(new Vector3(forwardBalancingForce * this.differenceClamp(localAngularVelocity.x, num, 5f), 0f, 0f));
+            this.armsConnRigidBody.AddRelativeTorque(new Vector3(forwardBalancingForce * this.differenceClamp(localAngularVelocity.x, relWantedBankAngle, 5f), 0f, 0f));
         }
 
-        if (localAngularVelocity.z > num2)
+        if (localAngularVelocity.z > relWantedPitchAngle)
         {
-            this.armsConnRigidBody.AddRelativeTorque(new Vector3(0f, 0f, -sidewaysBalancingForce * this.differenceClamp(localAngularVelocity.z, num2, 5f)));
+            this.armsConnRigidBody.AddRelativeTorque(new Vector3(0f, 0f, -sidewaysBalancingForce * this.differenceClamp(localAngularVelocity.z, relWantedPitchAngle, 5f)));
         }
         else
         {
-            this.armsConnRigidBody.AddRelativeTorque(new Vector3(0f, 0f, sidewaysBalancingForce * this.differenceClamp(localAngularVelocity.z, num2, 5f)));
+            this.armsConnRigidBody.AddRelativeTorque(new Vector3(0f, 0f, sidewaysBalancingForce * this.differenceClamp(localAngularVelocity.z, relWantedPitchAngle, 5f)));
         }
     }
 
     public float differenceClamp(float num1, float num2, float clamp)
     {
-        float num3 = Mathf.Abs(num1 - num2);
-        if (num3 > clamp)
+        float diff = Mathf.Abs(num1 - num2);
+        if (diff > clamp)
         {
-            num3 = clamp;
+            diff = clamp;
         }
 
-        return num3;
+        return diff;
     }
 
     private float getDistanceToGround()
