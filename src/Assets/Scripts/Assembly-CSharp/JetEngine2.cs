@@ -88,8 +88,8 @@ public class JetEngine2 : IAttachedWeapon
 			{
 				((Component)directioner).transform.LookAt(animEnemySearcher.getClosestDamagePointPosition());
 				((Component)directioner).transform.eulerAngles = new Vector3(0f, ((Component)directioner).transform.eulerAngles.y, 0f);
-				Vector3 vector = ((Component)directioner).transform.InverseTransformDirection(parentRigidBody.velocity);
-				if (vector.x > 0f)
+				Vector3 localVelocity = ((Component)directioner).transform.InverseTransformDirection(parentRigidBody.velocity);
+				if (localVelocity.x > 0f)
 				{
 					parentRigidBody.AddForce(((Component)directioner).transform.right * -400f * scale2D);
 				}
@@ -122,11 +122,11 @@ public class JetEngine2 : IAttachedWeapon
 
 	private void rotateTowards(Transform source, Transform target)
 	{
-		float num = Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward);
-		if (num > 360f * Time.deltaTime)
+		float angle = Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward);
+		if (angle > 360f * Time.deltaTime)
 		{
 			((Component)source).transform.localEulerAngles = ((Component)source).transform.localEulerAngles + new Vector3(0f, 360f * Time.deltaTime, 0f);
-			if (Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward) > num)
+			if (Vector3.Angle(((Component)source).transform.forward, ((Component)target).transform.forward) > angle)
 			{
 				((Component)source).transform.localEulerAngles = ((Component)source).transform.localEulerAngles + new Vector3(0f, -720f * Time.deltaTime, 0f);
 			}
