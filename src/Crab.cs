@@ -159,11 +159,11 @@ public class Crab : Humans
 				if (isSidewaysDirectionStable(0.2f) && isFrontDirectionStable(0.2f))
 				{
 					runInit(0.5f, 1f);
-					float num = enemyHeight();
-					UnityEngine.Debug.Log("动物高度：" + num);
-					int num2 = 0;
-					num2 = ((num >= 5.7f) ? ((num < 7f) ? 1 : ((!(num >= 7f)) ? (-1) : 2)) : 0);
-					switch (num2)
+					float enemyH = enemyHeight();
+					UnityEngine.Debug.Log("动物高度：" + enemyH);
+					int attackType = 0;
+					attackType = ((enemyH >= 5.7f) ? ((enemyH < 7f) ? 1 : ((!(enemyH >= 7f)) ? (-1) : 2)) : 0);
+					switch (attackType)
 					{
 					case 0:
 						subState = 2;
@@ -236,10 +236,10 @@ public class Crab : Humans
 					backRightFootRigidbody.AddForce(new Vector3(0f, -15000f, 0f));
 					if (timeInState > 0.5f)
 					{
-						List<ClawHook2> list3 = isClawEnemy();
-						for (int j = 0; j < list3.Count; j++)
+						List<ClawHook2> piercingClaws = isClawEnemy();
+						for (int j = 0; j < piercingClaws.Count; j++)
 						{
-							list3[j].stopPiercing();
+							piercingClaws[j].stopPiercing();
 						}
 					}
 					if (timeInState > 1.2f)
@@ -262,16 +262,16 @@ public class Crab : Humans
 						break;
 					}
 					nextTimeToHS = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 3f);
-					int num3 = UnityEngine.Random.Range(0, 3);
-					if (num3 == 0)
+					int randomAttack = UnityEngine.Random.Range(0, 3);
+					if (randomAttack == 0)
 					{
 						Cha();
 					}
-					else if (num3 == 1)
+					else if (randomAttack == 1)
 					{
 						BigAnimalHS2();
 					}
-					else if (num3 == 2)
+					else if (randomAttack == 2)
 					{
 						BigAnimalHS1();
 					}
@@ -311,16 +311,16 @@ public class Crab : Humans
 						break;
 					}
 					nextTimeToHS = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 3f);
-					int num4 = UnityEngine.Random.Range(0, 3);
-					if (num4 == 0)
+					int randomAttack = UnityEngine.Random.Range(0, 3);
+					if (randomAttack == 0)
 					{
 						PiKan();
 					}
-					else if (num4 == 1)
+					else if (randomAttack == 1)
 					{
 						BigAnimalHS2();
 					}
-					else if (num4 == 2)
+					else if (randomAttack == 2)
 					{
 						BigAnimalHS1();
 					}
