@@ -154,9 +154,9 @@ public class BoldBilly : Humans
                 break;
             case 3:
                 {
-                    float num = Util.getDistance2D(lowerSpineRigidBody.transform.position, motionTarget.transform.position);
+                    float distance2D = Util.getDistance2D(lowerSpineRigidBody.transform.position, motionTarget.transform.position);
                     timeWalking += Time.deltaTime;
-                    if (num < 0.5f || timeWalking > 10f)
+                    if (distance2D < 0.5f || timeWalking > 10f)
                     {
                         idleInit(0.5f);
                         timeTillNextSearchMove = Time.timeSinceLevelLoad + Random.Range(2f, 4f);
@@ -293,9 +293,9 @@ public class BoldBilly : Humans
                 break;
             case 3:
                 {
-                    float num = Util.getDistance2D(lowerSpineRigidBody.transform.position, motionTarget.transform.position);
+                    float distance2D = Util.getDistance2D(lowerSpineRigidBody.transform.position, motionTarget.transform.position);
                     timeWalking += Time.deltaTime;
-                    if ((num < 0.5f && sameFloor(motionTarget.transform.position, 0f, 2f)) || timeWalking > 5f)
+                    if ((distance2D < 0.5f && sameFloor(motionTarget.transform.position, 0f, 2f)) || timeWalking > 5f)
                     {
                         subState = 1;
                         mode = defaultIdleState;
@@ -321,13 +321,13 @@ public class BoldBilly : Humans
                 break;
             case 2:
                 {
-                    float num = Util.getDistance2D(lowerSpineRigidBody.transform.position, motionTarget.transform.position);
-                    if (num < 0.5f && sameFloor(motionTarget.transform.position, 0f, 2f))
+                    float distance2D = Util.getDistance2D(lowerSpineRigidBody.transform.position, motionTarget.transform.position);
+                    if (distance2D < 0.5f && sameFloor(motionTarget.transform.position, 0f, 2f))
                     {
                         subState = 1;
                         mode = defaultIdleState;
                     }
-                    else if (num < 5f && sameFloor(motionTarget.transform.position, 0f, 2f))
+                    else if (distance2D < 5f && sameFloor(motionTarget.transform.position, 0f, 2f))
                     {
                         timeWalkingInVicinity += Time.deltaTime;
                     }
