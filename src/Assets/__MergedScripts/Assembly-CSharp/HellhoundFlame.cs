@@ -75,62 +75,62 @@ public class HellhoundFlame : MonoBehaviour
 
 	private float forceMassFactor(float previousMass, float animalMass)
 	{
-		float num;
+		float forceToUse;
 		if (previousMass > 0f)
 		{
-			num = this.maxForce * animalMass / previousMass;
+			forceToUse = this.maxForce * animalMass / previousMass;
 		}
 		else
 		{
-			num = this.maxForce;
+			forceToUse = this.maxForce;
 		}
-		float num2 = num / animalMass;
-		if (num2 > this.maxForceToMassRatio)
+		float force = forceToUse / animalMass;
+		if (force > this.maxForceToMassRatio)
 		{
-			num2 = this.maxForceToMassRatio;
+			force = this.maxForceToMassRatio;
 		}
-		return num2 * animalMass;
+		return force * animalMass;
 	}
 
 	private float forceMassFactor(float objectMass)
 	{
-		float num = this.maxForce / objectMass;
-		if (num > this.maxForceToMassRatio)
+		float force = this.maxForce / objectMass;
+		if (force > this.maxForceToMassRatio)
 		{
-			num = this.maxForceToMassRatio;
+			force = this.maxForceToMassRatio;
 		}
-		return num * objectMass;
+		return force * objectMass;
 	}
 
 	private void OnTriggerEnter(Collider coll)
 	{
-		IAnimalRigidBodyControl component = coll.GetComponent<IAnimalRigidBodyControl>();
-		IWeapon component2 = coll.GetComponent<IWeapon>();
-		BuildingBlockRef component3 = coll.GetComponent<BuildingBlockRef>();
-		if (component != null && component.getAnimalScript().getTeam() != this.ownerAnimal.getTeam() && !this.animals.Contains(component))
+		IAnimalRigidBodyControl rigidBodyControl = coll.GetComponent<IAnimalRigidBodyControl>();
+		IWeapon weapon = coll.GetComponent<IWeapon>();
+		BuildingBlockRef buildingBlockRef = coll.GetComponent<BuildingBlockRef>();
+		if (rigidBodyControl != null && rigidBodyControl.getAnimalScript().getTeam() != this.ownerAnimal.getTeam() && !this.animals.Contains(rigidBodyControl))
 		{
-			component.getAnimalScript().getDamageProcessor().processDamage(this.damage, Random.Range(0, 1000000), this.ownerAnimal);
-			component.getAnimalScript().processExplosionOrVenomDamageExtra(this.damage, this.ownerAnimal);
-			if (component.getTotalMass() < 250f && component.animalScript.animalInfo != null)
+			rigidBodyControl.getAnimalScript().getDamageProcessor().processDamage(this.damage, Random.Range(0, 1000000), this.ownerAnimal);
+			rigidBodyControl.getAnimalScript().processExplosionOrVenomDamageExtra(this.damage, this.ownerAnimal);
+			if (rigidBodyControl.getTotalMass() < 250f && rigidBodyControl.animalScript.animalInfo != null)
 			{
-				GameObject gameObject = Object.Instantiate<GameObject>(this.smoke, component.animalScript.animalInfo.transform.position, Quaternion.identity);
-				gameObject.transform.parent = component.animalScript.animalInfo.transform;
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f) * (2f + component.getTotalMass() / 100f);
+				GameObject gameObject = Object.Instantiate<GameObject>(this.smoke, rigidBodyControl.animalScript.animalInfo.transform.position, Quaternion.identity);
+				gameObject.transform.parent = rigidBodyControl.animalScript.animalInfo.transform;
+				gameObject.transform.localScale = new Vector3(1f, 1f, 1f) * (2f + rigidBodyControl.getTotalMass() / 100f);
 			}
 		}
-		if (component != null && !this.animals.Contains(component))
+		if (rigidBodyControl != null && !this.animals.Contains(rigidBodyControl))
 		{
-			this.animals.Add(component);
+			this.animals.Add(rigidBodyControl);
 			return;
 		}
-		if (component2 != null && !this.weapons.Contains(component2))
+		if (weapon != null && !this.weapons.Contains(weapon))
 		{
-			this.weapons.Add(component2);
+			this.weapons.Add(weapon);
 			return;
 		}
-		if (component3 != null && !this.buildingBlocks.Contains(component3.getBuildingBlock()))
+		if (buildingBlockRef != null && !this.buildingBlocks.Contains(buildingBlockRef.getBuildingBlock()))
 		{
-			this.buildingBlocks.Add(component3.getBuildingBlock());
+			this.buildingBlocks.Add(buildingBlockRef.getBuildingBlock());
 		}
 	}
 
