@@ -160,7 +160,7 @@ public class Machimosaurus : Dinosaur
 			enemyDirection.forward = enemySearcher.getClosestEnemy().getAnimalScript().forwardDirection();
 			pointOfAttack = enemySearcher.getClosestDamagePoint().transform.position;
 			((Component)motionTarget).transform.position = pointOfAttack + enemyDirection.right * 2.5f;
-			float num = Vector3.Distance(((Component)headRigidBody).transform.position, pointOfAttack);
+			float headToTargetDistance = Vector3.Distance(((Component)headRigidBody).transform.position, pointOfAttack);
 			if (subState == 1)
 			{
 				runInit(0.5f, 4f);
@@ -168,7 +168,7 @@ public class Machimosaurus : Dinosaur
 			}
 			else if (subState == 2)
 			{
-				if (num < 4f)
+				if (headToTargetDistance < 4f)
 				{
 					subState = 3;
 				}
@@ -179,16 +179,16 @@ public class Machimosaurus : Dinosaur
 				{
 					timeTillNextJump = Time.timeSinceLevelLoad + Random.Range(1.5f, 2f);
 					timeForJumpForce = Time.timeSinceLevelLoad + 0.3f;
-					int num2 = Random.Range(0, 3);
-					if (num2 == 0)
+					int headAttack = Random.Range(0, 3);
+					if (headAttack == 0)
 					{
 						headAnimator.Play("HeadAttackStraight");
 					}
-					else if (num2 == 1)
+					else if (headAttack == 1)
 					{
 						headAnimator.Play("HeadAttackLeftTilt");
 					}
-					else if (num2 == 2)
+					else if (headAttack == 2)
 					{
 						headAnimator.Play("HeadAttackRightTilt");
 					}
@@ -198,7 +198,7 @@ public class Machimosaurus : Dinosaur
 				{
 					headRigidBody.AddForceAtPosition(Vector3.Normalize(pointOfAttack - headRigidBody.position) * 20000f, (headPullPos1.position + headPullPos2.position) / 2f);
 				}
-				if (num > 5f)
+				if (headToTargetDistance > 5f)
 				{
 					subState = 1;
 				}
@@ -338,16 +338,16 @@ public class Machimosaurus : Dinosaur
 
 	public void playAttackSound()
 	{
-		int num = Random.Range(0, 3);
-		if (num == 0)
+		int randomSound = Random.Range(0, 3);
+		if (randomSound == 0)
 		{
 			AudioManager.addAudioJob(new AudioJob(attackSound1, ((Component)this).transform.position, 0.5f, 0.7f));
 		}
-		else if (num == 1)
+		else if (randomSound == 1)
 		{
 			AudioManager.addAudioJob(new AudioJob(attackSound2, ((Component)this).transform.position, 0.5f, 0.7f));
 		}
-		else if (num == 2)
+		else if (randomSound == 2)
 		{
 			AudioManager.addAudioJob(new AudioJob(attackSound3, ((Component)this).transform.position, 0.5f, 0.7f));
 		}
