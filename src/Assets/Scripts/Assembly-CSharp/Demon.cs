@@ -161,28 +161,28 @@ public class Demon : Humans
 		if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
 		{
 			timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2.5f, 4.5f);
-			int num = Random.Range(0, 5);
-			if (num == 0)
+			int headMove = Random.Range(0, 5);
+			if (headMove == 0)
 			{
 				headAnimator.CrossFade("HeadLeft", 0.4f);
 				return;
 			}
-			if (num == 1)
+			if (headMove == 1)
 			{
 				headAnimator.CrossFade("HeadRight", 0.4f);
 				return;
 			}
-			if (num == 2)
+			if (headMove == 2)
 			{
 				headAnimator.CrossFade("HeadIdle", 0.4f);
 				return;
 			}
-			if (num == 3)
+			if (headMove == 3)
 			{
 				headAnimator.CrossFade("HeadLeft2", 0.4f);
 				return;
 			}
-			if (num != 4)
+			if (headMove != 4)
 			{
 				return;
 			}
@@ -229,28 +229,28 @@ public class Demon : Humans
 		if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
 		{
 			timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2.5f, 4.5f);
-			int num = Random.Range(0, 5);
-			if (num == 0)
+			int headMove = Random.Range(0, 5);
+			if (headMove == 0)
 			{
 				headAnimator.CrossFade("HeadLeft", 0.4f);
 				return;
 			}
-			if (num == 1)
+			if (headMove == 1)
 			{
 				headAnimator.CrossFade("HeadRight", 0.4f);
 				return;
 			}
-			if (num == 2)
+			if (headMove == 2)
 			{
 				headAnimator.CrossFade("HeadIdle", 0.4f);
 				return;
 			}
-			if (num == 3)
+			if (headMove == 3)
 			{
 				headAnimator.CrossFade("HeadLeft2", 0.4f);
 				return;
 			}
-			if (num != 4)
+			if (headMove != 4)
 			{
 				return;
 			}
@@ -277,43 +277,43 @@ public class Demon : Humans
 			jointStrengthControl.setArmsNormalStrength();
 			if (distanceToTarget < 2.5f && sameFloor(motionTarget.transform.position, 3.5f, 3.5f) && isSidewaysDirectionStable(0.4f) && isFrontDirectionStable(0.4f) && enemySearcher.getClosestEnemy() != null && Time.timeSinceLevelLoad > timeTillNextAction)
 			{
-				int num;
+				int attackType;
 				if (enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass() < 50f)
 				{
 					if (Random.Range(0f, 1f) > 0.7f)
 					{
-						num = 0;
+						attackType = 0;
 					}
 					else if (Random.Range(0f, 1f) > 0.33f)
 					{
-						num = 1;
+						attackType = 1;
 					}
 					else
 					{
-						num = Random.Range(2, 4);
+						attackType = Random.Range(2, 4);
 					}
 				}
 				else if (enemySearcher.getClosestEnemy().getAnimalScript().getAnimalMass() < 200f)
 				{
 					if (Random.Range(0f, 1f) > 0.33f)
 					{
-						num = 4;
+						attackType = 4;
 					}
 					else
 					{
-						num = Random.Range(2, 4);
+						attackType = Random.Range(2, 4);
 					}
 				}
 				else if (enemySearcher.transform.position.y - enemySearcher.getClosestEnemy().getHighestPoint().y > 1.3f)
 				{
-					num = Random.Range(6, 9);
+					attackType = Random.Range(6, 9);
 				}
 				else
 				{
-					num = Random.Range(5, 9);
+					attackType = Random.Range(5, 9);
 				}
 				timeInState = 0f;
-				if (num == 0)
+				if (attackType == 0)
 				{
 					legsAnimatorPlay("LegsJumpToPunchDown", 0.1f);
 					armsAnimatorPlay("ArmsPunchDown", 0.2f);
@@ -322,28 +322,28 @@ public class Demon : Humans
 					activityMode = ActivityMode.ATTACK;
 					subState = 9;
 				}
-				else if (num == 1)
+				else if (attackType == 1)
 				{
 					armsAnimatorPlay("ArmsGrab", 0.2f);
 					StartCoroutine(activateCollider(0.1f, palmLGrabHookCollider));
 					StartCoroutine(deactivateCollider(0.9f, palmLGrabHookCollider));
 					subState = 5;
 				}
-				else if (num == 2)
+				else if (attackType == 2)
 				{
 					legsAnimatorPlay("LegsLeftKick", 0.2f);
 					StartCoroutine(activateCollider(0.5f, footLKickSoundCollider));
 					StartCoroutine(deactivateCollider(0.9f, footLKickSoundCollider));
 					subState = 3;
 				}
-				else if (num == 3)
+				else if (attackType == 3)
 				{
 					legsAnimatorPlay("LegsRightKick", 0.2f);
 					StartCoroutine(activateCollider(0.5f, footRKickSoundCollider));
 					StartCoroutine(deactivateCollider(0.9f, footRKickSoundCollider));
 					subState = 4;
 				}
-				else if (num == 4)
+				else if (attackType == 4)
 				{
 					legsAnimatorPlay("LegsCrouch", 0.2f);
 					armsAnimatorPlay("ArmsGrabToStab", 0.3f);
@@ -351,7 +351,7 @@ public class Demon : Humans
 					StartCoroutine(deactivateCollider(0.9f, palmLGrabHookCollider));
 					subState = 7;
 				}
-				else if (num == 5)
+				else if (attackType == 5)
 				{
 					legsAnimatorPlay("LegsRoundHouseKick", 0.2f);
 					armsAnimatorPlay("ArmsRoundHouseKick", 0.2f);
@@ -361,7 +361,7 @@ public class Demon : Humans
 					activityMode = ActivityMode.ATTACK;
 					subState = 10;
 				}
-				else if (num == 6)
+				else if (attackType == 6)
 				{
 					armsAnimatorPlay("ArmsLeftPunch", 0.1f);
 					StartCoroutine(activateCollider(0.5f, palmLPunchSoundCollider));
@@ -369,7 +369,7 @@ public class Demon : Humans
 					StartCoroutine(showFlame(0.4f, palmLFlame));
 					subState = 11;
 				}
-				else if (num == 7)
+				else if (attackType == 7)
 				{
 					legsAnimatorPlay("LegsCrouchForPunch", 0.1f);
 					armsAnimatorPlay("ArmsPowerfulPunch", 0.1f);
@@ -378,14 +378,14 @@ public class Demon : Humans
 					StartCoroutine(showFlame(0.6f, palmRFlame));
 					subState = 14;
 				}
-				else if (num == 8)
+				else if (attackType == 8)
 				{
 					armsAnimatorPlay("ArmsStab", 0.1f);
 					StartCoroutine(activateCollider(0.7f, boneCollider));
 					StartCoroutine(deactivateCollider(1.1f, boneCollider));
 					subState = 13;
 				}
-				else if (num == 9)
+				else if (attackType == 9)
 				{
 					armsAnimatorPlay("ArmsRightPunch", 0.1f);
 					StartCoroutine(activateCollider(0.5f, palmRPunchSoundCollider));
@@ -465,9 +465,9 @@ public class Demon : Humans
 					palmLGrabHook.getPiercedAnimalScript().kill();
 					if (GameSettings.isGoreOn())
 					{
-						GameObject gameObject = Object.Instantiate<GameObject>(crunchBloodExplosionPrefab, palmLGrabPullRef.position, Quaternion.identity);
-						gameObject.GetComponent<BloodSingleExplosion>().bloodType = palmLGrabHook.getPiercedAnimalScript().getDamageProcessor().getBloodType();
-						gameObject.transform.parent = transform;
+						GameObject bloodExplosion = Object.Instantiate<GameObject>(crunchBloodExplosionPrefab, palmLGrabPullRef.position, Quaternion.identity);
+						bloodExplosion.GetComponent<BloodSingleExplosion>().bloodType = palmLGrabHook.getPiercedAnimalScript().getDamageProcessor().getBloodType();
+						bloodExplosion.transform.parent = transform;
 					}
 					timeTillNextAction = Time.timeSinceLevelLoad + Random.Range(0.8f, 1f);
 					subState = 2;
@@ -515,9 +515,9 @@ public class Demon : Humans
 					bonePiercer.getPiercedAnimalScript().getDamageProcessor().processDamage(800f * getPropsOverride().getDamageMultiplier(), Util.rand(0, 10000), this);
 					if (GameSettings.isGoreOn())
 					{
-						GameObject gameObject2 = Object.Instantiate<GameObject>(crunchBloodExplosionPrefab, bonePiercerPullRef.position, Quaternion.identity);
-						gameObject2.GetComponent<BloodSingleExplosion>().bloodType = bonePiercer.getPiercedAnimalScript().getDamageProcessor().getBloodType();
-						gameObject2.transform.parent = transform;
+						GameObject bloodExplosion = Object.Instantiate<GameObject>(crunchBloodExplosionPrefab, bonePiercerPullRef.position, Quaternion.identity);
+						bloodExplosion.GetComponent<BloodSingleExplosion>().bloodType = bonePiercer.getPiercedAnimalScript().getDamageProcessor().getBloodType();
+						bloodExplosion.transform.parent = transform;
 					}
 					palmLGrabHook.stopPiercing();
 					timeTillNextAction = Time.timeSinceLevelLoad + Random.Range(0.8f, 1f);
