@@ -14,14 +14,14 @@ public class DragonFire : MonoBehaviour
 	private void OnEnable()
 	{
 		this.state = 1;
-		float num = 42f;
+		float beamLength = 42f;
 		if (Physics.Raycast(base.transform.position, base.transform.forward, out this.hit, 42f * this.scale1D, this.hitLayer))
 		{
-			num = this.hit.distance / this.scale1D;
+			beamLength = this.hit.distance / this.scale1D;
 		}
-		this.fireBeamProps.startLifetime = 3f * num / 42f;
-		this.fireImpact.transform.localPosition = new Vector3(0f, 0f, num);
-		this.smoke.transform.localPosition = new Vector3(0f, 0f, num);
+		this.fireBeamProps.startLifetime = 3f * beamLength / 42f;
+		this.fireImpact.transform.localPosition = new Vector3(0f, 0f, beamLength);
+		this.smoke.transform.localPosition = new Vector3(0f, 0f, beamLength);
 		this.fireBeam.Play();
 		this.fireImpact.Play();
 		this.smoke.Play();
@@ -41,17 +41,17 @@ public class DragonFire : MonoBehaviour
 	private void FixedUpdate()
 	{
 		this.playFireSound();
-		float num = 42f;
+		float beamLength = 42f;
 		if (Physics.Raycast(base.transform.position, base.transform.forward, out this.hit, 42f * this.scale1D, this.hitLayer))
 		{
-			num = this.hit.distance / this.scale1D;
+			beamLength = this.hit.distance / this.scale1D;
 		}
-		this.capCollider1.height = num;
-		this.capCollider1.center = new Vector3(0f, 0f, num / 2f);
-		this.capCollider2.center = new Vector3(0f, 0f, num);
-		this.fireBeamProps.startLifetime = 3f * num / 42f;
-		this.fireImpact.transform.localPosition = new Vector3(0f, 0f, num);
-		this.smoke.transform.localPosition = new Vector3(0f, 0f, num);
+		this.capCollider1.height = beamLength;
+		this.capCollider1.center = new Vector3(0f, 0f, beamLength / 2f);
+		this.capCollider2.center = new Vector3(0f, 0f, beamLength);
+		this.fireBeamProps.startLifetime = 3f * beamLength / 42f;
+		this.fireImpact.transform.localPosition = new Vector3(0f, 0f, beamLength);
+		this.smoke.transform.localPosition = new Vector3(0f, 0f, beamLength);
 		if (this.state == 1)
 		{
 			this.rigidBodies = new List<Rigidbody>();
@@ -86,27 +86,27 @@ public class DragonFire : MonoBehaviour
 				}
 			}
 		}
-		using (List<IAnimal>.Enumerator enumerator2 = this.animals.GetEnumerator())
+		using (List<IAnimal>.Enumerator animalEnumerator = this.animals.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (animalEnumerator.MoveNext())
 			{
-				IAnimal iAnimal = enumerator2.Current;
+				IAnimal iAnimal = animalEnumerator.Current;
 				if (iAnimal.getTeam() != this.ownerAnimScript.getTeam())
 				{
 					iAnimal.damageProcessorScript.processDamage(this.damage * this.damageMultiplier * Time.deltaTime, Util.rand(0, 10000), this.ownerAnimScript);
 				}
 			}
 		}
-		foreach (IAnimal iAnimal2 in this.animals)
+		foreach (IAnimal animal in this.animals)
 		{
-			if (iAnimal2.getTeam() != this.ownerAnimScript.getTeam() && (!this.burntAnimals.ContainsKey(iAnimal2) || Time.timeSinceLevelLoad > this.burntAnimals[iAnimal2]))
+			if (animal.getTeam() != this.ownerAnimScript.getTeam() && (!this.burntAnimals.ContainsKey(animal) || Time.timeSinceLevelLoad > this.burntAnimals[animal]))
 			{
-				this.burntAnimals[iAnimal2] = Time.timeSinceLevelLoad + 5f;
-				if (iAnimal2.rigidBodyControlScript.getTotalMass() < 250f && iAnimal2.animalInfo != null)
+				this.burntAnimals[animal] = Time.timeSinceLevelLoad + 5f;
+				if (animal.rigidBodyControlScript.getTotalMass() < 250f && animal.animalInfo != null)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.smokePrefab, iAnimal2.animalInfo.transform.position, Quaternion.identity);
-					gameObject.transform.parent = iAnimal2.animalInfo.transform;
-					gameObject.transform.localScale = new Vector3(1f, 1f, 1f) * (2f + iAnimal2.rigidBodyControlScript.getTotalMass() / 100f);
+					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.smokePrefab, animal.animalInfo.transform.position, Quaternion.identity);
+					gameObject.transform.parent = animal.animalInfo.transform;
+					gameObject.transform.localScale = new Vector3(1f, 1f, 1f) * (2f + animal.rigidBodyControlScript.getTotalMass() / 100f);
 				}
 			}
 		}
