@@ -91,14 +91,14 @@ public class TransferGate : MonoBehaviour
 
 	public static bool CanSetTransferGate(int unitIndex)
 	{
-		int num = 0;
+		int gateCount = 0;
 		foreach (TransferGate gate in gates)
 		{
 			if (gate.unitPrefabIndex == unitIndex)
 			{
-				num++;
+				gateCount++;
 			}
 		}
-		return num < MAX_SAME_TYPE_GATE;
+		return gateCount < MAX_SAME_TYPE_GATE;
 	}
 }
