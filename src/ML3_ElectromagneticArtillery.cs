@@ -255,9 +255,9 @@ public class ML3_ElectromagneticArtillery : IAttachedWeapon
 			base.gameObject.AddComponent<MiscWeapon>();
 			base.gameObject.AddComponent<SphereCollider>().radius = 0.01f;
 			this.gunAnimtor.transform.parent = this.animalScript.transform;
-			Rigidbody rigidbody2 = this.gunAnimtor.gameObject.AddComponent<Rigidbody>();
-			rigidbody2.mass = 10f;
-			rigidbody2.angularDrag = 0.05f;
+			Rigidbody gunRigidbody = this.gunAnimtor.gameObject.AddComponent<Rigidbody>();
+			gunRigidbody.mass = 10f;
+			gunRigidbody.angularDrag = 0.05f;
 			this.gunAnimtor.gameObject.AddComponent<MiscWeapon>();
 			this.gunAnimtor.gameObject.AddComponent<SphereCollider>().radius = 0.01f;
 			this.explosion.transform.parent = this.animalScript.transform.parent;
