@@ -89,18 +89,18 @@ public class Pteranodon : AerialUnit2
 
 	protected override void processFlying()
 	{
-		float num = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
-		if (num > 1.5f || distanceToGround > 1.5f)
+		float distance = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
+		if (distance > 1.5f || distanceToGround > 1.5f)
 		{
-			fly(13f, 100f, 1.8f, 0.5f, num, 25f, 0f, cruisingAltitudeAdj, 0f, groundPos, motionTarget.transform.position, minLiftForBalance, 2f, 2f, 50f, 50f, 800f, 15f, 15f, 0f);
-			if (num > 3f || distanceToGround > 2.5f)
+			fly(13f, 100f, 1.8f, 0.5f, distance, 25f, 0f, cruisingAltitudeAdj, 0f, groundPos, motionTarget.transform.position, minLiftForBalance, 2f, 2f, 50f, 50f, 800f, 15f, 15f, 0f);
+			if (distance > 3f || distanceToGround > 2.5f)
 			{
 				if (!legsAnimator.GetCurrentAnimatorStateInfo(0).IsName("LegsFly"))
 				{
 					legsAnimator.Play("LegsFly");
 				}
 			}
-			if (num < 3f && distanceToGround < 2.5f && !legsAnimator.GetCurrentAnimatorStateInfo(0).IsName("LegsIdle"))
+			if (distance < 3f && distanceToGround < 2.5f && !legsAnimator.GetCurrentAnimatorStateInfo(0).IsName("LegsIdle"))
 			{
 				legsAnimator.CrossFade("LegsIdle", 0.3f);
 			}
@@ -132,24 +132,24 @@ public class Pteranodon : AerialUnit2
 		if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
 		{
 			timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2f, 3f);
-			int num2 = Random.Range(0, 5);
-			if (num2 == 0)
+			int headMotion = Random.Range(0, 5);
+			if (headMotion == 0)
 			{
 				headAnimator.CrossFade("HeadLeft", 1f);
 			}
-			else if (num2 == 1)
+			else if (headMotion == 1)
 			{
 				headAnimator.CrossFade("HeadRight", 1f);
 			}
-			else if (num2 == 2)
+			else if (headMotion == 2)
 			{
 				headAnimator.CrossFade("HeadIdle", 1f);
 			}
-			else if (num2 == 3)
+			else if (headMotion == 3)
 			{
 				headAnimator.CrossFade("HeadLeft2", 1f);
 			}
-			else if (num2 == 4)
+			else if (headMotion == 4)
 			{
 				headAnimator.CrossFade("HeadRight2", 1f);
 			}
