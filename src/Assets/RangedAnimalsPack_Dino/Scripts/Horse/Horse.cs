@@ -91,17 +91,17 @@ public class Horse : Dinosaur
 
         if (Time.timeSinceLevelLoad > timeTillNextHeadMovement) {
             timeTillNextHeadMovement = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 4f);
-            int num = UnityEngine.Random.Range(0, 5);
+            int headMotion = UnityEngine.Random.Range(0, 5);
 
-            if (num == 0) {
+            if (headMotion == 0) {
                 headAnimator.CrossFade("HeadLeft", 0.5f);
-            } else if (num == 1) {
+            } else if (headMotion == 1) {
                 headAnimator.CrossFade("HeadRight", 0.5f);
-            } else if (num == 2) {
+            } else if (headMotion == 2) {
                 headAnimator.CrossFade("HeadIdle", 0.5f);
-            } else if (num == 3) {
+            } else if (headMotion == 3) {
                 headAnimator.CrossFade("HeadLeft2", 0.5f);
-            } else if (num == 4) {
+            } else if (headMotion == 4) {
                 headAnimator.CrossFade("HeadRight2", 0.5f);
             }
         }
@@ -151,17 +151,17 @@ public class Horse : Dinosaur
 
         if (Time.timeSinceLevelLoad > timeTillNextHeadMovement) {
             timeTillNextHeadMovement = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 4f);
-            int num = UnityEngine.Random.Range(0, 5);
+            int headMotion = UnityEngine.Random.Range(0, 5);
 
-            if (num == 0) {
+            if (headMotion == 0) {
                 headAnimator.CrossFade("HeadLeft", 0.5f);
-            } else if (num == 1) {
+            } else if (headMotion == 1) {
                 headAnimator.CrossFade("HeadRight", 0.5f);
-            } else if (num == 2) {
+            } else if (headMotion == 2) {
                 headAnimator.CrossFade("HeadIdle", 0.5f);
-            } else if (num == 3) {
+            } else if (headMotion == 3) {
                 headAnimator.CrossFade("HeadLeft2", 0.5f);
-            } else if (num == 4) {
+            } else if (headMotion == 4) {
                 headAnimator.CrossFade("HeadRight2", 0.5f);
             }
         }
