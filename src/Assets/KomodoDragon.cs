@@ -105,16 +105,16 @@ public class KomodoDragon : Dinosaur
 		{
 			timeTillNextHeadMovement = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 3f);
 
-            int num = UnityEngine.Random.Range(0,5);
-            if (num == 0) {
+            int headMotion = UnityEngine.Random.Range(0,5);
+            if (headMotion == 0) {
                 headAnimator.CrossFade("HeadLeft", 0.5f);
-            } else if (num == 1) {
+            } else if (headMotion == 1) {
                 headAnimator.CrossFade("HeadRight", 0.5f);
-            } else if (num == 2) {
+            } else if (headMotion == 2) {
                 headAnimator.CrossFade("HeadIdle", 0.5f);
-            } else if (num == 3) {
+            } else if (headMotion == 3) {
                 headAnimator.CrossFade("HeadLeft2", 0.5f);
-            } else if (num == 4) {
+            } else if (headMotion == 4) {
                 headAnimator.CrossFade("HeadRight2", 0.5f);
             }
 		}   
@@ -168,16 +168,16 @@ public class KomodoDragon : Dinosaur
 		{
 			timeTillNextHeadMovement = Time.timeSinceLevelLoad + UnityEngine.Random.Range(2f, 3f);
 
-			int num = UnityEngine.Random.Range(0, 5);
-			if (num == 0) {
+			int headMotion = UnityEngine.Random.Range(0, 5);
+			if (headMotion == 0) {
 				headAnimator.CrossFade("HeadLeft", 0.5f);
-			} else if (num == 1) {
+			} else if (headMotion == 1) {
 				headAnimator.CrossFade("HeadRight", 0.5f);
-			} else if (num == 2) {
+			} else if (headMotion == 2) {
 				headAnimator.CrossFade("HeadIdle", 0.5f);
-			} else if (num == 3) {
+			} else if (headMotion == 3) {
 				headAnimator.CrossFade("HeadLeft2", 0.5f);
-			} else if (num == 4) {
+			} else if (headMotion == 4) {
 				headAnimator.CrossFade("HeadRight2", 0.5f);
 			}
 		}    
