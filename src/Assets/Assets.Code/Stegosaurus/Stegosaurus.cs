@@ -79,16 +79,16 @@ public class Stegosaurus : Dinosaur
     if (Time.timeSinceLevelLoad > timeTillNextHeadMovement)
     {
       timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2f, 4f);
-      int num = Random.Range(0, 5);
-      if (num == 0)
+      int headMotion = Random.Range(0, 5);
+      if (headMotion == 0)
         headAnimator.CrossFade("HeadLeft", 0.5f);
-      else if (num == 1)
+      else if (headMotion == 1)
         headAnimator.CrossFade("HeadRight", 0.5f);
-      else if (num == 2)
+      else if (headMotion == 2)
         headAnimator.CrossFade("HeadIdle", 0.5f);
-      else if (num == 3)
+      else if (headMotion == 3)
         headAnimator.CrossFade("HeadLeft2", 0.5f);
-      else if (num == 4)
+      else if (headMotion == 4)
         headAnimator.CrossFade("HeadRight2", 0.5f);
     }
   }
@@ -112,7 +112,7 @@ public class Stegosaurus : Dinosaur
     {
       float distance2D = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
       timeWalking += Time.deltaTime;
-      if ((double) distance2D < 1.0 || (double) timeWalking > 10.0)
+      if (distance2D < 1f || timeWalking > 10f)
       {
         idleInit(0.5f);
         timeTillNextSearchMove = Time.timeSinceLevelLoad + Random.Range(5f, 9f);
@@ -130,16 +130,16 @@ public class Stegosaurus : Dinosaur
     if ((double) Time.timeSinceLevelLoad <= (double) timeTillNextHeadMovement)
       return;
     timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2f, 4f);
-    int num = Random.Range(0, 5);
-    if (num == 0)
+    int headMotion = Random.Range(0, 5);
+    if (headMotion == 0)
       headAnimator.CrossFade("HeadLeft", 0.5f);
-    else if (num == 1)
+    else if (headMotion == 1)
       headAnimator.CrossFade("HeadRight", 0.5f);
-    else if (num == 2)
+    else if (headMotion == 2)
       headAnimator.CrossFade("HeadIdle", 0.5f);
-    else if (num == 3)
+    else if (headMotion == 3)
       headAnimator.CrossFade("HeadLeft2", 0.5f);
-    else if (num == 4)
+    else if (headMotion == 4)
       headAnimator.CrossFade("HeadRight2", 0.5f);
   }
 
@@ -157,7 +157,7 @@ public class Stegosaurus : Dinosaur
       }
       else if (subState == 2)
       {
-        if (((double) distanceToTarget < 10.0 && !isEnemyRunningAway() || (double) distanceToTarget < 5.0) && sameFloor(motionTarget.transform.position, 1f, 5f))
+        if ((distanceToTarget < 10f && !isEnemyRunningAway() || distanceToTarget < 5f) && sameFloor(motionTarget.transform.position, 1f, 5f))
         {
           attackInitBackwards(0.5f, 3f);
           subState = 3;
@@ -165,15 +165,15 @@ public class Stegosaurus : Dinosaur
       }
       else if (subState == 3)
       {
-        if ((double) distanceToTarget < 4.5 && sameFloor(motionTarget.transform.position, 1f, 5f))
+        if (distanceToTarget < 4.5f && sameFloor(motionTarget.transform.position, 1f, 5f))
         {
           attackInitForwards(0.5f, 3f);
           subState = 4;
         }
-        else if ((double) distanceToTarget > 6.0 && isEnemyRunningAway() || (double) distanceToTarget > 12.0 || !sameFloor(motionTarget.transform.position, 1f, 5f))
+        else if (distanceToTarget > 6f && isEnemyRunningAway() || distanceToTarget > 12f || !sameFloor(motionTarget.transform.position, 1f, 5f))
           subState = 1;
       }
-      else if (subState == 4 && ((double) distanceToTarget > 6.5 || !sameFloor(motionTarget.transform.position, 1f, 5f)))
+      else if (subState == 4 && (distanceToTarget > 6.5f || !sameFloor(motionTarget.transform.position, 1f, 5f)))
       {
         attackInitBackwards(0.5f, 3f);
         subState = 3;
@@ -191,22 +191,22 @@ public class Stegosaurus : Dinosaur
   {
     Vector3 from = motionTarget.transform.position - backSpineRigidBody.transform.position;
     Vector3 to = new Vector3(from.x, 0.0f, from.z);
-    return (double) Vector3.Angle(to, enemySearcher.getClosestEnemy().getAnimalScript().forwardDirection()) < 90.0;
+    return Vector3.Angle(to, enemySearcher.getClosestEnemy().getAnimalScript().forwardDirection()) < 90f;
   }
 
   protected void reverseDirection(float force, float speed)
   {
     Vector3 position = reverseBackSpine.transform.InverseTransformPoint(motionTargetEffective.position);
     float angle = getAngle(position.x, position.z);
-    float num;
-    if ((double) position.x > 0.0)
-      num = angle * speed;
+    float valueToReach;
+    if (position.x > 0f)
+      valueToReach = angle * speed;
     else
-      num = -angle * speed;
-    if ((double) backSpineRigidBody.angularVelocity.y > (double) num)
-      backSpineRigidBody.AddRelativeTorque(new Vector3(0f, -force * differenceClamp(backSpineRigidBody.angularVelocity.y, num, 5f), 0f));
+      valueToReach = -angle * speed;
+    if ((double) backSpineRigidBody.angularVelocity.y > (double) valueToReach)
+      backSpineRigidBody.AddRelativeTorque(new Vector3(0f, -force * differenceClamp(backSpineRigidBody.angularVelocity.y, valueToReach, 5f), 0f));
     else
-      backSpineRigidBody.AddRelativeTorque(new Vector3(0f, force * differenceClamp(backSpineRigidBody.angularVelocity.y, num, 5f), 0f));
+      backSpineRigidBody.AddRelativeTorque(new Vector3(0f, force * differenceClamp(backSpineRigidBody.angularVelocity.y, valueToReach, 5f), 0f));
   }
 
   protected override void processForcedRunToDestinationState()
@@ -221,7 +221,7 @@ public class Stegosaurus : Dinosaur
     }
     else if (subState == 2)
     {
-      if ((double) Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position) >= 4.0 || !sameFloor(motionTarget.transform.position, -1f, 4f))
+      if (Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position) >= 4f || !sameFloor(motionTarget.transform.position, -1f, 4f))
         return;
       walkInit(0.5f, 2f);
       timeWalking = 0.0f;
@@ -233,7 +233,7 @@ public class Stegosaurus : Dinosaur
         return;
       float distance2D = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
       timeWalking += Time.deltaTime;
-      if (((double) distance2D >= 1.0 || !sameFloor(motionTarget.transform.position, -1f, 4f)) && (double) timeWalking <= 5.0)
+      if ((distance2D >= 1f || !sameFloor(motionTarget.transform.position, -1f, 4f)) && timeWalking <= 5f)
         return;
       subState = 1;
       mode = defaultIdleState;
@@ -256,14 +256,14 @@ public class Stegosaurus : Dinosaur
       if (subState != 2)
         return;
       float distance2D = Util.getDistance2D(backSpineRigidBody.transform.position, motionTarget.transform.position);
-      if ((double) distance2D < 1.0 && sameFloor(motionTarget.transform.position, -1f, 4f))
+      if (distance2D < 1f && sameFloor(motionTarget.transform.position, -1f, 4f))
       {
         subState = 1;
         mode = defaultIdleState;
       }
-      else if ((double) distance2D < 6.0 && sameFloor(motionTarget.transform.position, -1f, 4f))
+      else if (distance2D < 6f && sameFloor(motionTarget.transform.position, -1f, 4f))
         timeWalkingInVicinity += Time.deltaTime;
-      if ((double) timeWalkingInVicinity <= 6.0)
+      if (timeWalkingInVicinity <= 6f)
         return;
       subState = 1;
       mode = defaultIdleState;
