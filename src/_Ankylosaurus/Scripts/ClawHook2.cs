@@ -91,8 +91,8 @@ public class ClawHook2 : MonoBehaviour {
     }
     void OnTriggerExit(Collider other) {
         if (!ignoreTriggerExit) {
-            DamageTaker component = other.GetComponent<DamageTaker>();
-            if (component != null && piercedDamageTaker != null && (component == piercedDamageTaker)) {
+            DamageTaker damageTaker = other.GetComponent<DamageTaker>();
+            if (damageTaker != null && piercedDamageTaker != null && (damageTaker == piercedDamageTaker)) {
                 stopPiercing();
             }
         }
