@@ -22,32 +22,32 @@ public class PunchSoundOnHit : MonoBehaviour
 		if (Time.timeSinceLevelLoad > nextTimeCanSound && !other.transform.IsChildOf(animal) && (other.gameObject.layer != 11 || ignoreGround == false))
 		{
 			nextTimeCanSound = Time.timeSinceLevelLoad + coolOffTime;
-			int num = UnityEngine.Random.Range(0, 7);
-			if (num == 0)
+			int soundIndex = UnityEngine.Random.Range(0, 7);
+			if (soundIndex == 0)
 			{
 				AudioManager.addAudioJob(new AudioJob(punchSound1, base.transform.position, volume, 0.7f));
 			}
-			else if (num == 1)
+			else if (soundIndex == 1)
 			{
 				AudioManager.addAudioJob(new AudioJob(punchSound2, base.transform.position, volume, 0.7f));
 			}
-			else if (num == 2)
+			else if (soundIndex == 2)
 			{
 				AudioManager.addAudioJob(new AudioJob(punchSound3, base.transform.position, volume, 0.7f));
 			}
-			else if (num == 3)
+			else if (soundIndex == 3)
 			{
 				AudioManager.addAudioJob(new AudioJob(punchSound4, base.transform.position, volume, 0.7f));
 			}
-			else if (num == 4)
+			else if (soundIndex == 4)
 			{
 				AudioManager.addAudioJob(new AudioJob(punchSound5, base.transform.position, volume, 0.7f));
 			}
-			else if (num == 5)
+			else if (soundIndex == 5)
 			{
 				AudioManager.addAudioJob(new AudioJob(punchSound6, base.transform.position, volume, 0.7f));
 			}
-			else if (num == 6)
+			else if (soundIndex == 6)
 			{
 				AudioManager.addAudioJob(new AudioJob(punchSound7, base.transform.position, volume, 0.7f));
 			}
