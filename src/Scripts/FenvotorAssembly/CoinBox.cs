@@ -55,11 +55,11 @@ public class CoinBox : IWeapon
 
 	public static int GetTotalScore()
 	{
-		int num = 0;
+		int totalScore = 0;
 		foreach (CoinBox coin in coins)
 		{
-			num += coin.score;
+			totalScore += coin.score;
 		}
-		return num;
+		return totalScore;
 	}
 }
