@@ -137,13 +137,13 @@ public class SaltwaterCrocodile : Dinosaur {
 			} else if (subState == 3) {
 				if (headAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadAttackPose")) {
 
-					int num = UnityEngine.Random.Range(0, 3);
+					int headAttack = UnityEngine.Random.Range(0, 3);
 
-					if (num == 0) {
+					if (headAttack == 0) {
 						headAnimator.Play("HeadAttackStraight");
-					} else if (num == 1) {
+					} else if (headAttack == 1) {
 						headAnimator.Play("HeadAttackLeftTilt");
-					} else if (num == 2) {
+					} else if (headAttack == 2) {
 						headAnimator.Play("HeadAttackRightTilt");
 					}
 
