@@ -311,16 +311,16 @@ public class GreenAnaconda : Snakes
 
 	public void playAttackSound()
 	{
-		int num = Random.Range(0, 3);
-		if (num == 0)
+		int soundIndex = Random.Range(0, 3);
+		if (soundIndex == 0)
 		{
 			AudioManager.addAudioJob(new AudioJob(attackSound1, base.transform.position, 0.5f, 0.7f));
 		}
-		else if (num == 1)
+		else if (soundIndex == 1)
 		{
 			AudioManager.addAudioJob(new AudioJob(attackSound2, base.transform.position, 0.5f, 0.7f));
 		}
-		else if (num == 2)
+		else if (soundIndex == 2)
 		{
 			AudioManager.addAudioJob(new AudioJob(attackSound3, base.transform.position, 0.5f, 0.7f));
 		}
