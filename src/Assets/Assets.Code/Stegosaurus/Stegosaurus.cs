@@ -119,7 +119,7 @@ public class Stegosaurus : Dinosaur
         subState = 4;
       }
     }
-    else if (subState == 4 && (double) Time.timeSinceLevelLoad > (double) timeTillNextSearchMove)
+    else if (subState == 4 && Time.timeSinceLevelLoad > timeTillNextSearchMove)
       subState = 2;
     if (enemySearcher.getClosestEnemy() != null)
     {
@@ -127,7 +127,7 @@ public class Stegosaurus : Dinosaur
       subState = 1;
       mode = AIMode.FIGHT;
     }
-    if ((double) Time.timeSinceLevelLoad <= (double) timeTillNextHeadMovement)
+    if (Time.timeSinceLevelLoad <= timeTillNextHeadMovement)
       return;
     timeTillNextHeadMovement = Time.timeSinceLevelLoad + Random.Range(2f, 4f);
     int headMotion = Random.Range(0, 5);
@@ -203,7 +203,7 @@ public class Stegosaurus : Dinosaur
       valueToReach = angle * speed;
     else
       valueToReach = -angle * speed;
-    if ((double) backSpineRigidBody.angularVelocity.y > (double) valueToReach)
+    if (backSpineRigidBody.angularVelocity.y > valueToReach)
       backSpineRigidBody.AddRelativeTorque(new Vector3(0f, -force * differenceClamp(backSpineRigidBody.angularVelocity.y, valueToReach, 5f), 0f));
     else
       backSpineRigidBody.AddRelativeTorque(new Vector3(0f, force * differenceClamp(backSpineRigidBody.angularVelocity.y, valueToReach, 5f), 0f));

@@ -21,19 +21,19 @@ public class StegosaurusAudio : IAnimalAudio
 
   public static void updatePeriodTimes(float aliveCount)
   {
-    if ((double) aliveCount < 5.0)
+    if (aliveCount < 5f)
       StegosaurusAudio.minPeriodForIdleSound = 3f;
     else
       StegosaurusAudio.minPeriodForIdleSound = 3f * aliveCount / 5f;
-    if ((double) aliveCount < 5.0)
+    if (aliveCount < 5f)
       StegosaurusAudio.maxPeriodForIdleSound = 7f;
     else
       StegosaurusAudio.maxPeriodForIdleSound = 7f * aliveCount / 5f;
-    if ((double) aliveCount < 5.0)
+    if (aliveCount < 5f)
       StegosaurusAudio.minPeriodForAttackSound = 2f;
     else
       StegosaurusAudio.minPeriodForAttackSound = 2f * aliveCount / 5f;
-    if ((double) aliveCount < 5.0)
+    if (aliveCount < 5f)
       StegosaurusAudio.maxPeriodForAttackSound = 4f;
     else
       StegosaurusAudio.maxPeriodForAttackSound = 4f * aliveCount / 5f;

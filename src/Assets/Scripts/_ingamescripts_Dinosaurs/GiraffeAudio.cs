@@ -31,7 +31,7 @@ public class GiraffeAudio : IAnimalAudio
 
 	public static void updatePeriodTimes(float aliveCount)
 	{
-		if ((double)aliveCount < 15.0)
+		if (aliveCount < 15f)
 		{
 			minPeriodForIdleSound = 3f;
 		}
@@ -39,7 +39,7 @@ public class GiraffeAudio : IAnimalAudio
 		{
 			minPeriodForIdleSound = 3f * aliveCount / 15f;
 		}
-		if ((double)aliveCount < 15.0)
+		if (aliveCount < 15f)
 		{
 			maxPeriodForIdleSound = 7f;
 		}
@@ -47,7 +47,7 @@ public class GiraffeAudio : IAnimalAudio
 		{
 			maxPeriodForIdleSound = 7f * aliveCount / 15f;
 		}
-		if ((double)aliveCount < 15.0)
+		if (aliveCount < 15f)
 		{
 			minPeriodForAttackSound = 2f;
 		}
@@ -55,7 +55,7 @@ public class GiraffeAudio : IAnimalAudio
 		{
 			minPeriodForAttackSound = 2f * aliveCount / 15f;
 		}
-		if ((double)aliveCount < 15.0)
+		if (aliveCount < 15f)
 		{
 			maxPeriodForAttackSound = 4f;
 		}

@@ -52,7 +52,7 @@ public class PolarBearAudio : IAnimalAudio
 
 	public static void updatePeriodTimes(float polarBearsAliveCount)
 	{
-		if ((double)polarBearsAliveCount < 15.0)
+		if (polarBearsAliveCount < 15f)
 		{
 			minPeriodForIdleSound = 3f;
 		}
@@ -60,7 +60,7 @@ public class PolarBearAudio : IAnimalAudio
 		{
 			minPeriodForIdleSound = 3f * polarBearsAliveCount / 15f;
 		}
-		if ((double)polarBearsAliveCount < 15.0)
+		if (polarBearsAliveCount < 15f)
 		{
 			maxPeriodForIdleSound = 7f;
 		}
@@ -68,7 +68,7 @@ public class PolarBearAudio : IAnimalAudio
 		{
 			maxPeriodForIdleSound = 7f * polarBearsAliveCount / 15f;
 		}
-		if ((double)polarBearsAliveCount < 15.0)
+		if (polarBearsAliveCount < 15f)
 		{
 			minPeriodForAttackSound = 3f;
 		}
@@ -76,7 +76,7 @@ public class PolarBearAudio : IAnimalAudio
 		{
 			minPeriodForAttackSound = 3f * polarBearsAliveCount / 15f;
 		}
-		if ((double)polarBearsAliveCount < 15.0)
+		if (polarBearsAliveCount < 15f)
 		{
 			maxPeriodForAttackSound = 5f;
 		}

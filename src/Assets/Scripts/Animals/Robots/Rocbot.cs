@@ -120,7 +120,7 @@ public class Rocbot : BaseAnimal
 		scaleJointStrength(jointAngleCopy.footR1);
 		scaleJointStrength(jointAngleCopy.footR2);
 
-		if ((double)mainRigidBodyStrengthCollider.lossyScale.x < 1.0)
+		if (mainRigidBodyStrengthCollider.lossyScale.x < 1f)
 		{
 			mainRigidBodyStrengthCollider.localScale = new Vector3(1f, 1f, 1f) / mainRigidBodyStrengthCollider.lossyScale.x;
 		}
