@@ -55,6 +55,7 @@ public class BuildingPrefabUnpacker : MonoBehaviour
 
 	public void initUnpacker(string filePath) {
 		BinaryFormatter bf = new BinaryFormatter ();
+		bf.Binder = new WeaponisedAnimalPrefabsLoader.PrefabTypeBinder ();
 		FileStream file = File.Open (filePath, FileMode.Open);
 		buildingPrefab = (BuildingPrefab)bf.Deserialize (file);
 		file.Close ();

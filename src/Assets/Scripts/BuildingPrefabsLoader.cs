@@ -33,6 +33,7 @@ public class BuildingPrefabsLoader : MonoBehaviour {
 		BuildingPrefab res = null;
 		if (File.Exists(filePath)) {
 			BinaryFormatter bf = new BinaryFormatter ();
+			bf.Binder = new WeaponisedAnimalPrefabsLoader.PrefabTypeBinder ();
 			FileStream file = File.Open(filePath, FileMode.Open);
 			res = (BuildingPrefab)bf.Deserialize(file);
 			file.Close();

@@ -81,7 +81,7 @@ public class WeaponisedAnimalPrefabsLoader : MonoBehaviour
                 }
                 return isAllowed(t.GetGenericTypeDefinition());
             }
-            if (t.Assembly == typeof(WeaponisedAnimalPrefab).Assembly)
+            if (t == typeof(WeaponisedAnimalPrefab) || t == typeof(BuildingPrefab) || t == typeof(SandBoxMap.MapUnitRecord))
             {
                 return true;
             }
