@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ArchieTheArcheDamageOverride : MonoBehaviour, AnimDamageOverride
+public class ArchieTheArcherDamageOverride : MonoBehaviour, AnimDamageOverride
 {
     public Bow bow;
 
